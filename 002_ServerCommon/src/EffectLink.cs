@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component with no behaviour of its own.
+/// </summary>
+public class EffectLink : MonoBehaviour {
+	
+}

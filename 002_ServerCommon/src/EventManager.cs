@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no members or behaviour.
+/// </summary>
+public class EventManager : MonoBehaviour {
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ServerCommon;
+using ServerCommon.RoomContents.BossRaid;
+using com.ootii.Messages;
+
+using CSBossRaidSkillEffectInfoListIterator =
+ServerCommon.LinkListIterator<ServerCommon.DataTables.BossRaidBaseTable.BossRaidSkillEffectInfo>;
+
+public class MakeCoin : MonoBehaviour
+{
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace ServerCommon
+{
+    /// <summary>
+    /// Result of claiming a clear reward.
+    /// </summary>
+    public class AwakeningDungeon_ChooseClrRewardsResultParameter
+    {
+        public List<RewardValueDesc>    clrrewards          = new List<RewardValueDesc>();
+        public List<ItemArticle>        sync_HeroMaterial   = new List<ItemArticle>();
+    }
+}

@@ -1,0 +1,10 @@
+namespace ServerCommon.BossRaid
+{
+    /// <summary>
+    /// Carries only the common protocol fields.
+    /// </summary>
+    public class BossRaid_EnterBossRaidShopRequestParameter : ClientProtocolGenenal
+    {
+        
+    }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+
+using ServerCommon.Runes;
+using ServerCommon.Pets;
+
+namespace ServerCommon
+{
+    /// <summary>
+    /// Result of ending an extra hero dungeon run, laid out the same as the hero dungeon result.
+    /// </summary>
+    public class EndExHeroDungeonResultParameter
+    {
+        /// <summary>
+        /// Separate from the nested type of the same name in EndHeroDungeonResultParameter.
+        /// </summary>
+        public class HeroDungeonClearInfo
+        {
+            public int                                      didx;
+            public int                                      rotationgroup;
+        }
+
+        public bool                                         bPlayerLvUp;
+        /// <summary>
+        /// Meaningful only when bPlayerLvUp is true.
+        /// </summary>
+        public int                                          playerLvUpReward_Dia = 0;
+        public int                                          playerLvUpReward_Key = 0;
+        public PlayingPlayerLevelStatus                     curPlayerLevelStatus = new PlayingPlayerLevelStatus();
+
+        public bool                                         bclear = false;
+        public bool                                         bFirstClear = false;
+            public HeroDungeonClearInfo                     clearinfo = new HeroDungeonClearInfo();
+
+        public int                                          clrtimesecs = 0;
+        public List<HeroCompanion>                          preHeroes = new List<HeroCompanion>();
+        public List<HeroCompanion>                          playedHeroes = new List<HeroCompanion>();
+        public List<Numeric64>                              firstFullLvHeroManidxList = new List<Numeric64>();
+
+        /// <summary>
+        /// addfinance holds the amounts gained; syncfinance holds the totals after.
+        /// </summary>
+        public FinanceParameter                             addfinance = new FinanceParameter();
+        public FinanceParameter                             syncfinance = new FinanceParameter();
+
+        public List<HeroCompanion>                          gainHeroes = new List<HeroCompanion>();
+        public List<EquipItemContext>                       gainItems = new List<EquipItemContext>();
+
+        public List<Numeric32>                              successMissionList = new List<Numeric32>();
+
+        //일반 보상.
+        public List<RewardValueDesc>                        mainRewards = new List<RewardValueDesc>();
+        public List<RuneArticle>                            gainRunes = new List<RuneArticle>();
+
+        public List<RewardValueDesc>                        clrreward = new List<RewardValueDesc>();
+        public List<RewardValueDesc>                        acRewardList = new List<RewardValueDesc>();
+        public List<ItemArticle>                            sync_Materials = new List<ItemArticle>();
+        public List<ItemArticle>                            sync_HeroMaterial = new List<ItemArticle>();
+        public List<ItemArticle>                            sync_Pieces = new List<ItemArticle>();
+
+        //펫 정보
+        public List<PetCompanion>		                    prePetList = new List<PetCompanion>();
+        public List<PetCompanion>		                    playedPetList = new List<PetCompanion>();
+        public List<Numeric64>			                    firstFullLvPetManidxList = new List<Numeric64>();
+        
+        public PetAbilitySupplementReward                   PASRewards = new PetAbilitySupplementReward();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ServerCommon
+{
+    /// <summary>
+    /// Empty result; arriving at all is the success signal.
+    /// </summary>
+    public class ExHeroDungeon_DeleteClrRewardsResultParameter
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Echoes the removed account.
+    /// </summary>
+    public class BanishGuildMemberResultParameter
+    {
+        public long target_accidx;
+    }
+}

@@ -1,0 +1,12 @@
+using ServerCommon.Contents;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Holds the guild whose pending request is cancelled.
+    /// </summary>
+    public class CancelJoinGuildRequestRequestParameter : ClientProtocolGenenal
+    {
+        public int guildidx;
+    }
+}

@@ -1,0 +1,13 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Echoes back the cancelled guild's index.
+    /// </summary>
+    public class CancelJoinGuildRequestResultParameter
+    {
+        public int guildidx;
+    }
+}

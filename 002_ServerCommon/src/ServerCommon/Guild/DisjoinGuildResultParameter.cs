@@ -1,0 +1,13 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Returns the guild info after leaving.
+    /// </summary>
+    public class DisjoinGuildResultParameter
+    {
+        public GuildDesc guildPrimeInfo = new GuildDesc();
+    }
+}

@@ -1,0 +1,11 @@
+using ServerCommon.Contents;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Carries no fields of its own; only what the base type holds is sent.
+    /// </summary>
+    public class GetGuildCheckInJournalRequestParameter : ClientProtocolGenenal
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Carries no fields of its own; only what the base type holds is sent.
+    /// </summary>
+    public class GetGuildJoinAskListRequestParameter : ClientProtocolGenenal
+    {
+    }
+}

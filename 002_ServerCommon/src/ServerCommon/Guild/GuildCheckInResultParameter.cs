@@ -1,0 +1,12 @@
+using ServerCommon.Contents;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Reports the check-in state after the request.
+    /// </summary>
+    public class GuildCheckInResultParameter
+    {
+        public bool bCheckin;
+    }
+}

@@ -1,0 +1,12 @@
+using ServerCommon.Contents;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Holds the index of the guild to join.
+    /// </summary>
+    public class JoinGuildRequestParameter : ClientProtocolGenenal
+    {
+        public int guildidx;
+    }
+}

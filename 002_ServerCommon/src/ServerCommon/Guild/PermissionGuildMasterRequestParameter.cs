@@ -1,0 +1,13 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Names the account that is to become master.
+    /// </summary>
+    public class PermissionGuildMasterRequestParameter : ClientProtocolGenenal
+    {
+        public long target_accidx;
+    }
+}

@@ -1,0 +1,14 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+using System.Collections.Generic;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// Returns only the recommendation list.
+    /// </summary>
+    public class RefreshRecommenderGuildResultParameter
+    {
+        public List<GuildShortDesc> recommList = new List<GuildShortDesc>();
+    }
+}

@@ -1,0 +1,14 @@
+using ServerCommon.Contents;
+using ServerCommon.Ufo;
+
+namespace ServerCommon.Guild
+{
+    /// <summary>
+    /// reqmanidx picks the request; bAccept chooses accept or reject.
+    /// </summary>
+    public class ReplyGuildJoinAskRequestParameter : ClientProtocolGenenal
+    {
+        public bool bAccept;
+        public long reqmanidx;
+    }
+}

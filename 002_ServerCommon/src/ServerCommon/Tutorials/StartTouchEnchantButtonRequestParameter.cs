@@ -1,0 +1,21 @@
+using System;
+
+
+namespace ServerCommon.Tutorials
+{
+	/// <summary>
+	/// 인게임에서..특정 튜토리얼 중의 하나를 시작하는 패킷 입니다..2번 튜토이얼 16
+	/// </summary>
+	public class StartTouchEnchantButtonRequestParameter : ClientProtocolGenenal
+	{
+		/// <summary>
+		/// Tutorial index sent to the server for this tutorial.
+		/// </summary>
+		public Int32 tuto_idx = 16;
+	}
+
+	public class StartTouchEnchantButtonResultParameter
+	{
+		public TutorialStatusDesc updateinfo = new TutorialStatusDesc();
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+using ServerCommon;
+using ServerCommon.DataTables.ShopExTable;
+
+/// <summary>
+/// Holds one banner's data. GetStoreBannerInfo returns null until SetStoreBannerInfo runs.
+/// </summary>
+public class StoreBannerInfoLoad : MonoBehaviour 
+{
+    RecommandInfo StoreBannerInfoLoadInfo;
+
+    public RecommandInfo GetStoreBannerInfo()
+    {
+        return StoreBannerInfoLoadInfo;
+    }
+
+    public void SetStoreBannerInfo(RecommandInfo _info)
+    {
+        StoreBannerInfoLoadInfo = _info;
+    }
+}

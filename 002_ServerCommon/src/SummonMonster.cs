@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; only its presence on a GameObject can matter.
+/// </summary>
+public class SummonMonster : MonoBehaviour
+{}
