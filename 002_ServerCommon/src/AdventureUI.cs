@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Guilds;
 using ServerCommon.Pets;
 using ServerCommon.Tutorials;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleDefine;
 using ServerCommon.ArenaTournament;
 
 /// <summary>

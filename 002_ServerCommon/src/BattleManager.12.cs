@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using ServerCommon.DataTables;
 using Newtonsoft.Json;
-using ServerCommon.DataClass;
 using ServerCommon.RoomContents.BossRaid.DataClass;
 
 public partial class BattleManager : MonoBehaviour

@@ -1,18 +1,11 @@
 using UnityEngine;
-using SimpleJson;
-using ServerCommon.Wide.BasicClasses;
-using ServerCommon.GamePacket.RCGPacket;
-using ServerCommon.GamePacket.CGRoomPacket;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.DataClass;
 using System.Linq;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
-using ServerCommon.GamePacket.PacketClass;
-using PacketEnums = ServerCommon.RoomContents.BossRaid.PacketEnums;
 using SSLocalization = DataStructure.SSLocalization;
-using ServerCommon.RoomContents.BossRaid.DataClass.Passive;
 
 #if UNITY_EDITOR
 using UnityEditor;

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using ServerCommon.Enums;
-using ServerCommon.CustomDataTypes;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.DataClass;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LitJson;
 using ServerCommon.RoomContents.BossRaid;
 using System;
 using System.Net.Sockets;

@@ -730,13 +730,4 @@ public partial class BattleManager : MonoBehaviour
     }
     #endregion
 
-    /// <summary>
-    /// Links a boss skill number to the effect shown when its object spawns and when it dies.
-    /// </summary>
-    public class MoBossEffect
-    {
-        public int skillno;
-        public GameObject targetEffectObj;
-        public GameObject dyingEffectObj;
-    }
 }

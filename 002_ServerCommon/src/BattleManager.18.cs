@@ -5,25 +5,20 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using UnityEngine;
-using NetworkCS;
+using static NetworkCS;
 using Newtonsoft.Json;
 
 using Soccer;
 using ServerCommon;
 
-using ServerCommon.Hero;
 using ServerCommon.DataTables;
 using ServerCommon.Enums;
 using ServerCommon.Guild;
-using ServerCommon.Hero.AbilityComponent;
-using ServerCommon.Helper;
-using ServerCommon.Login.DataClass;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.DataClass;
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 using ServerCommon.RoomContents.BossRaid.InGameProtocol;
-using ServerCommon.RoomContents.DataClass;
 
 public partial class BattleManager : MonoBehaviour
 {

@@ -3,11 +3,9 @@ using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.Enums;
-using ServerCommon.CryptoAllEnum;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
 
-using CSBossRaidSkillEffectInfoListIterator = ServerCommon.LinkListIterator<ServerCommon.DataTables.BossRaidBaseTable.BossRaidSkillEffectInfo>;
 
 public partial class BattleManager : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using ServerCommon.DataTables;
 using ServerCommon;
 using ServerCommon.Guild;
-using ServerCommon.DefenseGame;
 using ServerCommon.GuildConquest;
 using Newtonsoft.Json;
 

@@ -2,11 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using GameStat;
-using RMAPI;
-using SHGame;
 using ServerCommon.Tutorials;
-using GameEvent;
 using ServerCommon;
 using Soccer;
 

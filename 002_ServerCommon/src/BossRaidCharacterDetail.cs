@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.BossRaid;
 using ServerCommon.DataTables;
-using SampleClassLibrary;
 using Newtonsoft.Json;
 
 /// <summary>

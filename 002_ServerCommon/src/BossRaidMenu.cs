@@ -6,7 +6,6 @@ using ServerCommon.DataTables;
 using ServerCommon;
 using ServerCommon.Enums;
 using ServerCommon.BossRaid;
-using ServerCommon.Tasks;
 using ServerCommon.Tutorials;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using ServerCommon;
 using Newtonsoft.Json;
 using ServerCommon.DataTables;
-using ServerCommon.BossRaidPackets;
 using ServerCommon.RoomContents.BossRaid;
 
 public class BossRaidTest : MonoBehaviour {

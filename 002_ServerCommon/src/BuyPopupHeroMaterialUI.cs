@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using ServerCommon.DataTables;
 using ServerCommon;
 using System;
-using ServerCommon.DataTables.ShopBuyPopupTable;
+using static ServerCommon.DataTables.ShopBuyPopupTable;
 using Newtonsoft.Json;
 
 public class BuyPopupHeroMaterialUI : MonoBehaviour {

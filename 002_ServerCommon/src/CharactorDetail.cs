@@ -4,7 +4,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.AwakeningTable;
+using static ServerCommon.DataTables.AwakeningTable;
 using ServerCommon.Guild;
 using ServerCommon.Runes;
 

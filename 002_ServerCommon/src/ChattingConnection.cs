@@ -5,14 +5,10 @@ using System.Collections.Generic;
 using System.Reflection;	// for Type
 using System.Linq;
 
-using SSCSPacketCryption;
 using ServerCommon;
 using MyServerLibCP4;
-using SubClass_SC;
-using PD;
 using Newtonsoft.Json;
 
-using Ionic.Zlib;
 
 
 public interface IChattingConnectionReceiver {

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
-using ServerCommon.DataTables.Runes;
 using ServerCommon.Pets;
 using ServerCommon.Tutorials;
 using ServerCommon.VortexDungeon;

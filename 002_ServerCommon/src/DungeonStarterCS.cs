@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using ServerCommon.DataTables;
-using ServerCommon.CryptoAllEnum;
 using ServerCommon;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System;
 using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.DataTables;
-using ServerCommon.Extensions;
 
 
 public class EXPPotionUI : BaseUI

@@ -1,9 +1,4 @@
 using UnityEngine;
-using ServerCommon.DBNetLib;
-using SimpleJSON;
-using ServerCommon.DBTables;
-using ServerCommon.RoomContents.GuildPvP.StructContents;
-using ServerCommon.DBTables._Game;
 using ServerCommon;
 
 /// <summary>

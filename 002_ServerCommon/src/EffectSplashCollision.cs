@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ServerCommon.DBTables;
-using ServerCommon.DBNetLib;
 using System;
-using SimpleJSON;
 
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 

@@ -5,56 +5,10 @@ using System.Linq;
 using ServerCommon;
 using ServerCommon.Runes;
 using ServerCommon.DataTables;
-using SampleClassLibrary;
 using Newtonsoft.Json;
 
 public partial class EquipEXUI : MonoBehaviour
 {
-    [HideInInspector]	public UIController			_uiController;
-
-    public long				  SelectedHero;
-    public List<UIGrid>      EquipGrid;
-    public UIToggle[]               TabToggleBtn;
-
-    public EquipMenu                SelectedTab;
-    private bool                    BatchMode;
-
-    public GameObject  LeftBack;
-    public GameObject  RightBack;
-    public List<UISprite>    IconBlock;
-
-    private EquipResultParameter                EquipResultdata;
-    private SellItemResultParameter             SellItemResultData;
-    private bool                                bItemSellReceive;
-    private bool                                bBatchSellReceive;
-    private bool                                bEquipItemReceive;
-    public HeroCompanion					HeroData;
-    public EquipItemContext[]     EquipItem;
-    private UnEquipResultParameter              UnEquipData;
-    private bool                                bUnEquipResultReceive;
-    private AwakeningEquip_UnEquipResultParameter      AwakeningEquip_UnEquip;
-    private bool                                       bAwakeningEquip_UnEquipReceive;
-    private SellEquippedItemResultParameter     SellEquippedData;
-    private bool                                bSellEquippedItemReceive;
-    private Runes.SellRuneResultParameter       SellRuneResultData;
-    public UIButton                             DetailBtn;
-
-    private List<bool>          bSortUpToDownState;
-    private Popup SaveEquipmentInfoPopup_Inventory;
-
-#region BatchMode
-    [HideInInspector]
-    public GameObject InventoryIcon;
-
-    private List<IconManage> EquipIcon;
-    public List<IconManage> InvenIconList;
-    private List<IconManage> SelectedItem;
-
-    private EquipSlot SelectedSlot;
-    private Runes.RuneArticle RightRuneArticle;
-    private Runes.RuneArticle LeftRuneArticle;
-#endregion
-
     /// <summary>
     /// Asks the player to confirm paying to unequip the awakened item in SelectedSlot. Any open
     /// item popups are closed first so that only the confirmation remains on screen.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
-using ServerCommon.JsonBase;
 using ServerCommon.Enums;
 
 public partial class EquipEXUI : MonoBehaviour {

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
 using Newtonsoft.Json;
-using ServerCommon.Heroes;
 using System;
 using ServerCommon.Runes;
-using ServerCommon.Packets;
 
 public partial class EquipEXUI : MonoBehaviour
 {

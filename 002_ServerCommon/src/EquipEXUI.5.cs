@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.Data;
 using ServerCommon.DataTables;
 using ServerCommon.Jewels;
 using ServerCommon.Runes;

@@ -1,7 +1,6 @@
 using UnityEngine; 
 using System.Collections.Generic; 
 using ServerCommon; 
-using ServerCommon.Formula.Item;
 using Newtonsoft.Json; 
 using ServerCommon.DataTables; 
 using ServerCommon.Jewels; 

@@ -6,7 +6,7 @@ using ServerCommon;
 using Newtonsoft.Json;
 using ServerCommon.DataTables.Pets;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.ExHeroDungeonTable;
+using static ServerCommon.DataTables.ExHeroDungeonTable;
 using ServerCommon.Guild;
 using ServerCommon.SpecialDungeon;
 using ServerCommon.Pets;

@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.HeroBook;
 using ServerCommon.Exploration;
-using SimpleJson;
 using Newtonsoft.Json;
 
 public class ExplorationArmes : MonoBehaviour

@@ -1,11 +1,9 @@
-using CodeAccess;
 using ServerCommon;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Collections;
-using Random = UnityEngine.Random;
 
 public class GameConfiguration : UnityEngine.MonoBehaviour
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using ServerCommon;
 using Newtonsoft.Json;
 using ServerCommon.Guild;
-using ServerCommon.DataTables.GuildCoinShopTable;
+using static ServerCommon.DataTables.GuildCoinShopTable;
 
 /// <summary>
 /// Screen component for the guild coin shop. Each product row's GameObject name encodes its sort

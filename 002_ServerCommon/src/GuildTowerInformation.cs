@@ -3,19 +3,9 @@ using System.Collections.Generic;
 using System;
 using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.Cooltime;
-using ServerCommon.CS_PC;
 using ServerCommon.DataTables;
-using ServerCommon.Cost;
-using ServerCommon.Mail;
-using ServerCommon.Cash;
 using ServerCommon.Guild;
-using ServerCommon.Coord;
-using ServerCommon.Login;
-using ServerCommon.Raid;
 using ServerCommon.Adventure;
-using ServerCommon.Packages;
-using ServerCommon.Quest;
 using ServerCommon.GuildConquest;
 public class GuildTowerInformation
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.LeagueHero;
 using ServerCommon.GuildConquest.GuildWar;
 using ServerCommon.Tutorials;
 using System;

@@ -2,7 +2,7 @@ using UnityEngine;
 using ServerCommon;
 using System;
 using System.Collections.Generic;
-using ServerCommon.DataTables.GuildWarTable;
+using static ServerCommon.DataTables.GuildWarTable;
 public partial class GuildWarLobby : MonoBehaviour {
 
 	#region Event

@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using ServerCommon;
-using ServerCommon.HeroResult;
-using ServerCommon.EquipResult;
 using ServerCommon.Pets;
-using ServerCommon.PetResult;
 using ServerCommon.DataTables.Pets;
 using ServerCommon.GuildConquest.GuildWar;
 

@@ -1,23 +1,15 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using LitJson;
 using ServerCommon.DataTables.Pets;
 using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.GuildConquest.GuildWar;
-using GuildPvp;
 
-using GuildPkGwInfo = ServerCommon.GuildConquest.GuildGameMode.GwGuildInfoDesc;
-using GuildPkPInfo = ServerCommon.GuildConquest.GuildGameMode.PrimeInfoDesc;
-using GuildPkGuildInfo = ServerCommon.GuildConquest.GuildGameMode.GuildInfoDesc;
-using HeroSyncData = ServerCommon.PacketData.Heroes.HeroSyncData;
 
 using DefenderOverviewDesc = ServerCommon.GuildConquest.GuildWar.DefenderOverviewDesc;
 using DefenceTeamOverviewDesc = ServerCommon.GuildConquest.GuildWar.DefenceTeamOverviewDesc;
 using DefenceTeamHeroOverviewDesc = ServerCommon.GuildConquest.GuildWar.DefenceTeamHeroOverviewDesc;
-using DefenceTeamPetOverviewDesc = ServerCommon.GuildConquest.GuildWar.DefenceTeamPetOverviewDesc;
 using HeroCompanion = ServerCommon.HeroCompanion;
 using PetCompanion = ServerCommon.Pets.PetCompanion;
 using TeamSquadParameter = ServerCommon.TeamSquadParameter;

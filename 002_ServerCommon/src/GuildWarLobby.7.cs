@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 using System;
 using Newtonsoft.Json;
-using ServerClientCommon;
 using ServerCommon.WorldGuildWar;
 using ServerCommon.DataTables.Pets;
 using ServerCommon.Pets;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using SampleClassLibrary;
 using ServerCommon;
 using ServerCommon.Guild;
 using Newtonsoft.Json;

@@ -1,10 +1,8 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using System.Collections;
 using ServerCommon.DataTables;
 using System.Collections.Generic;
 using ServerCommon;
-using SimpleClassLibrary;
 using ServerCommon.Tutorials;
 using ServerCommon.Guild;
 using ServerCommon.GuildConquest.GuildWar;

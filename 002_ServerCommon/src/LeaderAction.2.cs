@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using DownloadPath;
 
 public partial class LeaderAction : ObjectActionManager {
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Monster;
 using ServerCommon.Tutorials;
 using UnityEngine;
 

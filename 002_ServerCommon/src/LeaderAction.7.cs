@@ -1,15 +1,11 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ZNet.Data;
 using ServerCommon.RoomContents;
 
-using FXPackage;
 using ServerCommon;
 using Soccer;
-using Giant.Net;
 using System.Reflection;
-using ServerClientCommon;
 
 public partial class LeaderAction : ObjectActionManager {
 

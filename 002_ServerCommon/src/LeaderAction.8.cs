@@ -6,7 +6,6 @@ using System.Reflection;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.Enums;
-using ServerCommon.TableUtil;
 using ServerCommon.DataTables;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ServerCommon.DataTables;
-using ClassCreatePacket;
 
 /// <summary>
 /// Leader-side matchup. Only attacks from monsters are adjusted; hero and supporter attackers pass

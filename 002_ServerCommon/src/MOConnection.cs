@@ -9,6 +9,7 @@ using ServerCommon.DataTables;
 using ServerCommon.RoomContents.BossRaid;
 using MyServerLibCP4;
 using ServerCommon.RoomContents;
+using ProtocolHeader = ServerCommon.RoomContents.ProtocolHeader;
 
 public interface IMOConnectionReceiver
 {

@@ -1,4 +1,3 @@
-using ServerCommon.RoomContents.BossRaid.ChannelSocket;
 using System;
 using UnityEngine;
 using ServerCommon.RoomContents;

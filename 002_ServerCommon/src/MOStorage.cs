@@ -1,6 +1,5 @@
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
-using ServerCommon.RoomContents.BossRaid.ChannelSocket;
 using ServerCommon.RoomContents.BossRaid.Flow;
 using ServerCommon.RoomContents.BossRaid.InGameProtocol;
 using System.Collections;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.RoomContents.BossRaid;
-using com.ootii.Messages;
 
 using CSBossRaidSkillEffectInfoListIterator =
 ServerCommon.LinkListIterator<ServerCommon.DataTables.BossRaidBaseTable.BossRaidSkillEffectInfo>;

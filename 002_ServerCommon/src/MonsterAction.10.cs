@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Linq;
-using Pathfinding;
 using System.Collections.Generic;
 using ServerCommon;
-using SHURikEN_CSharpClassLibrary;
 
 public partial class MonsterAction : MonoBehaviour
 {

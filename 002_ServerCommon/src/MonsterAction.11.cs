@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ServerCommon.Enums;
-using ServerCommon.RoomContents.Stages;
 using ServerCommon.RoomContents.BossRaid;
 using Soccer;
 using ServerCommon.DataTables;
 using System;
-using SampleClassLibrary;
-using ServerCommon.RoomContents.Stages;
 
 public partial class MonsterAction : MonoBehaviour
 {

@@ -2,10 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Soccer;
 using System.Collections.Generic;
-using ServerFormat;
-using ServerFormatExtension;
-using HeroSpecialDungeon;
-using PathologicalGames;
 
 public partial class MonsterAction : MonoBehaviour 
 {

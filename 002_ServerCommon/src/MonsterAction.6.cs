@@ -1,8 +1,5 @@
-using jz_proj;
 using UnityEngine;
 using Soccer;
-using PokerGame;
-using SampleClassLibrary;
 using ServerCommon;
 
 public partial class MonsterAction : MonoBehaviour 

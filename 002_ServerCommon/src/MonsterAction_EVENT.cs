@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 
 using ServerCommon.RoomContents.BossRaid;
-using ServerMessage;
 
 
 public partial class MonsterAction : MonoBehaviour 

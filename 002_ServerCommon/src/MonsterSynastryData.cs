@@ -1,6 +1,5 @@
 using UnityEngine;
 using ServerCommon.DataTables;
-using ClassCreatePacket;
 
 /// <summary>
 /// Monster-side matchup. Outside the special super-awaken dungeon, monsters have no synastry, so

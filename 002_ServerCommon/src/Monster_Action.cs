@@ -4,7 +4,6 @@ using Soccer;
 using ServerCommon.Enums;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;
-using ServerCommon.RoomContents.BossRaid.DeBuffTypes;
 
 [System.Serializable]
 public class BossRaidSkill

@@ -1,7 +1,6 @@
 using MyServerLibCP4;
 
 
-using SampleClassLibrary;
 using ServerCommon;
 
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System;
 using MyServerLibCP4;
 using UnityEngine;
-using SampleClassLibrary;
 using ServerCommon;
-using Mission;
 using Newtonsoft.Json;
 
 public partial class NetworkReceive :INetworkReceiver

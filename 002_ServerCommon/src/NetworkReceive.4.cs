@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MyServerLibCP4;
-using NetworkCS;
+using static NetworkCS;
 using ServerCommon;
 using UnityEngine;
 using Newtonsoft.Json;

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using SerializationHelper;
 
 using Newtonsoft.Json;
 
-using ServerClientCommon;
 using ServerCommon;
 using ServerCommon.Guild;
 using ServerCommon.Runes;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MyServerLibCP4;
-using NetworkCS;
+using static NetworkCS;
 using ServerCommon;
 using System;
 using ServerCommon.Costume;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
 using System;
-using SimpleJson;
 using Newtonsoft.Json;
 using ServerCommon.DataTables;
 using Newtonsoft.Json.Linq;

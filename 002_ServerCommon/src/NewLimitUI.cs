@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
 using Newtonsoft.Json;
-using SimpleDataActivation;
 
 public class NewLimitUI : MonoBehaviour
 {

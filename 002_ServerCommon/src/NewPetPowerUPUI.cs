@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon.Pets;
 using ServerCommon.Tutorials;
-using ServerCommon.DataTables.Heroes;
 using ServerCommon;
 using ServerCommon.DataTables.Pets;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon.HeroAcensions;
-using ServerCommon.Shops;
 using ServerCommon;
 
 /// <summary>

@@ -3,17 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Math = System.Math;
-using ClientCommon;
 using Soccer;
-using Anima2D;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon;
-using ServerCommon.RoomContents.Arena;
 using ServerCommon.DataTables;
 using ServerCommon.RealTimeArena;
 using ServerCommon.RoomContents.RealTimeArena;
-using ServerCommon.RoomContents.ScoreBattle;
 using ServerCommon.Arena;
 
 public partial class ObjectActionManager : MonoBehaviour

@@ -2,15 +2,9 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using ServerContents;
 using ServerCommon;
 using Soccer;
-using LitJson;
-using ServerDataEnumCommon;
-using ClientCommon;
-using ClientDataContents.StringResource;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ClientDataEnumCommon;
 
 public partial class ObjectActionManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 
 public partial class ObjectActionManager : MonoBehaviour {
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Protocol_set;
-using BattleMatch;
 
 public partial class ObjectActionManager : MonoBehaviour 
 {

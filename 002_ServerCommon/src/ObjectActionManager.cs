@@ -6,7 +6,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 using ServerCommon;
 using ServerCommon.DataTables;
-using SampleClassLibrary;
 
 public partial class ObjectActionManager  : MonoBehaviour
 {

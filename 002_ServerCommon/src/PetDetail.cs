@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
 using System;
-using MiniJSON;
 using Newtonsoft.Json;
 using ServerCommon.DataTables.Pets;
 using ServerCommon.Pets;

@@ -6,12 +6,6 @@ using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
 
-using ServerCommon.Inventories;
-using ServerCommon.EtcCalculator;
-using ServerCommon.Metas;
-using ServerCommon.Quests;
-using ServerCommon.Mailbox;
-using ServerCommon.Shops;
 using ServerCommon.Pets;
 using ServerCommon.Tutorials;
 

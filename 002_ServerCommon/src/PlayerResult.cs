@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArenaDef;
 using ServerCommon.DataTables;
 
 /// <summary>

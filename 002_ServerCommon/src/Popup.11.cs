@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using ServerCommon.ArenaTournament;
 using ServerCommon.DataTables;
 using ServerCommon.GuildConquest;
-using ServerCommon.Shop;
 public partial class Popup : MonoBehaviour
 {
 	// 리얼타임 아레나 포인트 보상 정보

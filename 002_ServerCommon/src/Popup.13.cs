@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ServerCommon.DataTables.Arenatournament;
-using PaymentRefundResult = ServerCommon.PaymentRefundResult;
+using static ServerCommon.DataTables.Arenatournament;
 using ServerCommon.ArenaTournament;
 
 public partial class Popup : MonoBehaviour

@@ -1,4 +1,3 @@
-using Mod;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;

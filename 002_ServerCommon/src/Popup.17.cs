@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using ServerCommon;
 using ServerCommon.Runes;
 using ServerCommon.DataTables;
-using ServerCommon.DataWare;
 using ServerCommon.SpecialDungeon;
 
 public partial class Popup : MonoBehaviour {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using ServerCommon.DataTables;
 using ServerCommon;
-using ServerCommon.Cash;
 using ServerCommon.CashProduct;
 using ServerCommon.Guild;
 using ServerCommon.Pets;

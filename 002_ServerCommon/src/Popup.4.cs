@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
-using SERVERLib;
-using DataTable;
 
 //--------------------;
 // Popup UI in Game;

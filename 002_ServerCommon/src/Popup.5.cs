@@ -11,7 +11,7 @@ using ServerCommon;
 
 using ServerCommon.DataTables;
 
-using NetworkCS;
+using static NetworkCS;
 
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon;
-using GlobalDefine;
 using ServerCommon.WorldArena;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;

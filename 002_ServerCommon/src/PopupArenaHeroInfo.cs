@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UIUnit;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.WorldArena;

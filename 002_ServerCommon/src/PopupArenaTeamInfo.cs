@@ -1,13 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using NSRelation;
-using SampleClassLibrary;
 using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
-using ServerCommon.DataTables.fairy;
 using ServerCommon.WorldArena;
 using Newtonsoft.Json;
 

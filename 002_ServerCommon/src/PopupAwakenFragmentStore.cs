@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.ItemTable;
-using ServerCommon.DataTables.Shop_AwakeningEquip;
+using static ServerCommon.DataTables.ItemTable;
+using static ServerCommon.DataTables.Shop_AwakeningEquip;
 
 /// <summary>
 /// Store popup for awakening fragments: one icon per FragmentShop row, quantities step by the row's

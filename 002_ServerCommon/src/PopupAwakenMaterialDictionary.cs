@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.AwakeningTable;
-using ServerCommon.DataTables.SuperAwakeningTable;
+using static ServerCommon.DataTables.AwakeningTable;
+using static ServerCommon.DataTables.SuperAwakeningTable;
 
 /// <summary>
 /// Lists each owned hero that can awaken or super-awaken with the hero-material costs of its rule

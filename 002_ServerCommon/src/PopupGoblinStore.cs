@@ -7,7 +7,6 @@ using ServerCommon.PersonalVendor;
 using ServerCommon.DataTables;
 using ServerCommon.Runes;
 using ServerCommon.Tutorials;
-using IngameScript;
 
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.GuildConquest;
-using ServerCommon.DataTables.GuildRaidTable;
+using static ServerCommon.DataTables.GuildRaidTable;
 
 /// <summary>
 /// Popup listing the score reward tiers of one difficulty, with claiming of last season's reward;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.GuildConquest;
-using ServerCommon.DataTables.GuildRaidTable;
+using static ServerCommon.DataTables.GuildRaidTable;
 
 /// <summary>
 /// Popup listing every box reward for one grade and difficulty from the box board table.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.GuildConquest;
-using ServerCommon.DataTables.GuildRaidTable;
+using static ServerCommon.DataTables.GuildRaidTable;
 
 /// <summary>
 /// Slot-style roulette that spins the grade's box contents and halts on the server-chosen item,

@@ -3,7 +3,7 @@ using ServerCommon;
 using ServerCommon.GuildConquest;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
-using ServerCommon.DataTables.GuildRaidTable;
+using static ServerCommon.DataTables.GuildRaidTable;
 
 /// <summary>
 /// Shows the received reward with its grade background colour and star sprite.

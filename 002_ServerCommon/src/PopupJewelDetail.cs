@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.Jewels;
 using System;
-using QueryParameters;
 using Newtonsoft.Json;
 using ServerCommon.Enums;
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.Jewels;
 using ServerCommon.DataTables;
-using DefineManager;
 
 public class PopupJewelEquip : MonoBehaviour {
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon;
-using ServerCommon.DataTable_GetOptionalCouponDetailInfoResultParameter;
+using static ServerCommon.DataTable_GetOptionalCouponDetailInfoResultParameter;
 
 /// <summary>
 /// Lets the player pick exactly one equipment reward from a mailbox coupon and sends the choice

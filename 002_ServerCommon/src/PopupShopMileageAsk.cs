@@ -1,7 +1,6 @@
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
-using DefineHelper;
 
 /// <summary>
 /// Confirmation before exchanging mileage for a reward box.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
-using DefineHelper;
 
 /// <summary>
 /// Help popup listing each mileage box, its cost and its possible rewards.

@@ -2,7 +2,6 @@ using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.RenewShop;
-using DefineHelper;
 
 /// <summary>
 /// Shows the outcome of a mileage box exchange.

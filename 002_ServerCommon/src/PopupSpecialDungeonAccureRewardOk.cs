@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ServerCommon.DataTables;
-using SampleClassLibrary;
 using UnityEngine;
 using ServerCommon;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ServerCommon.DataTables;
-using SampleClassLibrary;
 using UnityEngine;
 using ServerCommon;
 

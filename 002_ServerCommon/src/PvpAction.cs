@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.HeroSynastryTable;
+using static ServerCommon.DataTables.HeroSynastryTable;
 using Soccer;
 using UnityEngine;
 

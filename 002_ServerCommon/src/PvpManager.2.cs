@@ -2,47 +2,12 @@ using UnityEngine;
 using System.Collections.Generic;
 using Soccer;
 using ServerCommon;
-using ServerCommon.Packets.Arena.pvp;
-using ServerCommon.Packets.Login;
-using ServerCommon.Packets.Sync.VSArena;
 using ServerCommon.Pets;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.Equipment;
-using ServerCommon.WorldMap;
 using ServerCommon.GuildConquest.GuildWar;
 
 public partial class PvpManager : MonoBehaviour
 {
-	public GameObject LeaderObject = null;
-	
-	public GameObject[] MyTeam;
-	public GameObject[] MyPet;
-	public GameObject[] EnemyTeam;
-	public GameObject[] EnemyPet;
-	
-	public GameObject InGamePanel;
-	public GameObject MatchInfoPanel;
-	
-	public GameObject[] SkillBtns;
-	public GameObject[] SkillNonBtns;
-	
-	public GameObject[] MyState;
-	public GameObject[] EnemyState;
-	
-	public IconLoad[] AwakenPrimarySkillIcon;
-	
-	GameObject NewIcon;
-	
-	Inzaghi MyTeam_Hp;
-	Inzaghi MyTeam_MaxHp;
-	
-	Inzaghi EnemyTeam_Hp;
-	Inzaghi EnemyTeam_MaxHp;
-	
-	float posSpace;
-	float posGuildSpace;
-	float NavRadius;
-	
 	void InitMyTeam()
 	{
 		for(int i=0; i<5; i++)

@@ -5,7 +5,6 @@ using ServerCommon;
 using ServerCommon.WorldArena;
 using ServerCommon.WorldGuildWar;
 using Newtonsoft.Json;
-using UnityEngine.SocialPlatforms;
 
 public partial class PvpManager : MonoBehaviour
 {

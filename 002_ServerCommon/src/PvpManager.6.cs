@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.XPath;
 
-using SampleClassLibrary;
-using SampleClassLibrary.Skill;
 
-using CommonLibrary;
 using UnityEngine;
 
 using System;

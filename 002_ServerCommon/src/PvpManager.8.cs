@@ -3,7 +3,6 @@ using ServerCommon.DataTables;
 using System.Collections.Generic;
 using Soccer;
 using System;
-using CombatInfo;
 using ServerCommon;
 
 public partial class PvpManager : MonoBehaviour

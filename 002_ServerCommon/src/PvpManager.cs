@@ -3,22 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using SampleClassLibrary;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.WorldArena;
 using ServerCommon.GuildConquest.GuildWar;
 using ServerCommon.ArenaTournament;
 
-using Server_PlayerData;
 
 using Soccer;
 
-using LibVelnelinNetwork;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
-using PVPData;
 
 public partial class PvpManager : MonoBehaviour {
 	[HideInInspector]
@@ -142,22 +138,6 @@ public partial class PvpManager : MonoBehaviour {
 	#region Battle Info. Class
 	public GameObject ArenaResultMyInfoObj;
 	public GameObject ArenaResultEnemyInfoObj;
-
-	private class BattleInfoStatisticsStateTeamInfo
-	{
-		public long hp { get; set; }
-		public long totalHp { get; set; }
-		public long targetPvpIdx { get; set; }
-		public short damage { get; set; }
-		public short healAmount { get; set; }
-		public byte win { get; set; }
-	}
-
-	private class StatisticsHeroInfo
-	{
-		public int damage { get; set; }
-		public int heal { get; set; }
-	}
 
 	BattleInfoStatisticsStateTeamInfo StatisticsStateTeamInfo;
 

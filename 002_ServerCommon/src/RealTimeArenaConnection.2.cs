@@ -2,7 +2,6 @@ using UnityEngine;
 using ServerCommon.RealTimeArena;
 using MyServerLibCP4;
 using System;
-using SampleClassLibrary;
 
 /// <summary>
 /// Base for socket-side events that are handed to the connection for later handling; Process does

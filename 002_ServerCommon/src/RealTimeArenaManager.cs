@@ -1,7 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Soccer;
 using ServerCommon;
-using ServerCommon.DataClass;
 using ServerCommon.DataTables;
 using ServerCommon.RealTimeArena;
 using ServerCommon.RealTimeArena.DataClass;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
-using ServerCommon.DataTables.IAPTable;
-using ServerCommon.DataTables.ShopExTable;
-using ServerCommon.Shop;
+using static ServerCommon.DataTables.ShopExTable;
 using ServerCommon.RenewShop;
 
 public partial class RenewalStoreUI : MonoBehaviour

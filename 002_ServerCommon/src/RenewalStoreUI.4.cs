@@ -1,14 +1,9 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.RenewShop;
 using Newtonsoft.Json;
-using ServerHash;
-using Random = UnityEngine.Random;
-using UnityModule;
-using UnityModule.UI;
 using ServerCommon.Pets;
 using ServerCommon.Tutorials;
 

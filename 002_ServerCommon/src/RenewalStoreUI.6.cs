@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SimpleJSON;
 using ServerCommon;
 using Newtonsoft.Json;
 using UnityEngine;

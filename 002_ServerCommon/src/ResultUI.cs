@@ -9,7 +9,6 @@ using ServerCommon.DefenseWorld;
 using ServerCommon.GuildConquest;
 using ServerCommon.VortexDungeon;
 using ServerCommon.SpecialDungeon;
-using ServerCommon.Quests;
 using ServerCommon.Pets;
 using Newtonsoft.Json;
 

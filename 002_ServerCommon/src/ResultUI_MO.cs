@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ServerCommon.RoomContents.BossRaid.DataClass;
-using ServerCommon.RoomContents.NCombat.DataClass;
 using ServerCommon.RoomContents.BossRaid.Flow;
 using ServerCommon.Enums;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using ServerCommon;
-using ServerCommon.DataTables.ShopExTable;
+using static ServerCommon.DataTables.ShopExTable;
 
 /// <summary>
 /// Holds one banner's data. GetStoreBannerInfo returns null until SetStoreBannerInfo runs.

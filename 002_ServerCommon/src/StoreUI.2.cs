@@ -1,14 +1,9 @@
 using UnityEngine;
-using UnityEngine.Events;
 using System;
 using System.Linq;
 using ServerCommon;
 using ServerCommon.CashProduct;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.TownInfo;
-using ServerCommon.DataTables.MultiUpgradeInfo;
-using ServerCommon.DataTables.RuneInfo;
-using ServerCommon.DataTables.TrainingInfo;
 
 /* 특별상품에 대한 UI 관리 스크립트.
  * Resource -> 골드, 루비, 보석 상점, 
@@ -18,20 +13,6 @@ using ServerCommon.DataTables.TrainingInfo;
 */
 public partial class StoreUI : MonoBehaviour
 {
-	/// <summary>
-	/// The values follow the order of the hatchling colour codes carried in reward v1, with NONE as
-	/// 0.
-	/// </summary>
-	enum eHatzlingHeroIdxType
-	{
-		NONE,
-		RED,
-		GREEN,
-		BLUE,
-		SILVER,
-		GOLD,
-	}
-
 	/// <summary>
 	/// Fills one special product panel by its product type. Every case ends the same way: buy or
 	/// sold-out button, bought count over maximum, and a help button that shows the table

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.Enums;
 using ServerCommon.DataTables;
-using ServerCommon.Communications;
 using ServerCommon.CashProduct;
 using ServerCommon.Tutorials;
 

@@ -4,13 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerCommon;
 using ServerCommon.Tutorials;
-using ServerCommon.DataTables.GeneralVariables;
-using ServerCommon.ArenaDesc;
 using ServerCommon.DataTables;
-using ServerCommon.PartyTrackingDefinition;
-using ServerCommon.DataTables.GeneralGameShopTable;
-using ServerCommon.DataTables.GeneralHeroTable;
-using JsonFx.Json;
+using static ServerCommon.DataTables.GeneralGameShopTable;
 
 public partial class StoreUI : MonoBehaviour {
 

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.CashProduct;
 using ServerCommon.DataTables;
-using ServerCommon.DataTables.IntegratedGuarrilaEventTable;
-using ServerCommon.DataTables.IntegratedGuarrilaEventTable.IGE_GuarrilaEventTableList;
 
 public partial class StoreUI : MonoBehaviour {
 	[HideInInspector]

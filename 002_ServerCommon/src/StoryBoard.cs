@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ServerCommon.DataTables;
-using ServerCommon.Capabilities;
 using ServerCommon.Tutorials;
 using System.Linq;
 using Newtonsoft.Json;

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Condition;
-using ServerCommon.StatEnums;
 using Newtonsoft.Json;
-using SampleClassLibrary;
 using ServerCommon.Enums;
 
 /// <summary>

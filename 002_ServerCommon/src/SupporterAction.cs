@@ -11,7 +11,6 @@ using Object = UnityEngine.Object;
 using Random = System.Random;
 
 using System.Runtime.InteropServices;
-using ALVIMEX.TTTT;
 using ServerCommon.RoomContents;
 
 public struct Hit_ID_SaveCalss

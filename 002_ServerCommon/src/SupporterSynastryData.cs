@@ -1,6 +1,5 @@
 using UnityEngine;
 using ServerCommon.DataTables;
-using ClassCreatePacket;
 
 /// <summary>
 /// Supporter-side data. Unlike leader and monster, it has no damage entry point, so it only reports

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ServerCommon.DataTables;
-using ClassCreatePacket;
 
 /// <summary>
 /// Shared matchup math. CheckSynastry must run before GetDamage or GetAddDamage, because it loads

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ServerCommon;
-using ServerCommon.DataTables.HeroSynastryTable;
+using static ServerCommon.DataTables.HeroSynastryTable;
 
 public class SynastryListItem : MonoBehaviour 
 {

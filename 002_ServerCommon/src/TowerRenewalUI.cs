@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 using ServerCommon;
-using ServerCommon.LobbyEntry;
 using ServerCommon.TowerRush;
 using ServerCommon.DataTables;
 using ServerCommon.Tutorials;

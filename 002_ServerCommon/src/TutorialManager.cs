@@ -5,7 +5,6 @@ using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.Tutorials;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class TutorialManager : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.LobbyEntry;
 using UnityEngine;
 
 /// <summary>

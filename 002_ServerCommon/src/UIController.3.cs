@@ -1,24 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SPOTCommon;
-using SPOTCommon.Config;
-using SPOTCommon.Config.Table.Game;
-using SPOTCommon.Config.Table.Game.Equip;
-using SPOTCommon.Config.Table.Game.Hero;
-using SPOTCommon.Config.Table.Game.Item;
-using SPOTCommon.Config.Table.Game.Stat;
-using SPOTCommon.Config.UserConfigObject;
 using ServerCommon;
-using SimpleFramework.Http.Ex;
 using ServerCommon.Guild;
 using ServerCommon.Pets;
-using ServerCommon.SecromJson;
-using OTCNotiType = OTCNotification.NotificationType;
-using DG.Tweening;
-using ServerCommon.GuildWar;
-using SPOTCommon.Config.Table.Game.Defense;
-using SPOTCommon.Config.Table.Game.NGQuest;
 using Newtonsoft.Json;
 using System.Linq;
 

@@ -7,10 +7,6 @@ using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.Jewels;
 using ServerCommon.Costume;
-using ServerCommon.DataTables.WorldMaps;
-using ServerCommon.DataTables.Rune;
-using ServerCommon.DataTables.Quests;
-using ServerCommon.DataTables.Skill3s;
 
 // 아마 처음부터 마지막까지 UI관련해서는 이 클래스에서 제어
 // UIController와 ManagerCS(객체 이름 : Manager) OK, -> 두 개의 클래스에 UI관련 함수가 섞여 있고,

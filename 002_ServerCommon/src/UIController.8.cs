@@ -8,7 +8,6 @@ using ServerCommon.DataTables;
 using ServerCommon.Guild;
 using ServerCommon.GuildConquest;
 using ServerCommon.Pets;
-using Shared;
 using UnityEngine;
 
 public partial class UIController : MonoBehaviour

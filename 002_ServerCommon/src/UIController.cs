@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.Shop;
 using ServerCommon.DataTables;
-using ServerCommon.PacketOfCS;
 
 using System;
 using ServerCommon.HeroAcensions;
@@ -209,15 +207,6 @@ public partial class UIController : MonoBehaviour
     public GameObject ChatModule;
 
     #region 길드 타워
-    public class GuildTowerUIMoveInfo
-    {
-        public UIState MoveUIState;
-        /// <summary>
-        /// -1 means no section or map is chosen for the guild tower move.
-        /// </summary>
-        public int SectionIdx = -1;
-        public int MapIdx = -1;
-    }
     public GuildTowerUIMoveInfo GuildTowerUIMoveData = new GuildTowerUIMoveInfo();
     #endregion
 

@@ -1,13 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ServerCommon.PacketBody;
 using ServerCommon.DataTables;
 using ServerCommon;
-using ServerCommon.Multiserver;
-using ServerCommon.Log;
-using CommonDefinition.Log;
-using ServerCommon.Events;
 
 /// <summary>
 /// Lobby for the vortex dungeon mode: dungeon list, difficulty picker, monsters, eligible heroes

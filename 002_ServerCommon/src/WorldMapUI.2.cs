@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartLocalization;
 
 public partial class WorldMapUI : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
 
-using SSUIEffect;
 
 public partial class WorldMapUI : MonoBehaviour
 {

@@ -4,12 +4,6 @@ public enum GuildRaidType
     BOSS    = 1,    // 보스가 나타났을 때 공략    
 }
 
-public enum GuildRaidUIMainState
-{
-    NONE = 0,
-    Default = 1,
-    Boss = 2,
-}
 
 enum GuildRaidUIState
 {

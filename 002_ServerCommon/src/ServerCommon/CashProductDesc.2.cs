@@ -1,5 +1,4 @@
 using UnityEngine;
-using ServerCommon.Spin;
 
 namespace ServerCommon
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ServerCommon;
-using ServerCommon.Heroes;
 
 namespace ServerCommon
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LightJson;
 using ServerCommon.Runes;
 using ServerCommon.TowerRush;
 using ServerCommon.Guild;

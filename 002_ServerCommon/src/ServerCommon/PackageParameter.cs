@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Network.Data.Packet;
-using ServerCommon.Items;
 using ServerCommon.Runes;
 
 namespace ServerCommon

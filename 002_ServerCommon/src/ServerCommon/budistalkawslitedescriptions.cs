@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 using System;
-using LightJson;
-using LightJson.Serialization;
 using ServerCommon;
 
 namespace ServerCommon

@@ -1,5 +1,4 @@
 using ServerCommon.RoomContents;
-using ServerCommon.StandAloneProductSubset;
 using ServerCommon.CashProduct;
 
 

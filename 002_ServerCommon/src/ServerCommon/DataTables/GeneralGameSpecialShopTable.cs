@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Items;
 
 #endregion
 

@@ -3,7 +3,6 @@
 using UnityEngine;
 
 #endif
-using pk;
 
 
 namespace ServerCommon.DataTables

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using GameDataEditor;
 using System.Security.Cryptography;
 
 namespace ServerCommon.DataTables

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CSTable;
 using System.Security.Cryptography;
-using Assets.__SS_Scripts.Util;
 
 namespace ServerCommon.DataTables
 {

@@ -3,7 +3,6 @@ using System;
 
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Items;
 #endregion
 
 namespace ServerCommon.DataTables

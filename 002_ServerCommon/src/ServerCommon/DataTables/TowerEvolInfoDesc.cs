@@ -2,7 +2,6 @@
 
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Items;
 #endregion
 
 namespace ServerCommon.DataTables

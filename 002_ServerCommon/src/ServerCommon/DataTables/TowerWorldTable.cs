@@ -4,7 +4,6 @@ using System.Linq;
 
 using ServerCommon;
 using ServerCommon.DataTables;
-using ServerCommon.Items;
 #endregion
 
 namespace ServerCommon.DataTables

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ServerCommon.Monster;
 using ServerCommon;
 
 namespace ServerCommon.DefenseWorld

@@ -1,4 +1,3 @@
-using ServerCommon.Et.Cash;
 
 namespace ServerCommon.GrowthCashPackage
 {

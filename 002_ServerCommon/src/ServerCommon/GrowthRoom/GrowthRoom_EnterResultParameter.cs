@@ -1,4 +1,3 @@
-using ServerCommon.Contents;
 using System.Collections.Generic;
 
 namespace ServerCommon.GrowthRoom

@@ -1,5 +1,3 @@
-using ServerCommon.Contents;
-using ServerCommon.Ufo;
 
 namespace ServerCommon.Guild
 {

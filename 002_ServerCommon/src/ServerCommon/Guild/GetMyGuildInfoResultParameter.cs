@@ -1,4 +1,3 @@
-using ServerCommon.Contents;
 using System;
 using System.Collections.Generic;
 using System.Linq;

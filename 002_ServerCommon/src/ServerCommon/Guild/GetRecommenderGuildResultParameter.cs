@@ -1,5 +1,3 @@
-using ServerCommon.Contents;
-using ServerCommon.Ufo;
 using System.Collections.Generic;
 
 namespace ServerCommon.Guild

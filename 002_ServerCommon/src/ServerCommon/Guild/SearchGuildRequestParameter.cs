@@ -1,4 +1,3 @@
-using ServerCommon.Contents;
 
 namespace ServerCommon.Guild
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ServerCommon.GuildRaids;
 
 
 namespace ServerCommon.GuildConquest

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.RealTimeArena.DataClass;
 using Newtonsoft.Json;
-using SampleClassLibrary;
 
 namespace ServerCommon.RealTimeArena
 {

@@ -1,4 +1,3 @@
-using ServerCommon.DatabaseContents;
 
 namespace ServerCommon.Tutorials
 {

@@ -1,19 +1,10 @@
-using GameServerLib.Interface;
 using System.Collections.Generic;
 
-using GameMessageLib;
-using SampleLogLib;
-using Utility;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid.InGameProtocol;
 using ServerCommon.RoomContents.BossRaid;
-using ServerCommon.RoomContents.BossRaid.Maps;
-using ServerCommon.RoomContents.BossRaid.Object;
 
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;
-using ServerCommon.RoomContents.BossRaid.Pushes;
-using GameServerLib.Contents;
-using Utility.Custom;
 using ServerCommon;
 
 namespace ServerCommon.RoomContents.BossRaid
