@@ -11,10 +11,10 @@ namespace ServerCommon.CodeUtils
         // server instance_start_time.txt 의 시간과 비슷한 때로 잡는다
         public static void MakeExpireDateTime(DateTime now, int gapseconds, int hour, DayOfWeek dayofweek, ref DateTime dailyexpiretime, ref DateTime weeklyexpiretime)
         {
-            // Offset from Monday, counted on the local clock rather than on now. Example: on
-            // Wednesday (3) this is 2, so weekfirstday is Monday at 00:00.
-            int dotw = (int)DateTime.Now.DayOfWeek - 1;
-            DateTime weekfirstday = DateTime.Today.AddDays( -1 * dotw );
+            // Offset of now from Monday. Example: on Wednesday (3) this is 2, so weekfirstday is
+            // Monday at 00:00.
+            int dotw = (int)now.DayOfWeek - 1;
+            DateTime weekfirstday = now.Date.AddDays( -1 * dotw );
 
             // 이번주 dayofweek hour 시	
             DateTime thisweekonhour = weekfirstday.AddDays((int)dayofweek - 1).AddHours(hour);
@@ -31,7 +31,7 @@ namespace ServerCommon.CodeUtils
 
             // The daily reset follows the same three cases: already passed, too close, or later
             // today.
-            DateTime todayonhour = DateTime.Today.AddHours(hour);
+            DateTime todayonhour = now.Date.AddHours(hour);
             if (todayonhour <= now )
             {
                 dailyexpiretime = todayonhour.AddDays(1);
@@ -50,7 +50,7 @@ namespace ServerCommon.CodeUtils
         /// </summary>
         public static void MakeExpireNextMonth(DateTime now, int gapseconds, ref DateTime monthlyexpiretime)
         {
-            DateTime today = DateTime.Today;
+            DateTime today = now.Date;
 
             // Goes back to day 1, then forward one month, giving 00:00 on the 1st of next month.
             // Example: March 17 minus 16 days is March 1, plus one month is April 1.
