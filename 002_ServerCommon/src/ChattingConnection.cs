@@ -13,103 +13,103 @@ using Newtonsoft.Json;
 
 public interface IChattingConnectionReceiver {
 	// 접속 성공시
-	System.Collections.IEnumerator LoginChattingsResult(int retcode, ServerCommon.Chattings.LoginChattingsResultParameter resultdata);
+	void LoginChattingsResult(int retcode, ServerCommon.Chattings.LoginChattingsResultParameter resultdata);
 	// 접속 종료시
-	System.Collections.IEnumerator notifyDisconnected();
+	void notifyDisconnected();
 	
 	// 채팅 메시지 공지
-	System.Collections.IEnumerator ChatMsgNotification(ServerCommon.Chattings.ChatMsgNotificationParameter param);
+	void ChatMsgNotification(ServerCommon.Chattings.ChatMsgNotificationParameter param);
 	// 영웅뽑기 정보 공지
-	System.Collections.IEnumerator PickHeroNotification(ServerCommon.Chattings.PickHeroNotificationParameter param);
+	void PickHeroNotification(ServerCommon.Chattings.PickHeroNotificationParameter param);
 
 	// 영웅강화 정보 공지
-	System.Collections.IEnumerator FusionHeroNotification(ServerCommon.Chattings.FusionHeroNotificationParameter param);
+	void FusionHeroNotification(ServerCommon.Chattings.FusionHeroNotificationParameter param);
 
 	// 공개 메시지 공지
-	System.Collections.IEnumerator PublicMsgNotification(ServerCommon.Chattings.PublicMsgNotificationParameter param);
+	void PublicMsgNotification(ServerCommon.Chattings.PublicMsgNotificationParameter param);
 
 	// 중요 메시지 공지
-	System.Collections.IEnumerator ImportantMsgNotification(ServerCommon.Chattings.NoticeMsgNotificationParameter param);
+	void ImportantMsgNotification(ServerCommon.Chattings.NoticeMsgNotificationParameter param);
 
 	// 영웅가챠 정보 공지
-	System.Collections.IEnumerator GetHeroByAdtRewardNotification(ServerCommon.Chattings.GetHeroByAdtRewardNotificationParameter param);
+	void GetHeroByAdtRewardNotification(ServerCommon.Chattings.GetHeroByAdtRewardNotificationParameter param);
 
 	// 영웅탑 정보 공지
-	System.Collections.IEnumerator GetHeroByTowerHeroNotification(ServerCommon.Chattings.GetHeroByTowerHeroNotificationParameter param);
+	void GetHeroByTowerHeroNotification(ServerCommon.Chattings.GetHeroByTowerHeroNotificationParameter param);
 
 	// 쿠폰으로 영웅얻기 정보 공지
-	System.Collections.IEnumerator GetHeroByCouponNotification(ServerCommon.Chattings.GetHeroByCouponNotificationParameter param);
+	void GetHeroByCouponNotification(ServerCommon.Chattings.GetHeroByCouponNotificationParameter param);
 
 	// 쿠폰으로 장비얻기 정보 공지
-	System.Collections.IEnumerator GetEquipByCouponNotification(ServerCommon.Chattings.GetEquipByCouponNotificationParameter param);
+	void GetEquipByCouponNotification(ServerCommon.Chattings.GetEquipByCouponNotificationParameter param);
 
 	// 장비제작으로 장비얻기 정보 공지
-	System.Collections.IEnumerator GetEquipByCraftingNotification(ServerCommon.Chattings.GetEquipByCraftingNotificationParameter param);
+	void GetEquipByCraftingNotification(ServerCommon.Chattings.GetEquipByCraftingNotificationParameter param);
 
 	// 장비뽑기 정보 공지
-	System.Collections.IEnumerator PickEquipNotification(ServerCommon.Chattings.PickEquipNotificationParameter param);
+	void PickEquipNotification(ServerCommon.Chattings.PickEquipNotificationParameter param);
 
 	// 영웅랜덤레벨업 정보 공지
-	System.Collections.IEnumerator HeroRandomLevelUpNotification(ServerCommon.Chattings.HeroRandomLevelUpNotificationParameter param);
+	void HeroRandomLevelUpNotification(ServerCommon.Chattings.HeroRandomLevelUpNotificationParameter param);
 
 	// 채팅채널변경 응답
-	System.Collections.IEnumerator ChangeChatChannelResult(int retcode, ServerCommon.Chattings.ChangeChatChannelResultParameter resultdata);
+	void ChangeChatChannelResult(int retcode, ServerCommon.Chattings.ChangeChatChannelResultParameter resultdata);
 
 	// 길드채팅
-	System.Collections.IEnumerator GuildChatMsgNotification(ServerCommon.Chattings.GuildChatMsgNotificationParameter param);
+	void GuildChatMsgNotification(ServerCommon.Chattings.GuildChatMsgNotificationParameter param);
 
 	// 길드채팅채널입장
-	System.Collections.IEnumerator EnterGuildChatChannelResult(int retcode, ServerCommon.Chattings.EnterGuildChatChannelResultParameter resultdata);
+	void EnterGuildChatChannelResult(int retcode, ServerCommon.Chattings.EnterGuildChatChannelResultParameter resultdata);
 
 	// 길드채팅채널퇴장
-	System.Collections.IEnumerator LeaveGuildChatChannelResult(int retcode, ServerCommon.Chattings.LeaveGuildChatChannelResultParameter resultdata);
+	void LeaveGuildChatChannelResult(int retcode, ServerCommon.Chattings.LeaveGuildChatChannelResultParameter resultdata);
 
 	// 길드레이드 시작 공지
-	System.Collections.IEnumerator StartGuildRaidCombatNormalNotification(ServerCommon.Chattings.StartGuildRaidCombatNormalNotificationParameter resultdata);
+	void StartGuildRaidCombatNormalNotification(ServerCommon.Chattings.StartGuildRaidCombatNormalNotificationParameter resultdata);
 	// 길드레이드 클리어시 공지
-	System.Collections.IEnumerator ClearGuildRaidCombatNormalNotification(ServerCommon.Chattings.ClearGuildRaidCombatNormalNotificationParameter resultdata);
+	void ClearGuildRaidCombatNormalNotification(ServerCommon.Chattings.ClearGuildRaidCombatNormalNotificationParameter resultdata);
 	// 길드레이드 실패시 공지
-	System.Collections.IEnumerator FailGuildRaidCombatNormalNotification(ServerCommon.Chattings.FailGuildRaidCombatNormalNotificationParameter resultdata);
+	void FailGuildRaidCombatNormalNotification(ServerCommon.Chattings.FailGuildRaidCombatNormalNotificationParameter resultdata);
 	// 길드레이드 보스 조우 공지
-	System.Collections.IEnumerator StartGuildRaidCombatBossNotification(ServerCommon.Chattings.StartGuildRaidCombatBossNotificationParameter resultdata);
+	void StartGuildRaidCombatBossNotification(ServerCommon.Chattings.StartGuildRaidCombatBossNotificationParameter resultdata);
 	// 길드레이드 보스 결과시 공지
-	System.Collections.IEnumerator EndGuildRaidCombatBossNotification(ServerCommon.Chattings.EndGuildRaidCombatBossNotificationParameter resultdata);
+	void EndGuildRaidCombatBossNotification(ServerCommon.Chattings.EndGuildRaidCombatBossNotificationParameter resultdata);
 
 	// 길드대화공지
-	System.Collections.IEnumerator GuildPublicMSGNotification(ServerCommon.Chattings.GuildPublicMSGNotificationParameter resultdata);
+	void GuildPublicMSGNotification(ServerCommon.Chattings.GuildPublicMSGNotificationParameter resultdata);
 
 	// 길드보물찾기 진행중 대화
-	System.Collections.IEnumerator GuildTreasureHunterChatMsgNotification(ServerCommon.Chattings.GuildTreasureHunterChatMsgNotificationParameter resultdata);
+	void GuildTreasureHunterChatMsgNotification(ServerCommon.Chattings.GuildTreasureHunterChatMsgNotificationParameter resultdata);
 	
 	// 영웅깨우기공지
-	System.Collections.IEnumerator GetHeroByHeroAwakeningNotification(ServerCommon.Chattings.GetHeroByHeroAwakeningNotificationParameter resultdata);
+	void GetHeroByHeroAwakeningNotification(ServerCommon.Chattings.GetHeroByHeroAwakeningNotificationParameter resultdata);
 	
 	// 루비로 영웅진화 공지
-	System.Collections.IEnumerator RubyFusionHeroNotification(ServerCommon.Chattings.RubyFusionHeroNotificationParameter resultdata);
+	void RubyFusionHeroNotification(ServerCommon.Chattings.RubyFusionHeroNotificationParameter resultdata);
 	
 	// 운명의주사위(이벤트) 공지
-	System.Collections.IEnumerator GetCouponByLuckydiceNotification(ServerCommon.Chattings.Chat_BroadCastGetCouponByLuckyDiceNotificationParameter resultdata);
+	void GetCouponByLuckydiceNotification(ServerCommon.Chattings.Chat_BroadCastGetCouponByLuckyDiceNotificationParameter resultdata);
 	
 	// 보스레이드 방공지
-	System.Collections.IEnumerator GetBroadCastBossRaidRoomShoutNotification(ServerCommon.Chattings.BroadCastBossRaidRoomShoutNotificationParameter resultdata);
+	void GetBroadCastBossRaidRoomShoutNotification(ServerCommon.Chattings.BroadCastBossRaidRoomShoutNotificationParameter resultdata);
 	
 	// 보스레이드 상점 공지
-	System.Collections.IEnumerator GetHeroByBossRaidStoreNotification(ServerCommon.Chattings.BroadCastBossRaidShopPickHeroNotificationParameter resultdata);
+	void GetHeroByBossRaidStoreNotification(ServerCommon.Chattings.BroadCastBossRaidShopPickHeroNotificationParameter resultdata);
 	
 	// 펫 뽑기 정보 공지
-	System.Collections.IEnumerator PickPetNotification(ServerCommon.Chattings.PickPetNotificationParameter param);
+	void PickPetNotification(ServerCommon.Chattings.PickPetNotificationParameter param);
 	
 	// 펫 가챠 정보 공지
-	System.Collections.IEnumerator GetPetByAdtRewardNotification(ServerCommon.Chattings.GetPetByAdtRewardNotificationParameter param);
+	void GetPetByAdtRewardNotification(ServerCommon.Chattings.GetPetByAdtRewardNotificationParameter param);
 
 	// 펫 강화 정보 공지
-	System.Collections.IEnumerator FusionPetNotification(ServerCommon.Chattings.FusionPetNotificationParameter param);
+	void FusionPetNotification(ServerCommon.Chattings.FusionPetNotificationParameter param);
 
 	// 츠려로 영웅초월 공지
-	System.Collections.IEnumerator GetHeroByHeroSuperAwakeningNotification(ServerCommon.Chattings.GetHeroByHeroSuperAwakeningNotificationParameter param);
+	void GetHeroByHeroSuperAwakeningNotification(ServerCommon.Chattings.GetHeroByHeroSuperAwakeningNotificationParameter param);
 	
 	// 리스토프 월드 결과
-	System.Collections.IEnumerator ChangeChatWorldResult(int retcode, ServerCommon.Chattings.ChangeChatWorldResultParameter resultdata);
+	void ChangeChatWorldResult(int retcode, ServerCommon.Chattings.ChangeChatWorldResultParameter resultdata);
 }
 
 public class ChattingConnection : MonoBehaviour, INetworkReceiver {
