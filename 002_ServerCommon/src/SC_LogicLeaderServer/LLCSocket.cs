@@ -68,6 +68,9 @@ namespace SC_LogicLeaderServer
             {
                 while (true)
                 {
+                    // A length field cut by the read waits whole for the next read.
+                    if (this.leftBuffer.PacketLen - this.leftBuffer.Position < 4)
+                        break;
                     // Reading the size moves Position past the 4-byte length field.
                     int packetsize = this.leftBuffer.ReadInt();
                     // too short
