@@ -11,6 +11,7 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message, Object context) { Console.WriteLine(message); }
+        public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
     }

@@ -1,8 +1,197 @@
-// Stand-in for the engine's UnityEngine.Object: the base of every engine object, with its name.
+// Stand-in for the engine's UnityEngine.Object: the base of every engine object (name, lifetime, copies).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
 namespace UnityEngine
 {
     public class Object
     {
-        public string name { get; set; }
+        static int s_NextId;
+        int m_InstanceID = ++s_NextId;
+        string m_Name = "";
+        internal bool m_Destroyed;
+
+        public virtual string name
+        {
+            get { return m_Name; }
+            set { m_Name = value ?? ""; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() { return m_InstanceID; }
+
+        internal bool IsAlive { get { return !m_Destroyed; } }
+
+        // A destroyed object compares equal to null, as in the engine.
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object exists) { return !IsNull(exists); }
+        public override bool Equals(object other) { return other is Object ? this == (Object)other : (other == null && m_Destroyed); }
+        public override int GetHashCode() { return m_InstanceID; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+        // ---- destroying ----
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            FrameLoop.QueueDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            FrameLoop.DestroyNow(obj);
+        }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+        }
+
+        // ---- finding ----
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject go in FrameLoop.AllGameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) return go;
+                foreach (Component c in go.m_Components)
+                    if (type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in FrameLoop.AllGameObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (Component c in go.m_Components)
+                    if (type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            Object[] all = FindObjectsOfType(typeof(T));
+            T[] result = new T[all.Length];
+            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
+            return result;
+        }
+
+        // ---- copying ----
+        public static Object Instantiate(Object original) { return CloneObject(original, null, false, Vector3.zero, Quaternion.identity); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return CloneObject(original, null, true, position, rotation); }
+        public static Object Instantiate(Object original, Transform parent) { return CloneObject(original, parent, false, Vector3.zero, Quaternion.identity); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return CloneObject(original, parent, true, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+
+        static Object CloneObject(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
+            if (srcGo == null)
+            {
+                Object copy = (Object)original.MemberwiseClone();
+                copy.m_InstanceID = ++s_NextId;
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject clone = CloneHierarchy(srcGo, map);
+            clone.name = srcGo.name + "(Clone)";
+            foreach (Object o in map.Values) RemapReferences(o, map);
+            if (parent != null) clone.transform.SetParent(parent, false);
+            if (placed) { clone.transform.position = position; clone.transform.rotation = rotation; }
+            // the copy joins the scene: its behaviours wake where it is active
+            FrameLoop.Activate(clone);
+            return original is GameObject ? (Object)clone : map[original];
+        }
+
+        static GameObject CloneHierarchy(GameObject src, Dictionary<Object, Object> map)
+        {
+            GameObject go = new GameObject(src.name, src.m_ActiveSelf, true);
+            go.tag = src.tag;
+            go.layer = src.layer;
+            map[src] = go;
+            map[src.transform] = go.transform;
+            Transform t = go.transform, st = src.transform;
+            t.localPosition = st.localPosition;
+            t.localRotation = st.localRotation;
+            t.localScale = st.localScale;
+            foreach (Component c in src.m_Components)
+            {
+                if (c is Transform) continue;
+                Component cc = (Component)c.MemberwiseClone();
+                cc.m_InstanceID = ++s_NextId;
+                cc.ResetForCopy(go);
+                go.m_Components.Add(cc);
+                map[c] = cc;
+            }
+            foreach (Transform child in st.m_Children)
+            {
+                GameObject cgo = CloneHierarchy(child.gameObject, map);
+                cgo.transform.SetParentRaw(t);
+            }
+            return go;
+        }
+
+        static void RemapReferences(Object o, Dictionary<Object, Object> map)
+        {
+            if (o is GameObject || o is Transform) return;
+            for (Type type = o.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+            {
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        Object v = f.GetValue(o) as Object;
+                        Object nv;
+                        if (!ReferenceEquals(v, null) && map.TryGetValue(v, out nv)) f.SetValue(o, nv);
+                    }
+                    else if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+                    {
+                        Array arr = f.GetValue(o) as Array;
+                        if (arr == null) continue;
+                        Array copy = (Array)arr.Clone();
+                        for (int i = 0; i < copy.Length; i++)
+                        {
+                            Object v = copy.GetValue(i) as Object;
+                            Object nv;
+                            if (!ReferenceEquals(v, null) && map.TryGetValue(v, out nv)) copy.SetValue(nv, i);
+                        }
+                        f.SetValue(o, copy);
+                    }
+                }
+            }
+        }
+    }
+
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
     }
 }
