@@ -1,0 +1,109 @@
+// Stand-in for NGUI's UIButton: a clickable widget whose onClick list runs when it is clicked while enabled;
+// its state (normal or disabled) shows in its target widget's colour and sprite.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+	// The button whose onClick list is running.
+	public static UIButton current;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	// The object whose widget shows the button's state (this object when not set).
+	public GameObject tweenTarget;
+
+	Color mDefaultColor = Color.white;
+	Color mDisabledColor = Color.grey;
+	Color mHover = Color.white;
+	Color mPressed = Color.white;
+	string mNormalSprite;
+	bool mIsEnabled = true;
+	bool mInitDone;
+	UIWidget mWidget;
+
+	public Color defaultColor
+	{
+		get { Init(); return mDefaultColor; }
+		set { Init(); mDefaultColor = value; ShowState(); }
+	}
+
+	public Color disabledColor
+	{
+		get { Init(); return mDisabledColor; }
+		set { Init(); mDisabledColor = value; ShowState(); }
+	}
+
+	public Color hover
+	{
+		get { return mHover; }
+		set { mHover = value; }
+	}
+
+	public Color pressed
+	{
+		get { return mPressed; }
+		set { mPressed = value; }
+	}
+
+	public string normalSprite
+	{
+		get { Init(); return mNormalSprite; }
+		set { Init(); mNormalSprite = value; ShowState(); }
+	}
+
+	public bool isEnabled
+	{
+		get { return enabled && mIsEnabled; }
+		set
+		{
+			Init();
+			mIsEnabled = value;
+			ShowState();
+		}
+	}
+
+	void Awake()
+	{
+		Init();
+	}
+
+	// The widget's colour and sprite at the start are the normal state's.
+	void Init()
+	{
+		if (mInitDone) return;
+		mInitDone = true;
+		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
+		mWidget = target.GetComponent<UIWidget>();
+		if (mWidget != null)
+		{
+			mDefaultColor = mWidget.color;
+			UISprite sprite = mWidget as UISprite;
+			if (sprite != null) mNormalSprite = sprite.spriteName;
+		}
+	}
+
+	void ShowState()
+	{
+		if (mWidget == null) return;
+		mWidget.color = mIsEnabled ? mDefaultColor : mDisabledColor;
+		UISprite sprite = mWidget as UISprite;
+		if (sprite != null && mIsEnabled && !string.IsNullOrEmpty(mNormalSprite)) sprite.spriteName = mNormalSprite;
+	}
+
+	// The click message (sent by the input or by SendMessage("OnClick")).
+	void OnClick()
+	{
+		if (!isEnabled) return;
+		UIButton previous = current;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onClick);
+		}
+		finally
+		{
+			current = previous;
+		}
+	}
+}
