@@ -164,7 +164,7 @@ public class PopupShopPick : MonoBehaviour {
 			}
 			
 
-			GameObject iconStore = TelvaRa.Resource.Resmanager.Load("UI/Icon/New_IconStore", "prefab") as GameObject;
+			GameObject iconStore = Resmanager.Load("UI/Icon/New_IconStore", "prefab") as GameObject;
 			
 			EquipItemAbility _item = null;
 			

@@ -126,7 +126,7 @@ public class PopupShopResultHero10 : MonoBehaviour {
 		{
 			if(tIconStoreResultHero10Grade3 == null)
 			{
-				tIconStoreResultHero10Grade3 = TelvaRa.Resource.Resmanager.Load("UI/Icon/IconStoreResultHero10Grade3", "prefab") as GameObject;
+				tIconStoreResultHero10Grade3 = Resmanager.Load("UI/Icon/IconStoreResultHero10Grade3", "prefab") as GameObject;
 			}
 			
 			if(_trans.childCount == 0)
@@ -138,7 +138,7 @@ public class PopupShopResultHero10 : MonoBehaviour {
 		{
 			if(tIconStoreResultHero10Grade4 == null)
 			{
-				tIconStoreResultHero10Grade4 = TelvaRa.Resource.Resmanager.Load("UI/Icon/IconStoreResultHero10Grade4", "prefab") as GameObject;
+				tIconStoreResultHero10Grade4 = Resmanager.Load("UI/Icon/IconStoreResultHero10Grade4", "prefab") as GameObject;
 			}
 			
 			if(_trans.childCount == 0)
@@ -150,7 +150,7 @@ public class PopupShopResultHero10 : MonoBehaviour {
 		{
 			if(tIconStoreResultHero10Grade5 == null)
 			{
-				tIconStoreResultHero10Grade5 = TelvaRa.Resource.Resmanager.Load("UI/Icon/IconStoreResultHero10Grade5", "prefab") as GameObject;
+				tIconStoreResultHero10Grade5 = Resmanager.Load("UI/Icon/IconStoreResultHero10Grade5", "prefab") as GameObject;
 			}
 			
 			if(_trans.childCount == 0)
@@ -162,7 +162,7 @@ public class PopupShopResultHero10 : MonoBehaviour {
 		{
 			if(tIconStoreResultHero10Grade6 == null)
 			{
-				tIconStoreResultHero10Grade6 = TelvaRa.Resource.Resmanager.Load("UI/Icon/IconStoreResultHero10Grade6", "prefab") as GameObject;
+				tIconStoreResultHero10Grade6 = Resmanager.Load("UI/Icon/IconStoreResultHero10Grade6", "prefab") as GameObject;
 			}
 			
 			if(_trans.childCount == 0)
