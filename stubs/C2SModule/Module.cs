@@ -1,8 +1,9 @@
 // Stand-in for the publisher's C2SModule SDK: its start, the callback it answers through, and the
 // guest sign-in. Sign-in and billing are not rebuilt: answers are queued and handed to the
-// callback later (Dispatch), as the SDK answers after the call has returned.
+// callback on the next frame by the SDK's own object (CallbackReceiver), after the call has returned.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace C2SModule
 {
@@ -10,6 +11,7 @@ namespace C2SModule
     {
         private static Action<Api, Parameter, Error> callback;
         private static readonly Queue<Action> pending = new Queue<Action>();
+        private static CallbackReceiver receiver;
 
         public static bool IsInitialized { get; private set; }
         public static bool UseTestServer { get; private set; }
@@ -44,16 +46,23 @@ namespace C2SModule
 
         internal static void Answer(Api api, Parameter arg, Error error)
         {
-            pending.Enqueue(() => { if (callback != null) callback(api, arg, error); });
+            Answer(() => { if (callback != null) callback(api, arg, error); });
         }
 
         internal static void Answer(Action answer)
         {
             pending.Enqueue(answer);
+            if (receiver == null)
+            {
+                GameObject go = new GameObject("C2SModule");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                receiver = go.AddComponent<CallbackReceiver>();
+            }
+            receiver.StartCoroutine(receiver.DispatchNextFrame());
         }
 
-        /// <summary>Hands the queued answers to the callback; run once a frame.</summary>
-        public static void Dispatch()
+        /// <summary>Hands the queued answers to the callback.</summary>
+        internal static void Dispatch()
         {
             int count = pending.Count;
             for (int i = 0; i < count; i++)
