@@ -597,12 +597,6 @@ public enum UIState
 	SpecialPowerUp,
 }
 
-public enum UniWebViewOrientation
-{
-	Portrait,
-	LandScape,
-}
-
 public enum VariationProcessState
 {
 	NO_PROBLEM,
