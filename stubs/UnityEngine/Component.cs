@@ -24,6 +24,10 @@ namespace UnityEngine
         }
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
+        // the old shortcuts to a component of this object
+        public Animation animation { get { return m_GameObject.animation; } }
+        public Renderer renderer { get { return m_GameObject.renderer; } }
+
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }

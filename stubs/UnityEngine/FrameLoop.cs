@@ -115,6 +115,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb && mb.m_Started && mb.isActiveAndEnabled) Call(mb, "Update");
 
+            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
+                if (agent.enabled) agent.Tick(Time.deltaTime);
+
             RunInvokes();
             RunCoroutines(false);
 

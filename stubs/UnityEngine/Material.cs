@@ -20,6 +20,7 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 2000;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 

@@ -38,6 +38,10 @@ namespace UnityEngine
             }
         }
 
+        public int bytesDownloaded { get { return m_Bytes == null ? 0 : m_Bytes.Length; } }
+        // no bundle can be read here
+        public AssetBundle assetBundle { get { return null; } }
+
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
