@@ -59,6 +59,11 @@ public class iTween : MonoBehaviour
         target.transform.position = PointOnPath(path, percent);
     }
 
+    public static void PutOnPath(Transform target, Transform[] path, float percent)
+    {
+        target.position = PointOnPath(path, percent);
+    }
+
     /// <summary>The point at percent (0..1) of a Catmull-Rom curve through the path's points.</summary>
     public static Vector3 PointOnPath(Transform[] path, float percent)
     {
