@@ -14,6 +14,9 @@ public static class CommonModuleDelegate
 	{
 		bShowLog = bLog;
 		CachedCallback = callback;
+		// The title's callback acts only on the call recorded last, and its pause handler looks
+		// for SNS_INITIALIZE while the SDK is starting.
+		ApplicationData.saveC2sApi = C2SModule.Api.SNS_INITIALIZE;
 		C2SModule.Module.Initialize(OnCallback, bUsingTestServer);
 	}
 

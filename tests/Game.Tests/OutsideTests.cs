@@ -65,6 +65,8 @@ namespace Game.Tests
             var answers = new List<KeyValuePair<C2SModule.Api, C2SModule.Parameter>>();
             CommonModuleDelegate.Initialize((api, arg, error) => answers.Add(new KeyValuePair<C2SModule.Api, C2SModule.Parameter>(api, arg)), true, false);
             FrameLoop.RunFrames(2);
+            // the title's callback acts only on the call recorded last
+            Assert.Equal(ApplicationData.saveC2sApi, answers[0].Key);
             Assert.Equal(C2SModule.Api.SNS_INITIALIZE, answers[0].Key);
             Assert.False(string.IsNullOrEmpty((string)answers[0].Value["did"]));
 
