@@ -408,8 +408,15 @@ namespace UnityEngine
         {
             bool more;
             try { more = c.m_Routine.MoveNext(); }
-            catch (Exception e) { c.m_Done = true; Report(e); return; }
-            if (!more) { c.m_Done = true; return; }
+            catch (Exception e) { Report(e); more = false; }
+            if (!more)
+            {
+                c.m_Done = true;
+                // a coroutine waiting on this one goes on at once
+                foreach (Coroutine waiter in s_Coroutines.ToArray())
+                    if (!waiter.m_Done && ReferenceEquals(waiter.m_Waiting, c) && waiter.m_Owner) Advance(waiter);
+                return;
+            }
             object y = c.m_Routine.Current;
             c.m_YieldFrame = Time.frameCount;
             c.m_Waiting = y;
