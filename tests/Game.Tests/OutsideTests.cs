@@ -4,6 +4,9 @@ using Soccer;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in's frame loop is one static loop: tests that run frames must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     public class OutsideTests
