@@ -90,7 +90,7 @@ namespace UnityEngine
             {
                 if (!m_Playing) return false;
                 WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : m_Owner.wrapMode);
-                if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return true;
+                if (mode == WrapMode.Loop) return true;
                 if (time >= length) { m_Time = length; m_Playing = false; }
                 return m_Playing;
             }
@@ -105,18 +105,14 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
         Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        Once = 1,
+        Loop = 2
     }
 
     public enum AnimationCullingType
     {
-        AlwaysAnimate = 0,
-        BasedOnRenderers = 1
+        AlwaysAnimate = 0
     }
 
     public struct Keyframe

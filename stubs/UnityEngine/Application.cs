@@ -15,13 +15,10 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string temporaryCachePath { get { return Folder("cache"); } }
         public static string dataPath { get { return Folder("data"); } }
-        public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Set by Quit: the program asked to end.</summary>
@@ -33,28 +30,14 @@ namespace UnityEngine
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
 
         public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-        public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
 
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
         public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
         public static AsyncOperation LoadLevelAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName); }
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return SceneManagement.SceneManager.LoadSceneAsync(levelName, SceneManagement.LoadSceneMode.Additive); }
     }
 
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     public enum NetworkReachability
     {
-        NotReachable = 0,
         ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }

@@ -9,7 +9,5 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }

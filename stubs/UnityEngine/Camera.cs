@@ -18,13 +18,10 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
+
+        // half the height of the view in world units
+        internal float orthographicSize = 5f;
 
         // screen pixels to the world on an orthographic camera (the screen's centre is the camera's position)
         public Vector3 ScreenToWorldPoint(Vector3 position)

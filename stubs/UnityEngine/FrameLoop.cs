@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>Called with the scene's name when Application.LoadLevel*/SceneManager.LoadScene takes effect.</summary>
         public static event Action<string> SceneLoaded;
 
-        internal static float LevelLoadTime;
-
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -85,7 +83,6 @@ namespace UnityEngine
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
-            LevelLoadTime = 0f;
         }
 
         static bool HasWork()
@@ -293,7 +290,6 @@ namespace UnityEngine
                     // a single load replaces the scene: every root not kept by DontDestroyOnLoad goes
                     foreach (GameObject go in AllGameObjects())
                         if (go.transform.parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
-                    LevelLoadTime = Time.time;
                 }
                 SceneManagement.SceneManager.SceneLoadedNow(load.Key, load.Value);
                 if (SceneLoaded != null) SceneLoaded(load.Key);

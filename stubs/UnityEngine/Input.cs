@@ -1,4 +1,4 @@
-// Stand-in for the engine's input (Input, KeyCode, Touch, TouchPhase): no device here; nothing is pressed and nothing touches.
+// Stand-in for the engine's input (Input, KeyCode, Touch, TouchScreenKeyboard): no device here; nothing is pressed and nothing touches.
 namespace UnityEngine
 {
     public static class Input
@@ -28,16 +28,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
     }
 
     public class TouchScreenKeyboard

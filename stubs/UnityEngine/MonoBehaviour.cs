@@ -20,8 +20,6 @@ namespace UnityEngine
             m_EnableNotified = false;
         }
 
-        public bool useGUILayout { get; set; } = true;
-
         // ---- coroutines ----
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -51,11 +49,6 @@ namespace UnityEngine
 
         // ---- Invoke: a named method of this behaviour after a time on the loop's clock ----
         public void Invoke(string methodName, float time) { FrameLoop.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { FrameLoop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { FrameLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { FrameLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return FrameLoop.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return FrameLoop.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int avoidancePriority { get; set; } = 50;
-        public bool updateRotation { get; set; } = true;
 
         public bool hasPath { get { return m_HasPath; } }
         public Vector3 destination
@@ -61,7 +60,7 @@ namespace UnityEngine
             Vector3 dir = to / to.magnitude;
             transform.position = pos + dir * step;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
-            if (updateRotation && flat.sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(flat);
+            if (flat.sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 }

@@ -19,10 +19,6 @@ namespace UnityEngine
             set { m_Name = value ?? ""; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return m_InstanceID; }
-
         internal bool IsAlive { get { return !m_Destroyed; } }
 
         // A destroyed object compares equal to null, as in the engine.
@@ -71,7 +67,7 @@ namespace UnityEngine
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object[] FindObjectsOfType(Type type)
+        internal static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
             foreach (GameObject go in FrameLoop.AllGameObjects())
@@ -83,7 +79,7 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-        public static T[] FindObjectsOfType<T>() where T : Object
+        internal static T[] FindObjectsOfType<T>() where T : Object
         {
             Object[] all = FindObjectsOfType(typeof(T));
             T[] result = new T[all.Length];
@@ -180,18 +176,5 @@ namespace UnityEngine
                 }
             }
         }
-    }
-
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

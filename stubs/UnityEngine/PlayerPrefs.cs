@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (key != null && Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {

@@ -12,8 +12,6 @@ namespace UnityEngine
             set { s_Seed = value; s_Rng = new System.Random(value); }
         }
 
-        public static void InitState(int seed) { Random.seed = seed; }
-
         // max is exclusive for ints (a range of one or none gives min)
         public static int Range(int min, int max)
         {

@@ -13,11 +13,6 @@ namespace UnityEngine
             get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { m_Materials = new[] { value }; m_Instanced = false; }
         }
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Instanced = false; }
-        }
         // as in the engine, reading material(s) gives this renderer its own copies
         public Material material
         {
@@ -74,9 +69,8 @@ namespace UnityEngine
 
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
+        public Vector3 min { get { return center - size * 0.5f; } }
+        public Vector3 max { get { return center + size * 0.5f; } }
     }
 
     public struct Rect

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_Name ?? ""; } }
         public int buildIndex { get { return m_BuildIndex; } }
-        public bool IsValid() { return m_Name != null; }
     }
 
     public static class SceneManager
@@ -24,8 +23,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<string> s_Loaded = new List<string>();
         static readonly List<string> s_Names = new List<string>();
         static readonly List<KeyValuePair<string, AsyncOperation>> s_Pending = new List<KeyValuePair<string, AsyncOperation>>();
-
-        public static int sceneCount { get { return s_Loaded.Count; } }
 
         public static Scene GetActiveScene()
         {

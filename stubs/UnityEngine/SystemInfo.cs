@@ -21,18 +21,13 @@ namespace UnityEngine
 
     public enum FullScreenMovieControlMode
     {
-        Full = 0,
-        Minimal = 1,
         CancelOnInput = 2,
         Hidden = 3
     }
 
     public enum FullScreenMovieScalingMode
     {
-        None = 0,
-        AspectFit = 1,
-        AspectFill = 2,
-        Fill = 3
+        AspectFit = 1
     }
 
     public static class Network
@@ -67,8 +62,7 @@ namespace UnityEngine
     public enum BlendWeights
     {
         OneBone = 1,
-        TwoBones = 2,
-        FourBones = 4
+        TwoBones = 2
     }
 
     // Asset bundles kept by name and version for this run.
