@@ -12,14 +12,14 @@ namespace UnityEngine
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true, false) { }
-        public GameObject(string name, params Type[] components) : this(name, true, false)
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
         {
             foreach (Type t in components) AddComponent(t);
         }
 
-        // inactive=false copies for Instantiate are registered but not woken until FrameLoop.Activate
-        internal GameObject(string name, bool activeSelf, bool isCopy)
+        // copies made by Instantiate are registered here and woken later by FrameLoop.Activate
+        internal GameObject(string name, bool activeSelf)
         {
             this.name = name;
             m_ActiveSelf = activeSelf;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -103,15 +102,14 @@ namespace UnityEngine
             GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
             if (srcGo == null)
             {
-                Object copy = (Object)original.MemberwiseClone();
-                copy.m_InstanceID = ++s_NextId;
+                Object copy = original.ShallowCopy();
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject clone = CloneHierarchy(srcGo, map);
             clone.name = srcGo.name + "(Clone)";
-            foreach (Object o in map.Values) RemapReferences(o, map);
+            foreach (Object o in map.Values) ObjectCopier.RemapReferences(o, map);
             if (parent != null) clone.transform.SetParent(parent, false);
             if (placed) { clone.transform.position = position; clone.transform.rotation = rotation; }
             // the copy joins the scene: its behaviours wake where it is active
@@ -121,7 +119,7 @@ namespace UnityEngine
 
         static GameObject CloneHierarchy(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.name, src.m_ActiveSelf, true);
+            GameObject go = new GameObject(src.name, src.m_ActiveSelf);
             go.tag = src.tag;
             go.layer = src.layer;
             map[src] = go;
@@ -133,9 +131,7 @@ namespace UnityEngine
             foreach (Component c in src.m_Components)
             {
                 if (c is Transform) continue;
-                Component cc = (Component)c.MemberwiseClone();
-                cc.m_InstanceID = ++s_NextId;
-                cc.ResetForCopy(go);
+                Component cc = ObjectCopier.CopyComponent(c, go);
                 go.m_Components.Add(cc);
                 map[c] = cc;
             }
@@ -147,34 +143,12 @@ namespace UnityEngine
             return go;
         }
 
-        static void RemapReferences(Object o, Dictionary<Object, Object> map)
+        internal Object ShallowCopy()
         {
-            if (o is GameObject || o is Transform) return;
-            for (Type type = o.GetType(); type != null && type != typeof(Component); type = type.BaseType)
-            {
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (typeof(Object).IsAssignableFrom(f.FieldType))
-                    {
-                        Object v = f.GetValue(o) as Object;
-                        Object nv;
-                        if (!ReferenceEquals(v, null) && map.TryGetValue(v, out nv)) f.SetValue(o, nv);
-                    }
-                    else if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
-                    {
-                        Array arr = f.GetValue(o) as Array;
-                        if (arr == null) continue;
-                        Array copy = (Array)arr.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                        {
-                            Object v = copy.GetValue(i) as Object;
-                            Object nv;
-                            if (!ReferenceEquals(v, null) && map.TryGetValue(v, out nv)) copy.SetValue(nv, i);
-                        }
-                        f.SetValue(o, copy);
-                    }
-                }
-            }
+            Object copy = (Object)MemberwiseClone();
+            copy.m_InstanceID = ++s_NextId;
+            copy.m_Destroyed = false;
+            return copy;
         }
     }
 }
