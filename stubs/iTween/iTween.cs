@@ -70,8 +70,8 @@ public class iTween : MonoBehaviour
         if (path.Length == 1)
             return path[0].position;
         int segments = path.Length - 1;
-        float t = Mathf.Clamp01(percent) * segments;
-        int i = Mathf.Min((int)t, segments - 1);
+        float t = Math.Max(0f, Math.Min(1f, percent)) * segments;
+        int i = Math.Min((int)t, segments - 1);
         float u = t - i;
         Vector3 p0 = path[Math.Max(i - 1, 0)].position;
         Vector3 p1 = path[i].position;
@@ -130,7 +130,7 @@ public class iTween : MonoBehaviour
         if (!started)
             Begin();
 
-        float percent = duration <= 0f ? 1f : Mathf.Clamp01((elapsed - delay) / duration);
+        float percent = duration <= 0f ? 1f : Math.Min(1f, (elapsed - delay) / duration);
         Apply(Ease(ease, percent));
 
         if (percent >= 1f)
@@ -139,7 +139,7 @@ public class iTween : MonoBehaviour
             if (args.ContainsKey("oncomplete"))
             {
                 GameObject target = args.ContainsKey("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
-                target.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+                target.SendMessage((string)args["oncomplete"], args["oncompleteparams"]);
             }
         }
     }
@@ -156,12 +156,12 @@ public class iTween : MonoBehaviour
             if (args.ContainsKey("onupdate"))
             {
                 GameObject target = args.ContainsKey("onupdatetarget") ? (GameObject)args["onupdatetarget"] : gameObject;
-                target.SendMessage((string)args["onupdate"], step, SendMessageOptions.DontRequireReceiver);
+                target.SendMessage((string)args["onupdate"], step);
             }
         }
         else
         {
-            Vector3 value = Vector3.LerpUnclamped(fromVector, toVector, eased);
+            Vector3 value = fromVector + (toVector - fromVector) * eased;
             if (kind == Kind.Scale)
                 transform.localScale = value;
             else if (isLocal)
@@ -180,7 +180,7 @@ public class iTween : MonoBehaviour
             case EaseType.easeInOutQuad:
                 return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
             case EaseType.easeOutSine:
-                return Mathf.Sin(t * Mathf.PI / 2f);
+                return (float)Math.Sin(t * Math.PI / 2);
             case EaseType.easeInOutCubic:
                 return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
             default:
