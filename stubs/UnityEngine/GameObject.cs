@@ -12,14 +12,14 @@ namespace UnityEngine
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true, false) { }
-        public GameObject(string name, params Type[] components) : this(name, true, false)
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
         {
             foreach (Type t in components) AddComponent(t);
         }
 
-        // inactive=false copies for Instantiate are registered but not woken until FrameLoop.Activate
-        internal GameObject(string name, bool activeSelf, bool isCopy)
+        // copies made by Instantiate are registered here and woken later by FrameLoop.Activate
+        internal GameObject(string name, bool activeSelf)
         {
             this.name = name;
             m_ActiveSelf = activeSelf;
@@ -55,6 +55,18 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
+
+        // the old shortcuts to a component of this object
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.SetActiveRecursively(state);
+            SetActive(state);
+        }
 
         // ---- components ----
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -146,9 +158,8 @@ namespace UnityEngine
         }
 
         // ---- messages: the named method on every behaviour of this object ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             foreach (Component c in m_Components.ToArray())
@@ -156,16 +167,7 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && FrameLoop.CallMessage(mb, methodName, value)) received = true;
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_Transform.m_Children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, parameter, options);
+            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- finding ----
@@ -190,7 +192,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in FrameLoop.AllGameObjects())
@@ -204,11 +205,5 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 }
