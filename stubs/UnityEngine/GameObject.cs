@@ -158,8 +158,9 @@ namespace UnityEngine
         }
 
         // ---- messages: the named method on every behaviour of this object ----
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
             foreach (Component c in m_Components.ToArray())
@@ -167,7 +168,8 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && FrameLoop.CallMessage(mb, methodName, value)) received = true;
             }
-            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         // ---- finding ----
@@ -205,5 +207,11 @@ namespace UnityEngine
                 if (go.tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
     }
 }
