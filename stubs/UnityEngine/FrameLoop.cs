@@ -15,7 +15,7 @@ namespace UnityEngine
 
         static string s_DataFolder;
         /// <summary>Folder of this run: persistentDataPath, temporaryCachePath and PlayerPrefs live under it.
-        /// Defaults to $GAME_DATA_DIR, else ./run-data under the working folder.</summary>
+        /// Defaults to $GAME_DATA_DIR, else run-data beside the program's files (its bin folder).</summary>
         public static string DataFolder
         {
             get
@@ -23,7 +23,7 @@ namespace UnityEngine
                 if (s_DataFolder == null)
                 {
                     string env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-                    s_DataFolder = Path.GetFullPath(string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "run-data") : env);
+                    s_DataFolder = Path.GetFullPath(string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "run-data") : env);
                 }
                 return s_DataFolder;
             }
