@@ -341,9 +341,17 @@ namespace UnityEngine
             try
             {
                 IEnumerator routine = m.Invoke(mb, args) as IEnumerator;
-                if (routine != null && mb && mb.gameObject.activeInHierarchy) StartCoroutine(mb, routine, m.Name);
+                if (routine != null && Live(mb)) StartCoroutine(mb, routine, m.Name);
             }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+        }
+
+        // a behaviour whose coroutines run: not destroyed, and its object active (or it has no object: made with new)
+        static bool Live(MonoBehaviour mb)
+        {
+            if (!mb) return false;
+            GameObject go = mb.gameObject;
+            return ReferenceEquals(go, null) || go.activeInHierarchy;
         }
 
         static void Report(Exception e)
@@ -439,7 +447,7 @@ namespace UnityEngine
             foreach (Coroutine c in s_Coroutines.ToArray())
             {
                 if (c.m_Done) continue;
-                if (!c.m_Owner || !c.m_Owner.gameObject.activeInHierarchy) { c.m_Done = true; continue; }
+                if (!Live(c.m_Owner)) { c.m_Done = true; continue; }
                 if (Ready(c, endOfFrame)) Advance(c);
             }
             s_Coroutines.RemoveAll(c => c.m_Done);
