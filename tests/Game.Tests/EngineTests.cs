@@ -1,6 +1,9 @@
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one scene with one clock for the whole process, so tests that run frames must not overlap.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     public class EngineTests
@@ -10,21 +13,30 @@ namespace Game.Tests
         [Fact]
         public void ObjectDestroyRemovesItsObjectAfterDestroyTime()
         {
+            float step = FrameLoop.Step;
             FrameLoop.Reset();
             FrameLoop.Step = 0.1f;
-            GameObject effect = new GameObject("effect");
-            effect.SetActive(false);
-            ObjectDestroy remover = effect.AddComponent<ObjectDestroy>();
-            remover.DestroyTime = 1f;
-            effect.SetActive(true);
+            try
+            {
+                GameObject effect = new GameObject("effect");
+                effect.SetActive(false);
+                ObjectDestroy remover = effect.AddComponent<ObjectDestroy>();
+                remover.DestroyTime = 1f;
+                effect.SetActive(true);
 
-            FrameLoop.RunFrames(5);
-            Assert.True(effect != null);
+                FrameLoop.RunFrames(5);
+                Assert.True(effect != null);
 
-            FrameLoop.RunUntilIdle();
-            Assert.True(effect == null);
-            Assert.InRange(Time.time, 0.99f, 1.11f);
-            Assert.Empty(FrameLoop.Exceptions);
+                FrameLoop.RunUntilIdle();
+                Assert.True(effect == null);
+                Assert.InRange(Time.time, 0.99f, 1.11f);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                FrameLoop.Step = step;
+                FrameLoop.Reset();
+            }
         }
     }
 }
