@@ -5,6 +5,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	string mText = "";
+	Font mTrueTypeFont;
 	UIFont mFont;
 	int mFontSize = 16;
 	int mMaxLineCount = 0;
@@ -17,6 +18,12 @@ public class UILabel : UIWidget
 	{
 		get { return mText; }
 		set { mText = value ?? ""; }
+	}
+
+	public Font trueTypeFont
+	{
+		get { return mTrueTypeFont; }
+		set { mTrueTypeFont = value; }
 	}
 
 	public UIFont bitmapFont

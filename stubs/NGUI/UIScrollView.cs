@@ -39,6 +39,16 @@ public class UIScrollView : MonoBehaviour
 		get { return mPressed && mDragged; }
 	}
 
+	// The box around the content's widgets, in this object's space.
+	public Bounds bounds
+	{
+		get
+		{
+			Vector4 b = NGUIMath.WidgetBoundsInOwnSpace(transform);
+			return new Bounds(new Vector3((b.x + b.z) * 0.5f, (b.y + b.w) * 0.5f, 0f), new Vector3(b.z - b.x, b.w - b.y, 0f));
+		}
+	}
+
 	bool canMoveHorizontally
 	{
 		get { return movement == Movement.Horizontal || (movement == Movement.Custom && customMovement.x != 0f); }

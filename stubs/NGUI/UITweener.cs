@@ -15,6 +15,8 @@ public abstract class UITweener : MonoBehaviour
 	public static UITweener current;
 
 	public Method method = Method.Linear;
+	// Eases the factor further, when set.
+	public AnimationCurve animationCurve;
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -78,6 +80,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		float val = Mathf.Clamp01(factor);
 		if (method == Method.BounceIn) val = 1f - Bounce(1f - val);
+		if (animationCurve != null) val = animationCurve.Evaluate(val);
 		OnUpdate(val, isFinished);
 	}
 
