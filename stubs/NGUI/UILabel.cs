@@ -35,7 +35,7 @@ public class UILabel : UIWidget
 	public int fontSize
 	{
 		get { return mFontSize; }
-		set { mFontSize = Mathf.Clamp(value, 0, 256); }
+		set { mFontSize = Mathf.Max(0, value); }
 	}
 
 	// 0: as many lines as the text has.
