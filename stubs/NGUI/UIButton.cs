@@ -19,13 +19,13 @@ public class UIButton : MonoBehaviour
 	Color mPressed = Color.white;
 	string mNormalSprite;
 	bool mIsEnabled = true;
-	bool mInitDone;
+	bool mDefaultColorSet;
 	UIWidget mWidget;
 
 	public Color defaultColor
 	{
 		get { Init(); return mDefaultColor; }
-		set { Init(); mDefaultColor = value; ShowState(); }
+		set { Init(); mDefaultColor = value; mDefaultColorSet = true; ShowState(); }
 	}
 
 	public Color disabledColor
@@ -68,19 +68,16 @@ public class UIButton : MonoBehaviour
 		Init();
 	}
 
-	// The widget's colour and sprite at the start are the normal state's.
+	// The widget's colour and sprite when the button first finds it are the normal state's.
 	void Init()
 	{
-		if (mInitDone) return;
-		mInitDone = true;
+		if (mWidget != null) return;
 		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
 		mWidget = target.GetComponent<UIWidget>();
-		if (mWidget != null)
-		{
-			mDefaultColor = mWidget.color;
-			UISprite sprite = mWidget as UISprite;
-			if (sprite != null) mNormalSprite = sprite.spriteName;
-		}
+		if (mWidget == null) return;
+		if (!mDefaultColorSet) mDefaultColor = mWidget.color;
+		UISprite sprite = mWidget as UISprite;
+		if (sprite != null && mNormalSprite == null) mNormalSprite = sprite.spriteName;
 	}
 
 	void ShowState()
