@@ -1,7 +1,8 @@
-// Not an NGUI class: holds a value of one of the AnimationOrTween enums (Direction, DisableCondition), which the
-// program declares itself (MoGlobalConstants.cs) and the stand-ins cannot name. It takes any enum value
-// and keeps its number; == compares numbers. The numbers are the program's: Forward 1, Toggle 0,
-// Reverse -1; DisableAfterForward 1, DoNotDisable 0, DisableAfterReverse -1.
+// Not an NGUI class: a value of one of the program's AnimationOrTween enums, which the stand-ins cannot name.
+// Holds a value of one of the AnimationOrTween enums (Direction, DisableCondition), which the program declares
+// itself (MoGlobalConstants.cs) and the stand-ins cannot name. It takes any enum value and keeps its number; ==
+// compares numbers. The numbers are the program's: Forward 1, Toggle 0, Reverse -1; DisableAfterForward 1,
+// DoNotDisable 0, DisableAfterReverse -1.
 public struct AnimationOrTweenValue
 {
 	readonly int mNumber;

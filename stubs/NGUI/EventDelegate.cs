@@ -8,8 +8,6 @@ public class EventDelegate
 
 	Callback mCallback;
 
-	public EventDelegate() { }
-
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;
@@ -20,7 +18,6 @@ public class EventDelegate
 	{
 		get { return mCallback != null ? mCallback.Target as MonoBehaviour : null; }
 	}
-
 
 	public void Clear()
 	{

@@ -1,11 +1,12 @@
-// Stand-in for NGUI's SpringPanel: pulls a clipped panel's content (a scroll view) to a local position like
-// SpringPosition, moving the panel's clip offset the other way so the clip stays where it is on screen.
+// Stand-in for NGUI's SpringPanel.
 using UnityEngine;
 
+// Pulls a clipped panel's content (a scroll view) to a local position like SpringPosition, moving the panel's
+// clip offset the other way so the clip stays where it is on screen.
 public class SpringPanel : MonoBehaviour
 {
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+	internal Vector3 target = Vector3.zero;
+	internal float strength = 10f;
 
 	void Update()
 	{

@@ -1,13 +1,14 @@
-// Stand-in for NGUI's SpringPosition: pulls the object's local position to a target, fast at first and slower
-// as it nears (strength: how quickly), then stops and calls onFinished.
+// Stand-in for NGUI's SpringPosition.
 using UnityEngine;
 
+// Pulls the object's local position to a target, fast at first and slower as it nears (strength: how quickly),
+// then stops and calls onFinished.
 public class SpringPosition : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+	internal Vector3 target = Vector3.zero;
+	internal float strength = 10f;
 	public OnFinished onFinished;
 
 	void Update()

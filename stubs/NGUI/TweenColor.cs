@@ -24,7 +24,7 @@ public class TweenColor : UITweener
 	}
 
 	// The widget's colour (kept here when the object has no widget).
-	public Color value
+	Color value
 	{
 		get { return widget != null ? widget.color : mColor; }
 		set

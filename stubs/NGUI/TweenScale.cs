@@ -6,7 +6,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 value
+	Vector3 value
 	{
 		get { return transform.localScale; }
 		set { transform.localScale = value; }

@@ -6,8 +6,8 @@ public class UIAtlas : MonoBehaviour
 {
 	readonly List<UISpriteData> mSprites = new List<UISpriteData>();
 
-	public Texture texture;
-	public Material spriteMaterial;
+	internal Texture texture;
+	internal Material spriteMaterial;
 
 	// The sprite of that name, or null.
 	public UISpriteData GetSprite(string name)

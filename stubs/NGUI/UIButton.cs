@@ -1,17 +1,15 @@
-// Stand-in for NGUI's UIButton: a clickable widget whose onClick list runs when it is clicked while enabled;
-// its state (normal or disabled) shows in its target widget's colour and sprite.
+// Stand-in for NGUI's UIButton.
 using System.Collections.Generic;
 using UnityEngine;
 
+// A clickable widget whose onClick list runs when it is clicked while enabled; its state (normal or disabled)
+// shows in the colour and sprite of the widget on its object.
 public class UIButton : MonoBehaviour
 {
 	// The button whose onClick list is running.
 	public static UIButton current;
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-
-	// The object whose widget shows the button's state (this object when not set).
-	public GameObject tweenTarget;
 
 	Color mDefaultColor = Color.white;
 	Color mDisabledColor = Color.grey;
@@ -72,8 +70,7 @@ public class UIButton : MonoBehaviour
 	void Init()
 	{
 		if (mWidget != null) return;
-		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-		mWidget = target.GetComponent<UIWidget>();
+		mWidget = GetComponent<UIWidget>();
 		if (mWidget == null) return;
 		if (!mDefaultColorSet) mDefaultColor = mWidget.color;
 		UISprite sprite = mWidget as UISprite;

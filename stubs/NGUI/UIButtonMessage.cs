@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UIButtonMessage: on a click, sends the message functionName to the target object
-// (this object when none), with this object as its argument.
+// Stand-in for NGUI's UIButtonMessage.
 using UnityEngine;
 
+// On a click, sends the message functionName to the target object (this object when none), with this object as
+// its argument.
 public class UIButtonMessage : MonoBehaviour
 {
 	public GameObject target;

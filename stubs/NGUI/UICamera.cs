@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UICamera: the camera that sends the interface its touch and click messages, with the
-// state of the touch being handled. The stand-in has no touch input: the state stays as it starts until set.
+// Stand-in for NGUI's UICamera.
 using UnityEngine;
 
+// The camera that sends the interface its touch and click messages, with the state of the touch being handled.
+// The stand-in has no touch input: the state stays as it starts until set.
 public class UICamera : MonoBehaviour
 {
 	public enum ClickNotification

@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UICenterOnChild: springs the scroll view above it so that the child (of this object)
-// nearest the clip region's centre sits at that centre.
+// Stand-in for NGUI's UICenterOnChild.
 using UnityEngine;
 
+// Springs the scroll view above it so that the child (of this object) nearest the clip region's centre sits at
+// that centre.
 public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);

@@ -1,7 +1,7 @@
-// Stand-in for NGUI's UIDragScrollView: passes presses and drags on its object to a scroll view
-// (the one set, else the one above it).
+// Stand-in for NGUI's UIDragScrollView.
 using UnityEngine;
 
+// Passes presses and drags on its object to a scroll view (the one set, else the one above it).
 public class UIDragScrollView : MonoBehaviour
 {
 	public UIScrollView scrollView;

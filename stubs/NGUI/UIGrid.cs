@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UIGrid: places its children in cells, left to right, maxPerLine to a row
-// (0: one row), rows going down; the block of cells is placed around the grid after its pivot.
+// Stand-in for NGUI's UIGrid.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Places its children in cells, left to right, maxPerLine to a row (0: one row), rows going down; the block of
+// cells is placed around the grid after its pivot.
 public class UIGrid : MonoBehaviour
 {
 	public enum Sorting

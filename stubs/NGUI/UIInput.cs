@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UIInput: an editable text shown in its label (the default text while empty);
-// onChange runs when the value changes, onSubmit when the text is submitted.
+// Stand-in for NGUI's UIInput.
 using System.Collections.Generic;
 using UnityEngine;
 
+// An editable text shown in its label (the default text while empty); onChange runs when the value changes,
+// onSubmit when the text is submitted.
 public class UIInput : MonoBehaviour
 {
 	public enum OnReturnKey

@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UIPanel: the area that draws and clips the widgets under it; its clip region is
-// baseClipRegion (x, y = centre, z, w = size, in the panel's space) moved by clipOffset.
+// Stand-in for NGUI's UIPanel.
 using UnityEngine;
 
+// The area that draws and clips the widgets under it; its clip region is baseClipRegion (x, y = centre, z, w =
+// size, in the panel's space) moved by clipOffset.
 public class UIPanel : UIRect
 {
 	float mAlpha = 1f;

@@ -1,9 +1,10 @@
-// Stand-in for NGUI's UIPlayTween: plays the tweens of a target object (this object when none) together, in
-// the direction asked (reversed when playDirection is Reverse, each tween turned round when Toggle); when
-// all have finished it runs onFinished and, if disableWhenFinished matches the direction, hides the target.
+// Stand-in for NGUI's UIPlayTween.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Plays the tweens of a target object (this object when none) together, in the direction asked (reversed when
+// playDirection is Reverse, each tween turned round when Toggle); when all have finished it runs onFinished and,
+// if disableWhenFinished matches the direction, hides the target.
 public class UIPlayTween : MonoBehaviour
 {
 	// The program's AnimationOrTween numbers (see AnimationOrTweenValue).

@@ -6,18 +6,16 @@ public abstract class UIRect : MonoBehaviour
 	// One edge's anchor: the edge follows the target's same edge, offset by absolute pixels.
 	public class AnchorPoint
 	{
-		public Transform target;
-		public float relative;
+		internal Transform target;
+		internal float relative;
 		public int absolute;
 
-		public AnchorPoint() { }
-
-		public AnchorPoint(float relative)
+		internal AnchorPoint(float relative)
 		{
 			this.relative = relative;
 		}
 
-		public void Set(Transform target, float relative, float absolute)
+		internal void Set(Transform target, float relative, float absolute)
 		{
 			this.target = target;
 			this.relative = relative;

@@ -4,7 +4,7 @@ using UnityEngine;
 public class UIRoot : MonoBehaviour
 {
 	public int manualWidth = 1280;
-	public int manualHeight = 720;
+	internal int manualHeight = 720;
 
 	// The height the interface is laid out in: manualHeight, or more when the screen is narrower than
 	// manualWidth x manualHeight, so that manualWidth still fits across.

@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UIScrollView: the content under a clipped panel, moved against the panel's clip region.
-// Moving the content by d moves this object by d and the panel's clip offset by -d (NGUIMath.MoveContent).
+// Stand-in for NGUI's UIScrollView.
 using UnityEngine;
 
+// The content under a clipped panel, moved against the panel's clip region. Moving the content by d moves this
+// object by d and the panel's clip offset by -d (NGUIMath.MoveContent).
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement

@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UITable: stacks its active children top to bottom, each after the widgets it holds,
-// with padding.y between them and padding.x on the left.
+// Stand-in for NGUI's UITable.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Stacks its active children top to bottom, each after the widgets it holds, with padding.y between them and
+// padding.x on the left.
 public class UITable : MonoBehaviour
 {
 	public enum Sorting

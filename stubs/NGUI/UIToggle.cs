@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UIToggle: an on/off switch; toggles that share a group number (not 0) act as
-// radio buttons: turning one on turns the others off, and the one that is on stays on when clicked.
+// Stand-in for NGUI's UIToggle.
 using System.Collections.Generic;
 using UnityEngine;
 
+// An on/off switch; toggles that share a group number (not 0) act as radio buttons: turning one on turns the
+// others off, and the one that is on stays on when clicked.
 public class UIToggle : MonoBehaviour
 {
 	// The toggle whose onChange list is running.

@@ -1,12 +1,11 @@
-// Stand-in for NGUI's UIToggledObjects: shows the activate objects (and hides the deactivate ones)
-// while the toggle on the same object is on.
+// Stand-in for NGUI's UIToggledObjects.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Shows the activate objects while the toggle on the same object is on, and hides them while it is off.
 public class UIToggledObjects : MonoBehaviour
 {
 	public List<GameObject> activate = new List<GameObject>();
-	public List<GameObject> deactivate = new List<GameObject>();
 
 	void Awake()
 	{
@@ -21,10 +20,6 @@ public class UIToggledObjects : MonoBehaviour
 		for (int i = 0; i < activate.Count; ++i)
 		{
 			if (activate[i] != null) activate[i].SetActive(on);
-		}
-		for (int i = 0; i < deactivate.Count; ++i)
-		{
-			if (deactivate[i] != null) deactivate[i].SetActive(!on);
 		}
 	}
 }

@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UITweener: moves a value from "from" to "to" over duration seconds (after delay) on the
-// engine's clock, forward or in reverse; at the end it disables itself and runs onFinished.
+// Stand-in for NGUI's UITweener.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Moves a value from "from" to "to" over duration seconds (after delay) on the engine's clock, forward or in
+// reverse; at the end it disables itself and runs onFinished.
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method

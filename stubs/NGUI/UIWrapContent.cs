@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UIWrapContent: keeps its children in a row (or column, after the scroll view's
-// movement) itemSize apart, in the order of their positions.
+// Stand-in for NGUI's UIWrapContent.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Keeps its children in a row (or column, after the scroll view's movement) itemSize apart, in the order of
+// their positions.
 public class UIWrapContent : MonoBehaviour
 {
 	// Distance between two children's centres.
