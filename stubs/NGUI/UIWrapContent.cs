@@ -7,10 +7,10 @@ using UnityEngine;
 public class UIWrapContent : MonoBehaviour
 {
 	// Distance between two children's centres.
-	int itemSize = 100;
+	readonly int itemSize = 100;
 
-	// Orders the children by where they are along the scroll direction and puts them itemSize apart from the
-	// first one's place.
+	// Orders the children by where they are along the scroll direction and puts them itemSize apart, the first
+	// at this object's origin.
 	public void SortBasedOnScrollMovement()
 	{
 		UIScrollView sv = NGUITools.FindInParents<UIScrollView>(transform);
@@ -23,7 +23,6 @@ public class UIWrapContent : MonoBehaviour
 		{
 			Transform t = children[i];
 			t.localPosition = horizontal ? new Vector3(i * itemSize, 0f, 0f) : new Vector3(0f, -i * itemSize, 0f);
-			t.SetSiblingIndex(i);
 		}
 	}
 }
