@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UIButton: a clickable widget whose onClick list runs when it is clicked while enabled;
-// its state (normal or disabled) shows in its target widget's colour and sprite.
+// Stand-in for NGUI's UIButton.
 using System.Collections.Generic;
 using UnityEngine;
 
+// A clickable widget whose onClick list runs when it is clicked while enabled; its state (normal or disabled)
+// shows in the colour and sprite of the widget on its object.
 public class UIButton : MonoBehaviour
 {
 	// The button whose onClick list is running.
@@ -10,22 +11,19 @@ public class UIButton : MonoBehaviour
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
-	// The object whose widget shows the button's state (this object when not set).
-	public GameObject tweenTarget;
-
 	Color mDefaultColor = Color.white;
 	Color mDisabledColor = Color.grey;
 	Color mHover = Color.white;
 	Color mPressed = Color.white;
 	string mNormalSprite;
 	bool mIsEnabled = true;
-	bool mInitDone;
+	bool mDefaultColorSet;
 	UIWidget mWidget;
 
 	public Color defaultColor
 	{
 		get { Init(); return mDefaultColor; }
-		set { Init(); mDefaultColor = value; ShowState(); }
+		set { Init(); mDefaultColor = value; mDefaultColorSet = true; ShowState(); }
 	}
 
 	public Color disabledColor
@@ -68,19 +66,15 @@ public class UIButton : MonoBehaviour
 		Init();
 	}
 
-	// The widget's colour and sprite at the start are the normal state's.
+	// The widget's colour and sprite when the button first finds it are the normal state's.
 	void Init()
 	{
-		if (mInitDone) return;
-		mInitDone = true;
-		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-		mWidget = target.GetComponent<UIWidget>();
-		if (mWidget != null)
-		{
-			mDefaultColor = mWidget.color;
-			UISprite sprite = mWidget as UISprite;
-			if (sprite != null) mNormalSprite = sprite.spriteName;
-		}
+		if (mWidget != null) return;
+		mWidget = GetComponent<UIWidget>();
+		if (mWidget == null) return;
+		if (!mDefaultColorSet) mDefaultColor = mWidget.color;
+		UISprite sprite = mWidget as UISprite;
+		if (sprite != null && mNormalSprite == null) mNormalSprite = sprite.spriteName;
 	}
 
 	void ShowState()

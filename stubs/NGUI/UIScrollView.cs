@@ -1,7 +1,8 @@
-// Stand-in for NGUI's UIScrollView: the content under a clipped panel, moved against the panel's clip region.
-// Moving the content by d moves this object by d and the panel's clip offset by -d (NGUIMath.MoveContent).
+// Stand-in for NGUI's UIScrollView.
 using UnityEngine;
 
+// The content under a clipped panel, moved against the panel's clip region. Moving the content by d moves this
+// object by d and the panel's clip offset by -d (NGUIMath.MoveContent).
 public class UIScrollView : MonoBehaviour
 {
 	public enum Movement
@@ -37,6 +38,16 @@ public class UIScrollView : MonoBehaviour
 	public bool isDragging
 	{
 		get { return mPressed && mDragged; }
+	}
+
+	// The box around the content's widgets, in this object's space.
+	public Bounds bounds
+	{
+		get
+		{
+			Vector4 b = NGUIMath.WidgetBoundsInOwnSpace(transform);
+			return new Bounds(new Vector3((b.x + b.z) * 0.5f, (b.y + b.w) * 0.5f, 0f), new Vector3(b.z - b.x, b.w - b.y, 0f));
+		}
 	}
 
 	bool canMoveHorizontally

@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UITweener: moves a value from "from" to "to" over duration seconds (after delay) on the
-// engine's clock, forward or in reverse; at the end it disables itself and runs onFinished.
+// Stand-in for NGUI's UITweener.
 using System.Collections.Generic;
 using UnityEngine;
 
+// Moves a value from "from" to "to" over duration seconds (after delay) on the engine's clock, forward or in
+// reverse; at the end it disables itself and runs onFinished.
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method
@@ -15,6 +16,8 @@ public abstract class UITweener : MonoBehaviour
 	public static UITweener current;
 
 	public Method method = Method.Linear;
+	// Eases the factor further, when set.
+	public AnimationCurve animationCurve;
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -78,6 +81,7 @@ public abstract class UITweener : MonoBehaviour
 	{
 		float val = Mathf.Clamp01(factor);
 		if (method == Method.BounceIn) val = 1f - Bounce(1f - val);
+		if (animationCurve != null) val = animationCurve.Evaluate(val);
 		OnUpdate(val, isFinished);
 	}
 
