@@ -4,11 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    [CollectionDefinition("Console", DisableParallelization = true)]
-    public class ConsoleCollection { }
-
     // The log filter of 001_part (global Debug) in front of the engine's Debug.
-    [Collection("Console")]
     public class DebugFilterTests
     {
         static string[] Capture(Action action)

@@ -2,7 +2,6 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one scene with one clock for the whole process, so tests that run frames must not overlap.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in's frame loop is one static loop: tests that run frames must not run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Game.Tests
 {
