@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ServerCommon;
-using ServerCommon.RealTimeArena.DataClass;
+using ServerCommon.RoomContents.BossRaid;
+using ServerCommon.RoomContents.BossRaid.DataClass;
 using Newtonsoft.Json;
 
 namespace ServerCommon.RealTimeArena

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using static ServerCommon.RoomContents.ProtocolHeader;
 
 namespace ServerCommon.RoomContents
 {

@@ -1,0 +1,7 @@
+namespace ServerCommon
+{
+	// Callers only cast the loaded number to it; no member is named.
+	public enum CollectionCategory
+	{
+	}
+}

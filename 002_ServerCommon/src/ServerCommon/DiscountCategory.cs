@@ -1,0 +1,10 @@
+namespace ServerCommon
+{
+	public enum DiscountCategory
+	{
+		HERO,
+		EQUIP,
+		DUNGEON,
+		GUILD,
+	}
+}

@@ -1,0 +1,7 @@
+namespace ServerCommon.DataTables
+{
+    public class PlayerBuffInfo
+    {
+        public int no;
+    }
+}

@@ -1,0 +1,11 @@
+namespace ServerCommon.RenewShop
+{
+	public class GrowthProduct
+	{
+		public int manidx = 0;
+		public int evtidx = 0;
+		public int pidx = 0;
+		public string productid;
+		public int remaintimesec = 0;
+	}
+}

@@ -1,0 +1,8 @@
+namespace ServerCommon.DataTables
+{
+    public class SkillOptionDesc
+    {
+        public int idx;
+        public string g_index;
+    }
+}
