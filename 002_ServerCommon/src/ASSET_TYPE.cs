@@ -1,0 +1,12 @@
+public enum ASSET_TYPE
+{
+    ASSET_ICON_128 = 0,
+    ASSET_ICON_ITEM = 1,
+    ASSET_ICON_SKILL = 2,
+    UI_IMAGE = 3,
+    ETC_UI = 4,
+    UI_EVENT_DUNGEON = 5,
+    UI_EVENT_STORE = 6,
+    SOUND_BGM = 7,
+    STATICRESOURCE_ASSET = 8,
+}

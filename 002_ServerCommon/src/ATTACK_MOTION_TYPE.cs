@@ -1,0 +1,4 @@
+public enum ATTACK_MOTION_TYPE
+{
+    PASS_ACTION_TYPE = 0,
+}

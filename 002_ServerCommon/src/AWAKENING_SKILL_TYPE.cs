@@ -1,0 +1,34 @@
+/// <summary>
+/// The table's uidx is added to zero (PassiveData.SetSkillThirdDesc), so An_TYPE is uidx n.
+/// </summary>
+public enum AWAKENING_SKILL_TYPE
+{
+    NONE_TYPE = 0,
+    A3_TYPE = 3,
+    A4_TYPE = 4,
+    A5_TYPE = 5,
+    A6_TYPE = 6,
+    A10_TYPE = 10,
+    A11_TYPE = 11,
+    A13_TYPE = 13,
+    A14_TYPE = 14,
+    A_FATAL_BLOW_TYPE = 15,
+    EYE_CATCHING_TYPE = 16,
+    GRAVITY_AREA_TYPE = 17,
+    DEPRAVED_AREA = 18,
+    RESERVATION_TYPE = 19,
+    HELPING_HAND_TYPE = 20,
+    OVER_HEAT_TYPE = 21,
+    SAGACITY_TYPE = 22,
+    DECEPTION_MOVING_TYPE = 23,
+    DOGGED_CHASER_TYPE = 24,
+    STRAIGHT_RAZOR_TYPE = 25,
+    DIVINE_SHIELD_TYPE = 26,
+    BURNING_AREA_TYPE = 27,
+    THUNDER_FURY_TYPE = 28,
+    WILLE_BITTER_TYPE = 29,
+    WILLE_STEEL_TYPE = 30,
+    WILLE_BALANCE_TYPE = 31,
+    TARGET_HERO_SKILL_TYPE4 = 32,
+    NOT_PASSIVE_TYPE = 33,
+}

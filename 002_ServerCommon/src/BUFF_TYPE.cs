@@ -1,0 +1,71 @@
+/// <summary>
+/// Values 0 to 32 are the server's CombatEffectType ids (ServerCommon.Enums), because table
+/// option and skill indexes are cast straight to this enum. The ids from 33 are the client's own.
+/// </summary>
+public enum BUFF_TYPE
+{
+    NONE_TYPE = 0,
+    ATK_SPEED_UP_TYPE = 1,
+    MOV_SPEED_UP_TYPE = 2,
+    ATK_POWER_UP_TYPE = 3,
+    DEF_POWER_UP_TYPE = 4,
+    CRI_CHANCE_UP_TYPE = 5,
+    INVINSIBLE_TYPE = 6,
+    /// <summary>
+    /// First id that is not an ally buff: MonsterAction.SetTroubleData rejects everything below it.
+    /// </summary>
+    ALLY_POWER_UP_TYPE = 7,
+    ADDICTION_DAMAGE_TYPE = 7,
+    BURN_DAMAGE_TYPE = 8,
+    SHOCK_DAMAGE_TYPE = 9,
+    FREEZE_DAMAGE_TYPE = 10,
+    CONFUSION_TYPE = 11,
+    MOV_SPEED_DOWN_TYPE = 12,
+    ATK_SPEED_DOWN_TYPE = 13,
+    ATK_POWER_DOWN_TYPE = 14,
+    DEF_POWER_DOWN_TYPE = 15,
+    STUN_TYPE = 16,
+    HORROR_TYPE = 17,
+    STONE_DAMAGE_TYPE = 20,
+    SILENCE_TYPE = 22,
+    /// <summary>
+    /// Last debuff id: the buff path drops ADDICTION_DAMAGE_TYPE < id <= HEAD_CHOP_TYPE, then 30 and 31 apart.
+    /// </summary>
+    HEAD_CHOP_TYPE = 23,
+    MAGIC_SHIELD_TYPE = 24,
+    LIFE_STEAL_TYPE = 25,
+    SHADOW_TYPE = 26,
+    ANGER_TYPE = 29,
+    CURSE_ADD_DAMAGE_TYPE = 30,
+    FROST_TYPE = 31,
+    ELECTRIC_ARMOR_TYPE = 32,
+    SPIRIT_UNITY_TYPE = 33,
+    SACRIL_GIOB_TYPE = 34,
+    SEE_WEEKNESS_TYPE = 35,
+    VAMPIRE_AREA_TYPE = 36,
+    SHIELD_OF_REVENGE_TYPE = 37,
+    HOLYFIELD_TYPE = 38,
+    MULTI_DAMAGE_TYPE = 39,
+    ADD_DAMAGE_PK_TYPE = 40,
+    OVERLAP_EFFECT_TYPE = 41,
+    POISON_TYPE = 42,
+    BLEEDING_TYPE = 43,
+    DARK_MAGIC_DAMAGED_TYPE = 44,
+    POISON_BOSS_TYPE = 45,
+    BURN_BOSS_TYPE = 46,
+    BOSSRAID_FRINGE_TYPE = 47,
+    ACTIVE_ATTACK_UP_TYPE = 48,
+    ATTACK_UP_TYPE = 49,
+    POWERUP_TYPE = 50,
+    MOVEMENT_SPEED_DOWN_CANCELLATION_TYPE = 51,
+    ACTIVE_BURN_DAMAGE_CANCELLATION_TYPE = 52,
+    MOVING_SPEED_UP_TYPE = 53,
+    ATTACK_DELAY_DOWN_TYPE = 54,
+    RADIANT_BUFF_TYPE = 55,
+    DEF_DOWN_TYPE = 56,
+    CURE_TYPE = 57,
+    BOS_HEALING = 58,
+    REPORN_TYPE = 59,
+    CCRES_UP_TYPE = 20000,
+    RESALL_UP_TYPE = 20001,
+}

@@ -1,0 +1,6 @@
+public enum COLLISION_AFTER_SPECIAL_SKILL
+{
+    NONE = 0,
+    FATAL_BLOW = 1,
+    AWAKEN_FATAL_BLOW = 2,
+}

@@ -1,0 +1,7 @@
+public enum DetailMode
+{
+    Default = 0,
+    Change = 1,
+    SetLeader = 2,
+    SetSupporter = 3,
+}

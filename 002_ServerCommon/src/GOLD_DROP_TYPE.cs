@@ -1,0 +1,8 @@
+public enum GOLD_DROP_TYPE
+{
+    NORMAL_MONSTER_TYPE = 0,
+    UNIQUE_MONSTER_TYPE = 1,
+    BOSS_MONSTER_TYPE = 2,
+    GOBLIN_TYPE = 3,
+    BOX_TYPE = 4,
+}

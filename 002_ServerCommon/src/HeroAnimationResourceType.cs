@@ -1,0 +1,5 @@
+public enum HeroAnimationResourceType
+{
+    Main = 0,
+    Chicken = 1,
+}
