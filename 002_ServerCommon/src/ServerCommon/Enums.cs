@@ -121,6 +121,7 @@ namespace ServerCommon
 		Wait,
 		InEvent,
 		InEndNear,
+		initial,
 	}
 	
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Text;
 
 using ServerCommon;
 using ServerCommon.RoomContents.BossRaid.DataClass;
+using static ServerCommon.RoomContents.ProtocolHeader;
 
 namespace ServerCommon.RoomContents.BossRaid
 {

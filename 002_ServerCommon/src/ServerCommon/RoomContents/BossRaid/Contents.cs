@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using ServerCommon.RoomContents;
+using static ServerCommon.RoomContents.ProtocolHeader;
 using ServerCommon.RoomContents.BossRaid.InGameProtocol;
 using ServerCommon.RoomContents.BossRaid;
 
