@@ -1,0 +1,6 @@
+namespace ServerCommon
+{
+    public class C2SHive_LogInRequestParameter : DRATADEXHive_LogInRequestParameter
+    {
+    }
+}

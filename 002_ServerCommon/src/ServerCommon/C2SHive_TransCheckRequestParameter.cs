@@ -1,0 +1,6 @@
+namespace ServerCommon
+{
+    public class C2SHive_TransCheckRequestParameter : DRATADEXHive_TransCheckRequestParameter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ServerCommon
+{
+    public class C2SHive_TransCheckResultParameter : DRATADEXHive_TransCheckResultParameter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ServerCommon.Runes
+{
+    public class ExpandRuneCabinetRequestParameter : ClientProtocolGenenal
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace ServerCommon.Runes
+{
+    public class SellRuneRequestParameter : ClientProtocolGenenal
+    {
+        public List<long> selllist = new List<long>();
+    }
+}

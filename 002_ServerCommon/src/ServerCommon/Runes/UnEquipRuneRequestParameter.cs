@@ -1,0 +1,7 @@
+namespace ServerCommon.Runes
+{
+    public class UnEquipRuneRequestParameter : ClientProtocolGenenal
+    {
+        public long unequip_slotmanidx = 0;
+    }
+}
