@@ -35,6 +35,7 @@ namespace ServerCommon
 	public enum HeroAttackType
 	{
 		none,
+		NONE = none,
 		melee,
 		range,
 	}
@@ -76,6 +77,7 @@ namespace ServerCommon
 	public enum HeroCombatRoleType
 	{
 		none,
+		NONE = none,
 		atk,
 		def,
 		sup,
