@@ -1,0 +1,35 @@
+using System;
+
+namespace ServerCommon.RealTimeArena
+{
+    public class SpecialSkillNotification : ProtocolHeader
+    {
+        public SpecialSkillNotification()
+        {
+            pn = (int)RTArenaPacketType.SpecialSkillNotification;
+        }
+
+        public int specialSkillIdx;
+        public RealTimeArenaUserIdxInfo usingUser = new RealTimeArenaUserIdxInfo();
+        public override void DeserializeFromBytes(byte[] buffer, int startpos, int len)
+        {
+            int procpos = startpos;
+
+            this.DeserializeHeaderFromBytes(buffer, ref procpos, len);
+            specialSkillIdx = ProtocolHeader.ReadInt(buffer, ref procpos, len);
+            usingUser = RealTimeArenaUserIdxInfo.DeserializeFromBytes(buffer, ref procpos, len);
+        }
+        public override int SerializeToBytes(byte[] buffer, int startpos, int maxlen)
+        {
+            int procpos = startpos;
+
+            this.SerializeHeaderToBytes(buffer, ref procpos, maxlen);
+            ProtocolHeader.WriteInt(buffer, ref procpos, specialSkillIdx);
+            usingUser.SerializeToBytes(buffer, ref procpos, maxlen);
+
+            int length = procpos - startpos;
+            BitConverter.GetBytes(length).CopyTo(buffer, startpos);
+            return length;
+        }
+    }
+}
