@@ -1,0 +1,7 @@
+namespace ServerCommon.RenewShop
+{
+	public class CommonShopCashProductCheck_ConfirmPurchaseResult
+	{
+		public int pidx = 0;
+	}
+}

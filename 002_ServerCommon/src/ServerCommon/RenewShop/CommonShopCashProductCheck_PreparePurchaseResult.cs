@@ -1,0 +1,7 @@
+namespace ServerCommon.RenewShop
+{
+	public class CommonShopCashProductCheck_PreparePurchaseResult
+	{
+		public string pseq = string.Empty;
+	}
+}

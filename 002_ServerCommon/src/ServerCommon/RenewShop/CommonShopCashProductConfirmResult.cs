@@ -1,0 +1,7 @@
+namespace ServerCommon.RenewShop
+{
+	public class CommonShopCashProductConfirmResult
+	{
+		public int pidx = 0;
+	}
+}

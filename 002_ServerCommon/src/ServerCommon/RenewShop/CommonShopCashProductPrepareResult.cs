@@ -1,0 +1,7 @@
+namespace ServerCommon.RenewShop
+{
+	public class CommonShopCashProductPrepareResult
+	{
+		public string pseq = string.Empty;
+	}
+}

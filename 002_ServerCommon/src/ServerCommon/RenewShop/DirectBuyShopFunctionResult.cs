@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace ServerCommon.RenewShop
+{
+	public class DirectBuyShopFunctionResult
+	{
+		public List<ItemArticle> synclist = new List<ItemArticle>();
+		public long totalMileagePoint = 0;
+	}
+}

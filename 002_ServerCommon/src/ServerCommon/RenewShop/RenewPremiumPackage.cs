@@ -1,0 +1,9 @@
+namespace ServerCommon.RenewShop
+{
+	public class RenewPremiumPackage
+	{
+		public int product_manidx = 0;
+		public int evtidx = 0;
+		public string productid;
+	}
+}
