@@ -19,6 +19,7 @@ namespace ServerCommon.RoomContents.BossRaid.DataClass
     {
         public int cosidx;
         public bool bAIUnit;
+        public HeroCompanion owninfo = new HeroCompanion();
 
         public CombatUnitAbilities stats = new CombatUnitAbilities();
     }
