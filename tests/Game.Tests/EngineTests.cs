@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one scene with one clock for the whole process, so tests that run frames must not overlap.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// The engine stand-in is one scene with one clock for the whole process: OutsideTests.cs turns off parallel tests
+// for the assembly, so tests that run frames do not overlap.
 
 namespace Game.Tests
 {
