@@ -1,5 +1,4 @@
-// Stand-in for the engine's legacy animation (Animation, AnimationState, AnimationClip, WrapMode, AnimationCullingType, Keyframe, AnimationCurve):
-// clips play on the frame loop's clock, so isPlaying and time follow Time; no pose is computed.
+// Stand-in for the engine's legacy animation (Animation, AnimationState, AnimationClip, WrapMode, AnimationCullingType, Keyframe, AnimationCurve): clips play on the loop's clock; no pose is computed.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
-// Not an engine class: the stand-in's own frame loop (the engine's player loop). The program's start and the tests
-// run frames with FrameLoop.RunFrames(n) / FrameLoop.RunUntilIdle(); each frame advances Time by FrameLoop.Step.
+// Not an engine class: the stand-in's frame loop (the engine's player loop); the program's start and the tests run frames with RunFrames(n) / RunUntilIdle().
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in for the engine's UnityEngine.NavMeshAgent (the pre-5.5 API the project uses with `using UnityEngine;`):
-// no navigation mesh here, so an agent walks straight to its destination at its speed, once per frame of the loop.
+// Stand-in for the engine's UnityEngine.NavMeshAgent (pre-5.5 API, used with `using UnityEngine;`): no navigation mesh, an agent walks straight to its destination each frame.
 namespace UnityEngine
 {
     public sealed class NavMeshAgent : Behaviour

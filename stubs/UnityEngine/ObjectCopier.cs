@@ -1,7 +1,4 @@
-// Part of the stand-in's Instantiate (not an engine class): copies a component the way the engine does.
-// The program's scripts get a fresh instance with their serialized fields copied (public or [SerializeField],
-// not [NonSerialized]/readonly; values, strings, engine objects, engine structs, arrays and List<T> of those,
-// [Serializable] classes); the other stand-ins' components are copied whole, with their own arrays and lists.
+// Not an engine class: the part of the stand-in's Instantiate that copies components the way the engine does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +6,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    // The program's scripts get a fresh instance with their serialized fields copied (public or [SerializeField], not
+    // [NonSerialized]/readonly; values, strings, engine objects and structs, arrays and List<T> of those, [Serializable]
+    // classes); the other stand-ins' components are copied whole, with their own arrays and lists.
     internal static class ObjectCopier
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

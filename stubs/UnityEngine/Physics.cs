@@ -1,5 +1,4 @@
-// Stand-in for the engine's physics queries (Physics, Ray, RaycastHit, LayerMask) and bodies (CharacterController, Rigidbody):
-// rays are tested against the shapes of the enabled colliders in the scene; there is no simulation step.
+// Stand-in for the engine's physics queries and bodies (Physics, Ray, RaycastHit, LayerMask, CharacterController, Rigidbody): rays test the colliders' shapes; no simulation step.
 using System;
 using System.Collections.Generic;
 

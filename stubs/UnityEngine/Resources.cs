@@ -1,5 +1,4 @@
-// Stand-in for the engine's UnityEngine.Resources: there is no art and no prefab here; a text file under
-// FrameLoop.DataFolder/Resources loads as a TextAsset, a texture asked for is blank, anything else is null.
+// Stand-in for the engine's UnityEngine.Resources: no art or prefabs; a text file under FrameLoop.DataFolder/Resources loads as a TextAsset, a texture is blank, anything else is null.
 using System;
 using System.IO;
 
