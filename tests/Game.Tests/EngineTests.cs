@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The engine stand-in is one scene with one clock for the whole process, so tests that run frames must not overlap.
+// The engine stand-in is one scene with one clock for the whole process, so tests that run frames must not overlap (AssemblyInfo.cs).
 
 namespace Game.Tests
 {
