@@ -7,12 +7,12 @@ public static class NGUITools
 	// scale, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab);
+		// Made under the parent, so that its scripts wake only if the parent is active.
+		GameObject go = parent != null ? Object.Instantiate(prefab, parent.transform) : Object.Instantiate(prefab);
 		go.name = prefab.name;
 		if (parent != null)
 		{
 			Transform t = go.transform;
-			t.SetParent(parent.transform, false);
 			t.localPosition = Vector3.zero;
 			t.localRotation = Quaternion.identity;
 			t.localScale = Vector3.one;
