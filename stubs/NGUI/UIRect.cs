@@ -3,30 +3,67 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-	// One edge's anchor: the edge follows the target's same edge, offset by absolute pixels.
+	// One edge's anchor: the edge follows the target's same edge, offset by absolute pixels. It reads and
+	// writes its rectangle's own anchor data, so that a copy of the rectangle has its own anchors.
 	public class AnchorPoint
 	{
-		internal Transform target;
-		internal float relative;
-		public int absolute;
+		readonly UIRect mRect;
+		readonly int mEdge;
 
-		internal AnchorPoint(float relative)
+		internal AnchorPoint(UIRect rect, int edge)
 		{
-			this.relative = relative;
+			mRect = rect;
+			mEdge = edge;
 		}
 
-		internal void Set(Transform target, float relative, float absolute)
+		internal Transform target
 		{
-			this.target = target;
-			this.relative = relative;
-			this.absolute = Mathf.FloorToInt(absolute + 0.5f);
+			get { return mRect.mAnchorTargets[mEdge]; }
+		}
+
+		internal float relative
+		{
+			get { return mRect.mAnchorRelative[mEdge]; }
+		}
+
+		public int absolute
+		{
+			get { return mRect.mAnchorAbsolute[mEdge]; }
+			set { mRect.mAnchorAbsolute[mEdge] = value; }
+		}
+
+		internal void Set(Transform target, float relative, int absolute)
+		{
+			mRect.mAnchorTargets[mEdge] = target;
+			mRect.mAnchorRelative[mEdge] = relative;
+			mRect.mAnchorAbsolute[mEdge] = absolute;
 		}
 	}
 
-	public AnchorPoint leftAnchor = new AnchorPoint(0f);
-	public AnchorPoint rightAnchor = new AnchorPoint(1f);
-	public AnchorPoint bottomAnchor = new AnchorPoint(0f);
-	public AnchorPoint topAnchor = new AnchorPoint(1f);
+	// Per edge: left, right, bottom, top.
+	Transform[] mAnchorTargets = new Transform[4];
+	float[] mAnchorRelative = new float[] { 0f, 1f, 0f, 1f };
+	int[] mAnchorAbsolute = new int[4];
+
+	public AnchorPoint leftAnchor
+	{
+		get { return new AnchorPoint(this, 0); }
+	}
+
+	public AnchorPoint rightAnchor
+	{
+		get { return new AnchorPoint(this, 1); }
+	}
+
+	public AnchorPoint bottomAnchor
+	{
+		get { return new AnchorPoint(this, 2); }
+	}
+
+	public AnchorPoint topAnchor
+	{
+		get { return new AnchorPoint(this, 3); }
+	}
 
 	public abstract float alpha { get; set; }
 
@@ -34,8 +71,11 @@ public abstract class UIRect : MonoBehaviour
 	{
 		get
 		{
-			return leftAnchor.target != null || rightAnchor.target != null
-				|| bottomAnchor.target != null || topAnchor.target != null;
+			for (int i = 0; i < 4; ++i)
+			{
+				if (mAnchorTargets[i] != null) return true;
+			}
+			return false;
 		}
 	}
 
