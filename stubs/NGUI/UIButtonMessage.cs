@@ -12,6 +12,6 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (!enabled || string.IsNullOrEmpty(functionName)) return;
 		GameObject go = target != null ? target : gameObject;
-		go.SendMessage(functionName, gameObject);
+		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -20,6 +20,6 @@ public class UIKeyBinding : MonoBehaviour
 	void Update()
 	{
 		if (keyCode == KeyCode.None) return;
-		if (Input.GetKeyUp(keyCode)) gameObject.SendMessage("OnClick");
+		if (Input.GetKeyUp(keyCode)) gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 	}
 }
