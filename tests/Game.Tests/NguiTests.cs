@@ -3,12 +3,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The engine stand-in's objects and clock are global: these tests run alone, after the parallel ones, so that
-    // another test's FrameLoop.Reset cannot destroy their objects midway.
-    [CollectionDefinition("NGUI", DisableParallelization = true)]
-    public class NguiCollection { }
-
-    [Collection("NGUI")]
     public class NguiTests
     {
         // A button whose onClick list (set with EventDelegate.Set) calls the project's RequestIcon.SetRequestIcon:
