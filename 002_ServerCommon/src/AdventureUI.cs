@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using HeroTeamBuff = ServerCommon.HeroTeamBuff;
 
 /// <summary>
 /// Squad-preparation screen shared by story stages and the two special-dungeon kinds; the mode

@@ -5,6 +5,7 @@ using ServerCommon;
 using System;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
+using Attendance = ServerCommon.Attendance;
 
 public class AttendanceUI : MonoBehaviour {
 	public delegate void CheckOpenPackagePopupDel();

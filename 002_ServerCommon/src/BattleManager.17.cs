@@ -10,6 +10,7 @@ using ServerCommon.RoomContents.BossRaid.DataClass;
 using ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 using ServerCommon;
 using Newtonsoft.Json;
+using BossRaid = ServerCommon.BossRaid;
 
 public partial class BattleManager : MonoBehaviour {
 

@@ -7,6 +7,7 @@ using ServerCommon.DataTables;
 using static ServerCommon.DataTables.AwakeningTable;
 using ServerCommon.Guild;
 using ServerCommon.Runes;
+using Tutorials = ServerCommon.Tutorials;
 
 public class CharactorDetail : MonoBehaviour
 {

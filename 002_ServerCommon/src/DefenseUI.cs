@@ -4,6 +4,7 @@ using ServerCommon.DefenseWorld;
 using ServerCommon.DataTables;
 using System.Collections;
 using System.Collections.Generic;
+using Tutorials = ServerCommon.Tutorials;
 
 public class DefenseUI : MonoBehaviour
 {

@@ -6,6 +6,7 @@ using ServerCommon;
 using ServerCommon.Runes;
 using ServerCommon.DataTables;
 using Newtonsoft.Json;
+using Runes = ServerCommon.Runes;
 
 public partial class EquipEXUI : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using C2SModule;
 using ServerCommon;
+using DataTables = ServerCommon.DataTables;
 
 
 public class FriendManagement : MonoBehaviour

@@ -6,6 +6,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
+using Tutorials = ServerCommon.Tutorials;
 
 /// <summary>
 /// 합성 UI

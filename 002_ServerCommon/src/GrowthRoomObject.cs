@@ -4,6 +4,7 @@ using ServerCommon.Enums;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;
+using GrowthRoom = ServerCommon.GrowthRoom;
 
 /// <summary>
 /// One growth-room slot on the lobby screen; switches between empty, growing and done views and

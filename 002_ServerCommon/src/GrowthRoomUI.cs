@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ServerCommon;
 using Newtonsoft.Json;
 using UnityEngine;
+using GrowthRoom = ServerCommon.GrowthRoom;
 
 /// <summary>
 /// Growth room screen; seeds every room's timer from the server's enter result and hands each room

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.DataTables;
+using Guild = ServerCommon.Guild;
+using GuildConquest = ServerCommon.GuildConquest;
 
 public class GuildTowerUI : MonoBehaviour
 {

@@ -7,6 +7,8 @@ using ServerCommon.GuildConquest.GuildWar;
 using ServerCommon.Tutorials;
 using System;
 using ServerCommon.WorldGuildWar;
+using Guild = ServerCommon.Guild;
+using Pets = ServerCommon.Pets;
 
 public partial class GuildWarLobby : MonoBehaviour {
     public enum ePopup

@@ -5,6 +5,7 @@ using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.DataTables.Pets;
 using ServerCommon.GuildConquest.GuildWar;
+using Tutorials = ServerCommon.Tutorials;
 
 public partial class GuildWarLobby : MonoBehaviour {
 

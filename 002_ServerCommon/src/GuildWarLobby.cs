@@ -8,6 +8,7 @@ using ServerCommon.Guild;
 using ServerCommon.GuildConquest.GuildWar;
 using System;
 using ServerCommon.WorldGuildWar;
+using Pets = ServerCommon.Pets;
 
 public partial class GuildWarLobby : MonoBehaviour
 {

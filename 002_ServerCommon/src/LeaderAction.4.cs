@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using ServerCommon;
+using Tutorials = ServerCommon.Tutorials;
 
 public partial class LeaderAction : ObjectActionManager
 {

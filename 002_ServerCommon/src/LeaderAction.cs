@@ -6,6 +6,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Soccer;
 using ServerCommon;
 using ServerCommon.Enums;
+using Tutorials = ServerCommon.Tutorials;
 
 [RequireComponent(typeof(CharacterController))]
 public partial class LeaderAction : ObjectActionManager

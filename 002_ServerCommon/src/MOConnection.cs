@@ -10,6 +10,7 @@ using ServerCommon.RoomContents.BossRaid;
 using MyServerLibCP4;
 using ServerCommon.RoomContents;
 using ProtocolHeader = ServerCommon.RoomContents.ProtocolHeader;
+using HitSkillEffects = ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 
 public interface IMOConnectionReceiver
 {

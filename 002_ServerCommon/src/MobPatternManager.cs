@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DefenseWorld = ServerCommon.DefenseWorld;
 
 /// <summary>
 /// Spawns and tracks monster patterns for every non-PvP battle mode. Defence mode is driven by its

@@ -6,6 +6,7 @@ using ServerCommon.RoomContents.BossRaid;
 using Soccer;
 using ServerCommon.DataTables;
 using System;
+using HitSkillEffects = ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 
 public partial class MonsterAction : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using ServerCommon.DataTables;
 using Newtonsoft.Json.Linq;
 using ServerCommon.Runes;
+using Tutorials = ServerCommon.Tutorials;
 
 public class NewCharactorDetail : MonoBehaviour
 {

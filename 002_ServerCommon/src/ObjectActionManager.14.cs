@@ -11,6 +11,7 @@ using ServerCommon.DataTables;
 using ServerCommon.RealTimeArena;
 using ServerCommon.RoomContents.RealTimeArena;
 using ServerCommon.Arena;
+using HitSkillEffects = ServerCommon.RoomContents.BossRaid.HitSkillEffects;
 
 public partial class ObjectActionManager : MonoBehaviour
 {

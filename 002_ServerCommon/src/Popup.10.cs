@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
+using Guild = ServerCommon.Guild;
+using GuildConquest = ServerCommon.GuildConquest;
+using SpecialDungeon = ServerCommon.SpecialDungeon;
 
 public partial class Popup : MonoBehaviour
 {

@@ -7,6 +7,8 @@ using Newtonsoft.Json;
 using ServerCommon.ArenaTournament;
 using ServerCommon.DataTables;
 using ServerCommon.GuildConquest;
+using GuildWar = ServerCommon.GuildConquest.GuildWar;
+using Pets = ServerCommon.Pets;
 public partial class Popup : MonoBehaviour
 {
 	// 리얼타임 아레나 포인트 보상 정보

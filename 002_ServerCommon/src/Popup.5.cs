@@ -12,6 +12,7 @@ using ServerCommon;
 using ServerCommon.DataTables;
 
 using static NetworkCS;
+using LuckyDice = ServerCommon.LuckyDice;
 
 
 

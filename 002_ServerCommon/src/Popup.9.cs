@@ -5,6 +5,7 @@ using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.Runes;
+using CashProduct = ServerCommon.CashProduct;
 
 public partial class Popup : MonoBehaviour
 {

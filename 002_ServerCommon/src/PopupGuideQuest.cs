@@ -2,6 +2,7 @@ using UnityEngine;
 using ServerCommon.DataTables;
 using ServerCommon;
 using System.Collections.Generic;
+using DataTables = ServerCommon.DataTables;
 
 public class PopupGuideQuest : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using ServerCommon;
+using DataTables = ServerCommon.DataTables;
 
 public class PopupGuideQuestComplete : MonoBehaviour
 {

@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.LuckyDice;
+using LuckyDice = ServerCommon.LuckyDice;
 
 public class PopupLuckyDice : MonoBehaviour
 {

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using ServerCommon;
 using UnityEngine;
+using CashProduct = ServerCommon.CashProduct;
+using DataTables = ServerCommon.DataTables;
 
 /// <summary>
 /// Lets the player pick one hero from an awakening package, view its type icons, skills and bonus

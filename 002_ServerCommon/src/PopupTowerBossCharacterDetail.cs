@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerCommon;
 using Newtonsoft.Json;
 using ServerCommon.TowerRush;
+using Tutorials = ServerCommon.Tutorials;
 
 /// <summary>
 /// Boss preview and summon popup. Boss types are used as 1-based values: boss n lives at index n-1

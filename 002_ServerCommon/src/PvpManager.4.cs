@@ -6,6 +6,7 @@ using ServerCommon.WorldArena;
 using ServerCommon.GuildConquest;
 using Soccer;
 using System.Threading;
+using GuildWar = ServerCommon.GuildConquest.GuildWar;
 
 public partial class PvpManager : MonoBehaviour 
 {

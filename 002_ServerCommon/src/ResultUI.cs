@@ -11,6 +11,7 @@ using ServerCommon.VortexDungeon;
 using ServerCommon.SpecialDungeon;
 using ServerCommon.Pets;
 using Newtonsoft.Json;
+using Tutorials = ServerCommon.Tutorials;
 
 /// <summary>
 /// Result screen driven by a ResultState machine. SetState moves between states; coroutines and

@@ -8,6 +8,7 @@ using ServerCommon.Runes;
 using ServerCommon.Enums;
 using System;
 using System.Linq;
+using Runes = ServerCommon.Runes;
 
 public class RuneChange : MonoBehaviour {
 

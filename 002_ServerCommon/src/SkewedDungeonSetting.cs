@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.Pets;
 using ServerCommon.DataTables;
+using HeroTeamBuff = ServerCommon.HeroTeamBuff;
+using SpecialDungeon = ServerCommon.SpecialDungeon;
+using Tutorials = ServerCommon.Tutorials;
 
 public class SkewedDungeonSetting : MonoBehaviour
 {

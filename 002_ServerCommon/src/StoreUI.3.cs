@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using ServerCommon;
 using ServerCommon.DataTables;
+using Tutorials = ServerCommon.Tutorials;
 
 public partial class StoreUI : MonoBehaviour {
 

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
+using DefenseWorld = ServerCommon.DefenseWorld;
 
 /// <summary>
 /// Holds every game configuration table. Each table is built on the first read of its property and

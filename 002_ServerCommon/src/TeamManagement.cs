@@ -6,6 +6,8 @@ using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
 using UnityEngine;
+using Enums = ServerCommon.Enums;
+using Tutorials = ServerCommon.Tutorials;
 
 /// <summary>
 /// Team screen controller. Server replies arrive in callbacks that only store the result and raise

@@ -11,6 +11,8 @@ using System.Reflection;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using Encryption = ServerCommon.Encryption;
+using Enums = ServerCommon.Enums;
 
 public class Title : MonoBehaviour
 {

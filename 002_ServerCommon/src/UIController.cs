@@ -8,6 +8,20 @@ using ServerCommon.DataTables;
 using System;
 using ServerCommon.HeroAcensions;
 using ServerCommon.WorldArena;
+using ArenaTournament = ServerCommon.ArenaTournament;
+using Attendance = ServerCommon.Attendance;
+using BossRaid = ServerCommon.BossRaid;
+using Costume = ServerCommon.Costume;
+using DefenseWorld = ServerCommon.DefenseWorld;
+using GrowthRoom = ServerCommon.GrowthRoom;
+using Guild = ServerCommon.Guild;
+using GuildConquest = ServerCommon.GuildConquest;
+using Jewels = ServerCommon.Jewels;
+using RealTimeArena = ServerCommon.RealTimeArena;
+using TowerRush = ServerCommon.TowerRush;
+using VortexDungeon = ServerCommon.VortexDungeon;
+using WorldArena = ServerCommon.WorldArena;
+using WorldGuildWar = ServerCommon.WorldGuildWar;
 
 public partial class UIController : MonoBehaviour
 {

@@ -5,6 +5,10 @@ using ServerCommon;
 using System;
 using System.Text;
 using ServerCommon.DataTables;
+using RealTimeArena = ServerCommon.RealTimeArena;
+using TowerRush = ServerCommon.TowerRush;
+using Tutorials = ServerCommon.Tutorials;
+using WorldArena = ServerCommon.WorldArena;
 
 public class UIFinaceController : MonoBehaviour {
 	#region member variants
