@@ -5,7 +5,6 @@ using System.Linq;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
-using SSLocalization = DataStructure.SSLocalization;
 
 #if UNITY_EDITOR
 using UnityEditor;

@@ -38,7 +38,7 @@ public partial class BattleManager : MonoBehaviour
 			}
 
 			StageNumber.SetActive(true);
-			StageNumber.GetComponent<UILabel>().text = ServerCommon.SSLocalization.Format("InScenario", (int)2, area, idx);
+			StageNumber.GetComponent<UILabel>().text = SSLocalization.Format("InScenario", (int)2, area, idx);
 		}
 		else if (ManagerCS.instance.GameType == GAME_TYPE.EVENT_GAME_TYPE)
 		{
@@ -53,7 +53,7 @@ public partial class BattleManager : MonoBehaviour
 		{
 			// 웨이브
 			WaveNumber.SetActive(true);
-			WaveNumber.GetComponent<UILabel>().text = ServerCommon.SSLocalization.Format("TowerIngame", 6, pMobPatternManager.NowCount, pMobPatternManager.MaxCount);
+			WaveNumber.GetComponent<UILabel>().text = SSLocalization.Format("TowerIngame", 6, pMobPatternManager.NowCount, pMobPatternManager.MaxCount);
 
 			// 일시정지 - 나가기
 			UIButton pBtn = GamePauseUI.transform.FindChild("exit").GetComponent<UIButton>();
@@ -193,7 +193,7 @@ public partial class BattleManager : MonoBehaviour
 			else
 			{
 				// 웨이브
-				WaveNumber.GetComponent<UILabel>().text = ServerCommon.SSLocalization.Format("TowerIngame", 6, pMobPatternManager.NowCount, pMobPatternManager.MaxCount);
+				WaveNumber.GetComponent<UILabel>().text = SSLocalization.Format("TowerIngame", 6, pMobPatternManager.NowCount, pMobPatternManager.MaxCount);
 				WaveNumber.SetActive(true);
 			}
 
@@ -454,7 +454,7 @@ public partial class BattleManager : MonoBehaviour
 
 			// 레벨, 아이콘 설정
 			UILabel Level = InGameUI.transform.FindChild("AnchorCT/user/level").GetComponent<UILabel>();
-			Level.text = ServerCommon.SSLocalization.Format("InScenario", 1, ManagerCS.instance.LFData[0].Level);
+			Level.text = SSLocalization.Format("InScenario", 1, ManagerCS.instance.LFData[0].Level);
 
 			string heroLitteIcon = ManagerCS.instance.GetHeroCostumeIcon(ManagerCS.instance.LFData[0].Index, 0, ManagerCS.instance.LFData[0].CostumeManidx);
 			InGameUI.transform.FindChild("AnchorCT/user/photo").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_128, heroLitteIcon);

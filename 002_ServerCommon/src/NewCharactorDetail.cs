@@ -2835,7 +2835,7 @@ public class NewCharactorDetail : MonoBehaviour
         int itemIdx = iconM.idx;
         if (itemIdx == 0) return;
 
-        PopupManager.instance.MakeSmallPopupItem(ServerCommon.PopupType.SMALLPOP, itemIdx,
+        PopupManager.instance.MakeSmallPopupItem(PopupType.SMALLPOP, itemIdx,
             this.transform.position, UIEventTrigger.current.transform.position + new Vector3(-1f, 0.2f, 0));
     }
 
@@ -2866,7 +2866,7 @@ public class NewCharactorDetail : MonoBehaviour
         if (RuneData == null) return;
         if (RuneData.MANIDX == 0) return;
 
-        PopupManager.instance.MakeSmallPopupRune(ServerCommon.PopupType.SMALLPOP, RuneData,
+        PopupManager.instance.MakeSmallPopupRune(PopupType.SMALLPOP, RuneData,
             this.transform.position, btn.transform.position + new Vector3(-1f, 0.2f, 0));
     }
 
