@@ -422,7 +422,7 @@ public partial class EquipEXUI : MonoBehaviour
         if (EquipItem[(int)Category - 1] != null && EquipItem[(int)Category - 1].idx != 0 &&
             TableManagerCS.instance.EquipItemTable.FindAbility(EquipItem[(int)Category - 1].idx).grade >= 7)
         {
-            PopupManager.instance.MakePopup(PopupType.OKCLR, SSLocalization.Format("heroEquip", 132), (PopupManager.delegatePopupMessage)delegate
+            PopupManager.instance.MakePopup(PopupType.OKCLR, SSLocalization.Format("heroEquip", 132), (delegatePopupMessage)delegate
             {
                 List<System.Object> Params = new List<System.Object>();
                 Params.Add(SelectedHero);
@@ -431,7 +431,7 @@ public partial class EquipEXUI : MonoBehaviour
 
                 NetworkCS.instance.Connect(PacketType.EquipRequestParameter, Params, EquipItemNetDlg);
 
-            }, (PopupManager.delegatePopupMessage)delegate
+            }, (delegatePopupMessage)delegate
             {
                 CloseRightPop();
                 CloseLeftPop();
@@ -457,7 +457,7 @@ public partial class EquipEXUI : MonoBehaviour
             CloseLeftPop();
             PopupManager.instance.RemoveAllPops();
             // 착용가능한 장비가 이미 각성된경우
-            PopupManager.instance.MakePopup(PopupType.OKCLR, SSLocalization.Format("heroEquip", 131), (PopupManager.delegatePopupMessage)delegate
+            PopupManager.instance.MakePopup(PopupType.OKCLR, SSLocalization.Format("heroEquip", 131), (delegatePopupMessage)delegate
             {
                 List<System.Object> Params = new List<System.Object>();
                 Params.Add(SelectedHero);
