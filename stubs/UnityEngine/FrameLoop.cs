@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>Called with the scene's name when Application.LoadLevel*/SceneManager.LoadScene takes effect.</summary>
         public static event Action<string> SceneLoaded;
 
-        internal static float LevelLoadTime;
-
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -85,7 +83,6 @@ namespace UnityEngine
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
-            LevelLoadTime = 0f;
         }
 
         static bool HasWork()
@@ -114,6 +111,9 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb && mb.m_Started && mb.isActiveAndEnabled) Call(mb, "Update");
+
+            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
+                if (agent.enabled) agent.Tick(Time.deltaTime);
 
             RunInvokes();
             RunCoroutines(false);
@@ -290,7 +290,6 @@ namespace UnityEngine
                     // a single load replaces the scene: every root not kept by DontDestroyOnLoad goes
                     foreach (GameObject go in AllGameObjects())
                         if (go.transform.parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
-                    LevelLoadTime = Time.time;
                 }
                 SceneManagement.SceneManager.SceneLoadedNow(load.Key, load.Value);
                 if (SceneLoaded != null) SceneLoaded(load.Key);
@@ -405,8 +404,15 @@ namespace UnityEngine
         {
             bool more;
             try { more = c.m_Routine.MoveNext(); }
-            catch (Exception e) { c.m_Done = true; Report(e); return; }
-            if (!more) { c.m_Done = true; return; }
+            catch (Exception e) { Report(e); more = false; }
+            if (!more)
+            {
+                c.m_Done = true;
+                // a coroutine waiting on this one goes on at once
+                foreach (Coroutine waiter in s_Coroutines.ToArray())
+                    if (!waiter.m_Done && ReferenceEquals(waiter.m_Waiting, c) && waiter.m_Owner) Advance(waiter);
+                return;
+            }
             object y = c.m_Routine.Current;
             c.m_YieldFrame = Time.frameCount;
             c.m_Waiting = y;
