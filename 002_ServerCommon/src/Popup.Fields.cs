@@ -43,6 +43,8 @@ public partial class Popup : MonoBehaviour
 	public GameObject ItemIconPos;
 	public GameObject ItemBtnGroup1;
 	public GameObject ItemBtnGroup2;
+	// The dark background behind the popup.
+	public GameObject BlackPlain;
 	public GameObject[] SetItemPos;
 	public List<GameObject> MakeMaterialRes;
 

@@ -173,6 +173,59 @@ public class PopupManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The cost confirmation (New_PopupCheckCost, as GrowthRoomObject loads it): okdlg runs when
+	/// the cost is accepted; freeBtnText labels the button of a free use.
+	/// </summary>
+	public Popup MakeCheckCostPopup(string msg, delegatePopupMessage okdlg, string freeBtnText)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCheckCost");
+		if (popup != null)
+			popup.SetCheckCostPopup(msg, okdlg, freeBtnText);
+		return popup;
+	}
+
+	public Popup MakeCheckCostPopup(string msg, delegatePopupMessage okdlg, ServerCommon.RewardType priceType, long priceValue)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCheckCost");
+		if (popup != null)
+			popup.SetCheckCostPopup(msg, okdlg, priceType, priceValue);
+		return popup;
+	}
+
+	/// <summary>
+	/// The guide's help message (New_refina_help, as RenewalGuideQuestUpdated loads it).
+	/// </summary>
+	public Popup MakeRefina_HelpPopup(string text)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_refina_help");
+		if (popup != null)
+			popup.SetRefina_HelpPopup(text);
+		return popup;
+	}
+
+	/// <summary>
+	/// The rune option change help (PopupRuneOptionHelp, the name RuneChange looks for).
+	/// </summary>
+	public Popup MakeRuneOptionChangeHelp(ServerCommon.Runes.RuneArticle rune)
+	{
+		Popup popup = CreatePopup("UI/Popup/PopupRuneOptionHelp");
+		if (popup != null)
+			popup.SetRuneOptionChangeHelpPopup(rune);
+		return popup;
+	}
+
+	/// <summary>
+	/// The rune option change result (PopupRuneOptionResult, the name UIController looks for).
+	/// </summary>
+	public Popup MakeRuneOptionChangeResult(ServerCommon.Runes.Rune_ChangeOptionResultParameter result)
+	{
+		Popup popup = CreatePopup("UI/Popup/PopupRuneOptionResult");
+		if (popup != null)
+			popup.SetRuneOptionChangeResultPopup(result);
+		return popup;
+	}
+
+	/// <summary>
 	/// The topmost open popup of that type, or null.
 	/// </summary>
 	public Popup GetPopup(PopupType type)
