@@ -19,7 +19,8 @@ public partial class Popup : MonoBehaviour
 	public delegatePopupMessage Btn2Dlg;
 	public delegatePopupMessage Btn3Dlg;
 
-	// When the popup was made (Time.time), and after how many seconds it closes itself (0: never).
+	// When the popup was made (Time.time), and the seconds left before it closes itself (0: it
+	// stays).
 	public float MakeTime;
 	public float DestroyTime;
 
@@ -136,10 +137,14 @@ public partial class Popup : MonoBehaviour
 
 	void Update()
 	{
-		if (DestroyTime > 0f && Time.time - MakeTime >= DestroyTime)
+		if (DestroyTime > 0f)
 		{
-			RemovePop();
-			return;
+			DestroyTime -= Time.deltaTime;
+			if (DestroyTime <= 0f)
+			{
+				RemovePop();
+				return;
+			}
 		}
 
 		UpdateItemLock();
