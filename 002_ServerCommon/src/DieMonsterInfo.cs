@@ -1,0 +1,5 @@
+public class DieMonsterInfo
+{
+    public int StageNo;
+    public int PositionIndex;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MultiTargetData
+{
+    public GameObject TargetObject;
+    public float Distance;
+}
