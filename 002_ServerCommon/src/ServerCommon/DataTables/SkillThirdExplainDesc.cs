@@ -1,0 +1,49 @@
+namespace ServerCommon.DataTables
+{
+    /// <summary>
+    /// Explanation of one third skill, keyed by the skill's uidx.
+    /// </summary>
+    public class SkillThirdExplainDesc
+    {
+        public int uidx;
+        public string g_index;
+        public string explainKR;
+        public string explainUS;
+        public string explainJP;
+        public string explainCN;
+        public string explainTW;
+        public string explainDE;
+        public string explainFR;
+        public string explainRU;
+        public string explainES;
+        public string explainPT;
+        public string explainID;
+        public string explainVN;
+        public string explainIR;
+        public string explainMY;
+
+        public string explain
+        {
+            get
+            {
+                switch (ServerCommonProperties.country)
+                {
+                    case "KR": return explainKR;
+                    case "JP": return explainJP;
+                    case "CN": return explainCN;
+                    case "TW": return explainTW;
+                    case "DE": return explainDE;
+                    case "FR": return explainFR;
+                    case "RU": return explainRU;
+                    case "ES": return explainES;
+                    case "PT": return explainPT;
+                    case "ID": return explainID;
+                    case "VN": return explainVN;
+                    case "IR": return explainIR;
+                    case "MY": return explainMY;
+                    default: return explainUS;
+                }
+            }
+        }
+    }
+}
