@@ -1,0 +1,90 @@
+namespace ServerCommon.DataTables.Pets
+{
+    /// <summary>
+    /// One pet ability, keyed by pidx: the buff option it applies (optIdx), its icon, title and
+    /// an explanation with {0}..{3} for the skill's four values.
+    /// </summary>
+    public class PetAbilityPrime
+    {
+        public int pidx;
+        public int optIdx;
+        public string g_index;
+        public string titleKR;
+        public string titleUS;
+        public string titleJP;
+        public string titleCN;
+        public string titleTW;
+        public string titleDE;
+        public string titleFR;
+        public string titleRU;
+        public string titleES;
+        public string titlePT;
+        public string titleID;
+        public string titleVN;
+        public string titleIR;
+        public string titleMY;
+
+        public string title
+        {
+            get
+            {
+                switch (ServerCommonProperties.country)
+                {
+                    case "KR": return titleKR;
+                    case "JP": return titleJP;
+                    case "CN": return titleCN;
+                    case "TW": return titleTW;
+                    case "DE": return titleDE;
+                    case "FR": return titleFR;
+                    case "RU": return titleRU;
+                    case "ES": return titleES;
+                    case "PT": return titlePT;
+                    case "ID": return titleID;
+                    case "VN": return titleVN;
+                    case "IR": return titleIR;
+                    case "MY": return titleMY;
+                    default: return titleUS;
+                }
+            }
+        }
+
+        public string explainKR;
+        public string explainUS;
+        public string explainJP;
+        public string explainCN;
+        public string explainTW;
+        public string explainDE;
+        public string explainFR;
+        public string explainRU;
+        public string explainES;
+        public string explainPT;
+        public string explainID;
+        public string explainVN;
+        public string explainIR;
+        public string explainMY;
+
+        public string explain
+        {
+            get
+            {
+                switch (ServerCommonProperties.country)
+                {
+                    case "KR": return explainKR;
+                    case "JP": return explainJP;
+                    case "CN": return explainCN;
+                    case "TW": return explainTW;
+                    case "DE": return explainDE;
+                    case "FR": return explainFR;
+                    case "RU": return explainRU;
+                    case "ES": return explainES;
+                    case "PT": return explainPT;
+                    case "ID": return explainID;
+                    case "VN": return explainVN;
+                    case "IR": return explainIR;
+                    case "MY": return explainMY;
+                    default: return explainUS;
+                }
+            }
+        }
+    }
+}
