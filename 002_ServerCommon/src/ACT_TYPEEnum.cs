@@ -1,0 +1,4 @@
+public enum ACT_TYPEEnum
+{
+    ATTACK1 = 0,
+}

@@ -1,0 +1,4 @@
+public enum AdventureState
+{
+    SELECTFRIEND = 0,
+}

@@ -1,0 +1,4 @@
+public enum AssetType
+{
+    LDHEROIMAGE_GLOBAL = 0,
+}

@@ -1,0 +1,4 @@
+public enum Asset_Type
+{
+    HeroThum = 0,
+}

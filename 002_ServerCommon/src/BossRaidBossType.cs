@@ -1,0 +1,5 @@
+public enum BossRaidBossType
+{
+    Helcardiz = 1,
+    Sahakan = 2,
+}

@@ -1,0 +1,4 @@
+public enum BossRaidObjectMainState
+{
+    ALIVE = 0,
+}

@@ -1,0 +1,4 @@
+public enum BuffApplyType
+{
+    NONE = 0,
+}

@@ -1,0 +1,7 @@
+public enum CardState
+{
+    START = 0,
+    FLIPBACK1 = 1,
+    FLIPFRONT1 = 2,
+    OPENALL1 = 3,
+}

@@ -1,0 +1,4 @@
+public enum CurrencyType
+{
+    none = 0,
+}

@@ -1,0 +1,4 @@
+public enum EAwakeningCostType
+{
+    ReImbue = 0,
+}

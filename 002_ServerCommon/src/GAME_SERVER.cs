@@ -1,0 +1,4 @@
+public enum GAME_SERVER
+{
+    LOCAL = 0,
+}

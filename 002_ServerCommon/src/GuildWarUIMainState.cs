@@ -1,0 +1,5 @@
+public enum GuildWarUIMainState
+{
+    Default = 0,
+    Boss = 1,
+}

@@ -1,0 +1,4 @@
+public enum HERO_SYNASTRY_TYPE
+{
+    HERO_SYNASTRY_NONE = 0,
+}

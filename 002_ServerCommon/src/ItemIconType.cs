@@ -1,0 +1,6 @@
+public enum ItemIconType
+{
+    Weapon = 0,
+    Armor = 1,
+    Acc = 2,
+}

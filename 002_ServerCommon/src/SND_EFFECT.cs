@@ -1,0 +1,4 @@
+public enum SND_EFFECT
+{
+    EFFECT_HERO_UP = 0,
+}

@@ -1,0 +1,4 @@
+public enum SkinType
+{
+    Normal = 0,
+}

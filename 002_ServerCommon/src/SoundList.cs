@@ -1,0 +1,4 @@
+public enum SoundList
+{
+    CLICK_BUTTON = 0,
+}

@@ -1,0 +1,4 @@
+public enum TOWERSTEPKEY
+{
+    LOWSTEPTOWER = 0,
+}

@@ -1,0 +1,4 @@
+public enum eCardState
+{
+    isNext = 0,
+}

@@ -1,0 +1,4 @@
+public enum eTutorialClearCode
+{
+    INITIAL = 0,
+}

@@ -1,0 +1,4 @@
+public enum eTutorialSection
+{
+    NONE = 0,
+}

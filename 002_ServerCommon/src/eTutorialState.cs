@@ -1,0 +1,4 @@
+public enum eTutorialState
+{
+    NONE = 0,
+}

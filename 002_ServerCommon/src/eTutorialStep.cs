@@ -1,0 +1,4 @@
+public enum eTutorialStep
+{
+    NONE = 0,
+}

@@ -1,0 +1,4 @@
+public enum eTutorialType
+{
+    DONE = 0,
+}
