@@ -94,8 +94,8 @@ public class CameraAction : MonoBehaviour
 
         float rotationStep = Mathf.Clamp01(RotationDamping * Time.deltaTime);
         float moveStep = Mathf.Clamp01(MoveDamping * Time.deltaTime);
-        CurrentAngleH = Mathf.LerpAngle(CurrentAngleH, NextCameraAngleH, rotationStep);
-        CurrentAngleV = Mathf.LerpAngle(CurrentAngleV, NextCameraAngleV, rotationStep);
+        CurrentAngleH = LerpAngle(CurrentAngleH, NextCameraAngleH, rotationStep);
+        CurrentAngleV = LerpAngle(CurrentAngleV, NextCameraAngleV, rotationStep);
         CurrentDistance = Mathf.Lerp(CurrentDistance, NextDistance, moveStep);
 
         Vector3 targetPosition = FirstTargetObject.transform.position;
@@ -111,5 +111,14 @@ public class CameraAction : MonoBehaviour
         float distance = CurrentDistance + ZoomDistance + ShakeDistance;
         transform.position = lookPosition - rotation * Vector3.forward * distance;
         transform.LookAt(lookPosition);
+    }
+
+    /// <summary>
+    /// Goes from _From toward _To the short way round, by the part _Step of the turn.
+    /// </summary>
+    static float LerpAngle(float _From, float _To, float _Step)
+    {
+        float delta = ((_To - _From) % 360.0f + 540.0f) % 360.0f - 180.0f;
+        return _From + delta * _Step;
     }
 }
