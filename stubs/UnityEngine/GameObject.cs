@@ -12,14 +12,14 @@ namespace UnityEngine
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true, false) { }
-        public GameObject(string name, params Type[] components) : this(name, true, false)
+        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
         {
             foreach (Type t in components) AddComponent(t);
         }
 
-        // inactive=false copies for Instantiate are registered but not woken until FrameLoop.Activate
-        internal GameObject(string name, bool activeSelf, bool isCopy)
+        // copies made by Instantiate are registered here and woken later by FrameLoop.Activate
+        internal GameObject(string name, bool activeSelf)
         {
             this.name = name;
             m_ActiveSelf = activeSelf;
@@ -171,14 +171,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_Transform.m_Children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, parameter, options);
-        }
 
         // ---- finding ----
         public static GameObject Find(string name)
@@ -202,7 +194,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in FrameLoop.AllGameObjects())

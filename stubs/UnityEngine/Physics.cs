@@ -1,5 +1,4 @@
-// Stand-in for the engine's physics queries (Physics, Ray, RaycastHit, LayerMask) and bodies (CharacterController, Rigidbody):
-// rays are tested against the shapes of the enabled colliders in the scene; there is no simulation step.
+// Stand-in for the engine's physics queries and bodies (Physics, Ray, RaycastHit, LayerMask, CharacterController, Rigidbody): rays test the colliders' shapes; no simulation step.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +12,6 @@ namespace UnityEngine
 
         public Vector3 origin { get; set; }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return origin + m_Direction * distance; }
     }
 
     public struct RaycastHit
@@ -26,7 +24,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        internal const int DefaultRaycastLayers = ~(1 << 2);
 
         public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
@@ -140,7 +138,6 @@ namespace UnityEngine
             return s_Names.Count - 1;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
     }
 
     public class CharacterController : Collider
