@@ -1,12 +1,13 @@
 namespace ServerCommon.DataTables
 {
     /// <summary>
-    /// One costume (skin), keyed by cosidx, in costume group group_idx.
+    /// One costume (skin), keyed by cosidx, in costume group group_idx; orderid sorts the shop.
     /// </summary>
     public class SkinList
     {
         public int cosidx;
         public int group_idx;
+        public int orderid;
         public string nameKR;
         public string nameUS;
         public string nameJP;

@@ -125,7 +125,7 @@ namespace ServerCommon.DataTables
 
         /// <summary>
         /// A dungeon group as listed in the lobby: its title, images, name colour ("r|g|b") and
-        /// the synastry of its monsters.
+        /// the synastry of its monsters (synastry; SynastryType for the icon).
         /// </summary>
         public class GroupInfo
         {
@@ -136,6 +136,7 @@ namespace ServerCommon.DataTables
             public string iconImg;
             public string textRGB;
             public int synastry;
+            public int SynastryType;
         }
 
         /// <summary>

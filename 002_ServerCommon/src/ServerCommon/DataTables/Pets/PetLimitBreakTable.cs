@@ -10,10 +10,12 @@ namespace ServerCommon.DataTables.Pets
         public List<LevelInfo> lvinfo = new List<LevelInfo>();
 
         /// <summary>
-        /// One stage: the max level it raises the pet to and its cost.
+        /// One stage: the max level it starts from (baselv), the max level it raises the pet to
+        /// and its cost.
         /// </summary>
         public class LevelInfo
         {
+            public int baselv;
             public int upmaxlv;
             public RewardType rewardType;
             public int v1;
