@@ -1,0 +1,40 @@
+using System.IO;
+using Newtonsoft.Json;
+using ServerCommon;
+using ServerCommon.DataTables;
+using Xunit;
+
+namespace Game.Tests
+{
+    // A data table read from JSON the way TableManagerCS reads it, then searched through its own lookups.
+    public class TableTests
+    {
+        [Fact]
+        public void PieceItemTableLoadsFromJsonAndFindsRows()
+        {
+            string json = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "DataTable_PieceItem.xlsx.json"));
+            PieceItemTable table = JsonConvert.DeserializeObject<PieceItemTable>(json);
+
+            PieceItemTable.PieceItemDesc ruby = table.GetPieceItemDesc(RewardType.Ruby);
+            Assert.Equal(102, ruby.uidx);
+            Assert.Equal(RewardType.Gold, ruby.spendType);
+            Assert.Equal(101, table.FindIdx(RewardType.Gems));
+            Assert.Equal(30, table.FindExchangeCnt(RewardType.Gems));
+            Assert.Equal(0, table.FindExchangeCnt(RewardType.Gold));
+
+            string country = ServerCommonProperties.country;
+            try
+            {
+                ServerCommonProperties.country = "KR";
+                Assert.Equal("루비 조각", table.FindName(102));
+                ServerCommonProperties.country = "US";
+                Assert.Equal("Gem Piece", table.FindName(101));
+                Assert.Equal(string.Empty, table.FindName(999));
+            }
+            finally
+            {
+                ServerCommonProperties.country = country;
+            }
+        }
+    }
+}
