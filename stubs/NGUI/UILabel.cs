@@ -5,6 +5,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	string mText = "";
+	Font mTrueTypeFont;
 	UIFont mFont;
 	int mFontSize = 16;
 	int mMaxLineCount = 0;
@@ -19,6 +20,12 @@ public class UILabel : UIWidget
 		set { mText = value ?? ""; }
 	}
 
+	public Font trueTypeFont
+	{
+		get { return mTrueTypeFont; }
+		set { mTrueTypeFont = value; }
+	}
+
 	public UIFont bitmapFont
 	{
 		get { return mFont; }
@@ -28,7 +35,7 @@ public class UILabel : UIWidget
 	public int fontSize
 	{
 		get { return mFontSize; }
-		set { mFontSize = Mathf.Clamp(value, 0, 256); }
+		set { mFontSize = Mathf.Max(0, value); }
 	}
 
 	// 0: as many lines as the text has.
