@@ -37,6 +37,17 @@ namespace ServerCommon.DataTables
         }
         public List<heroGroupList>  HeroGroupList = new List<heroGroupList>();
         public List<recipePlanList> RecipePlanList = new List<recipePlanList>();
+
+        /// <summary>
+        /// What a request (funcID) costs: spendValue of the currency named spendType.
+        /// </summary>
+        public class Constraints
+        {
+            public string                   funcID;
+            public string                   spendType;
+            public int                      spendValue;
+        }
+        public List<Constraints>    constraints = new List<Constraints>();
         
 
 
