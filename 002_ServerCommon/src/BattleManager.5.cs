@@ -87,7 +87,7 @@ public partial class BattleManager : MonoBehaviour
         // Tower modes show the boss UI only for a devil boss. Defense mode never shows it here.
         // Other modes show it for a plain boss, and for a devil only during the InGameBasicPlay
         // tutorial.
-        if (ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE)
+        if (ManagerCS.instance.GameType == GAME_TYPE.TOWERRUSH_GAME_TYPE)
         {
             if (null != _BossSpawnData)
             {
@@ -95,7 +95,7 @@ public partial class BattleManager : MonoBehaviour
                     StartCoroutine(CoroutineTowerBossUI(_WaitTime));
             }
         }
-        else if (ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE)
+        else if (ManagerCS.instance.GameType == GAME_TYPE.GUILDTOWER_GAME_TYPE)
         {
             if (null != _BossSpawnData)
             {
@@ -103,7 +103,7 @@ public partial class BattleManager : MonoBehaviour
                     StartCoroutine(CoroutineGuildTowerBossUI(_WaitTime));
             }
         }
-        else if (ManagerCS.instance.GameType != ServerCommon.GAME_TYPE.DEFENSE_GAME_TYPE)
+        else if (ManagerCS.instance.GameType != GAME_TYPE.DEFENSE_GAME_TYPE)
         {
             if (MType == MONSTER_TYPE.BOSS_MONSTER_TYPE)
             {
@@ -119,7 +119,7 @@ public partial class BattleManager : MonoBehaviour
         // intro conditions follow the same per-mode rules as the boss UI above.
         if (IsEventMode)
         {
-            if (ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE || ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE)
+            if (ManagerCS.instance.GameType == GAME_TYPE.TOWERRUSH_GAME_TYPE || ManagerCS.instance.GameType == GAME_TYPE.GUILDTOWER_GAME_TYPE)
             {
                 MonsterAction_Instance.IsGameReady = true;
 
@@ -295,7 +295,7 @@ public partial class BattleManager : MonoBehaviour
         yield return new WaitForSeconds(_Second);
         TowerBossInfo_UI.SetActive(true);
 
-        setDevilBossImage(ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE);
+        setDevilBossImage(GAME_TYPE.TOWERRUSH_GAME_TYPE);
 
         UpdateBossHpGauge();
     }
@@ -307,7 +307,7 @@ public partial class BattleManager : MonoBehaviour
     {
         yield return new WaitForSeconds(_Second);
 
-        setDevilBossImage(ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE);
+        setDevilBossImage(GAME_TYPE.GUILDTOWER_GAME_TYPE);
         GuildTowerBossInfo_UI.gameObject.SetActive(true);
     }
 
@@ -316,7 +316,7 @@ public partial class BattleManager : MonoBehaviour
         yield return new WaitForSeconds(_Second);
         TowerBossInfo_UI.SetActive(true);
 
-        setDevilBossImage(ServerCommon.GAME_TYPE.TWISTDUNGEON_GAME_TYPE);
+        setDevilBossImage(GAME_TYPE.TWISTDUNGEON_GAME_TYPE);
 
         UpdateBossHpGauge();
     }
@@ -591,9 +591,9 @@ public partial class BattleManager : MonoBehaviour
         }
 
         // These modes are excluded from this stage-clear check.
-        if (ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE ||
-            ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE ||
-            ManagerCS.instance.GameType == ServerCommon.GAME_TYPE.DEFENSE_GAME_TYPE)
+        if (ManagerCS.instance.GameType == GAME_TYPE.TOWERRUSH_GAME_TYPE ||
+            ManagerCS.instance.GameType == GAME_TYPE.GUILDTOWER_GAME_TYPE ||
+            ManagerCS.instance.GameType == GAME_TYPE.DEFENSE_GAME_TYPE)
         {
             return;
         }
@@ -731,11 +731,11 @@ public partial class BattleManager : MonoBehaviour
 
         switch (ManagerCS.instance.GameType)
         {
-            case ServerCommon.GAME_TYPE.ADVENTURE_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.EVENT_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.TWISTDUNGEON_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.SPECIALDUNGEON_AWAKEN_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.SPECIALDUNGEON_SUPER_AWAKEN_GAME_TYPE:
+            case GAME_TYPE.ADVENTURE_GAME_TYPE:
+            case GAME_TYPE.EVENT_GAME_TYPE:
+            case GAME_TYPE.TWISTDUNGEON_GAME_TYPE:
+            case GAME_TYPE.SPECIALDUNGEON_AWAKEN_GAME_TYPE:
+            case GAME_TYPE.SPECIALDUNGEON_SUPER_AWAKEN_GAME_TYPE:
                 // On the first stage start the combat start effect and the leader's voice play. On
                 // later stages the boss effect plays only when the last scene is reached.
                 if (ManagerCS.instance.IsStageStart == false)
@@ -758,7 +758,7 @@ public partial class BattleManager : MonoBehaviour
                     }
                 }
                 break;
-            case ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE:
+            case GAME_TYPE.TOWERRUSH_GAME_TYPE:
                 if (ManagerCS.instance.IsStageStart == false)
                 {
                     if (IsEventMode == false)
@@ -768,7 +768,7 @@ public partial class BattleManager : MonoBehaviour
                     }
                 }
                 break;
-            case ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE:
+            case GAME_TYPE.GUILDTOWER_GAME_TYPE:
                 if (ManagerCS.instance.IsStageStart == false)
                 {
                     if (IsEventMode == false)
@@ -778,7 +778,7 @@ public partial class BattleManager : MonoBehaviour
                     }
                 }
                 break;
-            case ServerCommon.GAME_TYPE.DIMENSIONDUNGEON_GAME_TYPE:
+            case GAME_TYPE.DIMENSIONDUNGEON_GAME_TYPE:
                 if (ManagerCS.instance.IsStageStart == false)
                 {
                     if (IsEventMode == false)
@@ -932,18 +932,18 @@ public partial class BattleManager : MonoBehaviour
 
         switch (ManagerCS.instance.GameType)
         {
-            case ServerCommon.GAME_TYPE.ADVENTURE_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.EVENT_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.DIMENSIONDUNGEON_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.TWISTDUNGEON_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.SPECIALDUNGEON_AWAKEN_GAME_TYPE:
-            case ServerCommon.GAME_TYPE.SPECIALDUNGEON_SUPER_AWAKEN_GAME_TYPE:
+            case GAME_TYPE.ADVENTURE_GAME_TYPE:
+            case GAME_TYPE.EVENT_GAME_TYPE:
+            case GAME_TYPE.DIMENSIONDUNGEON_GAME_TYPE:
+            case GAME_TYPE.TWISTDUNGEON_GAME_TYPE:
+            case GAME_TYPE.SPECIALDUNGEON_AWAKEN_GAME_TYPE:
+            case GAME_TYPE.SPECIALDUNGEON_SUPER_AWAKEN_GAME_TYPE:
                 break;
-            case ServerCommon.GAME_TYPE.TOWERRUSH_GAME_TYPE:
+            case GAME_TYPE.TOWERRUSH_GAME_TYPE:
                 StartCoroutine(CorutineEffect("Prefab/Etc/e_top_victory", 2.5f));
                 StartCoroutine(CorutineSound(2007, 2.5f));
                 break;
-            case ServerCommon.GAME_TYPE.GUILDTOWER_GAME_TYPE:
+            case GAME_TYPE.GUILDTOWER_GAME_TYPE:
                 if (ManagerCS.instance.GuildTowerRushEndData.bBoss == false)
                 {
                     StartCoroutine(CorutineEffect("Prefab/Etc/e_raid_victory", 2.5f));
