@@ -1,5 +1,4 @@
-// Not an engine class: the stand-in's own frame loop (the engine's player loop). The program's start and the tests
-// run frames with FrameLoop.RunFrames(n) / FrameLoop.RunUntilIdle(); each frame advances Time by FrameLoop.Step.
+// Not an engine class: the stand-in's frame loop (the engine's player loop); the program's start and the tests run frames with RunFrames(n) / RunUntilIdle().
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +14,7 @@ namespace UnityEngine
 
         static string s_DataFolder;
         /// <summary>Folder of this run: persistentDataPath, temporaryCachePath and PlayerPrefs live under it.
-        /// Defaults to $GAME_DATA_DIR, else ./run-data under the working folder.</summary>
+        /// Defaults to $GAME_DATA_DIR, else run-data beside the program's files (its bin folder).</summary>
         public static string DataFolder
         {
             get
@@ -23,7 +22,7 @@ namespace UnityEngine
                 if (s_DataFolder == null)
                 {
                     string env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-                    s_DataFolder = Path.GetFullPath(string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "run-data") : env);
+                    s_DataFolder = Path.GetFullPath(string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "run-data") : env);
                 }
                 return s_DataFolder;
             }
@@ -35,8 +34,6 @@ namespace UnityEngine
 
         /// <summary>Called with the scene's name when Application.LoadLevel*/SceneManager.LoadScene takes effect.</summary>
         public static event Action<string> SceneLoaded;
-
-        internal static float LevelLoadTime;
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
@@ -85,7 +82,6 @@ namespace UnityEngine
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
-            LevelLoadTime = 0f;
         }
 
         static bool HasWork()
@@ -293,7 +289,6 @@ namespace UnityEngine
                     // a single load replaces the scene: every root not kept by DontDestroyOnLoad goes
                     foreach (GameObject go in AllGameObjects())
                         if (go.transform.parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
-                    LevelLoadTime = Time.time;
                 }
                 SceneManagement.SceneManager.SceneLoadedNow(load.Key, load.Value);
                 if (SceneLoaded != null) SceneLoaded(load.Key);
@@ -345,9 +340,17 @@ namespace UnityEngine
             try
             {
                 IEnumerator routine = m.Invoke(mb, args) as IEnumerator;
-                if (routine != null && mb && mb.gameObject.activeInHierarchy) StartCoroutine(mb, routine, m.Name);
+                if (routine != null && Live(mb)) StartCoroutine(mb, routine, m.Name);
             }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+        }
+
+        // a behaviour whose coroutines run: not destroyed, and its object active (or it has no object: made with new)
+        static bool Live(MonoBehaviour mb)
+        {
+            if (!mb) return false;
+            GameObject go = mb.gameObject;
+            return ReferenceEquals(go, null) || go.activeInHierarchy;
         }
 
         static void Report(Exception e)
@@ -443,7 +446,7 @@ namespace UnityEngine
             foreach (Coroutine c in s_Coroutines.ToArray())
             {
                 if (c.m_Done) continue;
-                if (!c.m_Owner || !c.m_Owner.gameObject.activeInHierarchy) { c.m_Done = true; continue; }
+                if (!Live(c.m_Owner)) { c.m_Done = true; continue; }
                 if (Ready(c, endOfFrame)) Advance(c);
             }
             s_Coroutines.RemoveAll(c => c.m_Done);

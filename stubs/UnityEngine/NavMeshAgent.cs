@@ -1,5 +1,4 @@
-// Stand-in for the engine's UnityEngine.NavMeshAgent (the pre-5.5 API the project uses with `using UnityEngine;`):
-// no navigation mesh here, so an agent walks straight to its destination at its speed, once per frame of the loop.
+// Stand-in for the engine's UnityEngine.NavMeshAgent (pre-5.5 API, used with `using UnityEngine;`): no navigation mesh, an agent walks straight to its destination each frame.
 namespace UnityEngine
 {
     public sealed class NavMeshAgent : Behaviour
@@ -15,7 +14,6 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int avoidancePriority { get; set; } = 50;
-        public bool updateRotation { get; set; } = true;
 
         public bool hasPath { get { return m_HasPath; } }
         public Vector3 destination
@@ -61,7 +59,7 @@ namespace UnityEngine
             Vector3 dir = to / to.magnitude;
             transform.position = pos + dir * step;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
-            if (updateRotation && flat.sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(flat);
+            if (flat.sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(flat);
         }
     }
 }
