@@ -246,7 +246,7 @@ public partial class ManagerCS : MonoBehaviour
     /// <summary>The shop's refresh countdown; null until the shop sets one.</summary>
     public CountRef GetStoreRefreshTimer = null;
     /// <summary>One countdown per growth room that has a hero in it.</summary>
-    public List<CountRef> GetGrowthRoomTimerList = new List<CountRef>();
+    public List<CountRef> GetGrowthRoomTimerList { get { return new List<CountRef>(GrowthRoomTimerDic.Values); } }
     public HeroCompanion GrowthRoom_SelectedHeroData = null;
     public int GrowthRoom_SelectedRoomIdx = 0;
     public int costumeStoreIdx = 0;
