@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
@@ -16,6 +17,7 @@ public partial class ManagerCS : MonoBehaviour
 {
     public GuildRaidTable.GuildRaidBuff GuildTowerBossBuff = new GuildRaidTable.GuildRaidBuff();
     public GuildRaidTable.GuildTowerList GuildTowerInfo = null;
+
     /// <summary>The asset-list slot of the bundle that holds the scene; -1 when no bundle does.</summary>
     public int GetAssetSceneToIndex(string _SceneName)
     {
@@ -27,7 +29,6 @@ public partial class ManagerCS : MonoBehaviour
             && string.Equals(Path.GetFileNameWithoutExtension(row.assetname.Trim()), _SceneName, StringComparison.OrdinalIgnoreCase));
     }
 
-
     /// <summary>The current intro movie file of the given kind (the last of its list).</summary>
     public string GetIntroName(eIntroType _type)
     {
@@ -36,7 +37,6 @@ public partial class ManagerCS : MonoBehaviour
             return string.Empty;
         return names[names.Length - 1];
     }
-
 
     // --- heroes, pets, monsters: costumes and resources ---
 
@@ -51,12 +51,10 @@ public partial class ManagerCS : MonoBehaviour
         return _cosidx;
     }
 
-
     public int GetPetCosIdx(int _petidx, int _cosidx, long _cosmanidx)
     {
         return GetHeroCosIdx(_petidx, _cosidx, _cosmanidx);
     }
-
 
     /// <summary>The costume unless the player has hidden it (then the hero's own look, 0).</summary>
     public int CheckCoustumeVisible(int _heroidx, int _cosidx, long _cosmanidx = 0)
@@ -68,7 +66,6 @@ public partial class ManagerCS : MonoBehaviour
             return 0;
         return _cosidx;
     }
-
 
     /// <summary>The icon of the hero, or of its costume when it wears one.</summary>
     public string GetHeroCostumeIcon(int _heroidx, int _cosidx, long _cosmanidx)
@@ -82,7 +79,6 @@ public partial class ManagerCS : MonoBehaviour
         return TableManagerCS.instance.HeroTable.GetResName(_heroidx);
     }
 
-
     string GetHeroResName(int _heroidx, int _cosidx)
     {
         if (_cosidx > 0)
@@ -94,13 +90,11 @@ public partial class ManagerCS : MonoBehaviour
         return TableManagerCS.instance.HeroTable.GetResName(_heroidx);
     }
 
-
     string GetPetResName(int _petidx)
     {
         PetPrime pet = TableManagerCS.instance.PetTable.FindPetBase(_petidx);
         return pet != null ? pet.g_index : string.Empty;
     }
-
 
     public GameObject GetHeroPrefab(int _heroidx, int _cosidx) { return LoadCharacter("Character/Prefab", GetHeroResName(_heroidx, _cosidx)); }
 
@@ -113,7 +107,6 @@ public partial class ManagerCS : MonoBehaviour
     public GameObject GetPetResource(int _petidx) { return LoadCharacter("Pet/Resource", GetPetResName(_petidx)); }
 
     public GameObject GetPetSkin(int _petidx) { return LoadCharacter("Pet/Skin", GetPetResName(_petidx)); }
-
 
     /// <summary>The awakened passive skills of a pet, one per skill id that the table knows.</summary>
     public List<AwakenPetSkillData> GetPetAwakenInGameDataList(int _passiveSkillID, int _passiveSkillID2)
@@ -139,7 +132,6 @@ public partial class ManagerCS : MonoBehaviour
         }
         return list;
     }
-
 
     /// <summary>The reward's name: the hero's or pet's name from the tables, else the kind of reward.</summary>
     public string GetRewardTitle(RewardType _type, int _v1, int _v2, int _v3)
@@ -171,12 +163,10 @@ public partial class ManagerCS : MonoBehaviour
         return string.Format("{0} x{1}", title, GetRewardCount(_type, _v1, _v2, _v3));
     }
 
-
     public string GetRewardExplain(int _type, int _v1, int _v2, int _v3 = 0, bool isForShowRandom = false)
     {
         return GetRewardExplain((RewardType)_type, _v1, _v2, _v3, isForShowRandom);
     }
-
 
     public string GetRewardExplain(string _type, int _v1, int _v2, int _v3 = 0, bool isForShowRandom = false)
     {
@@ -185,7 +175,6 @@ public partial class ManagerCS : MonoBehaviour
             type = RewardType.None;
         return GetRewardExplain(type, _v1, _v2, _v3, isForShowRandom);
     }
-
 
     public string GetRewardExplain(RewardValueDesc _reward)
     {
@@ -205,7 +194,6 @@ public partial class ManagerCS : MonoBehaviour
         }
     }
 
-
     /// <summary>The area (1-based, within the region) of SelectStageIdx.</summary>
     public int GetScenarioArea()
     {
@@ -213,7 +201,6 @@ public partial class ManagerCS : MonoBehaviour
         GetScenarioRegion(out first, out perArea);
         return (SelectStageIdx - first) / perArea + 1;
     }
-
 
     /// <summary>The stage number within its area of SelectStageIdx.</summary>
     public int GetScenarioLocalStageIdx()
@@ -223,10 +210,8 @@ public partial class ManagerCS : MonoBehaviour
         return (SelectStageIdx - first) % perArea + 1;
     }
 
-
     // Dimension stages: Armes areas 1-6 hold 12 stages each (1-72), continent areas 7-10 hold 10 (73-112).
     const int ArmesDimensionStages = 72;
-
 
     /// <summary>
     /// The area of SelectDimensionStageIdx: overall (Armes 1-6 by real slot, continent 7-10), or with
@@ -248,7 +233,6 @@ public partial class ManagerCS : MonoBehaviour
         return shown >= 0 ? shown + 1 : realArea;
     }
 
-
     public int GetDimensionLocalStageIdx()
     {
         int idx = SelectDimensionStageIdx;
@@ -257,12 +241,10 @@ public partial class ManagerCS : MonoBehaviour
         return (idx - 1) % 12 + 1;
     }
 
-
     public List<GuildRaidTable.GuildTowerBossSpecialBuffInfo> GetGuildTowerBossSpecialBuffList(int _difficult, int _cateid, bool _bExMode)
     {
         return TableManagerCS.instance.GuildRaidTable.GetTowerBossSpecialBuffList(_difficult, _cateid, _bExMode);
     }
-
 
     /// <summary>
     /// Enters a guild-tower floor the server has opened: keeps the guild, the boss buff, the floor

@@ -8,14 +8,11 @@ using ServerCommon;
 /// </summary>
 public partial class ManagerCS : MonoBehaviour
 {
-
-
     public UIController GetUIController()
     {
         GameObject obj = GameObject.Find("UIObject");
         return obj != null ? obj.GetComponent<UIController>() : null;
     }
-
 
     /// <summary>Popup callback: back to the main lobby screen.</summary>
     public void GoMainLobby()
@@ -25,14 +22,12 @@ public partial class ManagerCS : MonoBehaviour
             uiController.ChangeUI(UIState.MainLobby);
     }
 
-
     /// <summary>The replay recorder of the scene, if there is one.</summary>
     public GameObject GetPlayRECObj()
     {
         PlayRECFunction rec = FindObjectOfType(typeof(PlayRECFunction)) as PlayRECFunction;
         return rec != null ? rec.gameObject : null;
     }
-
 
     /// <summary>Whether the player holds at least _value of the given currency.</summary>
     public bool CheckEnoughCost(RewardType _type, long _value)
@@ -53,18 +48,15 @@ public partial class ManagerCS : MonoBehaviour
         return false;
     }
 
-
     public bool CheckEnoughCost(int _type, long _value)
     {
         return CheckEnoughCost((RewardType)_type, _value);
     }
 
-
     public bool CheckEnoughCost(ProductType _type, long _value)
     {
         return CheckEnoughCost(_type == ProductType.Gold ? RewardType.Gold : RewardType.None, _value);
     }
-
 
     /// <summary>Whether the hero is in a growth room.</summary>
     public bool CheckGrowingHero(long _manidx)
@@ -74,7 +66,6 @@ public partial class ManagerCS : MonoBehaviour
             return false;
         return uiController.GrowthRoom_EnterResult.slots.Exists(row => row.hero_manidx == _manidx);
     }
-
 
     public int GetRuneInventoryCount()
     {

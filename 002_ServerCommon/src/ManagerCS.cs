@@ -151,6 +151,9 @@ public partial class ManagerCS : MonoBehaviour
         public int groupIdx = 0;
     }
 
+    /// <summary>Loaded asset bundles by their AssetListTable slot (the title screen creates the array).</summary>
+    public AssetBundle[] Asset_Datas = null;
+
     // --- game mode and stage flow ---
     public GAME_TYPE GameType;
     public int CurrentSceneNumber = 0;
@@ -364,13 +367,11 @@ public partial class ManagerCS : MonoBehaviour
         yield return Application.LoadLevelAsync(_SceneName);
     }
 
-
     /// <summary>The folder downloaded asset files are saved in.</summary>
     public string GetPath()
     {
         return Application.persistentDataPath;
     }
-
 
     /// <summary>The saved file of a downloaded bundle (saved under its key).</summary>
     public string GetAssetDataPathLocation(string _assetname, string _keystring)
@@ -378,13 +379,11 @@ public partial class ManagerCS : MonoBehaviour
         return GetPath() + "/" + (string.IsNullOrEmpty(_keystring) ? Path.GetFileName(_assetname) : _keystring);
     }
 
-
     /// <summary>The address a bundle is read from with WWW, as a local file address.</summary>
     public string GetFileAssetDataPathLocation(string _assetname)
     {
         return "file://" + GetPath() + "/" + Path.GetFileName(_assetname.Trim());
     }
-
 
     /// <summary>Keeps a button (or trigger) from being pressed again until the next second.</summary>
     public IEnumerator DoesNotSupportMultiTouch(UIButton _button = null, UIEventTrigger _trigger = null)
@@ -397,7 +396,6 @@ public partial class ManagerCS : MonoBehaviour
         if (_button != null) _button.isEnabled = true;
         if (_trigger != null) _trigger.enabled = true;
     }
-
 
     // --- transforms, layers, materials ---
 
@@ -417,7 +415,6 @@ public partial class ManagerCS : MonoBehaviour
         return null;
     }
 
-
     public void ChangeLayersRecursively(Transform _trans, string _layerName)
     {
         if (_trans == null)
@@ -428,7 +425,6 @@ public partial class ManagerCS : MonoBehaviour
             ChangeLayersRecursively(_trans.GetChild(i), _layerName);
         }
     }
-
 
     /// <summary>Puts the environment cubemap on every material of the object's renderer.</summary>
     public void ChangeCubemap(GameObject _obj)
@@ -445,7 +441,6 @@ public partial class ManagerCS : MonoBehaviour
                 mats[i].SetTexture("_Cube", CubemapTexture);
         }
     }
-
 
     /// <summary>Moves from _start to _end by the fraction _t along the given ease.</summary>
     public Vector3 GetEaseCurve(Vector3 _start, Vector3 _end, float _t, EaseType _type)
@@ -470,7 +465,6 @@ public partial class ManagerCS : MonoBehaviour
         return _start + (_end - _start) * e;
     }
 
-
     /// <summary>The kind of creature an object's tag names.</summary>
     public CREATURE_TYPE getObjectType(string _tag)
     {
@@ -484,7 +478,6 @@ public partial class ManagerCS : MonoBehaviour
         }
         return CREATURE_TYPE.NONE;
     }
-
 
     GameObject LoadCharacter(string _folder, string _name)
     {
@@ -509,13 +502,11 @@ public partial class ManagerCS : MonoBehaviour
         return HeroLocalScaleDic.TryGetValue(_heroidx, out scale) ? scale : Vector3.zero;
     }
 
-
     public Vector3 FindPetLocalScale(int _petidx)
     {
         Vector3 scale;
         return PetLocalScaleDic.TryGetValue(_petidx, out scale) ? scale : Vector3.zero;
     }
-
 
     /// <summary>The battle copy of a unit's abilities: every field of the same name.</summary>
     public CombatUnitAbilities_InGame GetTransferCombatUnitAbilities(CombatUnitAbilities _src)
@@ -539,12 +530,10 @@ public partial class ManagerCS : MonoBehaviour
         return result;
     }
 
-
     public CombatUnitAbilities_InGame GetTransferCombatPetAbilities(CombatUnitAbilities _src)
     {
         return GetTransferCombatUnitAbilities(_src);
     }
-
 
     // --- costs, discounts, limits ---
 
@@ -561,7 +550,6 @@ public partial class ManagerCS : MonoBehaviour
         return ActiveLimitList.Find(row => row.packettype == (int)_type);
     }
 
-
     /// <summary>The shop's price text of a store product.</summary>
     public string GetCashPrice(string _productid)
     {
@@ -572,7 +560,6 @@ public partial class ManagerCS : MonoBehaviour
             return string.Empty;
         return desc.cashChar + desc.price.ToString();
     }
-
 
     // --- rewards ---
 
@@ -602,12 +589,10 @@ public partial class ManagerCS : MonoBehaviour
         return _v1;
     }
 
-
     public int GetRewardCount(int _type, int _v1, int _v2, int _v3)
     {
         return GetRewardCount((RewardType)_type, _v1, _v2, _v3);
     }
-
 
     // --- guild tower, guild war, arena ---
 
@@ -619,18 +604,15 @@ public partial class ManagerCS : MonoBehaviour
         return (_towerType - 1) % 5 + 1;
     }
 
-
     public string GetPVPMapName()
     {
         return GetRandomMapName(PVPMapNames);
     }
 
-
     public string GetGuildPVPMapName()
     {
         return GetRandomMapName(GuildPVPMapNames);
     }
-
 
     string GetRandomMapName(List<string> _names)
     {
@@ -639,7 +621,6 @@ public partial class ManagerCS : MonoBehaviour
         return _names[UnityEngine.Random.Range(0, _names.Count)];
     }
 
-
     /// <summary>The letter shown for a server number: 1 is A, 2 is B ...</summary>
     public string FindServerType_Alphabet(int _serverid)
     {
@@ -647,7 +628,6 @@ public partial class ManagerCS : MonoBehaviour
             return string.Empty;
         return ((char)('A' + (_serverid - 1) % 26)).ToString();
     }
-
 
     /// <summary>Loads the flag of a country code into the texture.</summary>
     public IEnumerator GetCountryFlag(string _countryCode, UITexture _texture)
@@ -660,7 +640,6 @@ public partial class ManagerCS : MonoBehaviour
             _texture.mainTexture = flag;
     }
 
-
     // --- boss raid and real-time arena rooms ---
 
     public BossRaidRoom GetBossRaidRoom()
@@ -668,18 +647,15 @@ public partial class ManagerCS : MonoBehaviour
         return CurBossRaidRoom;
     }
 
-
     public int GetBossRaidBossType()
     {
         return CurBossRaidRoom.nBossType;
     }
 
-
     public BossRaidUser GetBossRaidUserData(long _accidx)
     {
         return CurBossRaidRoom.UserDataList.Find(row => row.accidx == _accidx);
     }
-
 
     /// <summary>Adds a member to the room, or replaces the entry of the same account.</summary>
     public void AddBossRaidUserData(BossRaidUser _user)
@@ -693,7 +669,6 @@ public partial class ManagerCS : MonoBehaviour
             CurBossRaidRoom.UserDataList.Add(_user);
     }
 
-
     /// <summary>True when every member other than the room master is ready.</summary>
     public bool CheckBossRaidUserAllReady()
     {
@@ -706,24 +681,20 @@ public partial class ManagerCS : MonoBehaviour
         return true;
     }
 
-
     public bool CheckBossRaidRoomCinema()
     {
         return CurBossRaidRoom.bCinema;
     }
-
 
     public object GetPlayerRaidCampSettingData()
     {
         return PlayerRaidCampSettingData;
     }
 
-
     public RealTimeArenaRoomDesc GetRealTimeArenaRoomDesc()
     {
         return CurRealTimeArenaRoomDesc;
     }
-
 
     // --- growth room, guide quests, packages, inventory ---
 
@@ -732,7 +703,6 @@ public partial class ManagerCS : MonoBehaviour
         CountRef timer;
         return GrowthRoomTimerDic.TryGetValue(_roomIdx, out timer) ? timer : null;
     }
-
 
     /// <summary>A growth room has finished (its countdown is over): the contents button shows "new".</summary>
     public bool CheckGrowthRoomNewMark()
@@ -745,14 +715,12 @@ public partial class ManagerCS : MonoBehaviour
         return false;
     }
 
-
     /// <summary>Whether a growth package of the category has a reward waiting.</summary>
     public bool CheckGrowthPackageTakeReward(CashProductCategory _category)
     {
         bool ready;
         return GrowthPackageRewardState.TryGetValue(_category, out ready) && ready;
     }
-
 
     /// <summary>
     /// Whether this player level is in the window of a guide-line tutorial: from a content's
@@ -774,7 +742,6 @@ public partial class ManagerCS : MonoBehaviour
         return false;
     }
 
-
     /// <summary>False while an unfinished guide quest keeps the player on its screen.</summary>
     public bool bGuideQuestEscapePossible()
     {
@@ -786,7 +753,6 @@ public partial class ManagerCS : MonoBehaviour
         return !bStartStoryBoard;
     }
 
-
     // --- auto modes ---
 
     public void AddAutoCombatList(GAME_TYPE _type)
@@ -794,24 +760,20 @@ public partial class ManagerCS : MonoBehaviour
         if (!AutoCombatList.Contains(_type)) AutoCombatList.Add(_type);
     }
 
-
     public bool ContainAutoCombatList(GAME_TYPE _type)
     {
         return AutoCombatList.Contains(_type);
     }
-
 
     public void AddAutoSkillList(GAME_TYPE _type)
     {
         if (!AutoSkillList.Contains(_type)) AutoSkillList.Add(_type);
     }
 
-
     public bool ContainAutoSkillList(GAME_TYPE _type)
     {
         return AutoSkillList.Contains(_type);
     }
-
 
     /// <summary>The battle's damage so far, for the frame counter.</summary>
     public string GetDPSRank()
