@@ -53,11 +53,6 @@ public partial class ManagerCS : MonoBehaviour
         return CheckEnoughCost((RewardType)_type, _value);
     }
 
-    public bool CheckEnoughCost(ProductType _type, long _value)
-    {
-        return CheckEnoughCost(_type == ProductType.Gold ? RewardType.Gold : RewardType.None, _value);
-    }
-
     /// <summary>Whether the hero is in a growth room.</summary>
     public bool CheckGrowingHero(long _manidx)
     {
