@@ -163,19 +163,6 @@ public partial class ManagerCS : MonoBehaviour
         return string.Format("{0} x{1}", title, GetRewardCount(_type, _v1, _v2, _v3));
     }
 
-    public string GetRewardExplain(int _type, int _v1, int _v2, int _v3 = 0, bool isForShowRandom = false)
-    {
-        return GetRewardExplain((RewardType)_type, _v1, _v2, _v3, isForShowRandom);
-    }
-
-    public string GetRewardExplain(string _type, int _v1, int _v2, int _v3 = 0, bool isForShowRandom = false)
-    {
-        RewardType type;
-        if (!Enum.TryParse(_type, true, out type))
-            type = RewardType.None;
-        return GetRewardExplain(type, _v1, _v2, _v3, isForShowRandom);
-    }
-
     public string GetRewardExplain(RewardValueDesc _reward)
     {
         if (_reward == null)

@@ -589,11 +589,6 @@ public partial class ManagerCS : MonoBehaviour
         return _v1;
     }
 
-    public int GetRewardCount(int _type, int _v1, int _v2, int _v3)
-    {
-        return GetRewardCount((RewardType)_type, _v1, _v2, _v3);
-    }
-
     // --- guild tower, guild war, arena ---
 
     /// <summary>Tower types above 5 are the extra modes of towers 1-5.</summary>
