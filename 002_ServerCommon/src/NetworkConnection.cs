@@ -190,7 +190,7 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         // Heartbeats are suspended while a request is outstanding. Only a matched reply in
         // notifyMessage turns them back on, so a reply that never matches keeps them off.
         bHeartBeatStop = true;
-        if (NetworkCS.getReconnectState == ReconnectState.NONE)
+        if (NetworkCS.getReconnectState != ReconnectState.RECONNECT)
         {
             // Heartbeats do not overwrite the Recent request fields, so the last real request
             // stays available for reconnect handling.
@@ -352,30 +352,6 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         // non-empty result wins. If every handler returns empty, an empty body is encrypted and
         // sent.
         _result = NetworkCS.receiver.Request_ETC(_pack.packetType, _pack.param);
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Johnny(_pack.packetType, _pack.param);
-        }
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Dylan(_pack.packetType, _pack.param);
-        }
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Leo(_pack.packetType, _pack.param);
-        }
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Syna(_pack.packetType, _pack.param);
-        }
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Edgar(_pack.packetType, _pack.param);
-        }
-        if (_result == string.Empty)
-        {
-            _result = NetworkCS.receiver.Request_Chase(_pack.packetType, _pack.param);
-        }
 
         _json = _result;
         
@@ -588,12 +564,6 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         if (result == 0)
         {
             NetworkCS.receiver.Receive_ETC(type, parse);
-            NetworkCS.receiver.Receive_Johnny(type, parse);
-            NetworkCS.receiver.Receive_Dylan(type, parse);
-            NetworkCS.receiver.Receive_Leo(type, parse);
-            NetworkCS.receiver.Receive_Syna(type, parse);
-            NetworkCS.receiver.Receive_Edgar(type, parse);
-            NetworkCS.receiver.Receive_Chase(type, parse);
         }
         if (dlg != null)
         {

@@ -1,10 +1,9 @@
-using MyServerLibCP4;
 
 
 using ServerCommon;
 
 
-public partial class NetworkReceive : INetworkReceiver
+public partial class NetworkReceive
 {
     /// <summary>
     /// Routes one server reply to its handler by packet kind. The payload string goes to the

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System;
-using MyServerLibCP4;
 using UnityEngine;
 using ServerCommon;
 using Newtonsoft.Json;
 
-public partial class NetworkReceive :INetworkReceiver
+public partial class NetworkReceive
 {
 	#region [Login]
 	private string ReqLogin(List<object> _params)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MyServerLibCP4;
 using static NetworkCS;
 using ServerCommon;
 using UnityEngine;
@@ -8,7 +7,7 @@ using ServerCommon.Arena;
 using ServerCommon.Tutorials;
 using ServerCommon.Encryption;
 
-public partial class NetworkReceive : INetworkReceiver
+public partial class NetworkReceive
 {
 	#region REQ, REV
 	#region Arena

@@ -8,7 +8,7 @@ using ServerCommon.Tutorials;
 using ServerCommon.DefenseWorld;
 using ServerCommon.Attendance;
 
-public partial class NetworkReceive : MyServerLibCP4.INetworkReceiver
+public partial class NetworkReceive
 {
     /// <summary>
     /// Takes no _params, so every value comes from account and application state.

@@ -9,7 +9,7 @@ using ServerCommon.Guild;
 using ServerCommon.Runes;
 using ServerCommon.WorldGuildWar;
 
-public partial class NetworkReceive   : MyServerLibCP4.INetworkReceiver
+public partial class NetworkReceive
 {
 	/// <summary>
 	/// Each Req method fills the shared session fields, then reads its own values from _params by

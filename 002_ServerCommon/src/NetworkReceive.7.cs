@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-public partial class NetworkReceive : MyServerLibCP4.INetworkReceiver
+public partial class NetworkReceive
 {
     #region GuildWarFare
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MyServerLibCP4;
 using static NetworkCS;
 using ServerCommon;
 using System;
@@ -8,7 +7,7 @@ using ServerCommon.Costume;
 using ServerCommon.GiftBox;
 using ServerCommon.SpecialDungeon;
 
-public partial class NetworkReceive : INetworkReceiver
+public partial class NetworkReceive
 {
 	/// <summary>
 	/// The caller supplies the whole request object in _params[0], so ctoken, sessionKey and the

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
-using MyServerLibCP4;
 
-public partial class NetworkReceive : INetworkReceiver
+public partial class NetworkReceive
 {
     /// <summary>
     /// Dispatches one request to its handler by packet type and returns that handler's reply text.

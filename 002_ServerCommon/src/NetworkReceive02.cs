@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public partial class NetworkReceive : MyServerLibCP4.INetworkReceiver
+public partial class NetworkReceive
 {
 	#region Send&Receve Packet Function
 
