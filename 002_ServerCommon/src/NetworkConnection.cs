@@ -352,6 +352,10 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         // non-empty result wins. If every handler returns empty, an empty body is encrypted and
         // sent.
         _result = NetworkCS.receiver.Request_ETC(_pack.packetType, _pack.param);
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Taldalix(_pack.packetType, _pack.param);
+        }
 
         _json = _result;
         
@@ -564,6 +568,7 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         if (result == 0)
         {
             NetworkCS.receiver.Receive_ETC(type, parse);
+            NetworkCS.receiver.Receive_Taldalix(type, parse);
         }
         if (dlg != null)
         {
