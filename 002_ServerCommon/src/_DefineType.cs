@@ -60,3 +60,8 @@ public enum TowerOptionIdxType
     Option2 = 2,
     Max = 2,
 }
+
+public enum Asset_Type
+{
+    HeroThum = 0,
+}

@@ -1,4 +1,0 @@
-public enum Asset_Type
-{
-    HeroThum = 0,
-}
