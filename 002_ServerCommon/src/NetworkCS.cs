@@ -43,9 +43,20 @@ public partial class NetworkCS : MonoBehaviour
     public string serverCDNip = string.Empty;
 
     /// <summary>
-    /// Shown while a request is on its way (SetReconnectState).
+    /// Shown while a request is on its way (SetReconnectState). Without one set in the scene, a
+    /// blank child object stands for it.
     /// </summary>
     public GameObject LoadProgress;
+
+    private void Awake()
+    {
+        if (LoadProgress == null)
+        {
+            LoadProgress = new GameObject("LoadProgress");
+            LoadProgress.transform.parent = transform;
+            LoadProgress.SetActive(false);
+        }
+    }
 
     public static class UserAccount
     {

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using MyServerLibCP4;
+using Newtonsoft.Json;
+using ServerCommon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class NetworkTests
+    {
+        static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+        // The test's own global key and IV, given to NetworkCS through its setting.
+        static NetworkTests()
+        {
+            Cryption global = new Cryption();
+            Environment.SetEnvironmentVariable("GAME_GLOBAL_KEY", global.KeyBase64String);
+            Environment.SetEnvironmentVariable("GAME_GLOBAL_IV", global.IVBase64String);
+        }
+
+        static byte[] ReadExactly(NetworkStream stream, int count)
+        {
+            byte[] data = new byte[count];
+            int read = 0;
+            while (read < count)
+            {
+                int n = stream.Read(data, read, count - read);
+                if (n == 0) throw new System.IO.EndOfStreamException();
+                read += n;
+            }
+            return data;
+        }
+
+        // The server's side: reads one request frame, decrypts its body and answers it in the
+        // layout DisamField reads, with its checksum (spoiled when badChecksum).
+        static string Serve(TcpListener listener, string replyJson, bool badChecksum, out int requestType)
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+            {
+                NetworkStream stream = client.GetStream();
+                stream.ReadTimeout = (int)Wait.TotalMilliseconds;
+                byte[] head = ReadExactly(stream, 4);
+                int total = BitConverter.ToInt32(head, 0);
+                byte[] frame = new byte[total];
+                Array.Copy(head, frame, 4);
+                Array.Copy(ReadExactly(stream, total - 4), 0, frame, 4, total - 4);
+
+                ReadOnlyPacket request = new ReadOnlyPacket(frame, 0, total - 4);
+                request.ReadInt();
+                requestType = request.ReadInt();
+                string key = NetworkCS.GlobalCryption.Decrypt(Encoding.Default.GetString(request.ReadBytes()));
+                string iv = NetworkCS.GlobalCryption.Decrypt(Encoding.Default.GetString(request.ReadBytes()));
+                Cryption bodyCryption = new Cryption(key, iv);
+                string requestJson = bodyCryption.Decrypt(Encoding.Default.GetString(request.ReadBytes()));
+
+                Cryption replyCryption = new Cryption();
+                Packet reply = new Packet();
+                reply.WriteInt(0);
+                reply.WriteInt(requestType + 1);
+                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(replyCryption.KeyBase64String)));
+                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(replyCryption.IVBase64String)));
+                reply.WriteInt(0);
+                reply.WriteBytes(Encoding.Default.GetBytes(replyCryption.Encrypt(replyJson)));
+                reply.SetInt(reply.PacketLen + 4, 0);
+                uint sum = 0;
+                reply.SumBytes(ref sum);
+                reply.WriteUint(badChecksum ? sum + 1 : sum);
+                stream.Write(reply.Buffer, 0, reply.PacketLen);
+                return requestJson;
+            }
+        }
+
+        // Runs frames (the send waits in a coroutine for the connection) until done or Wait is over.
+        static void RunFramesUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < Wait)
+            {
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(2);
+            }
+        }
+
+        static TcpListener StartServer()
+        {
+            FrameLoop.Reset();
+            NetworkConnection.packetList.Clear();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = ((IPEndPoint)listener.LocalEndpoint).Port;
+            return listener;
+        }
+
+        [Fact]
+        public void ConnectSendsTheRequestAndTheDelegateGetsTheReply()
+        {
+            TcpListener listener = StartServer();
+            try
+            {
+                NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
+                GetPlayerFinanceResultParameter answer = new GetPlayerFinanceResultParameter();
+                answer.finance.gold = 4321;
+                string replyJson = JsonConvert.SerializeObject(answer);
+
+                int requestType = 0;
+                Task<string> server = Task.Run(() => Serve(listener, replyJson, false, out requestType));
+
+                NetworkCS.ResultValue = -1;
+                string received = null;
+                NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { received = obj; });
+                RunFramesUntil(() => received != null);
+
+                Assert.Equal(replyJson, received);
+                Assert.Equal(0, NetworkCS.ResultValue);
+                Assert.True(server.Wait(Wait));
+                Assert.Equal((int)PacketType.GetPlayerFinanceRequestParameter, requestType);
+                Assert.Contains(NetworkCS.UserAccount.ctoken, server.Result);
+                // NetworkReceive's handler of the reply ran as well.
+                Assert.Equal(4321, NetworkCS.FinaceData.gold);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void AReplyWithABadChecksumIsRefused()
+        {
+            TcpListener listener = StartServer();
+            try
+            {
+                int requestType = 0;
+                Task<string> server = Task.Run(() => Serve(listener, "{}", true, out requestType));
+
+                NetworkCS.ResultValue = 77;
+                bool called = false;
+                NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { called = true; });
+                RunFramesUntil(() => server.IsCompleted);
+                Assert.True(server.Wait(Wait));
+                // The reply is matched to the request and dropped: the request leaves the list,
+                // the delegate is not called and ResultValue is not touched.
+                RunFramesUntil(() => NetworkConnection.packetList.Count == 0);
+
+                Assert.Empty(NetworkConnection.packetList);
+                Assert.False(called);
+                Assert.Equal(77, NetworkCS.ResultValue);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+    }
+}
