@@ -25,7 +25,6 @@ public partial class ManagerCS : MonoBehaviour
     public long NowCash = 0;
     public byte UserArena = 0;
     public byte UserArena_ex = 0;
-    public DateTime ServerTime = DateTime.Now;
     public string receiveEnterLobby = string.Empty;
     public string MyAppScopeID = string.Empty;
     public string InviteAppScopeID = string.Empty;
@@ -77,7 +76,7 @@ public partial class ManagerCS : MonoBehaviour
     public List<HeroCompanion> SpecialDungeonHeroCompanionList = new List<HeroCompanion>();
     public int UsingTeamIdx = 0;
     public long RevengeUserAccidx = 0;
-    public ServerCommon.GuildConquest.GuildWar.StartCombatInGuildWarResultParameter StartCombatInGuildWarResult = null;
+    public ServerCommon.WorldGuildWar.WGW_StartCombatInGuildWarResultParameter StartCombatInGuildWarResult = null;
     public List<int> PvpCustomSkillOrder = new List<int>();
     public List<int> PvpEnemyCustomSkillOrder = new List<int>();
     public BossRaidEnterRoomResponseType _BossRaidEnterRoomResponseType = BossRaidEnterRoomResponseType.NORMAL;
