@@ -133,6 +133,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Connect2SendsOneRequestToTheGivenAddress()
+        {
+            TcpListener listener = StartServer();
+            try
+            {
+                // Connect2 goes to its own address, not to serverip:severport.
+                int port = NetworkCS.instance.severport;
+                NetworkCS.instance.serverip = "127.0.0.2";
+                NetworkCS.instance.severport = 1;
+
+                LimitGuestUser_GetResultParameter answer = new LimitGuestUser_GetResultParameter();
+                answer.bGuest = true;
+                string replyJson = JsonConvert.SerializeObject(answer);
+                int requestType = 0;
+                Task<string> server = Task.Run(() => Serve(listener, replyJson, false, out requestType));
+
+                string received = null;
+                NetworkCS.instance.Connect2(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { received = obj; }, "127.0.0.1", port);
+                RunFramesUntil(() => received != null);
+
+                Assert.Equal(replyJson, received);
+                Assert.Equal(0, NetworkCS.ResultValue);
+                Assert.True(server.Wait(Wait));
+                Assert.Equal((int)PacketType.GetPlayerFinanceRequestParameter, requestType);
+                // The one-request connection goes once the reply has been handled.
+                RunFramesUntil(() => GameObject.Find("NetworkConnection2") == null);
+                Assert.Null(GameObject.Find("NetworkConnection2"));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void AReplyWithABadChecksumIsRefused()
         {
             TcpListener listener = StartServer();
