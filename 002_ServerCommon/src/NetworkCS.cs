@@ -186,7 +186,8 @@ public partial class NetworkCS : MonoBehaviour
 
     /// <summary>
     /// ACTIVE_PROGRESS: a request is on its way (LoadProgress is shown unless bHideProgress).
-    /// HIDE_PROGRESS: its reply came. RECONNECT: the last request is being sent again.
+    /// HIDE_PROGRESS: its reply came (or it failed). RECONNECT: while set, NetworkConnection leaves
+    /// the Recent request fields as they are.
     /// </summary>
     public static void SetReconnectState(ReconnectState _state, bool bHideProgress = false)
     {
