@@ -97,7 +97,8 @@ public partial class ManagerCS : MonoBehaviour
     public string[] MapFolders = new string[0];
     public GameObject LeaderObject = null;
     public GameObject PhantomObject = null;
-    public PlayersData[] LFData = new PlayersData[1] { new PlayersData() };
+    /// <summary>Battle slots: 0 the leader, 1 the friend, up to 4 the player's team; 5-9 the enemy team (PvP).</summary>
+    public PlayersData[] LFData = NewPlayersDataSlots(10);
     public List<PlayersData> PetData = new List<PlayersData>();
     public PlayersData[] SupporterData = new PlayersData[0];
     public bool[] IsPetStart = new bool[0];
@@ -139,4 +140,12 @@ public partial class ManagerCS : MonoBehaviour
     public Shader ShadowState = null;
     public Texture StoneState = null;
     public Font JapanFont = null;
+
+    static PlayersData[] NewPlayersDataSlots(int _count)
+    {
+        PlayersData[] slots = new PlayersData[_count];
+        for (int i = 0; i < _count; i++)
+            slots[i] = new PlayersData();
+        return slots;
+    }
 }

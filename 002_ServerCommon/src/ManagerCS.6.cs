@@ -473,7 +473,7 @@ public partial class ManagerCS : MonoBehaviour
         if (mine != null)
         {
             PlayingHeroInfo info = new PlayingHeroInfo();
-            info.owninfo = mine.owninfo;
+            info.owninfo.CopyFrom(mine.owninfo);
             info.owninfo.costidx = mine.cosidx;
             info.abilities = mine.stats;
             SetHeroPlayersData(leader, info);

@@ -553,9 +553,10 @@ public partial class ManagerCS : MonoBehaviour
     const string StartSceneName = "SceneStarter";
 
     /// <summary>
-    /// Starts over from the first scene: popups, bundles and tables are dropped and the login
-    /// state is reset. _bMakeNickNameChange keeps the nickname step; _bChangeVersion_SendBGM stops
-    /// the music first (a new version is loaded).
+    /// Starts over from the first scene: the macro stops, popups, bundles and tables are dropped,
+    /// the login starts again and no screen is asked for. bChangeVersion_SendBGM stops the music
+    /// first. bMakeNickNameChange is the callers' flag (true after a shop timeout); nothing here
+    /// is known to depend on it.
     /// </summary>
     public void RestartGame(bool bMakeNickNameChange = false, bool bChangeVersion_SendBGM = false)
     {
@@ -565,7 +566,7 @@ public partial class ManagerCS : MonoBehaviour
         PopupManager.instance.RemoveAllPops();
         ResetAssetBundle();
         TableManagerCS.instance.DestroyInstance();
-        eLoginState = bMakeNickNameChange ? Login_State.MakeNickName : Login_State.None;
+        eLoginState = Login_State.None;
         InitReturnUIValues();
         StartCoroutine(CorutineLoadLevel(StartSceneName));
     }
