@@ -125,6 +125,12 @@ namespace ServerCommon
 		/// whenever a type is added.
 		/// </summary>
 		Max = 47,                         // MaxOver라고 보면 됨.
+
+		// Reward kinds that only the guide quest table names (RenewalGuideQuestTable); they are not
+		// server reward types, so they stand past Max. COSTUME is the costume reward above.
+		COSTUME = Costume,
+		MORTALMATERIAL = 48, CLASSMETERIAL, EMBLEM, BLOOD_PLEDGE,
+		STAR_1, STAR_2, STAR_3, STAR_4, STAR_5, STAR_6, STAR_7, STAR_8, STAR_9, STAR_10,
 	}
 
 	/// <summary>
