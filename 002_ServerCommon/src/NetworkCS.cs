@@ -43,9 +43,20 @@ public partial class NetworkCS : MonoBehaviour
     public string serverCDNip = string.Empty;
 
     /// <summary>
-    /// Shown while a request is on its way (SetReconnectState).
+    /// Shown while a request is on its way (SetReconnectState). Without one set in the scene, a
+    /// blank child object stands for it.
     /// </summary>
     public GameObject LoadProgress;
+
+    private void Awake()
+    {
+        if (LoadProgress == null)
+        {
+            LoadProgress = new GameObject("LoadProgress");
+            LoadProgress.transform.parent = transform;
+            LoadProgress.SetActive(false);
+        }
+    }
 
     public static class UserAccount
     {
@@ -175,7 +186,8 @@ public partial class NetworkCS : MonoBehaviour
 
     /// <summary>
     /// ACTIVE_PROGRESS: a request is on its way (LoadProgress is shown unless bHideProgress).
-    /// HIDE_PROGRESS: its reply came. RECONNECT: the last request is being sent again.
+    /// HIDE_PROGRESS: its reply came (or it failed). RECONNECT: while set, NetworkConnection leaves
+    /// the Recent request fields as they are.
     /// </summary>
     public static void SetReconnectState(ReconnectState _state, bool bHideProgress = false)
     {
