@@ -6,6 +6,7 @@ using System.Linq;
 using ServerCommon;
 using ServerCommon.GuildConquest;
 using ServerCommon.DataTables;
+using static ServerCommon.DataTables.GuildRaidTable;
 using Newtonsoft.Json;
 
 public enum GuildRaidUIMainState
@@ -863,7 +864,7 @@ public class GuildRaidUIMain : MonoBehaviour
                         // rate fields below can be read without a null check.
                         if (curBuff == null)
                         {
-                            GuildRaidBuff temBuff = new ServerCommon.DataTables.GuildRaidBuff();
+                            GuildRaidBuff temBuff = new ServerCommon.DataTables.GuildRaidTable.GuildRaidBuff();
                             temBuff.buffIdx = -1;
                             curBuff = temBuff;
                         }

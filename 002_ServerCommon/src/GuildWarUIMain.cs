@@ -7,6 +7,7 @@ using Soccer;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.DataTables;
+using static ServerCommon.DataTables.GuildRaidTable;
 using ServerCommon.GuildConquest;
 using Newtonsoft.Json;
 

@@ -238,7 +238,7 @@ namespace ServerCommon
 
     //---------------------------------------------------------------------
     //job_오퍼트월(13002) 프로토콜용 파라미터
-    public class SpecialCashProductDesc
+    public partial class SpecialCashProductDesc
     {
         public int pIdx;
         public string productid;

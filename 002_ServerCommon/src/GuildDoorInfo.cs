@@ -1,0 +1,5 @@
+public class GuildDoorInfo
+{
+	public int seasonNum;
+	public int floor;
+}

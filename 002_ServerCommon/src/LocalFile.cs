@@ -1,0 +1,4 @@
+public static class LocalFile
+{
+	public const string Shop = "Shop";
+}

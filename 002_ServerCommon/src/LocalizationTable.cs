@@ -1,0 +1,7 @@
+public static class LocalizationTable
+{
+	public static class Alias
+	{
+		public const string GuildRaidUI = "GuildRaidUI";
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using ServerCommon.CashProduct;
+
+namespace ServerCommon
+{
+    public partial class SpecialCashProductDesc
+    {
+        public int no;
+        public SpecialCashProductType product_type;
+        public int buymax;
+        public string cashchar;
+        public List<RewardInfo> rewards = new List<RewardInfo>();
+
+        public class RewardInfo
+        {
+            public RewardType type;
+            public int v1;
+            public int v2;
+            public int v3;
+            public int count;
+        }
+    }
+}

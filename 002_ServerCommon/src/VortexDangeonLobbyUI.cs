@@ -1,0 +1,6 @@
+public class VortexDangeonLobbyUI
+{
+	public class VortexDangeonLobbyDataInfo
+	{
+	}
+}
