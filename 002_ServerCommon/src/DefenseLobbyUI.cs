@@ -106,7 +106,7 @@ public class DefenseLobbyUI : MonoBehaviour
 	{
 		if(popupstack.Count == 0 && Input.GetKeyDown(KeyCode.Escape))
 		{
-			if(TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+			if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 				return;
 
 			if(_uiController != null && _uiController.GetChatUIEscapeFlag())

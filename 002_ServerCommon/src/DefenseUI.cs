@@ -116,7 +116,7 @@ public class DefenseUI : MonoBehaviour
 	{
 		PopupManager.instance.RemoveSmallPops();
 		// Opened from the lobby, back goes to the defence lobby instead of popping the stack.
-		if(_uiController.PreState.Peek() == UIState.Lobby)
+		if(_uiController.PreState.Peek() == UIState.MainLobby)
 		{
 			_uiController.ChangeUI2(UIState.DefenseLobby, true);
 		}
@@ -310,7 +310,7 @@ public class DefenseUI : MonoBehaviour
 		
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{			
-			if (TutorialManager.instance.CurrentTutorial != Tutorials.TutorialID.NONE)
+			if (TutorialManager.instance.CurrentTutorial != Tutorials.TutorialID.None)
 				return ;
 			
 			//Escape로 팝업창 닫기
@@ -393,7 +393,7 @@ public class DefenseUI : MonoBehaviour
 			SkillThirdDesc skillThird = null;
 			SkillThirdExplainDesc skillThirdExp = null;
 			TableManagerCS.instance.SkillThirdTable.Find(_uiController.GetEnterLobby.heroes.Find((HeroCompanion row) => row.manidx == _uiController.GetHeroList.teams[SelectedTeam].herolist.Find((TeamSquadParameter.TeamNode row2) => row2.slotidx == 1).hsidx).PassiveSkillID, 
-			                                             out skillThird, out skillThirdExp);
+			                                             ref skillThird, ref skillThirdExp);
 			string resultStr = skillThirdExp.explain;
 			string skillName = skillThird.explain;
 			
@@ -406,12 +406,12 @@ public class DefenseUI : MonoBehaviour
 			if (skillSlot == 1)
 			{
 				TableManagerCS.instance.SkillPrimaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(heroIdx).skillprimary, 
-				                                              out skill, out skillOption);
+				                                              ref skill, ref skillOption);
 			}
 			else if (skillSlot == 2)
 			{
 				TableManagerCS.instance.SkillSecondaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(heroIdx).skillsecondary, 
-				                                                out skill, out skillOption);
+				                                                ref skill, ref skillOption);
 			}
 			string resultStr = skill.explain;
 			string skillName = skill.skillname;
@@ -599,7 +599,7 @@ public class DefenseUI : MonoBehaviour
 					SkillDesc skill = null;
 					SkillOptionDesc skillOption = null;
 					TableManagerCS.instance.SkillPrimaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillprimary, 
-					                                              out skill, out skillOption);
+					                                              ref skill, ref skillOption);
 					NormalSkill.transform.FindChild("1").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillOption.g_index);
 				}
 				if (TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillsecondary != 0)
@@ -607,7 +607,7 @@ public class DefenseUI : MonoBehaviour
 					SkillDesc skillSub = null;
 					SkillOptionDesc skillSubOption = null;
 					TableManagerCS.instance.SkillSecondaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillsecondary, 
-					                                                out skillSub, out skillSubOption);
+					                                                ref skillSub, ref skillSubOption);
 					NormalSkill.transform.FindChild("2").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillSubOption.g_index);
 				}
 			}
@@ -621,7 +621,7 @@ public class DefenseUI : MonoBehaviour
 					SkillDesc skill = null;
 					SkillOptionDesc skillOption = null;
 					TableManagerCS.instance.SkillPrimaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillprimary, 
-					                                              out skill, out skillOption);
+					                                              ref skill, ref skillOption);
 					AwakenSkill.transform.FindChild("1").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillOption.g_index);
 				}
 				if (TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillsecondary != 0)
@@ -629,14 +629,14 @@ public class DefenseUI : MonoBehaviour
 					SkillDesc skillSub = null;
 					SkillOptionDesc skillSubOption = null;
 					TableManagerCS.instance.SkillSecondaryHeroTable.Find(TableManagerCS.instance.HeroTable.FindHeroBase(hc.idx).skillsecondary, 
-					                                                out skillSub, out skillSubOption);
+					                                                ref skillSub, ref skillSubOption);
 					AwakenSkill.transform.FindChild("2").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillSubOption.g_index);
 				}
 				
 				SkillThirdDesc skillThird = null;
 				SkillThirdExplainDesc skillThirdExp = null;
 				TableManagerCS.instance.SkillThirdTable.Find(hc.PassiveSkillID, 
-				                                             out skillThird, out skillThirdExp);
+				                                             ref skillThird, ref skillThirdExp);
 				AwakenSkill.transform.FindChild("3").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillThird.g_idx);
 			}
 			

@@ -29,7 +29,7 @@ public class EventMission : MonoBehaviour {
 		// blocks it.
 		if( bOpenPopup == false){
 			if( Input.GetKeyDown(KeyCode.Escape) ){
-				if( TutorialManager.instance.CurrentTutorial != TutorialType.NONE ) return;
+				if( TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None ) return;
 				if( ManagerCS.instance.bGuideQuestEscapePossible() == false ) return;
 
 				_uiController.PopUI();

@@ -1264,7 +1264,7 @@ public class ExHeroDungeonReadyUI : MonoBehaviour
 
     public void SelectEscapeBtn()
     {
-        if (TutorialManager.instance.CurrentTutorial != ServerCommon.TutorialTable.TutorialUIFlagType.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
             return;
 
         if (_uiController != null && _uiController.GetChatUIEscapeFlag())

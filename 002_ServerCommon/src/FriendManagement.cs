@@ -99,7 +99,7 @@ public class FriendManagement : MonoBehaviour
 	{
 		if(!bOpenPopup && Input.GetKeyDown(KeyCode.Escape))
 		{			
-			if( TutorialManager.instance.CurrentTutorial != TutorialManager.TUTORIALNO.NONE )
+			if( TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None )
 				return;
 
 			if(!ManagerCS.instance.bGuideQuestEscapePossible())

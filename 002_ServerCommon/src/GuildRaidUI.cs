@@ -9,6 +9,7 @@ using ServerCommon;
 using ServerCommon.Guild;
 using ServerCommon.DataTables;
 using ServerCommon.GuildConquest;
+using static ServerCommon.DataTables.GuildRaidTable;
 
 public class GuildRaidUI : MonoBehaviour {
 	public GameObject[] GuildRaidInfoTab = new GameObject[2];
@@ -104,7 +105,7 @@ public class GuildRaidUI : MonoBehaviour {
         // claimed Escape, only that flag is cleared. Otherwise the whole screen is popped.
         if (Input.GetKeyDown(KeyCode.Escape) && !bOpenPopup && !bOpenSmallPopup) {
 
-            if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+            if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
             {
                 return;
             }

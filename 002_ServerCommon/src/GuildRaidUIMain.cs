@@ -100,7 +100,7 @@ public class GuildRaidUIMain : MonoBehaviour
         if (Input.GetKeyDown( KeyCode.Escape) && !bOpenPopup)
         {
             // ESC is ignored while a tutorial is running.
-            if ((TutorialManager.instance.CurrentTutorial != TutorialType.NONE))
+            if ((TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None))
                 return;
 
             // An ESC that the chat UI has flagged is used up here, and the screen is not popped.

@@ -188,7 +188,7 @@ public class GuildShopUI : MonoBehaviour
     public void SelectBackBtn()
     {
         // The back button does nothing while a tutorial step is active.
-        if (TutorialManager.instance.CurrentTutorial != eTutorialStep.NONE)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
             return;
 
         if (this._uiController != null)

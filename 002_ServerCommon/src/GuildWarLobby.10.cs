@@ -307,7 +307,7 @@ public partial class GuildWarLobby : MonoBehaviour
     public void SelectVictoryBtn()
     {
         // Only a guild master or elder can declare victory. Other grades get no response at all.
-        if (guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.GuildMaster || guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Elder)
+        if (guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master || guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Elder)
         {
             OpenSimplePopup(PopupType.OKCLR, SSLocalization.Format("GuildPvp", 69), () =>
             {
@@ -325,7 +325,7 @@ public partial class GuildWarLobby : MonoBehaviour
     public void SelectSurrenderBtn()
     {
         // The surrender button has the same grade rule: guild master or elder only.
-        if (guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.GuildMaster || guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Elder)
+        if (guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master || guildWarLobby.memberGrade == ServerCommon.Guild.GuildMemberGrade.Elder)
         {
             OpenSimplePopup(PopupType.OKCLR, SSLocalization.Format("GuildPvp", 70), () =>
             {

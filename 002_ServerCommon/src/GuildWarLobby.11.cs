@@ -516,7 +516,7 @@ public partial class GuildWarLobby : MonoBehaviour {
     /// </summary>
     public void GuildWarAlarmBtn()
     {
-        if(guildWarLobby.memberGrade != Guild.MemberGrade.MASTER)
+        if(guildWarLobby.memberGrade != Guild.GuildMemberGrade.Master)
         {
             AlarmPop.GetComponent<UILabel>().text = SSLocalization.Get("GuildPvp", 126);
             AlarmPop.GetComponent<TweenAlpha>().ResetToBeginning();

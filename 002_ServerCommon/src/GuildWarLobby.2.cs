@@ -704,7 +704,7 @@ public partial class GuildWarLobby : MonoBehaviour
 		EventDelegate.Set(closeButton.onClick, SelectCloseBtn);
 		// During a tutorial the close key binding is disabled, so the popup cannot be dismissed by
 		// key.
-		if (TutorialManager.instance.CurrentTutorial != TUTORIAL_TYPE.NONE)
+		if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 		{
 			closeButton.GetComponent<UIKeyBinding>().enabled = false;
 		}

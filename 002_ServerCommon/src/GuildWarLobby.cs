@@ -153,7 +153,7 @@ public partial class GuildWarLobby : MonoBehaviour
         {
             // Escape is ignored while a tutorial runs or while the guide quest forbids it, so a
             // step cannot be skipped by the back key.
-            if (TutorialManager.instance.CurrentTutorial != TutorialID.Idle)
+            if (TutorialManager.instance.CurrentTutorial != TutorialID.None)
                 return;
 
             if (ManagerCS.instance.bGuideQuestEscapePossible() == false)
@@ -193,7 +193,7 @@ public partial class GuildWarLobby : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Escape) == true)
             {
 
-                if (TutorialManager.instance.CurrentTutorial != TutorialID.Idle)
+                if (TutorialManager.instance.CurrentTutorial != TutorialID.None)
                     return;
 
                 if (ManagerCS.instance.bGuideQuestEscapePossible() == false)
@@ -335,7 +335,7 @@ public partial class GuildWarLobby : MonoBehaviour
         // The view is rebuilt only when the app resumes and no tutorial is running. The one-second
         // delay is applied through Invoker.
         if (paused == false
-            && TutorialManager.instance.CurrentTutorial == TutorialID.Idle)
+            && TutorialManager.instance.CurrentTutorial == TutorialID.None)
         {
             StartCoroutine(Invoker(RestartGuildWarUI,1));          
         }
@@ -420,7 +420,7 @@ public partial class GuildWarLobby : MonoBehaviour
             StartCoroutine(guildWarTimer);
 
             _transform.FindChild("MainPanel/MistEffect").gameObject.SetActive(true);
-            if (guildWarLobby.memberGrade == GuildMemberGrade.Leader || guildWarLobby.memberGrade == GuildMemberGrade.Elder)
+            if (guildWarLobby.memberGrade == GuildMemberGrade.Master || guildWarLobby.memberGrade == GuildMemberGrade.Elder)
             {
                 joinwarbtnTrans.gameObject.SetActive(true);
             }
@@ -454,7 +454,7 @@ public partial class GuildWarLobby : MonoBehaviour
                     noticeTrans.FindChild("topright/info").GetComponent<UILabel>().text = SSLocalization.Format("GuildPvp", 14);
 
                     // Only the leader or an elder of the guild sees the declare button.
-                    if (guildWarLobby.memberGrade == GuildMemberGrade.Leader || guildWarLobby.memberGrade == GuildMemberGrade.Elder)
+                    if (guildWarLobby.memberGrade == GuildMemberGrade.Master || guildWarLobby.memberGrade == GuildMemberGrade.Elder)
                     {
                         declarebtnTrans.gameObject.SetActive(true);
                     }

@@ -340,7 +340,7 @@ public class MissionDailyUI : MonoBehaviour
 		
 		if (PopupManager.CurrentPops.Count == 0)
 		{
-			if(TutorialManager.instance.CurrentTutorial == eTutorialType.DONE)
+			if(TutorialManager.instance.CurrentTutorial == ServerCommon.Tutorials.TutorialID.None)
 			{
 				if((_uiController != null) && _uiController.GetChatUIEscapeFlag())
 				{

@@ -157,7 +157,7 @@ public class PopupPackageShop : MonoBehaviour
 				if (PackageShopData.list[i].e_Mkt.Equals("and") && ApplicationData.MarketType != ServerCommon.MktType.GooglePlay && ApplicationData.MarketType != ServerCommon.MktType.googleplay_norritec) {
 					continue;
 				}
-				if (PackageShopData.list[i].e_Mkt.Equals("ios") && ApplicationData.MarketType != ServerCommon.MktType.AppleStore) {
+				if (PackageShopData.list[i].e_Mkt.Equals("ios") && ApplicationData.MarketType != ServerCommon.MktType.IOS) {
 					continue;
 				}
 				if (!CheckActivePackage(PackageShopData.list[i])) {
@@ -835,7 +835,7 @@ public class PopupPackageShop : MonoBehaviour
 			bGrowthPackagePrepare = false;
 			// The server result code is checked before CheckNetworkError. Purchase-specific codes
 			// go to setNetworkError, and only a success continues into the store purchase.
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -886,7 +886,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bGrowthPackageConfirm) {
 			bGrowthPackageConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -933,7 +933,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bGrowthPackage2Prepare) {
 			bGrowthPackage2Prepare = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -976,7 +976,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bGrowthPackage2Confirm) {
 			bGrowthPackage2Confirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1019,7 +1019,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bPremiumPackagePrepare) {
 			bPremiumPackagePrepare = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1062,7 +1062,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bPremiumPackageConfirm) {
 			bPremiumPackageConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1112,7 +1112,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bMonthlyPackagePrepare) {
 			bMonthlyPackagePrepare = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1155,7 +1155,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bMonthlyPackageConfirm) {
 			bMonthlyPackageConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1202,7 +1202,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bCommonProductPrepare) {
 			bCommonProductPrepare = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1247,7 +1247,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bCommonProductConfirm) {
 			bCommonProductConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1305,7 +1305,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bAwakeningHeroCashPackage_PreparePurchaesResult) {
 			bAwakeningHeroCashPackage_PreparePurchaesResult = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1402,7 +1402,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bCheckCommonProductPrepare) {
 			bCheckCommonProductPrepare = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1447,7 +1447,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bCheckCommonProductConfirm) {
 			bCheckCommonProductConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {
@@ -1499,7 +1499,7 @@ public class PopupPackageShop : MonoBehaviour
 	{
 		if (bCashProductConfirm) {
 			bCashProductConfirm = false;
-			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.SUCCESS) {
+			if (NetworkCS.ResultValue != (int)ServerCommon.ErrorCode.Success) {
 				setNetworkError(NetworkCS.ResultValue);
 			}else{
 				if (NetworkCS.CheckNetworkError()) {

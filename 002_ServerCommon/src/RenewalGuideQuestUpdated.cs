@@ -187,7 +187,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             return;
         }
 
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             return;
         }
@@ -408,7 +408,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
 
             EventDelegate.Set(SumarryObj.transform.FindChild("go_btn").GetComponent<UIButton>().onClick, () =>
             {
-                if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+                if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
                 {
                     return;
                 }
@@ -424,7 +424,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             SumarryObj.transform.FindChild("go_btn/Label").GetComponent<UILabel>().text = SSLocalization.Format("mainlobby", 452);
             EventDelegate.Set(SumarryObj.transform.FindChild("go_btn").GetComponent<UIButton>().onClick, () =>
             {
-                if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+                if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
                 {
                     Debug.LogError("튜토중");
                     return;
@@ -721,7 +721,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             return;
         }
 
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             return;
         }
@@ -1302,7 +1302,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             return;
         }
 
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             return;
         }
@@ -1341,7 +1341,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             return;
         }
 
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             return;
         }
@@ -1461,7 +1461,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
 
         EventDelegate.Set(NextGuideQuestPopup.FuncBtn.onClick, () =>
         {
-            if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+            if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
             {
                 return;
             }
@@ -1582,7 +1582,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
         yield return null;
 
         // If a tutorial started during the wait, no message is shown.
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             yield break;
         }

@@ -227,7 +227,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 	GameObject addStoreItemObj(string _strPrefab, string _strExposeMkt)
 	{
 		if ((_strExposeMkt.Equals("and") && ApplicationData.MarketType != ServerCommon.MktType.GooglePlay && ApplicationData.MarketType != ServerCommon.MktType.googleplay_norritec)
-			|| (_strExposeMkt.Equals("ios") && ApplicationData.MarketType != ServerCommon.MktType.ITunes))
+			|| (_strExposeMkt.Equals("ios") && ApplicationData.MarketType != ServerCommon.MktType.IOS))
 		{
 			return null;
 		}

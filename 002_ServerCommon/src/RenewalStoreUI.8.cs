@@ -295,7 +295,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 	/// A product in the free list whose countdown has reached zero always passes, whatever the
 	/// balance. _retry switches the price from spend_v1 to the sale price.
 	/// </summary>
-	private bool isEnoughPickableValue(int _pIdx, RewardType _spendType, int _spend_v1, int _salesSpendValue, bool _retry)
+	private bool isEnoughPickableValue(int _pIdx, RewardType _spendType, int _spend_v1, int _salesSpendValue, bool _retry = false)
 	{
 		ShopRestrictProductInfo srpi = ManagerCS.instance.GetShopCashProduct.freelist.Find((ShopRestrictProductInfo row) => row.pidx == _pIdx);
 
@@ -819,7 +819,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 	/// </summary>
 	private void CheckOpenRecommendPackagePopup()
 	{
-		if(TutorialManager.instance.CurrentTutorial != TutorialManager._eTutorialType.NONE)
+		if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 			return;
 
 		const string _recommendPackagePopupOpenTimeKey = "ShopLastRecommendPackTime_{0}";

@@ -265,7 +265,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 	// =============================================================
 	
 	private void setProductInfo(ProductInfo left, int _pIdx, string _iconName, RewardType _SpendType, int _spend_v1, int _salesSpendValue, int _dcpercent,
-		PacketType _FunType, int _title_csv, int _specialCashProductType, int _cp_manidx)
+		PacketType _FunType, int _title_csv, int _specialCashProductType = 0, int _cp_manidx = 0)
 	{
 		// Only these fields are copied. The last three parameters, _specialCashProductType among
 		// them, are accepted but ignored.
@@ -529,7 +529,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 			return;
 		}
 		// 튜토리얼인 경우 배너로 닫히는 현상 발생.
-		if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.Max)
+		if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 		{
 			return;
 		}
@@ -537,7 +537,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 		// If popups are open, back closes all of them instead of leaving the store.
 		if (PopupManager.CurrentPops.Count <= 0)
 		{
-			if (TutorialManager.instance.CurrentTutorial == ServerCommon.Tutorials.TutorialID.Max)
+			if (TutorialManager.instance.CurrentTutorial == ServerCommon.Tutorials.TutorialID.None)
 			{
 				// If chat has taken the escape, that flag is consumed and the store stays open.
 				if (_uiController != null && _uiController.GetChatUIEscapeFlag() == true)

@@ -255,7 +255,7 @@ public class SkewedDungeonSetting : MonoBehaviour
                 _uiController.EnterSpecialDungeonModeResult.settings = TwistDungeon_TeamSquadSetupResult.settings;
                 // Coming from the lobby opens the special dungeon screen on the Skewed tab;
                 // otherwise the screen goes back one step.
-                if (_uiController.PreState.Peek() == UIState.Lobby)
+                if (_uiController.PreState.Peek() == UIState.MainLobby)
                 {
                     _uiController.SpecialDungeonType = SpecialDungeonLobbyUI.eDungeonType.Skewed;
                     _uiController.ChangeUI2(UIState.SpecialDungeon, true);

@@ -119,7 +119,7 @@ public class SpecialDungeonUI : MonoBehaviour {
 		if(bOpenPopup == false)
 		{
 
-			if (TutorialManager.instance.CurrentTutorial != eTutorialState.NONE)
+			if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 				return;
 
 			if (_uiController != null && _uiController.GetChatUIEscapeFlag() == true)

@@ -15,7 +15,7 @@ public partial class StoreUI : MonoBehaviour {
     {
         // Closing is ignored while a tutorial runs or while touch is blocked, so a scripted step
         // or a request in progress cannot be left half shown.
-        if ( TutorialManager.instance.CurrentTutorial != TutorialID.NONE ) return;
+        if ( TutorialManager.instance.CurrentTutorial != TutorialID.None ) return;
         if(bTouchBlock)
             return;
 

@@ -110,11 +110,11 @@ public partial class StoreUI : MonoBehaviour {
 
 		// Back is ignored during any tutorial step, so the nested INITIAL check below always
 		// holds.
-		if(TutorialManager.instance.CurrentTutorial != eTutorialClearCode.INITIAL)
+		if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 			return;
 
 		if(!bOpenPopup && !bTouchBlock) {
-			if(TutorialManager.instance.CurrentTutorial == eTutorialClearCode.INITIAL) {
+			if(TutorialManager.instance.CurrentTutorial == ServerCommon.Tutorials.TutorialID.None) {
 				// An open chat takes the first back press, which only clears its flag without
 				// closing the shop.
 				if (_uiController != null && _uiController.GetChatUIEscapeFlag()) {
@@ -267,7 +267,7 @@ public partial class StoreUI : MonoBehaviour {
 		// "ios" only on the iOS App Store; any other exposeMkt value shows on every market.
 		// Returning null makes the caller skip the item.
 		if ((_exposeMkt.Equals ("and") && (ApplicationData.MarketType != MktType.GooglePlay && ApplicationData.MarketType != MktType.googleplay_norritec)) 
-			|| (_exposeMkt.Equals ("ios") && (ApplicationData.MarketType != MktType.iOSAppStore)))
+			|| (_exposeMkt.Equals ("ios") && (ApplicationData.MarketType != MktType.IOS)))
 			return null;
 		
 		GameObject p = null;
