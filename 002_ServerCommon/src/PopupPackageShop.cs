@@ -10,7 +10,7 @@ public class PopupPackageShop : MonoBehaviour
 	private UIController _uiController = null;
 	private ServerCommon.RenewShop.ReformCashShop_GetResultParameter PackageShopData;
 
-	private ServerCommon.PacketType		gProductPacketType = ServerCommon.PacketType.NONE;
+	private ServerCommon.PacketType		gProductPacketType;
 	private int							gProductPidx = 0;
 	private int							gProductManidx = 0;
 	private int							gProductEvtidx = 0;

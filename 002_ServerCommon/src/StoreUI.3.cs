@@ -9,7 +9,7 @@ using Tutorials = ServerCommon.Tutorials;
 
 public partial class StoreUI : MonoBehaviour {
 
-	GameObject SetProductObj(GameObject obj, GeneralGameShopTable.ProductInfoEx info, bool bDia) {
+	GameObject SetProductObj(GameObject obj, GeneralGameShopTable.ProductInfoEx info, bool bDia = false) {
 		Transform t = obj.transform;
 		UILabel titleLbl = t.FindChild("title").GetComponent<UILabel>();
 		titleLbl.text = "[b]"+info.title;

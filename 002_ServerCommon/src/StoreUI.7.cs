@@ -315,7 +315,7 @@ public partial class StoreUI : MonoBehaviour
 						}
 						TryInappPrepare ();
 					}else{
-						PremiumSaleProductDesc premiumPackage=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
+						ServerCommon.CashProduct.PremiumCashProductDesc premiumPackage=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
 						if(premiumPackage!=null){
 							if(premiumPackage.remainTimeSec>0){
 								UIEventCashProductPopupButton evetpopupbtn = PopupManager.instance.MakeEventCashProductPopup (premiumPackage.imgurl);
@@ -373,7 +373,7 @@ public partial class StoreUI : MonoBehaviour
 					tPrepareSeq = premiumCahsPackage.pseq;
 					PlayerPrefs.SetInt("bPurchaseInfo", 1);
 					C2SModule.Parameter premiumparam = new C2SModule.Parameter();
-					PremiumSaleProductDesc premiumPackageData=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
+					ServerCommon.CashProduct.PremiumCashProductDesc premiumPackageData=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
 					premiumparam ["pid"] = premiumPackageData.productid;
 					ApplicationData.saveC2sApi = C2SModule.Api.PURCHASE;
 					C2SModule.Error premiumerror = new C2SModule.Error ();
@@ -555,7 +555,7 @@ public partial class StoreUI : MonoBehaviour
 						}
 						TryInappPrepare ();
 					}else{
-						PremiumSaleProductDesc premiumPackage=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
+						ServerCommon.CashProduct.PremiumCashProductDesc premiumPackage=ManagerCS.instance.EventCashProductList.premiumSaleInfo;
 						if(premiumPackage!=null){
 							if(premiumPackage.remainTimeSec>0){
 								UIEventCashProductPopupButton evetpopupbtn = PopupManager.instance.MakeEventCashProductPopup (premiumPackage.imgurl);

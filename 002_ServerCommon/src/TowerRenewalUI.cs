@@ -560,7 +560,7 @@ public class TowerRenewalUI : MonoBehaviour {
             bReadyTowerRushCombatV2Result = false;
             // The daily limit has run out, so the screen offers the gem payment, the same as when
             // keys are short.
-            if (NetworkCS.ResultValue == (short)ServerAniOP_Result.Lack_DailyActive) {
+            if (NetworkCS.ResultValue == (short)ServerCommon.ErrorCode.NotEnoughTowerTicket) {
                 FloorDesc floordesc = FloorInfoList.Find(row => row.nFloor == nSelectFloor);
                 if (floordesc == null) {
                     holdbtn = false;
@@ -579,7 +579,7 @@ public class TowerRenewalUI : MonoBehaviour {
                 });
                 holdbtn = false;
             }
-            else if (NetworkCS.ResultValue == (short)ServerAniOP_Result.Lack_Gem) {
+            else if (NetworkCS.ResultValue == (short)ServerCommon.ErrorCode.NotEnoughGem) {
                 string cashMessage = SSLocalization.Get("arenaReady", 13);
                 PopupManager.instance.MakePopup(PopupType.OKCLR, cashMessage, _uiController._FinaceObject.GoStoreDia);
                 holdbtn = false;

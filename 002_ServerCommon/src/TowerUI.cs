@@ -1284,7 +1284,7 @@ ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.inst
 			// handling throws.
 			bReadyTowerRushCombat = false;
 			// The server can still reject for tokens or cash, which reopens the matching popup.
-			if ( NetworkCS.ResultValue == ( int )ResultValue.FAIL_NOT_ENOUGH_TOKEN_TOWER )
+			if ( NetworkCS.ResultValue == ( int )ServerCommon.ErrorCode.NotEnoughTowerTicket )
 			{
 				ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.instance.TowerWorldTable.GetFloorList( (int)CurrentCategory ).Find(row => row.twfloor.Equals( CurentFloor ));
 
@@ -1292,7 +1292,7 @@ ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.inst
 
 				holdbtn = false;
 			}
-			else if ( NetworkCS.ResultValue == ( int )ResultValue.FAIL_NOT_ENOUGH_CASH )
+			else if ( NetworkCS.ResultValue == ( int )ServerCommon.ErrorCode.NotEnoughGem )
 			{
 				string m = SSLocalization.Get("arenaReady",13);
 				PopupManager.instance.MakePopup( PopupType.OKCLR, m, _uiController._FinaceObject.GoStoreDia );

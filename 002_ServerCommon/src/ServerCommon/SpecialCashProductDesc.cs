@@ -7,6 +7,7 @@ namespace ServerCommon
     public partial class SpecialCashProductDesc
     {
         public int no;
+        public int cp_manidx;
         public SpecialCashProductType product_type;
         public int buymax;
         public string cashchar;
