@@ -16,7 +16,6 @@ using GradeInfo = ServerCommon.DataTables.WorldArenaRankTable.GradeInfo;
 using RankInfo = ServerCommon.DataTables.WorldArenaRankTable.RankInfo;
 using RewardInfo = ServerCommon.DataTables.WorldArenaRankTable.RewardInfo;
 using JoinRewardInfo = ServerCommon.DataTables.WorldArenaRankTable.JoinRewardInfo;
-using Tutorials = ServerCommon.Tutorials;
 
 /// <summary>
 /// The arena menu screen. It reads and updates the shared arena state on UIController

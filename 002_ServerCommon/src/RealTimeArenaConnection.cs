@@ -4,6 +4,7 @@ using System.Collections;
 using MyServerLibCP4;
 using ServerCommon;
 using ServerCommon.RealTimeArena;
+using Position3D = ServerCommon.RoomContents.BossRaid.Position3D;
 using System.Collections.Generic;
 
 public interface IRealTimeArenaConnection_Receiver

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.RealTimeArena;
-using RTAServer = NetworkCS.RTAServer;
-using RTAStorage = NetworkCS.RTAStorage;
+using static NetworkCS;
 using UserAccount = NetworkCS.UserAccount;
 
 /// <summary>

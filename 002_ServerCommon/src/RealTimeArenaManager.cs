@@ -3,7 +3,7 @@ using Soccer;
 using ServerCommon;
 using ServerCommon.DataTables;
 using ServerCommon.RealTimeArena;
-using ServerCommon.RealTimeArena.DataClass;
+using ServerCommon.RoomContents.BossRaid.DataClass;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -5056,7 +5056,7 @@ public class RealTimeArenaManager : MonoBehaviour
     /// </summary>
     private class RTAHeroChangeInfo
     {
-        public ServerCommon.RealTimeArena.DataClass.CombatCharacterData CharData;
+        public CombatCharacterData CharData;
         private UITexture CharTexture;
         public GameObject SelectObj;
         private GameObject DeathObj;
@@ -5076,7 +5076,7 @@ public class RealTimeArenaManager : MonoBehaviour
         private GameObject TagBanObj;
 
         private UIProgressBar Progress;
-        public RTAHeroChangeInfo(GameObject _Obj, ServerCommon.RealTimeArena.DataClass.CombatCharacterData _CharData)
+        public RTAHeroChangeInfo(GameObject _Obj, CombatCharacterData _CharData)
         {
             CharData = _CharData;
             MainObject = _Obj;
@@ -5109,7 +5109,7 @@ public class RealTimeArenaManager : MonoBehaviour
         /// Points the slot at another hero's data and redraws it. With bStartCoolTime set, the 15 s
         /// tag cooldown starts.
         /// </summary>
-        public void CopyTo(ServerCommon.RealTimeArena.DataClass.CombatCharacterData _Copy, bool bStartCoolTime = false)
+        public void CopyTo(CombatCharacterData _Copy, bool bStartCoolTime = false)
         {
             CharData = _Copy;
             HeroBases = TableManagerCS.instance.HeroTable.FindHeroBase(CharData.owninfo.idx);

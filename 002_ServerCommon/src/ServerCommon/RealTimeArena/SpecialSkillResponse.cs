@@ -1,0 +1,12 @@
+using System;
+
+namespace ServerCommon.RealTimeArena
+{
+    public class SpecialSkillResponse : ResponseHeader
+    {
+        public SpecialSkillResponse()
+        {
+            pn = (int)RTArenaPacketType.SpecialSkillResponse;
+        }
+    }
+}
