@@ -12,6 +12,7 @@ using ServerCommon.DataTables;
 using ServerCommon.Tutorials;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.DataClass;
+using MobSpawn;
 
 
 
