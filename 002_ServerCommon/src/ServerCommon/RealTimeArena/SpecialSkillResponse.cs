@@ -1,5 +1,3 @@
-using System;
-
 namespace ServerCommon.RealTimeArena
 {
     public class SpecialSkillResponse : ResponseHeader
