@@ -9,14 +9,12 @@ namespace ServerCommon.RealTimeArena
             pn = (int)RTArenaPacketType.SpecialSkillRequest;
         }
 
-        public long roomNo;
         public int specialSkillIdx;
         public override void DeserializeFromBytes(byte[] buffer, int startpos, int len)
         {
             int procpos = startpos;
 
             this.DeserializeHeaderFromBytes(buffer, ref procpos, len);
-            roomNo = ProtocolHeader.ReadLong(buffer, ref procpos, len);
             specialSkillIdx = ProtocolHeader.ReadInt(buffer, ref procpos, len);
         }
         public override int SerializeToBytes(byte[] buffer, int startpos, int maxlen)
@@ -24,7 +22,6 @@ namespace ServerCommon.RealTimeArena
             int procpos = startpos;
 
             this.SerializeHeaderToBytes(buffer, ref procpos, maxlen);
-            ProtocolHeader.WriteLong(buffer, ref procpos, roomNo);
             ProtocolHeader.WriteInt(buffer, ref procpos, specialSkillIdx);
 
             int length = procpos - startpos;
