@@ -12,7 +12,6 @@ using ServerCommon.DataTables;
 using ServerCommon.Tutorials;
 using ServerCommon.RoomContents.BossRaid;
 using ServerCommon.RoomContents.BossRaid.DataClass;
-using MobSpawn;
 
 
 
