@@ -1,7 +1,6 @@
-/// <summary>
-/// The defense game's record while it is played: phase and round (both from 1), time held, best combo
-/// and score, taken from the server's DefensePlayScoreRecord when the game starts.
-/// </summary>
+using System.Collections.Generic;
+
+
 public class DefenseRecord_InGame
 {
 	public int phase;
