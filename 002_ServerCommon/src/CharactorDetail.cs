@@ -1495,7 +1495,7 @@ public class CharactorDetail : MonoBehaviour
 		{
 			if (TableManagerCS.instance.HeroFusionTable.SuperEnchant.Find
 				(row => row.heroidx == item.idx) == null &&
-			    item._State != TeamTool.HeroIconState.NONE)
+			    item._State != IconState.None)
 			{
 				count ++;
 			}

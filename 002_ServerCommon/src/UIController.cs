@@ -104,7 +104,7 @@ public partial class UIController : MonoBehaviour
     /// then opens the screen. A flag set twice before polling still opens the screen only once.
     /// </summary>
     EnterLobbyContext TmpGetEnterLobby = null;
-    RenewShop.GetShopCashProudctResult TempGetShopCashProduct = null;
+    ServerCommon.RenewShop.GetShopCashProudctResult TempGetShopCashProduct = null;
     GetHeroEvaluationListResultParameter tempGetHeroEvaluationList = null;
     public bool bSortHero = false;
 
