@@ -561,7 +561,7 @@ public partial class EquipEXUI : MonoBehaviour
 		// Set SelectedHero before the Find, because the lambda reads the field.
 		SelectedHero = manidx;
 		HeroData = _uiController.GetHeroList.heroes.Find((HeroCompanion row) => row.manidx == SelectedHero);
-		SetHeroItems(HeroData.wpn, HeroData.amr, HeroData.asr1);
+		SetHeroItems(HeroData.wpn, HeroData.amr, HeroData.asr1, HeroData.sprt1, HeroData.sprt2);
 		SetHeroRunes(HeroData.runeslots);
 		// The rune grid depends on HeroData.idx, so it is rebuilt after HeroData is replaced.
 		InitRuneGrid();

@@ -4,7 +4,7 @@ using static ServerCommon.DataTables.HeroSynastryTable;
 
 public class SynastryListItem : MonoBehaviour 
 {
-    SynastryData synastryData;
+    ServerCommon.DataTables.HeroSynastryTable.SynastryData synastryData;
     public UISprite synastryIcon;
     public UILabel synastryName;
     public UILabel synastryExplain;

@@ -7,7 +7,7 @@ public class TeamBuffPopup : MonoBehaviour {
 	public GameObject HeroBtn;
 	public GameObject GradeBtn;
 
-	TeamBuffState _TeamBuffState = TeamBuffState.NONE;
+	TeamBuffUI.TeamBuffState _TeamBuffState = TeamBuffUI.TeamBuffState.NONE;
 
 	public TeamBuffInfo cCurHeroBuffInfo = new TeamBuffInfo();
 	public RoleTypeBuffInfo cCurGradeBuffInfo = new RoleTypeBuffInfo();
@@ -38,7 +38,7 @@ public class TeamBuffPopup : MonoBehaviour {
 		tHeroBuffInfo = (GameObject)(object)Resmanager.Load("UI/ListItem/New_TeamBuffInfo1", "prefab");
 		tGradeBuffInfo = (GameObject)(object)Resmanager.Load("UI/ListItem/New_TeamBuffInfo2", "prefab");
 		
-		_TeamBuffState = TeamBuffState.NONE; 
+		_TeamBuffState = TeamBuffUI.TeamBuffState.NONE; 
 
 		HeroTeamBuffBtn ();
 	}
@@ -350,7 +350,7 @@ public class TeamBuffPopup : MonoBehaviour {
 		}
 	}
 
-	void SetTeamBuffState(TeamBuffState _st)
+	void SetTeamBuffState(TeamBuffUI.TeamBuffState _st)
 	{
 		// Pressing the active tab again does nothing. Init sets the state to NONE first, so the
 		// opening call always builds the hero tab.
@@ -368,7 +368,7 @@ public class TeamBuffPopup : MonoBehaviour {
 		GradeBtn.GetComponent<UISprite>().color = DefineClass.getColor(142, 103, 54, 255);
 		
 		switch (_TeamBuffState){
-		case TeamBuffState.Hero:
+		case TeamBuffUI.TeamBuffState.Hero:
 			HeroTouchAble.SetActive (true);
 			HeroBtn.GetComponent<UISprite>().color = DefineClass.getColor(184, 137, 77, 255);
 
@@ -413,7 +413,7 @@ public class TeamBuffPopup : MonoBehaviour {
 
 			break;
 
-		case TeamBuffState.Grade:
+		case TeamBuffUI.TeamBuffState.Grade:
 			GradeTouchAble.SetActive (true);
 			GradeBtn.GetComponent<UISprite>().color = DefineClass.getColor(184, 137, 77, 255);
 
@@ -445,11 +445,11 @@ public class TeamBuffPopup : MonoBehaviour {
 	}
 
 	public void HeroTeamBuffBtn(){
-		SetTeamBuffState(TeamBuffState.Hero);
+		SetTeamBuffState(TeamBuffUI.TeamBuffState.Hero);
 	}
 
 	public void GradeTeamBuffBtn(){
-		SetTeamBuffState(TeamBuffState.Grade);
+		SetTeamBuffState(TeamBuffUI.TeamBuffState.Grade);
 	}
 
 	/// <summary>

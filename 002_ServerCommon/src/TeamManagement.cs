@@ -137,7 +137,7 @@ public class TeamManagement : MonoBehaviour
     public bool b_showTeamBuffInfo;
     bool bHeroTeamBuffCreate;
     bool bGradeTeamBuffCreate;
-    TeamBuffState _TeamBuffState;
+    TeamBuffUI.TeamBuffState _TeamBuffState;
     public long Arenamanidx;
     SellHeroMaterialResultParameter SellHeroMaterialResult;
     public GameObject NormalSkill;
@@ -860,7 +860,7 @@ public IconManage[] GetTeamSquadIconManager()
     /// Switches the buff popup tab. Choosing the current tab again does nothing. SelectTeamBuffInfo
     /// resets the state to NONE so the first tab always rebuilds.
     /// </summary>
-    private void SetTeamBuffState(TeamBuffState _st)
+    private void SetTeamBuffState(TeamBuffUI.TeamBuffState _st)
     {
         if (_TeamBuffState == _st) return;
 
@@ -872,7 +872,7 @@ public IconManage[] GetTeamSquadIconManager()
         GradeBtn.GetComponent<UISprite>().spriteName = "btn_popup_2";
         switch (_TeamBuffState)
         {
-            case TeamBuffState.Hero:
+            case TeamBuffUI.TeamBuffState.Hero:
                  HeroTouchAble.SetActive(true);
                 HeroBtn.GetComponent<UISprite>().spriteName = "btn_popup_1";
                 HeroGrid.transform.GetComponent<UIScrollView>().ResetPosition();
@@ -908,7 +908,7 @@ public IconManage[] GetTeamSquadIconManager()
                 HeroGrid.transform.FindChild("Grid").GetComponent<UIGrid>().repositionNow = true;
                 StartCoroutine(CoroutineGridSortingNone(HeroGrid.transform.FindChild("Grid").GetComponent<UIGrid>()));
                 break;
-            case TeamBuffState.Grade:
+            case TeamBuffUI.TeamBuffState.Grade:
                 GradeTouchAble.SetActive(true);
                 GradeBtn.GetComponent<UISprite>().spriteName = "btn_popup_1";
                 GradeGrid.transform.GetComponent<UIScrollView>().ResetPosition();
@@ -936,11 +936,11 @@ public IconManage[] GetTeamSquadIconManager()
     }
     public void HeroTeamBuffBtn()
     {
-        SetTeamBuffState(TeamBuffState.Hero);
+        SetTeamBuffState(TeamBuffUI.TeamBuffState.Hero);
     }
     public void GradeTeamBuffBtn()
     {
-        SetTeamBuffState(TeamBuffState.Grade);
+        SetTeamBuffState(TeamBuffUI.TeamBuffState.Grade);
     }
     /// <summary>
     /// Auto-fill for a hero-set buff. For each required hero id it places the player's strongest
@@ -2573,7 +2573,7 @@ public IconManage[] GetTeamSquadIconManager()
         }
         PopupManager.instance.RemoveSmallPops();
         TeamBuffPopup.SetActive(true);
-        _TeamBuffState = TeamBuffState.NONE;
+        _TeamBuffState = TeamBuffUI.TeamBuffState.NONE;
         HeroTeamBuffBtn();
     }
     public void SelectCloseTeamBuffInfo()
