@@ -231,7 +231,7 @@ public class ArenaReadyUI : MonoBehaviour
 	//팀버프. 빠른장착((가칭))
 	public void SelectOpenTeamBuffBtn()
 	{
-		if ((int)TutorialManager.instance.CurrentTutorial == (int)TutorialID.NONE)
+		if ((int)TutorialManager.instance.CurrentTutorial == (int)TutorialID.None)
 		{
 			List<long> heroList = new List<long>();
 			for (int i = 0; i < _uiController.ArenaAttackSetHeroCompanions.Length; i++)

@@ -124,7 +124,7 @@ public class PvpUI : MonoBehaviour {
 		// tutorial is running. This keeps the key from leaving the screen while a popup is up.
 		if( popupstack.Count == 0 && Input.GetKeyDown( KeyCode.Escape ) )
 		{
-			if( TutorialManager.instance.CurrentTutorial != ServerCommon.TutorialType.None )
+			if( TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None )
 				return;
 
 			SelectBackBtn();
