@@ -125,7 +125,7 @@ public partial class BattleManager : MonoBehaviour
                 for (int i = 0; i < MoSaveDataList.Count; ++i)
                 {
                     if (MoSaveDataList[i].unitType == ServerCommon.RoomContents.BossRaid.UnitCategory.PC_Leader ||
-                        MoSaveDataList[i].unitType == ServerCommon.RoomContents.BossRaid.UnitCategory.None)
+                        MoSaveDataList[i].unitType == ServerCommon.RoomContents.BossRaid.UnitCategory.PC_General)
                     {
                         if (MoSaveDataList[i].MoPlayObject != null)
                         {
@@ -741,7 +741,7 @@ public partial class BattleManager : MonoBehaviour
 
     private void SetTwistDungeonModeUI(ServerCommon.SpecialDungeon.TwistDungeonMode _Mode)
     {
-        if (SceneStarter.sGameServer == GAME_SERVER.LOCAL &&
+        if ((GAME_SERVER)SceneStarter.sGameServer == GAME_SERVER.LOCAL &&
             SceneStarter.bVideoMode == false)
         {
             WaveNumber.transform.localPosition += Vector3.down * 30.0f;

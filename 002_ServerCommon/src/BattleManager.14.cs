@@ -141,7 +141,7 @@ public partial class BattleManager : MonoBehaviour
             for (int j = 0; j < MoSaveDataList.Count; j++)
             {
                 // Any unit type at or past Monster_Start counts as a monster.
-                if ((int)MoSaveDataList[j].unitType >= (int)UnitCategory.Monster_Start && MoSaveDataList[j].cu_id == MoDataList[i].cu_id && MoSaveDataList[j].MoPlayObject != null)
+                if ((int)MoSaveDataList[j].unitType >= (int)UnitCategory.Enemy_Normal && MoSaveDataList[j].cu_id == MoDataList[i].cu_id && MoSaveDataList[j].MoPlayObject != null)
                 {
                     MA = MoSaveDataList[j].MoPlayObject.GetComponent<MonsterAction>();
                     MA.transform.position = new Vector3(MoDataList[i].curPos.x, MoDataList[i].curPos.y, MoDataList[i].curPos.z);

@@ -977,7 +977,7 @@ public partial class BattleManager : MonoBehaviour
 
                         //----------------------------------------------
 
-                        var _EffectInfo = MoBossEffectList.Find(effect => effect.EffectIdx == res.skillNo);
+                        var _EffectInfo = MoBossEffectList.Find(effect => effect.skillno == res.skillNo);
                         if (_EffectInfo == null)
                         {
                             Debug.LogError("_EffectInfo is null :: " + buffer.type.ToString() + " :: " + res.skillNo);
@@ -1039,7 +1039,7 @@ public partial class BattleManager : MonoBehaviour
                             return;
                         }
 
-                        var _EffectInfo = MoBossEffectList.Find(effect => effect.EffectIdx == res.skillNo);
+                        var _EffectInfo = MoBossEffectList.Find(effect => effect.skillno == res.skillNo);
                         if (_EffectInfo == null)
                         {
                             Debug.LogError("_EffectInfo is null :: " + buffer.type.ToString() + " :: " + res.skillNo);
@@ -1256,7 +1256,7 @@ Debug.Log("MoveToLanding : "+ targetCurrentPos + " :: " + res.skillNo);
 
                         // The deletion effect is also chosen by the boss's current skill.
                         int skillno = MoBossObject.GetComponent<MonsterAction>().GetCurrentBossSkill();
-                        var _EffectInfo = MoBossEffectList.Find(effect => effect.EffectIdx == skillno);
+                        var _EffectInfo = MoBossEffectList.Find(effect => effect.skillno == skillno);
                         if (_EffectInfo == null)
                         {
                             Debug.LogError("_EffectInfo is null :: ObjectUnitDeletion :: " + skillno);

@@ -12,7 +12,7 @@ public partial class BattleManager : MonoBehaviour
 {
     private void SetLeaderLoad(List<CombatCharacterData> _allyList)
     {
-        List<CombatCharacterData> leaders = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.LEADER));
+        List<CombatCharacterData> leaders = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.PC_Leader));
         for (int i = 0; i < leaders.Count; i++)
         {
             if (leaders[i] != null)
@@ -39,7 +39,7 @@ public partial class BattleManager : MonoBehaviour
     
     private void SetSupporterLoad(List<CombatCharacterData> _allyList)
     {
-        List<CombatCharacterData> supporters = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.SUPPORTER));
+        List<CombatCharacterData> supporters = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.PC_Support));
         for (int i = 0; i < supporters.Count; i++)
         {
             if (supporters[i] != null)
@@ -52,7 +52,7 @@ public partial class BattleManager : MonoBehaviour
     
     private void SetMonsterLoad(List<CombatCharacterData> _enemyList)
     {
-        List<CombatCharacterData> enemies = _enemyList.FindAll(x => (int)x.unitType >= (int)UnitCategory.BOSS_MONSTER);
+        List<CombatCharacterData> enemies = _enemyList.FindAll(x => (int)x.unitType >= (int)UnitCategory.Enemy_Normal);
         for (int i = 0; i < enemies.Count; i++)
         {
             if (enemies[i] != null)
@@ -65,7 +65,7 @@ public partial class BattleManager : MonoBehaviour
     
     private void SetPetLoad(List<CombatCharacterData> _allyList)
     {
-        List<CombatCharacterData> pets = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.PET));
+        List<CombatCharacterData> pets = _allyList.FindAll(x => x.unitType.Equals((int)UnitCategory.PC_Pet));
         for (int i = 0; i < pets.Count; i++)
         {
             if (pets[i] != null)
@@ -78,14 +78,14 @@ public partial class BattleManager : MonoBehaviour
     
     private void SetCharactorLoad(List<CombatCharacterData> MoDataList)
     {
-        List<CombatCharacterData> allys = MoDataList.FindAll(x => (int)x.unitType < (int)UnitCategory.BOSS);
+        List<CombatCharacterData> allys = MoDataList.FindAll(x => (int)x.unitType < (int)UnitCategory.Enemy_Normal);
         
         
         SetLeaderLoad(allys);
         SetSupporterLoad(allys);
         SetPetLoad(allys);
         
-        List<CombatCharacterData> enemys = MoDataList.FindAll(x => (int)x.unitType >= (int)UnitCategory.BOSS);
+        List<CombatCharacterData> enemys = MoDataList.FindAll(x => (int)x.unitType >= (int)UnitCategory.Enemy_Normal);
         
         SetMonsterLoad(enemys);
     }

@@ -66,7 +66,7 @@ public partial class BattleManager : MonoBehaviour
                 for (int i = 0; i < MainData.characterList.Count; i++)
                 {
                     // 캐릭터가 살아 있는 경우
-                    if (MainData.characterList[i].mainState == BossRaidObjectMainState.ALIVE)
+                    if (MainData.characterList[i].mainState == (int)BossRaidObjectMainState.ALIVE)
                     {
                         // 살리기
                         Resurrection _Temp = new Resurrection();

@@ -241,7 +241,7 @@ public partial class BattleManager : MonoBehaviour
 		else
 		{
 			//일반스킬 주스킬, 서브스킬 정보 만들기
-			bool bRet = TableManagerCS.instance.SkillPrimaryHeroTable.Find(_Abilities.skillprimary, out skilldesc, out opt);
+			bool bRet = TableManagerCS.instance.SkillPrimaryHeroTable.Find(_Abilities.skillprimary, ref skilldesc, ref opt);
 
 			if (bRet)
 			{
@@ -285,7 +285,7 @@ public partial class BattleManager : MonoBehaviour
 		else
 		{
 			//일반스킬 주스킬, 서브스킬 정보 만들기
-			bool bRet = TableManagerCS.instance.SkillPrimaryHeroTable2.Find(_Abilities.skillprimary2, out skilldesc, out opt);
+			bool bRet = TableManagerCS.instance.SkillPrimaryHeroTable2.Find(_Abilities.skillprimary2, ref skilldesc, ref opt);
 
 			if (bRet)
 			{
@@ -336,6 +336,8 @@ public class MoUserData
 public class MoSaveData
 {
 	public long accidx;
+	// every unit (leader, supporter, pet) is saved with the account that brings it
+	public long LeaderAccidx { get { return accidx; } }
 	public int cu_id;
 	public UnitCategory unitType;
 	public GameObject MoPlayObject;

@@ -531,7 +531,7 @@ public partial class BattleManager : MonoBehaviour
 		else
 		{
 			Time.timeScale = 1.0f;
-			if(TutorialManager.instance.CurrentTutorial != TutorialManager.TUTORIAL_TYPE.NONE)
+			if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 				SoundBGM.instance.Play(ManagerCS.instance.PlayBgmNumber);
 			else
 				SetPause();

@@ -42,7 +42,7 @@ public partial class BattleManager : MonoBehaviour
 		}
 		else if (ManagerCS.instance.GameType == GAME_TYPE.EVENT_GAME_TYPE)
 		{
-			ServerCommon.DataTables.EventDungeonDesc eventDungeonDesc = ServerCommon.TableManagerCS.instance.EventDungeonTable.Find(ManagerCS.instance.SelectEventStageIdx);
+			ServerCommon.DataTables.EventDungeonDesc eventDungeonDesc = TableManagerCS.instance.EventDungeonTable.Find(ManagerCS.instance.SelectEventStageIdx);
 			StageNumber.SetActive(true);
 			StageNumber.GetComponent<UILabel>().text = eventDungeonDesc.name + " " + eventDungeonDesc.explain;
 

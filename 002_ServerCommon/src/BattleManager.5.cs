@@ -251,7 +251,7 @@ public partial class BattleManager : MonoBehaviour
     /// Spawns a monster that is always typed MO_BOSS_MONSTER_TYPE with AI type 0. It skips the type
     /// resolution and skill setup used by the other spawners.
     /// </summary>
-    public GameObject AddMoDungeonMonster(Transform _StartTransform, MonsterSpawnInfo _MonsterSpawnData, bool _IsSpawn, float _WaitTime)
+    public GameObject AddMoDungeonMonster(Transform _StartTransform, MonsterSpawnInfo _MonsterSpawnData, bool _IsSpawn, float _WaitTime = 0f)
     {
         GameObject MonsterPrefab = null, MonsterStatusObject = null, MonsterSkinObject = null;
         LoadMonsterResource(_MonsterSpawnData.MonsterStatData.resname, out MonsterPrefab, out MonsterStatusObject, out MonsterSkinObject);

@@ -435,7 +435,7 @@ public partial class BattleManager : MonoBehaviour
 
 
         // During any tutorial the leader shows a speech bubble for 3 seconds instead of pausing.
-        if (TutorialManager.instance.CurrentTutorial != TutorialID.TutorialID_None)
+        if (TutorialManager.instance.CurrentTutorial != TutorialID.None)
         {
             LeaderList[0].GetComponent<LeaderAction>().SetTalkBallon(SSLocalization.Format("InScenario", 5), 3.0f);
             return;

@@ -543,7 +543,7 @@ public partial class BattleManager : MonoBehaviour
         SoundPlay.instance.Play(_SoundNumber, SOUND_TYPE.EFFECT_TYPE);
     }
 
-    public IEnumerator CorutineIdleAllyObjects(float _Time, bool _IsSet)
+    public IEnumerator CorutineIdleAllyObjects(float _Time = 0f, bool _IsSet = true)
     {
         yield return new WaitForSeconds(_Time);
         IdleAllyObjects(_IsSet);
@@ -621,7 +621,7 @@ public partial class BattleManager : MonoBehaviour
     public void GoChat()
     {
         // During a tutorial the chat login is replaced by a speech balloon on the first leader.
-        if (TutorialManager.instance.CurrentTutorial != Tutorial.None)
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
         {
             LeaderList[0].GetComponent<LeaderAction>().SetTalkBallon(SSLocalization.Format("InScenario", 6));
         }

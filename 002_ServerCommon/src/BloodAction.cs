@@ -107,7 +107,7 @@ public class BloodAction : MonoBehaviour {
 		}
 	}
 	
-	public void Init(GameObject _start, GameObject _target, BLOOD_ACTION_TYPE _bloodActionType, int _absorbBase, float _absorbPower, float _curveTime, int _uIdx = -1)
+	public void Init(GameObject _start, GameObject _target, BLOOD_ACTION_TYPE _bloodActionType, int _absorbBase, float _absorbPower, float _curveTime = 1.0f, int _uIdx = -1)
 	{
 		GiverIdx = _uIdx;
 		

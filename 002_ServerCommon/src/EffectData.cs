@@ -64,6 +64,19 @@ public class EffectData : MonoBehaviour
             splash.setSplashCollisionData(_AttackTransform, _CombatData);
     }
 
+    /// <summary>
+    /// On the unit's first attack: the copy's collision is set back to carry the attack's trouble
+    /// (second skill) data on its next hit.
+    /// </summary>
+    public void SetEffectCollisionTroubleData()
+    {
+        if (InstatiateObject == null)
+            return;
+        EffectCollision collision = InstatiateObject.GetComponent<EffectCollision>();
+        if (collision != null)
+            collision.IsAttackSetting = false;
+    }
+
     public void DestroyInstatiateObject()
     {
         if (InstatiateObject != null)

@@ -63,7 +63,7 @@ public partial class LeaderAction : ObjectActionManager
 		if(IsCorrectPassive(AWAKENING_SKILL_TYPE.A6_TYPE, out _PassiveSkillIndex) == true) {
 			for(int i = 0 ; i < skillThirdList.Count ; i++) {
 				if(skillThirdList[i].GetSkillType() == AWAKENING_SKILL_TYPE.A6_TYPE) {
-					AwakeningSkill6_Action _AwakeningSkill6_Action = skillThirdList[i].GetParent6();
+					SkillThird6 _AwakeningSkill6_Action = skillThirdList[i].GetParent6();
 					_AwakeningSkill6_Action.Hited();
 				}
 			}
@@ -219,7 +219,7 @@ public partial class LeaderAction : ObjectActionManager
 						if(skillThirdList[i] != null) {
 							Vector3 _DirectionVector = 
 								Vector3.Normalize(_AttackTransform.position - this.transform.position);
-							AwakeningSkill10_Action _AwakeningSkill10_Action = skillThirdList[i].GetParent10();
+							SkillThird10 _AwakeningSkill10_Action = skillThirdList[i].GetParent10();
 							if(_AwakeningSkill10_Action.Hited(_DirectionVector) == true) {
 								return;
 							}

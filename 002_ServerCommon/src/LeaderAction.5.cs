@@ -424,7 +424,7 @@ public partial class LeaderAction : ObjectActionManager{
 	public void TutorialHeal(float _increaseHp){
 		PlayersData data = new PlayersData();
 		data.Datas = new CombatUnitAbilities_InGame();
-		data.Datas.spPW = 0f;
+		data.Datas.spPW = 0;
 		data.PrimarySkillData = new SkillData();
 		data.PrimarySkillData.SkillPowerPersent = (int)_increaseHp;
 		data.PrimarySkillData.SkillType = SKILL_TYPE.INSTANTLY_HEAL_TYPE;

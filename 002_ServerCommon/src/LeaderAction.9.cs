@@ -150,22 +150,22 @@ public partial class LeaderAction : ObjectActionManager
 		}
 		base.UpdateMotionSound(base.CurrentAnimationData);
 		base.UpdateMotionSendMethod(base.CurrentAnimationData);
-		base.UpdateDelayAnimation();
+		this.UpdateDelayAnimation();
 		base.UpdateBuffData();
 		base.UpdateTroubleData();
 		base.UpdateHealData();
 		base.UpdateKillEnemyAwakenSkill();
-		base.UpdateRedScreen();
-		base.UpdateKnockBack(true);
-		base.UpdateSuperHeroMode();
-		base.UpdateArrowNavigatorObject();
-		base.UpdateHollyField_Electric();
-		base.UpdateElectricArmorMode();
+		this.UpdateRedScreen();
+		this.UpdateKnockBack(true);
+		this.UpdateSuperHeroMode();
+		this.UpdateArrowNavigatorObject();
+		this.UpdateHollyField_Electric();
+		this.UpdateElectricArmorMode();
 		base.UpdateElectricArmorColorChange();
-		base.AreaEffectUpdate();
+		this.AreaEffectUpdate();
 		base.UpdateDivineShield();
-		base.UpdateDivineShieldGauge();
-		base.UpdateReservationHpGauge();
+		this.UpdateDivineShieldGauge();
+		this.UpdateReservationHpGauge();
 		int num;
 		if (base.IsCorrectPassive(global::AWAKENING_SKILL_TYPE.A10_TYPE, out num) || base.IsCorrectPassive(global::AWAKENING_SKILL_TYPE.A13_TYPE, out num))
 		{
@@ -213,7 +213,7 @@ public partial class LeaderAction : ObjectActionManager
 		// per press, even if a later mode return skips the rest of the frame.
 		if (this.bPressSkill)
 		{
-			base.LeaderMOActiveSkillCheck();
+			this.LeaderMOActiveSkillCheck();
 			this.bPressSkill = false;
 			ManagerCS.instance.IsLeaderMove = true;
 		}
@@ -237,22 +237,22 @@ public partial class LeaderAction : ObjectActionManager
 			this.UpdateMOSkillMode();
 			return;
 		}
-		base.UpdateTouchMove();
-		base.UpdateTouchAttack();
+		this.UpdateTouchMove();
+		this.UpdateTouchAttack();
 		if (this.bPressAttack)
 		{
-			base.SetMOAttackMode();
+			this.SetMOAttackMode();
 		}
 		// Runs before the attack-mode check, so touching the joystick in auto-move mode restarts
 		// the combo at its first attack.
 		this.MO_MoveAttack_Reset();
 		if (base.bAttackMode)
 		{
-			base.UpdateMOAttackMode();
+			this.UpdateMOAttackMode();
 			return;
 		}
-		base.UpdateEnemyShadowCheck();
-		base.UpdateMOMoveMode();
+		this.UpdateEnemyShadowCheck();
+		this.UpdateMOMoveMode();
 		// UpdateDivineShield also ran earlier in this frame, so on this path it runs twice.
 		base.UpdateDivineShield();
 	}
@@ -268,7 +268,7 @@ public partial class LeaderAction : ObjectActionManager
 	private new void UpdateMOSkillMode()
 	{
 		this.resetNavMesh();
-		base.IllusionEffect();
+		this.IllusionEffect();
 		base.UpdateAttackSpeed(base.CurrentAnimationData);
 		// For the first 0.2 s of a raid skill, the hero keeps turning toward the target. After
 		// that the facing is locked.
@@ -279,9 +279,9 @@ public partial class LeaderAction : ObjectActionManager
 		}
 		// A cancellable motion with a pending move order ends the skill early. Otherwise the skill
 		// mode ends when its animation finishes.
-		if (base.IsCancelMotion(base.CurrentAnimationData) && base.BoolMoveOrder())
+		if (base.IsCancelMotion(base.CurrentAnimationData) && this.BoolMoveOrder())
 		{
-			base.UpdateJoystickMove(base.MoveSpeed);
+			this.UpdateJoystickMove(base.MoveSpeed);
 			this.ResetMOSkillMode();
 		}
 		else
@@ -322,7 +322,7 @@ public partial class LeaderAction : ObjectActionManager
 			base.SetAnimation(BATTLE_IDLE_DATA, false);
 			base.BattleIdleStartTime = Time.time;
 			base.pLeaderData.CurrentHP = _curHP;
-			base.ResetTouchMove();
+			this.ResetTouchMove();
 			this.RemoveAllHavingEffects();
 			this.bHitMode = false;
 			this.bSkillMode = false;
@@ -361,14 +361,14 @@ public partial class LeaderAction : ObjectActionManager
 					sType = 6,
 					duration = _duration
 				};
-				base.ReceiveBuff(res);
+				this.ReceiveBuff(res);
 				float wait = (float)_duration * 0.001f - 1f;
 				yield return new WaitForSeconds(wait);
 				RemoveBuff res2 = new RemoveBuff
 				{
 					seqid = 10000001
 				};
-				base.ReceiveRemoveBuff(res2);
+				this.ReceiveRemoveBuff(res2);
 			}
 		}
 		yield break;
@@ -564,7 +564,7 @@ public partial class LeaderAction : ObjectActionManager
 	/// </summary>
 	private IEnumerator DelayResurrection(AutoResurrection _data)
 	{
-		while (base.IsPlayAnimation(LeaderAction.DIE_DATA))
+		while (base.IsPlayAnimation(this.DIE_DATA))
 		{
 			yield return null;
 		}
@@ -723,7 +723,7 @@ public partial class LeaderAction : ObjectActionManager
 		this.SetDashObject(false);
 		this.LoadBillboardObject();
 		this.HP_Gauge = this.UI_BillboardObject.transform.FindChild("L_HP_Gauge").GetComponent<UIProgressBar>();
-		base.SetBattleIdleAnimation();
+		this.SetBattleIdleAnimation();
 		base.pLeaderData = _LeaderData;
 		this.Init();
 		this.GravityAreaTarget.Clear();

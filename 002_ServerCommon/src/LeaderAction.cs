@@ -41,6 +41,7 @@ public partial class LeaderAction : ObjectActionManager
 	#region
 	private BattleManager pBattleManager;
 	private Joypad pJoyStickManager;
+	private int cve;
 	private GameObject ShadowObject;
 	private GameObject ShadowObject_L;
 	private GameObject DashObject;

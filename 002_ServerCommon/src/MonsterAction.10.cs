@@ -42,7 +42,7 @@ public partial class MonsterAction : MonoBehaviour
             // 앤뉴 펫각성 스킬
             if (IsPetAwakenGoldenStatueMode)
             {
-                GameObject effectObj = Instantiate(ManagerCS.instance.LoadInGameResource(AwakenPetSkillData.GetEffectPath(AwakenPetSkillData.AwakenPetEffectType.GoldenStatue_Hit)), CurrentTransform.position, CurrentTransform.rotation) as GameObject;
+                GameObject effectObj = Instantiate(ManagerCS.instance.LoadInGameResource(AwakenPetSkillData.GetEffectPath(AwakenPetEffectType.GoldenStatue_Hit)), CurrentTransform.position, CurrentTransform.rotation) as GameObject;
             }
             else
             {
@@ -74,7 +74,7 @@ public partial class MonsterAction : MonoBehaviour
 
                 if (IsPetAwakenGoldenStatueMode)
                 {
-                    GameObject effectObj = Instantiate(ManagerCS.instance.LoadInGameResource(AwakenPetSkillData.GetEffectPath(AwakenPetSkillData.AwakenPetEffectType.GoldenStatue_Broken)), CurrentTransform.position, CurrentTransform.rotation) as GameObject;
+                    GameObject effectObj = Instantiate(ManagerCS.instance.LoadInGameResource(AwakenPetSkillData.GetEffectPath(AwakenPetEffectType.GoldenStatue_Broken)), CurrentTransform.position, CurrentTransform.rotation) as GameObject;
                 }
                 else
                 {
@@ -948,7 +948,7 @@ public partial class MonsterAction : MonoBehaviour
 
         while (_hpcount > 0)
         {
-            MonsterHP += (uint)_minus;
+            MonsterHP += (int)_minus;
             // The value is clamped because the last step can overshoot max HP.
             if (MonsterHP > Datas.maxHp)
             {

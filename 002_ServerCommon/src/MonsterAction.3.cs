@@ -527,7 +527,7 @@ public partial class MonsterAction : MonoBehaviour {
 		}
 	}
 
-	public void SetMonsterDirection(Vector3 _TargetPosition, float _TargetAngle)
+	public void SetMonsterDirection(Vector3 _TargetPosition, float _TargetAngle = 0f)
 	{
 		// LookAt tilts the body when the target is at a different height. The child's rotation is
 		// reset so the model stays aligned with the root. _TargetAngle is not used.

@@ -291,7 +291,7 @@ public partial class ObjectActionManager : MonoBehaviour {
 
 	#region Other Object Passive Effect (Eye Catching, Gravity Area...)
 	
-	public void CreateOtherHeroPassiveEffect(AWAKENING_SKILL_TYPE _Type, bool _bReload, PvpAction pvpAction = null)
+	public void CreateOtherHeroPassiveEffect(AWAKENING_SKILL_TYPE _Type, bool _bReload = false, PvpAction pvpAction = null)
 	{
 		if(TargetPassiveEffectObjectList == null)
 			TargetPassiveEffectObjectList = new List<GameObject>();

@@ -72,7 +72,7 @@ public partial class ObjectActionManager : MonoBehaviour
     /// Only the sending side of a real-time arena match broadcasts the effect. When Receiver is
     /// set, the call does nothing, so replayed effects are not echoed back.
     /// </summary>
-    protected void Send_RealTimeArenaDamageEffect(string PrefabName, EFFECT_ROOT_TYPE effType, bool bCreate = true,
+    protected void Send_RealTimeArenaDamageEffect(string PrefabName, EFFECT_ROOT_TYPE effType = EFFECT_ROOT_TYPE.NONE_TYPE, bool bCreate = true,
         AWAKENING_SKILL_TYPE awakenType = AWAKENING_SKILL_TYPE.NONE_TYPE, int passiveCount = 0, int buffType = 0)
     {        
         if (ManagerCS.instance.GameType == GAME_TYPE.REALTIME_ARENA_GAME_TYPE)

@@ -374,7 +374,7 @@ public partial class ObjectActionManager : MonoBehaviour
 	}
 
 	// 오브젝트 형식의 이펙트
-	protected GameObject CreateEffectObject(string _loadname, EFFECT_ROOT_TYPE _RootType)
+	protected GameObject CreateEffectObject(string _loadname, EFFECT_ROOT_TYPE _RootType = EFFECT_ROOT_TYPE.GROUND_TYPE)
 	{
 		Send_RealTimeArenaDamageEffect(_loadname, _RootType, true, AWAKENING_SKILL_TYPE.NONE_TYPE, 0, 0);
 
@@ -500,7 +500,7 @@ public partial class ObjectActionManager : MonoBehaviour
 	}
 
     // 체인지 스킬 오버라이드
-    protected GameObject CreateEffectObject(string _loadname, Transform _TargetTransform, bool _IsParent)
+    protected GameObject CreateEffectObject(string _loadname, Transform _TargetTransform, bool _IsParent = true)
     {
         // 로드
         var CritVal = ManagerCS.instance.LoadInGameResource(_loadname) as GameObject;

@@ -95,7 +95,7 @@ public partial class ObjectActionManager : MonoBehaviour
     }
 
 
-    protected void SetAttackData(bool _IsSkill, int _AttackNum, ATTACK_KIND _ATK_KIND)
+    protected void SetAttackData(bool _IsSkill, int _AttackNum, ATTACK_KIND _ATK_KIND = ATTACK_KIND.NORMAL)
     {
         int additionalSpMp = pLeaderData.Datas.spPW;
         if (HitIDList == null)

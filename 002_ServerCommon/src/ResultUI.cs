@@ -1569,7 +1569,7 @@ public class ResultUI : MonoBehaviour
         }
 
         //--- 매크로 스탑 ---
-        if (TutorialManager.instance.CurrentTutorial != Tutorials.TutorialID.TutorialClear)
+        if (TutorialManager.instance.CurrentTutorial != Tutorials.TutorialID.None)
         {
             ManagerCS.instance.MacroStop();
             return;
@@ -2983,7 +2983,7 @@ public class ResultUI : MonoBehaviour
                 case PacketType.AwakeningDungeon_ChooseClrRewardsRequestParameter:
                     {
                         var res = JsonConvert.DeserializeObject<AwakeningDungeon_ChooseClrRewardsResultParameter>(revParam);
-                        ManagerCS.instance.AwakenSpecialDungeonClrReward = res.clrreward;
+                        ManagerCS.instance.AwakenSpecialDungeonClrReward = res.clrrewards;
                     }
                     bRewardSelect = true;
                     StartCoroutine(StartResultReward());
