@@ -25,11 +25,11 @@ public partial class BattleManager : MonoBehaviour
     // Refresh 정보를 가지고 게임을 진행한다.
     void UpdateRefreshEndCombat()
     {
-        if (MOStorage.Values.bRefreshRoomContextResponse == true)
+        if (NetworkCS.MOStorage.Values.bRefreshRoomContextResponse == true)
         {
             // The flag is cleared before the error check, so a failed response is handled only
             // once and is not tried again on the next frame.
-            MOStorage.Values.bRefreshRoomContextResponse = false;
+            NetworkCS.MOStorage.Values.bRefreshRoomContextResponse = false;
 
             // If there is a network error the response is dropped with no state change. The room
             // then stays as it was until the next refresh response arrives.
@@ -42,13 +42,13 @@ public partial class BattleManager : MonoBehaviour
             // roomstate 2 means ready and 3 means the game is starting. Any value other than 2, 3
             // or 4 counts as the end of combat and gameDatasJSON is read as
             // EndCombatNotificationData.
-            if (MOStorage.Values.RefreshRoomContextResponse.roomstate == 2)
+            if (NetworkCS.MOStorage.Values.RefreshRoomContextResponse.roomstate == 2)
             {
                 Mostate = MO_STATE.READY_STATE;
                 bBossRaidLoad = true;
             }
             //게임이 시작되는 패킷
-            else if (MOStorage.Values.RefreshRoomContextResponse.roomstate == 3)
+            else if (NetworkCS.MOStorage.Values.RefreshRoomContextResponse.roomstate == 3)
             {
                 Mostate = MO_STATE.START_STATE;
                 StartCoroutine(CoroutineEnterInGameStart());
@@ -56,12 +56,12 @@ public partial class BattleManager : MonoBehaviour
                 StartCoroutine(MakeSendRefreshInGame());
             }
             //게임이 진행하는 경우 중간에 입장한 경우 오는 패킷
-            else if (MOStorage.Values.RefreshRoomContextResponse.roomstate == 4)
+            else if (NetworkCS.MOStorage.Values.RefreshRoomContextResponse.roomstate == 4)
             {
                 // Here a player joins a game that is already running. Each unit in the snapshot is
                 // forced into the server's alive or dead state, and the stop call first puts it at
                 // the server's position and facing.
-                StartCombatNotificationData MainData = JsonConvert.DeserializeObject<StartCombatNotificationData>(MOStorage.Values.RefreshRoomContextResponse.gameDatasJSON);
+                StartCombatNotificationData MainData = JsonConvert.DeserializeObject<StartCombatNotificationData>(NetworkCS.MOStorage.Values.RefreshRoomContextResponse.gameDatasJSON);
 
                 for (int i = 0; i < MainData.characterList.Count; i++)
                 {
@@ -199,7 +199,7 @@ public partial class BattleManager : MonoBehaviour
             //게임이 끝난 경우
             else
             {
-                EndCombatNotificationData MainData = JsonConvert.DeserializeObject<EndCombatNotificationData>(MOStorage.Values.RefreshRoomContextResponse.gameDatasJSON);
+                EndCombatNotificationData MainData = JsonConvert.DeserializeObject<EndCombatNotificationData>(NetworkCS.MOStorage.Values.RefreshRoomContextResponse.gameDatasJSON);
 
                 #region EndMoDungeon(MainData);
                 EndMoDungeon(MainData);
@@ -210,11 +210,11 @@ public partial class BattleManager : MonoBehaviour
     // 보스레이드 재도전 요청한 응답
     void UpdateBossRaidTryAgainPlay()
     {
-        if (MOStorage.Values.bTryAgainPlayResponse == true)
+        if (NetworkCS.MOStorage.Values.bTryAgainPlayResponse == true)
         {
             // As in the other response handlers, the flag is cleared before the error check. This
             // way each response is handled at most once.
-            MOStorage.Values.bTryAgainPlayResponse = false;
+            NetworkCS.MOStorage.Values.bTryAgainPlayResponse = false;
 
             if (checkOnlyFailMoConnectionNetworkError(RCPacketType.TryAgainPlayRequest)
                 || MOConnection.CheckMoConnectionNetworkError(null) == false)
@@ -226,7 +226,7 @@ public partial class BattleManager : MonoBehaviour
             // and the retry response is stored on ManagerCS.
             ManagerCS.instance.GetBossRaidRoom().BossRaidRoomState = BossRaidRoomState.WAIT;
             ManagerCS.instance._BossRaidEnterRoomResponseType = ManagerCS.BossRaidEnterRoomResponseType.RESTART;
-            ManagerCS.instance.TryAgainPlay_Response = MOStorage.Values.TryAgainPlayResponse;
+            ManagerCS.instance.TryAgainPlay_Response = NetworkCS.MOStorage.Values.TryAgainPlayResponse;
             // 파티 선택
             SelectBossRaidPartyForTryAgain();
 
@@ -235,9 +235,9 @@ public partial class BattleManager : MonoBehaviour
     // 보스레이드 재도전 요청 체크
     void UpdateBossRaidCheckTryAgainPlay()
     {
-        if (MOStorage.Values.bCheckTryAgainPlayResponse == true)
+        if (NetworkCS.MOStorage.Values.bCheckTryAgainPlayResponse == true)
         {
-            MOStorage.Values.bCheckTryAgainPlayResponse = false;
+            NetworkCS.MOStorage.Values.bCheckTryAgainPlayResponse = false;
 
             if (checkOnlyFailMoConnectionNetworkError(RCPacketType.CheckTryAgainPlayRequest)
                 || MOConnection.CheckMoConnectionNetworkError(null) == false)
