@@ -1989,7 +1989,7 @@ public class EquipUI : MonoBehaviour
             }
             // "00_" sorts before "01_", so items that are not equipped come ahead of equipped
             // ones.
-            if (componentsInChildren[i]._State != IconManage.STATE.EQUIPED)
+            if (componentsInChildren[i]._State == IconState.None)
             {
                 stateA = "00_";
             }
@@ -2050,7 +2050,7 @@ public class EquipUI : MonoBehaviour
             {
                 text2 = "_" + (100 - componentsInChildren[i].grade);
             }
-            if (componentsInChildren[i]._State != IconManage.STATE.EQUIPED)
+            if (componentsInChildren[i]._State == IconState.None)
             {
                 text3 = "00_";
             }
@@ -2122,7 +2122,7 @@ public class EquipUI : MonoBehaviour
             {
                 text2 = "_" + (100 - objs[j].grade);
             }
-            if (objs[j]._State != IconManage.STATE.EQUIPED)
+            if (objs[j]._State == IconState.None)
             {
                 text3 = "00_";
             }
@@ -2191,7 +2191,7 @@ public class EquipUI : MonoBehaviour
                 {
                     text2 = "_" + (100 - objs[i2].grade);
                 }
-                if (objs[i2]._State != IconManage.STATE.EQUIPED)
+                if (objs[i2]._State == IconState.None)
                 {
                     text3 = "00_";
                 }

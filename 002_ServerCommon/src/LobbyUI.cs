@@ -1,5 +1,192 @@
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using ServerCommon;
 
+/// <summary>
+/// The main lobby screen (MainLobbyObj): its function buttons lead to the other screens through the UIController,
+/// and it keeps the lobby's marks (player buffs, premium icon, icon cabinet, guide quest).
+/// </summary>
 public class LobbyUI : MonoBehaviour
 {
+	public UIGrid FuncBtnIconGrid;
+	public GameObject PremiumIcon;
+	public GameObject PremiumEventstore;
+	public GameObject PrimiumBtnObj;
+	public GameObject GuideQuestSmallPopup;
+	public GameObject GuideQuestCompletePopup;
+	public GameObject Hubpopup;
+	public GameObject IconCabinet;
+	public GameObject IconCabinetToolTip;
+	public GameObject GrowthPackageRewardMark;
+	public GameObject ExplorationMark;
+	public GameObject GoblinStoreMark;
+
+	public EnterLobbyContext GetEnterLobby;
+	public bool bPlayerBuffUpdate = false;
+	public bool bPremiumIconUpdate = false;
+	public bool bIconCabinet = false;
+
+	/// <summary>
+	/// Seconds the icon cabinet tool tip stays up.
+	/// </summary>
+	public float IconCabinetToolTipTime = 3f;
+
+	private UIController _uiController;
+
+	private UIController Controller
+	{
+		get
+		{
+			if (_uiController == null)
+			{
+				GameObject obj = GameObject.Find("UIObject");
+				if (obj != null)
+					_uiController = obj.GetComponent<UIController>();
+			}
+			return _uiController;
+		}
+	}
+
+	public void Init()
+	{
+		if (Controller != null)
+			GetEnterLobby = Controller.GetEnterLobby;
+
+		bPlayerBuffUpdate = true;
+		bIconCabinet = false;
+		if (IconCabinet != null)
+			IconCabinet.SetActive(false);
+		if (Hubpopup != null)
+			Hubpopup.SetActive(false);
+		CheckOpenGuideQuestSmallPopup();
+	}
+
+	public void HiveCallBack(C2SModule.Api api, C2SModule.Parameter arg, C2SModule.Error error)
+	{
+		if (error != null)
+			Debug.Log("LobbyUI HiveCallBack " + api + " : " + error.ToString());
+	}
+
+	void ChangeTo(UIState _state)
+	{
+		if (Controller != null)
+			Controller.ChangeUI(_state);
+	}
+
+	public void ShopBtn()
+	{
+		ChangeTo(UIState.Shop);
+	}
+
+	public void FriendBtn()
+	{
+		ChangeTo(UIState.FriendManagement);
+	}
+
+	public void DiceBtn()
+	{
+		ChangeTo(UIState.DICE);
+	}
+
+	public void SelectLoginBtn2()
+	{
+		if (Hubpopup != null)
+			Hubpopup.SetActive(false);
+	}
+
+	public void SelectIconCabinetBtn()
+	{
+		bIconCabinet = !bIconCabinet;
+		if (IconCabinet != null)
+			IconCabinet.SetActive(bIconCabinet);
+	}
+
+	public IEnumerator IconCabinetToolTipUpdate()
+	{
+		if (IconCabinetToolTip == null)
+			yield break;
+
+		IconCabinetToolTip.SetActive(true);
+		yield return new WaitForSeconds(IconCabinetToolTipTime);
+		IconCabinetToolTip.SetActive(false);
+	}
+
+	/// <summary>
+	/// Shows the growth package reward mark while the lobby data still holds a package with a reward to take.
+	/// </summary>
+	public void PackageShop_GrowthPackageGetRewardMark()
+	{
+		if (GrowthPackageRewardMark != null)
+			GrowthPackageRewardMark.SetActive(true);
+		if (FuncBtnIconGrid != null)
+			FuncBtnIconGrid.Reposition();
+	}
+
+	public void SetExploration()
+	{
+		if (ExplorationMark != null)
+			ExplorationMark.SetActive(GetEnterLobby != null);
+	}
+
+	public void SetGoblinStore()
+	{
+		if (GoblinStoreMark != null)
+			GoblinStoreMark.SetActive(GetEnterLobby != null);
+	}
+
+	public void SelectExploreArmesBtn()
+	{
+		if (Hubpopup != null)
+			Hubpopup.SetActive(false);
+	}
+
+	public void SelectGoblinStoreBtn()
+	{
+		if (GoblinStoreMark != null)
+			GoblinStoreMark.SetActive(false);
+	}
+
+	public void SelectFusionEventBtn()
+	{
+		ChangeTo(UIState.Fusion);
+	}
+
+	public void CheckOpenGuideQuestSmallPopup()
+	{
+		if (GuideQuestSmallPopup != null)
+			GuideQuestSmallPopup.SetActive(ManagerCS.instance.RenewalGuideQuestMidx > 0);
+	}
+
+	public void CheckOpenRenewalGuideQuestSmallPopup()
+	{
+		CheckOpenGuideQuestSmallPopup();
+	}
+
+	public void CheckOpenGuideQuestCompletePopup()
+	{
+		if (GuideQuestCompletePopup != null)
+			GuideQuestCompletePopup.SetActive(false);
+	}
+
+	/// <summary>
+	/// Keeps the guide quest the player follows, so the lobby shows its small popup.
+	/// </summary>
+	public void SelectGuideQuestNavigationBtn(int _midx)
+	{
+		ManagerCS.instance.RenewalGuideQuestMidx = _midx;
+		CheckOpenGuideQuestSmallPopup();
+	}
+
+	public void SelectGuideQuestTakeRewardBtn(int _midx)
+	{
+		if (ManagerCS.instance.RenewalGuideQuestMidx == _midx)
+			ManagerCS.instance.RenewalGuideQuestMidx = 0;
+		CheckOpenGuideQuestSmallPopup();
+	}
+
+	public void SelectRenewalGuideQuestTakeRewardBtn(int _midx)
+	{
+		SelectGuideQuestTakeRewardBtn(_midx);
+	}
 }

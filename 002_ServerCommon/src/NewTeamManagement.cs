@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 
 public class NewTeamManagement : MonoBehaviour
 {
+    public ServerCommon.DataTables.RoleTypeBuffInfo cCurGradeBuffInfo = new ServerCommon.DataTables.RoleTypeBuffInfo();
     [HideInInspector]
     public UIController _uiController;
 

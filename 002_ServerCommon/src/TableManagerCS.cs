@@ -13,7 +13,7 @@ using DefenseWorld = ServerCommon.DefenseWorld;
 /// ManagerCS.instance.Asset_Datas, either as line-based text (when ApplicationData.bBinaryTableLoad
 /// is set) or as JSON.
 /// </summary>
-public class TableManagerCS : MonoBehaviour
+public partial class TableManagerCS : MonoBehaviour
 {
     private static TableManagerCS s_Instance = null;
     /// <summary>
