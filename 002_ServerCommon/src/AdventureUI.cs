@@ -21,6 +21,7 @@ public class AdventureUI : MonoBehaviour
         Scenario,
         AwakenSpecialDungeon,
         SuperAwakenSpecialDungeon,
+        Adventure,
     }
 
     [HideInInspector]

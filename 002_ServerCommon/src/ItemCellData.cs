@@ -1,7 +1,7 @@
-public class ItemCellData
+public class ItemCellData : IReuseCellData
 {
-    public int Index;
-    public int uiState;
-    public ServerCommon.HeroCompanion heroCompanionData;
-    public ServerCommon.Pets.PetCompanion petCompanionData;
+    public int Index { get; set; }
+    public int uiState { get; set; }
+    public ServerCommon.HeroCompanion heroCompanionData { get; set; }
+    public ServerCommon.Pets.PetCompanion petCompanionData { get; set; }
 }

@@ -45,7 +45,7 @@ public partial class UIController : MonoBehaviour
             else if (GetEnterLobby != null)
             {
                 GetEnterLobby.monthOfHeroInfo.heroIdList.Clear();
-                GetEnterLobby.monthOfHeroInfo.remainTimeSecs = 0L;
+                GetEnterLobby.monthOfHeroInfo.remainTimeSecs = 0;
             }
         }
         // The skill-imbue sale timer is created only when the login data reports a positive

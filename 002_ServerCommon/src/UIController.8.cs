@@ -59,6 +59,8 @@ public partial class UIController : MonoBehaviour
 
 		public int MixGrade;
 
+		public HeroMixMainInfo() { }
+
 		public HeroMixMainInfo(HeroMixInfo _Copy)
 		{
 			IconIdx = _Copy.IconIdx;
@@ -685,7 +687,7 @@ public partial class UIController : MonoBehaviour
 				PrevPostBoxManidx = 0L;
 				ChangeUI(UIState.PostBox);
 				// Opening the mailbox resets the unread message count to zero.
-				GetEnterLobby.newMsgCnt = 0u;
+				GetEnterLobby.newMsgCnt = 0;
 			}
 		}
 	}
