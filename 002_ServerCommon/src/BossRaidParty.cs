@@ -6,6 +6,7 @@ using ServerCommon.DataTables;
 using ServerCommon.Enums;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
+using Tutorial = ServerCommon.Tutorials.TutorialID;
 
 public class BossRaidParty : MonoBehaviour
 {
@@ -1028,7 +1029,7 @@ public class BossRaidParty : MonoBehaviour
 
         string heroIcon = ManagerCS.instance.GetHeroCostumeIcon(_user.heroIdx, _user.costidx, 0);
         objUser.transform.FindChild("photo").GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_128, heroIcon);
-        objUser.transform.FindChild("photo/Sprite (backframe)").GetComponent<UISprite>().color = DefineClass.getHeroBackColor((ServerCommon.HeroGrade)TableManagerCS.instance.HeroTable.GetGrade(_user.heroIdx));
+        objUser.transform.FindChild("photo/Sprite (backframe)").GetComponent<UISprite>().color = DefineClass.getHeroBackColor(TableManagerCS.instance.HeroTable.GetGrade(_user.heroIdx));
 
         objUser.transform.FindChild("join/name").GetComponent<UILabel>().text = _user.nickname;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerCommon.RoomContents.BossRaid.DataClass;
 using ServerCommon.RoomContents.BossRaid.Flow;
 using ServerCommon.Enums;
+using RewardType = ServerCommon.RewardType;
 
 /// <summary>
 /// Drives the end-of-raid flow through the states in MOResultState: win or lose banner, reward
@@ -100,7 +101,7 @@ public class ResultUI_MO : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
-            if (TutorialManager.instance.CurrentTutorial != eTutorialSection.NONE)
+            if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
                 return;
 			if (GameObject.Find("LoadScene") != null) {
 				Input.ResetInputAxes();
