@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.BossRaid;
 using ServerCommon.DataTables;
+using PassiveBuffDescs = ServerCommon.DataTables.SupportPassiveBuff;
 using Newtonsoft.Json;
 
 /// <summary>

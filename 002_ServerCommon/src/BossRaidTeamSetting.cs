@@ -1903,11 +1903,11 @@ public class BossRaidTeamSetting : MonoBehaviour
         }
         else
         {
-            if(onlySortTemp1._State == eCardState.isNext)
+            if(onlySortTemp1._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
-            else if(onlySortTemp2._State == eCardState.isNext)
+            else if(onlySortTemp2._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
@@ -1955,11 +1955,11 @@ public class BossRaidTeamSetting : MonoBehaviour
         }
         else
         {
-            if (onlySortTemp1._State == eCardState.isNext)
+            if (onlySortTemp1._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
-            else if (onlySortTemp2._State == eCardState.isNext)
+            else if (onlySortTemp2._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
