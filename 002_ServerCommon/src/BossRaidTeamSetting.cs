@@ -134,7 +134,7 @@ public class BossRaidTeamSetting : MonoBehaviour
     /// Max is the same value as Pet, so a loop from 0 to Max visits Hero and Pet once each. Storage
     /// arrays are indexed with state - 1.
     /// </summary>
-    public enum eStorageSectionState { None, Hero, Pet, Max = eStorageSectionState.Pet }
+    public enum eStorageSectionState { None, Normal = None, Hero, Pet, Max = eStorageSectionState.Pet }
 
     /// <summary>
     /// SUPPORTERS is not a team of its own. PrevToggleState keeps the last real team so that team
