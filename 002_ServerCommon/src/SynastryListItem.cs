@@ -10,7 +10,7 @@ public class SynastryListItem : MonoBehaviour
     public UILabel synastryExplain;
     public UIButton synastryDetailInfoBtn;
 
-    public void SetSynastryData(SynastryData _data)
+    public void SetSynastryData(ServerCommon.DataTables.HeroSynastryTable.SynastryData _data)
     {
         synastryData = _data;
 
@@ -22,6 +22,15 @@ public class SynastryListItem : MonoBehaviour
         // The handler reads the field when clicked, so it opens the last data set.
         EventDelegate.Add(synastryDetailInfoBtn.onClick, delegate () {
                     PopupManager.instance.MakeSynastryDetailPopup(synastryData.synastry_type);
+        });
+    }
+
+    // TeamBuffUI's form: the item also opens the caller's name box at its own position; _idx picks the box's pivot.
+    public void SetSynastryData(ServerCommon.DataTables.HeroSynastryTable.SynastryData _data, System.Action<string, Vector3, int> _openNameBox, int _idx)
+    {
+        SetSynastryData(_data);
+        EventDelegate.Add(synastryDetailInfoBtn.onClick, delegate () {
+                    _openNameBox(_data.name, transform.position, _idx);
         });
     }
 

@@ -269,6 +269,8 @@ namespace ServerCommon
         public static int Costume_BuyEncP = 20;
 
         public static int Shop_BuyHeroMaterial_MaxCnt = 10;
+        public static int Shop_BuyHeroMaterial_Awaken;
+        public static int Shop_BuyHeroMaterial_SuperAwaken;
 
         
         public static int GuildAdmiration_MaxCnt = 3;
