@@ -1,76 +1,45 @@
 using UnityEngine;
 
 /// <summary>
-/// The lobby's battle screen ("New_BattleRenewal"), opened in adventure or arena mode. In adventure
-/// mode the devil tower view opens over it (TowerObj), at once when the screen was asked to open on
-/// the tower (ManagerCS.eDirectAdventureBattleState). Back closes the tower view first, then leaves
-/// the screen.
+/// The battle menu screen: adventure or arena mode, with the tower entry (TowerObj).
 /// </summary>
 public class NewBattleUI : MonoBehaviour
 {
-    public enum AdventureState
-    {
-        DevilTower = 1,
-    }
+	public enum BattleModeState
+	{
+		Adventure,
+		Pvp,
+	}
 
-    public enum BattleModeState
-    {
-        Adventure = 0,
-        Pvp = 1,
-    }
+	public enum AdventureState
+	{
+		None,
+		DevilTower,
+	}
 
-    public GameObject AdventureObj;
-    public GameObject PvpObj;
-    public GameObject TowerObj;
+	public GameObject TowerObj;
+	public BattleModeState BattleMode = BattleModeState.Adventure;
 
-    BattleModeState Mode = BattleModeState.Adventure;
+	public void InitBattleMode(BattleModeState _state)
+	{
+		BattleMode = _state;
+		if (TowerObj != null)
+			TowerObj.SetActive(false);
+	}
 
-    UIController _uiController;
+	public void SelectTowerBtn()
+	{
+		if (TowerObj != null)
+			TowerObj.SetActive(true);
+	}
 
-    public void InitBattleMode(BattleModeState _mode)
-    {
-        Mode = _mode;
-
-        if (AdventureObj != null)
-        {
-            AdventureObj.SetActive(Mode == BattleModeState.Adventure);
-        }
-        if (PvpObj != null)
-        {
-            PvpObj.SetActive(Mode == BattleModeState.Pvp);
-        }
-        if (TowerObj != null)
-        {
-            TowerObj.SetActive(false);
-        }
-
-        if (Mode == BattleModeState.Adventure && ManagerCS.instance.eDirectAdventureBattleState == AdventureState.DevilTower)
-        {
-            ManagerCS.instance.eDirectAdventureBattleState = default(AdventureState);
-            SelectTowerBtn();
-        }
-    }
-
-    public void SelectTowerBtn()
-    {
-        if (TowerObj != null)
-        {
-            TowerObj.SetActive(true);
-        }
-    }
-
-    public void SelectBackBtn()
-    {
-        if (TowerObj != null && TowerObj.activeSelf)
-        {
-            TowerObj.SetActive(false);
-            return;
-        }
-
-        if (_uiController == null)
-        {
-            _uiController = GameObject.Find("UIObject").GetComponent<UIController>();
-        }
-        _uiController.PopUI();
-    }
+	public void SelectBackBtn()
+	{
+		if (TowerObj != null && TowerObj.activeSelf)
+		{
+			TowerObj.SetActive(false);
+			return;
+		}
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI(UIState.MainLobby);
+	}
 }

@@ -1,6 +1,7 @@
+using UnityEngine;
+
 /// <summary>
-/// One side of an arena battle as the ready screen and the battle show it: the opponent's team
-/// (matchManidx, its team overview) or the player's own (no team overview).
+/// One side of a world arena match as the ready screen shows it (the player or the opponent).
 /// </summary>
 public class WorldArenaReadyData
 {
@@ -12,9 +13,9 @@ public class WorldArenaReadyData
 	public int rankpoint;
 	public string teamoverview_Json;
 
-	public void CopyFromData(long _matchManidx, int _userlv, string _countryCode, int _serverid, string _nickname, int _rankpoint, string _teamoverview_Json)
+	public void CopyFromData(long _manidx, int _userlv, string _countryCode, int _serverid, string _nickname, int _rankpoint, string _teamoverview_Json)
 	{
-		matchManidx = _matchManidx;
+		matchManidx = _manidx;
 		userlv = _userlv;
 		countryCode = _countryCode;
 		serverid = _serverid;
