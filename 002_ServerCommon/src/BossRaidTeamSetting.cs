@@ -134,7 +134,7 @@ public class BossRaidTeamSetting : MonoBehaviour
     /// Max is the same value as Pet, so a loop from 0 to Max visits Hero and Pet once each. Storage
     /// arrays are indexed with state - 1.
     /// </summary>
-    public enum eStorageSectionState { None, Hero, Pet, Max = eStorageSectionState.Pet }
+    public enum eStorageSectionState { None, Normal = None, Hero, Pet, Max = eStorageSectionState.Pet }
 
     /// <summary>
     /// SUPPORTERS is not a team of its own. PrevToggleState keeps the last real team so that team
@@ -1903,11 +1903,11 @@ public class BossRaidTeamSetting : MonoBehaviour
         }
         else
         {
-            if(onlySortTemp1._State == eCardState.isNext)
+            if(onlySortTemp1._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
-            else if(onlySortTemp2._State == eCardState.isNext)
+            else if(onlySortTemp2._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
@@ -1955,11 +1955,11 @@ public class BossRaidTeamSetting : MonoBehaviour
         }
         else
         {
-            if (onlySortTemp1._State == eCardState.isNext)
+            if (onlySortTemp1._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
-            else if (onlySortTemp2._State == eCardState.isNext)
+            else if (onlySortTemp2._State == (IconState)eCardState.isNext)
             {
                 return -onlySortTemp1._State.CompareTo(onlySortTemp2._State);
             }
