@@ -278,7 +278,7 @@ public class CharModelViewUI : MonoBehaviour
 	/// <param name="_petidx">Pet Index</param>
 	/// <param name="_cosidx">Costume Index</param>
 	/// <param name="_cosmanidx">Costume Management Index</param>
-	public void MakePetModel(int _petidx, int _cosidx, long _cosmanidx)
+	public void MakePetModel(int _petidx, int _cosidx = 0, long _cosmanidx = 0)
 	{
 		if(_petidx == 0) {
 			return ;

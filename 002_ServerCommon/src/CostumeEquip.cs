@@ -272,7 +272,7 @@ public class CostumeEquip : MonoBehaviour
     /// Called by the opener. The costume's group decides which heroes and costumes this screen
     /// lists.
     /// </summary>
-    public void SetSelectCostumeIdx(int cosIdx, CostumeStore store)
+    public void SetSelectCostumeIdx(int cosIdx, CostumeStore store = null)
     {
         prevCostumeIdx = cosIdx;
         tCostumeStore = store;

@@ -70,7 +70,7 @@ public partial class EquipEXUI : MonoBehaviour
         Params.Add(SelectedHero);
         Params.Add(SelectedSlot);
 
-        NetworkCS.instance.Connect(PacketType.AwakeningEquip_UnEquipRequestParameter, Params, AwakeningEquip_UnEquipNetDlg);
+        NetworkCS.instance.Connect(PacketType.AwakeningEquip_UnEquipRequestParameter, Params, AwakeningEquip_UnEquipDlg);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public class NPCViewer : MonoBehaviour {
 				for(int i = 0; i < this.EyeAnimation.Count; ++i)
 				{
 					GameObject newEyeTetxure = new GameObject();
-					newEyeTetxure.AddComponent("UITexture");
+					newEyeTetxure.AddComponent<UITexture>();
 					newEyeTetxure.GetComponent<UITexture>().mainTexture = Resmanager.Load("UI/" + this.EyeAnimation[i] , "png") as Texture;
 					newEyeTetxure.GetComponent<UITexture>().MakePixelPerfect();
 					newEyeTetxure.GetComponent<UITexture>().depth = 2;

@@ -1304,7 +1304,7 @@ public class NewTeamManagement : MonoBehaviour
                         // still uses it.
                         for (int j = 0; j < _uiController.GetHeroList.teams.Count; j++)
                         {
-                            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.TeamType.Arena)
+                            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.Enums.TeamType.Arena)
                             {
                                 for (int k = 0; k < _uiController.GetHeroList.teams[j].herolist.Count; k++)
                                 {
@@ -1412,7 +1412,7 @@ public class NewTeamManagement : MonoBehaviour
 
                                 for (int j = 0; j < _uiController.GetHeroList.teams.Count; j++)
                                 {
-                                    if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.TeamType.Arena)
+                                    if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.Enums.TeamType.Arena)
                                     {
                                         for (int k = 0; k < _uiController.GetHeroList.teams[j].petList.Count; k++)
                                         {
@@ -1506,7 +1506,7 @@ public class NewTeamManagement : MonoBehaviour
 
         for (int j = 0; j < _uiController.GetHeroList.teams.Count; j++)
         {
-            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.TeamType.Arena)
+            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.Enums.TeamType.Arena)
             {
                 for (int k = 0; k < _uiController.GetHeroList.teams[j].herolist.Count; k++)
                 {
@@ -1665,7 +1665,7 @@ public class NewTeamManagement : MonoBehaviour
 
         for (int j = 0; j < _uiController.GetHeroList.teams.Count; j++)
         {
-            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.TeamType.Arena)
+            if (_uiController.GetHeroList.teams[j].teamType == ServerCommon.Enums.TeamType.Arena)
             {
                 for (int k = 0; k < _uiController.GetHeroList.teams[j].petList.Count; k++)
                 {

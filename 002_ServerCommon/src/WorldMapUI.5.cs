@@ -387,7 +387,7 @@ public partial class WorldMapUI : MonoBehaviour {
     }
 
     // 피스아이템 전체 UI 만들기
-    void initSetItemPopup(List<ServerCommon.ItemArticle> changelist, bool _result) {
+    void initSetItemPopup(List<ServerCommon.ItemArticle> changelist, bool _result = false) {
         Transform iter = null;
         ServerCommon.ItemArticle pieceItem = null;
         int pieceCnt = 0;
