@@ -1500,7 +1500,7 @@ public class AdventureUI : MonoBehaviour
                                                             this._uiController.GetEnterLobby.runes, myJewelEquip, sup, this._uiController.GetEnterLobby.costumeList);
             if (TableManagerCS.instance.HeroTable.FindHeroBase(leader.idx).skillprimary != 0)
             {
-                int nIconIndex = 0;
+                string nIconIndex = "0";
                 {
                     SkillDesc skillDesc = null;
                     SkillOptionDesc subDesc = null;
@@ -1511,7 +1511,7 @@ public class AdventureUI : MonoBehaviour
             }
             if (TableManagerCS.instance.HeroTable.FindHeroBase(leader.idx).skillsecondary != 0)
             {
-                int nIconIndex = 0;
+                string nIconIndex = "0";
                 {
                     SkillDesc skillDesc = null;
                     SkillOptionDesc subDesc = null;
@@ -1523,7 +1523,7 @@ public class AdventureUI : MonoBehaviour
 
             if (TableManagerCS.instance.HeroTable.FindHeroBase(leader.idx).skillprimary2 != 0)
             {
-                int nIconIndex2 = 0;
+                string nIconIndex2 = "0";
                 {
                     SkillDesc skillDesc = null;
                     SkillOptionDesc subDesc = null;

@@ -521,14 +521,14 @@ public class NewCharactorDetail : MonoBehaviour
 
             if (HeroBasesData.grade > 7)
             {
-                GameObject AddObj2 = NGUITools.AddChild(SkillsUITable.gameObject, Instantiate_AwakenSkillList);
+                GameObject AddObjAwaken2 = NGUITools.AddChild(SkillsUITable.gameObject, Instantiate_AwakenSkillList);
                 SkillThirdDesc Ret3;
                 SkillThirdExplainDesc Ret4;
                 if (TableManagerCS.instance.SkillThirdTable.Find(HeroCompanionData.PassiveSkillID2, out Ret3, out Ret4))
                 {
-                    AddObj2.GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, Ret3.g_idx);
-                    AddObj2.transform.FindChild("skill_name").GetComponent<UILabel>().text = Ret3.explain;
-                    AddObj2.transform.FindChild("skill_info").GetComponent<UILabel>().text = Ret4.explain;
+                    AddObjAwaken2.GetComponent<IconLoad>().LoadImageToAsset(ASSET_TYPE.ASSET_ICON_SKILL, Ret3.g_idx);
+                    AddObjAwaken2.transform.FindChild("skill_name").GetComponent<UILabel>().text = Ret3.explain;
+                    AddObjAwaken2.transform.FindChild("skill_info").GetComponent<UILabel>().text = Ret4.explain;
                 }
 
                 GameObject AddObj3 = NGUITools.AddChild(SkillsUITable.gameObject, Instantiate_AwakenSkillChange);

@@ -156,7 +156,7 @@ public class SpecialPowerUpUI : MonoBehaviour
         }
         long cost_i64 = ManagerCS.instance.GetDiscountPrice(enchantStat.spendgold);
         // Nothing is held or sent when gold is short. The check runs against the discounted price.
-        if (!ManagerCS.instance.CheckEnoughCost(ProductType.Gold, cost_i64))
+        if (!ManagerCS.instance.CheckEnoughCost(RewardType.Gold, cost_i64))
         {
             return;
         }
