@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using ServerCommon.DataTables;
 
 /// <summary>
-/// The skill, set and hero tables' Find (FindList, GetNeedExp) take its results by ref (a miss leaves them as passed in); many screens
-/// call them with out. These forms start the results at null and forward to the tables' own Find.
+/// The skill and set tables' Find/FindList and HeroTable.GetNeedExp take their results by ref (a miss
+/// leaves them as passed in); many screens call them with out. These forms start the results at
+/// null (0) and forward to the tables' own methods.
 /// </summary>
 public static class TableFindOutExtensions
 {
