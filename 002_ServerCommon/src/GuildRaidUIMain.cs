@@ -6,6 +6,7 @@ using System.Linq;
 using ServerCommon;
 using ServerCommon.GuildConquest;
 using ServerCommon.DataTables;
+using static ServerCommon.DataTables.GuildRaidTable;
 using Newtonsoft.Json;
 
 public enum GuildRaidUIMainState
@@ -99,7 +100,7 @@ public class GuildRaidUIMain : MonoBehaviour
         if (Input.GetKeyDown( KeyCode.Escape) && !bOpenPopup)
         {
             // ESC is ignored while a tutorial is running.
-            if ((TutorialManager.instance.CurrentTutorial != TutorialType.NONE))
+            if ((TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None))
                 return;
 
             // An ESC that the chat UI has flagged is used up here, and the screen is not popped.
@@ -863,7 +864,7 @@ public class GuildRaidUIMain : MonoBehaviour
                         // rate fields below can be read without a null check.
                         if (curBuff == null)
                         {
-                            GuildRaidBuff temBuff = new ServerCommon.DataTables.GuildRaidBuff();
+                            GuildRaidBuff temBuff = new ServerCommon.DataTables.GuildRaidTable.GuildRaidBuff();
                             temBuff.buffIdx = -1;
                             curBuff = temBuff;
                         }
