@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
 using ServerCommon.Costume;
+using ServerCommon.DataTables;
+using ServerCommon.DataTables.Pets;
 
 /// <summary>
 /// ManagerCS helpers (members A-G) that read the H-Z state (ManagerCS.5.cs and up): intro
@@ -94,5 +96,27 @@ public partial class ManagerCS : MonoBehaviour
     {
         long accidx = UserData != null ? UserData.accidx : 0;
         return string.Format(_key, accidx);
+    }
+
+    /// <summary>The reward's name: the hero's or pet's name from the tables, else the kind of reward.</summary>
+    public string GetRewardTitle(RewardType _type, int _v1, int _v2, int _v3)
+    {
+        switch (_type)
+        {
+            case RewardType.Hero:
+            case RewardType.MasterHero:
+                {
+                    HeroBases hero = TableManagerCS.instance.HeroTable.FindHeroBase(_v1);
+                    if (hero != null) return hero.heroname;
+                    break;
+                }
+            case RewardType.Pet:
+                {
+                    PetPrime pet = TableManagerCS.instance.PetTable.FindPetBase(_v1);
+                    if (pet != null) return pet.name;
+                    break;
+                }
+        }
+        return _type.ToString();
     }
 }

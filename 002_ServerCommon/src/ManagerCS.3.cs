@@ -106,28 +106,6 @@ public partial class ManagerCS : MonoBehaviour
         return list;
     }
 
-    /// <summary>The reward's name: the hero's or pet's name from the tables, else the kind of reward.</summary>
-    public string GetRewardTitle(RewardType _type, int _v1, int _v2, int _v3)
-    {
-        switch (_type)
-        {
-            case RewardType.Hero:
-            case RewardType.MasterHero:
-                {
-                    HeroBases hero = TableManagerCS.instance.HeroTable.FindHeroBase(_v1);
-                    if (hero != null) return hero.heroname;
-                    break;
-                }
-            case RewardType.Pet:
-                {
-                    PetPrime pet = TableManagerCS.instance.PetTable.FindPetBase(_v1);
-                    if (pet != null) return pet.name;
-                    break;
-                }
-        }
-        return _type.ToString();
-    }
-
     /// <summary>"name xcount" of a reward; with _isForShowRandom the count is left out.</summary>
     public string GetRewardExplain(RewardType _type, int _v1, int _v2, int _v3 = 0, bool isForShowRandom = false)
     {

@@ -4,5 +4,6 @@ namespace ServerCommon.DataTables
     {
         public int idx;
         public string g_index;
+        public string processorname;
     }
 }
