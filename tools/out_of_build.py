@@ -104,6 +104,10 @@ total = len(allfiles)
 print('in build: %d of %d; out: %d' % (total - len(out), total, len(out)))
 
 # The README's section, from the same list.
+NOTES = {
+    '002_ServerCommon/src/ServerCommon/FastBinProtocols/FBP_Flow_EnterLobbyFastResult.cs':
+        'calls binary `SerializeToBytes`/`DeserializeFromBytes` on about 40 ServerCommon classes (HeroCompanion, ItemArticle, FinanceParameter ...) that have none; nothing but `PacketType` names it',
+}
 out = sorted(out)
 fixed = sorted(LEFT_OUT)
 rest = [f for f in out if f not in fixed]
@@ -119,6 +123,9 @@ lines += ['', '%d files are not in the build yet: each still uses a class or mem
           '(the open issues name them), or a file that is out. By folder:' % len(rest), '']
 for d, names in groups.items():
     lines.append('- `%s/` (%d): %s' % (d, len(names), ', '.join(names)))
+for f in rest:
+    if f in NOTES:
+        lines.append('- `%s`: %s.' % (f, NOTES[f]))
 lines += ['', '<!-- END OUT OF BUILD -->']
 p = os.path.join(root, 'README.md')
 r = open(p).read()
