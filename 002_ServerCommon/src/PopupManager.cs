@@ -9,7 +9,7 @@ using System.Collections.Generic;
 /// parts are shown, and the buttons call the popup's PressOKBtn / PressCLRBtn, which run the
 /// caller's callbacks and remove the popup.
 /// </summary>
-public class PopupManager : MonoBehaviour
+public partial class PopupManager : MonoBehaviour
 {
 	public static List<Popup> CurrentPops = new List<Popup>();
 
