@@ -315,7 +315,7 @@ public partial class RenewalStoreUI : MonoBehaviour
 		{
 			if (t_spendImg != null)
 			{
-				if (_info.SpendType == CurrencyType.none)
+				if (_info.SpendType == RewardType.None)
 				{
 					t_spendImg.gameObject.SetActive(false);
 				}

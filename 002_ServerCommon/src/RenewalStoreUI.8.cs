@@ -20,6 +20,9 @@ public partial class RenewalStoreUI : MonoBehaviour
 		Gold = 4,
 		Dia = 5,
 		Max = 5,
+		// The cash shop (diamonds bought for money): UIController's ReserveMenu starts here, so the
+		// store opens on the Dia tab unless a caller reserved another one.
+		cash = Dia,
 	}
 
 	public enum eHatzlingHeroIdxType : int

@@ -460,9 +460,9 @@ public partial class StoreUI : UnityEngine.MonoBehaviour
     /// Returns the texture named `name` from the bundle, or null if the bundle has no asset of that
     /// name or type.
     /// </summary>
-    private UnityEngine.Texture2D LoadImageToAsset(UnityEngine.WWW asset, string name)
+    private UnityEngine.Texture2D LoadImageToAsset(UnityEngine.AssetBundle asset, string name)
     {
-        UnityEngine.Texture2D ret = (UnityEngine.Texture2D)asset.assetBundle.Load(name);
+        UnityEngine.Texture2D ret = (UnityEngine.Texture2D)asset.Load(name);
         if (ret != null)
         {
             return ret;
@@ -685,7 +685,7 @@ public partial class StoreUI : UnityEngine.MonoBehaviour
             ServerCommon.DataTables.HeroBases herobase = TableManagerCS.instance.HeroTable.FindHeroBase(sortlist[i]);
 
             icon.ut.enabled = true;
-            icon.LoadImageToAsset((UnityEngine.WWW)ManagerCS.instance.Asset_Datas[(int)ManagerCS.VEAT.Icon_Hero], herobase.g_index);
+            icon.LoadImageToAsset(ManagerCS.instance.Asset_Datas[(int)ManagerCS.VEAT.Icon_Hero], herobase.g_index);
             label.text = herobase.heroname;
             star.spriteName = string.Format("team_star_{0}", grade);
             star.MakePixelPerfect();

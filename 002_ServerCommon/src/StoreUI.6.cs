@@ -640,7 +640,7 @@ public partial class StoreUI : MonoBehaviour {
         for (int i = parent.childCount; i > 0; i--)
         {
             GameObject childobj = parent.GetChild(i - 1).gameObject;
-            SetProductObj(parent.GetChild(i - 1).gameObject, (norritecProductEx[int.Parse(childobj.name)]), isResetNorritec: true);
+            SetProductObj(parent.GetChild(i - 1).gameObject, (norritecProductEx[int.Parse(childobj.name)]), bDia: true);
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ServerCommon;
+using ServerCommon.DataTables;
 using Newtonsoft.Json;
 
 public partial class StoreUI : MonoBehaviour
@@ -212,7 +213,7 @@ public partial class StoreUI : MonoBehaviour
 					OpenResultPopup(strBuyVipPackMsg, null);
 					// Buffs are matched by idx: a new buff is appended, an existing one only gets
 					// its remaining seconds replaced.
-					PlayerBuffDesc buff = _uiController.GetEnterLobby.playerbufflist.Find(obj => obj.idx == buyVipPackResult.boughtbuff.idx);
+					PlayerBuffDesc buff = _uiController.GetEnterLobby.playerbufflist.Find(obj => obj.no == buyVipPackResult.boughtbuff.no);
 					if (buff == null)
 						_uiController.GetEnterLobby.playerbufflist.Add (buyVipPackResult.boughtbuff);
 					else
@@ -223,7 +224,7 @@ public partial class StoreUI : MonoBehaviour
 					// The product is looked up by the idx of the currently selected gProductInfo,
 					// so gProductInfo must still be the item that was bought. Its cooldown is
 					// updated before the display refresh.
-					RubyGameShopProductDesc rubyProduct = _uiController.GetEnterShop.rubylist.Find(obj => obj.idx == gProductInfo.idx);
+					RubyGameShopProductDesc rubyProduct = _uiController.GetEnterShop.rubylist.Find(obj => obj.no == gProductInfo.no);
 					rubyProduct.buytimegapsec = pickRubyShopResult.coolTimeSec;
 					SetProductObj (gProductObj, gProductInfo);
 					// bDirectGet rewards are applied in the first matching order: hero, item,
@@ -258,7 +259,7 @@ public partial class StoreUI : MonoBehaviour
 					break;
 				case ServerCommon.PacketType.PickRandomRuneByRubyRequestParameter:
 					PickRandomRuneByRubyResultParameter pickRandomRubyResult = (PickRandomRuneByRubyResultParameter)(JsonConvert.DeserializeObject<PickRandomRuneByRubyResultParameter>(gRevParam));
-					RubyGameShopProductDesc pickedRubyProduct = _uiController.GetEnterShop.rubylist.Find(obj => obj.idx == gProductInfo.idx);
+					RubyGameShopProductDesc pickedRubyProduct = _uiController.GetEnterShop.rubylist.Find(obj => obj.no == gProductInfo.no);
 					pickedRubyProduct.buytimegapsec = pickRandomRubyResult.coolTimeSec;
 					SetProductObj (gProductObj, gProductInfo);
 					OpenRunePopup(pickRandomRubyResult.runedesc);
@@ -302,7 +303,7 @@ public partial class StoreUI : MonoBehaviour
 					// decides whether the guerrilla event popup (event idx 1) or the premium sale
 					// popup is built.
 					if(gPacketType == ServerCommon.PacketType.PrepareGuerrillaCashPackProductRequestParameter){
-						IntegratedGuarrilaEventProductDesc eventPackage= ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.idx == 1);
+						IntegratedGuarrilaEventProductDesc eventPackage= ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.evtidx == 1);
 						if (eventPackage != null) {
 							// A popup is only built while time remains; a null button result is
 							// skipped.
@@ -336,7 +337,7 @@ public partial class StoreUI : MonoBehaviour
 					tPrepareSeq = guerrillaCahsPackage.pseq;
 					PlayerPrefs.SetInt("bPurchaseInfo", 1);
 					C2SModule.Parameter param = new C2SModule.Parameter();
-					IntegratedGuarrilaEventProductDesc eventPackageData=ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.idx == 1);
+					IntegratedGuarrilaEventProductDesc eventPackageData=ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.evtidx == 1);
 					// Uses the first product of event idx 1; this assumes both the event and at
 					// least one product exist.
 					var guarrilaCashPackdesc = eventPackageData.productlist [0];
@@ -399,9 +400,9 @@ public partial class StoreUI : MonoBehaviour
 					tPrepareSeq = cashProduct.pseq;
 					PlayerPrefs.SetInt("bPurchaseInfo", 1);
 					C2SModule.Parameter productparam = new C2SModule.Parameter();
-					// Basic cash product idx values are offset by 4000 from the shop item idx. For
-					// example, server idx 4003 matches gProductInfo.idx 3.
-					ServerCommon.CashProduct.BasicCashProductDesc cashclassdata = _uiController.GetEnterShop.productlist.Find (obj => obj.idx - 4000 == gProductInfo.idx);
+					// Basic cash product manidx values are offset by 4000 from the shop item idx. For
+					// example, server manidx 4003 matches gProductInfo.no 3.
+					ServerCommon.CashProduct.BasicCashProductDesc cashclassdata = _uiController.GetEnterShop.productlist.Find (obj => obj.manidx - 4000 == gProductInfo.no);
 					productparam["pid"] = cashclassdata.productid;
 					Debug.Log ("productid : " + cashclassdata.productid);
 					ApplicationData.saveC2sApi = C2SModule.Api.PURCHASE;
@@ -424,7 +425,7 @@ public partial class StoreUI : MonoBehaviour
 					ConfirmGuerrillaCashPackProductResultParameter guerrillaCahsPackConfirem = (ConfirmGuerrillaCashPackProductResultParameter)(JsonConvert.DeserializeObject<ConfirmGuerrillaCashPackProductResultParameter>(gRevParam));
 					PopupManager.instance.RemoveAllPops();
 					IntegratedGuarrilaEventProductDesc eventPackageDesc = new IntegratedGuarrilaEventProductDesc ();
-					eventPackageDesc=ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.idx == 1);
+					eventPackageDesc=ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.evtidx == 1);
 					// The purchase count is raised locally; the event is removed from the list
 					// once buymax minus my_buycnt reaches zero or below. For example, with buymax
 					// 1, the first buy removes it.
@@ -544,7 +545,7 @@ public partial class StoreUI : MonoBehaviour
 						}
 						TryInappPrepare();
 					}else if(gPacketType == ServerCommon.PacketType.PrepareGuerrillaCashPackProductRequestParameter){
-						IntegratedGuarrilaEventProductDesc eventPackage= ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.idx == 1);
+						IntegratedGuarrilaEventProductDesc eventPackage= ManagerCS.instance.EventCashProductList.productlist.Find (obj => obj.evtinfo.evtidx == 1);
 						if (eventPackage != null) {
 							if (eventPackage.evtinfo.remaintimesec > 0) {
 								UIEventCashProductPopupButton evetpopupbtn = PopupManager.instance.MakeEventCashProductPopup (eventPackage.evtinfo.imageurl);

@@ -139,7 +139,7 @@ public partial class StoreUI : MonoBehaviour {
 		InitScrollList();
 
 		// From. Main UI
-		if (_uiController.ReserveMenu == eStoreMenu.PICK)
+		if (_uiController.ReserveMenu.ToString() == eStoreMenu.PICK.ToString())
 			this.GetComponent<TopUI>().TopUIObj.GetComponent<UIFinaceController>().ChangeRubyToClover();
 		else
 			this.GetComponent<TopUI>().TopUIObj.GetComponent<UIFinaceController>().ChangeCloverToRuby();
