@@ -1193,9 +1193,9 @@ public class ExHeroDungeonReadyUI : MonoBehaviour
         return _uiController.GetEnterLobby.petList.Find(row => row.manidx == petidx);
     }
 
-    Texture2D LoadImageToAsset(AssetBundle asset, string name)
+    Texture2D LoadImageToAsset(WWW asset, string name)
     {
-        Texture2D texture = (Texture2D)asset.Load(name);
+        Texture2D texture = (Texture2D)asset.assetBundle.Load(name);
 
         if (texture != null)
             return texture;

@@ -510,7 +510,7 @@ public class SpecialDungeonUI : MonoBehaviour {
 		}
         main.FindChild("Sprite").GetComponent<UISprite>().spriteName = "stage_" + list.img;
 
-        main.FindChild("boss").GetComponent<UITexture>().mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load(list.boss);
+        main.FindChild("boss").GetComponent<UITexture>().mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load(list.boss);
         main.FindChild("boss").GetComponent<UITexture>().MakePixelPerfect();
         main.FindChild("stage").GetComponent<UILabel>().text = list.explain;
 		// Remaining entries are clamped at 0, e.g. max 3 with 5 used shows "(0/3)".
@@ -641,7 +641,7 @@ public class SpecialDungeonUI : MonoBehaviour {
 				target.gameObject.SetActive(true);
 
 				Transform info = root.FindChild("info");
-				target.FindChild("icon").GetComponent<UITexture>().mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].Load(item.g_index);
+				target.FindChild("icon").GetComponent<UITexture>().mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].assetBundle.Load(item.g_index);
 
 				// EventDelegate.Add is used here; each popup is a fresh instance, so handlers do
 				// not accumulate across openings.
@@ -719,25 +719,25 @@ public class SpecialDungeonUI : MonoBehaviour {
 		{
 			case (int)RewardType.Gold:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("gold_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("gold_e_i");
 				break;
 			case (int)RewardType.Gems:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("dia_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("dia_e_i");
 				break;
 			case (int)RewardType.Ruby:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("ruby_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("ruby_e_i");
 				break;
 			case (int)RewardType.RandomCoupon:
 				ServerCommon.DataTables.RandomCouponInfo coupon = TableManagerCS.instance.RandomCouponTable.couponlist.Find(row => row.uidx == info.v1);
 				infowindow.text = coupon.names;
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load(coupon.g_index);
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load(coupon.g_index);
 				break;
 			case (int)RewardType.HeroMaterial:
                 Item item = TableManagerCS.instance.ItemTable.Find(info.v1);
                 infowindow.text = item.itmnames;
-                infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].Load(item.g_index);
+                infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].assetBundle.Load(item.g_index);
 				break;
 		}
 
@@ -801,25 +801,25 @@ public class SpecialDungeonUI : MonoBehaviour {
 		{
 			case RewardType.Gold:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("gold_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("gold_e_i");
 				break;
 			case RewardType.Gems:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("dia_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("dia_e_i");
 				break;
 			case RewardType.Ruby:
 				infowindow.text = info.v1.ToString();
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load("ruby_e_i");
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load("ruby_e_i");
 				break;
 			case RewardType.RandomCoupon:
 				ServerCommon.DataTables.RandomCouponInfo coupon = TableManagerCS.instance.RandomCouponTable.couponlist.Find(row => row.uidx == info.v1);
 				infowindow.text = coupon.names;
-				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].Load(coupon.g_index);
+				infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[78].assetBundle.Load(coupon.g_index);
 				break;
 			case RewardType.HeroMaterial:
                 Item item = TableManagerCS.instance.ItemTable.Find(info.v1);
                 infowindow.text = item.itmnames;
-                infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].Load(item.g_index);
+                infoicon.mainTexture = (Texture2D)ManagerCS.instance.Asset_Datas[79].assetBundle.Load(item.g_index);
 				break;
 		}
 	}

@@ -460,9 +460,9 @@ public partial class StoreUI : UnityEngine.MonoBehaviour
     /// Returns the texture named `name` from the bundle, or null if the bundle has no asset of that
     /// name or type.
     /// </summary>
-    private UnityEngine.Texture2D LoadImageToAsset(UnityEngine.AssetBundle asset, string name)
+    private UnityEngine.Texture2D LoadImageToAsset(UnityEngine.WWW asset, string name)
     {
-        UnityEngine.Texture2D ret = (UnityEngine.Texture2D)asset.Load(name);
+        UnityEngine.Texture2D ret = (UnityEngine.Texture2D)asset.assetBundle.Load(name);
         if (ret != null)
         {
             return ret;
