@@ -71,7 +71,7 @@ public class GameConfiguration : UnityEngine.MonoBehaviour
 		{
 			// Escape does nothing until the tutorial is finished and the guide quest allows
 			// leaving. This keeps the screen from closing in the middle of a tutorial step.
-			if (TutorialManager.instance.CurrentTutorial != TutorialManager.eTutorial.Finish)
+			if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 			{
 				return;
 			}

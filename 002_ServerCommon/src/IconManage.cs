@@ -26,7 +26,7 @@ public class IconManage : MonoBehaviour
 	public UISprite _Stars;
 	public UISprite _StarsBox;
 	public UISprite StateSprite;
-	public Transform temp;
+	public GameObject temp;
 
 	[HideInInspector] public TeamManagement _teamManagement;
 	[HideInInspector] public EquipEXUI _Equip;

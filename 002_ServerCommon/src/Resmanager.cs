@@ -21,6 +21,11 @@ public class Resmanager
     	return tempObj;	
 	}
 	
+	public static T Load<T> (string path, string extension = "prefab") where T : Object
+	{
+		return Load(path, extension) as T;
+	}
+
 	public static Object PreLoad (string path, string extension = "prefab")
 	{
 		if(ManagerCS.instance.Asset_Datas == null) {

@@ -10,6 +10,7 @@ public class SceneStarter : MonoBehaviour
 	public enum ClientJoinServer
 	{
 		NONE, 
+		ServerJoin_Default = NONE,	// no join server forced: the player's pick stands
 		KR,
 		GLOBAL,
 		ASIA,

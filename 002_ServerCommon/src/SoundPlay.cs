@@ -101,6 +101,18 @@ public class SoundPlay : MonoBehaviour {
 		Play( (int)_Sound, _SoundType, _LoopTime );
 	}
 
+	public void Play( SoundList _Sound, SOUND_TYPE _SoundType, float _LoopTime = 0f ) {
+		Play( (int)_Sound, _SoundType, _LoopTime );
+	}
+
+	public void Play( eSoundTable _Sound, SOUND_TYPE _SoundType, float _LoopTime = 0f ) {
+		Play( (int)_Sound, _SoundType, _LoopTime );
+	}
+
+	public void Play( SND_EFFECT _Sound, SOUND_TYPE _SoundType, float _LoopTime = 0f ) {
+		Play( (int)_Sound, _SoundType, _LoopTime );
+	}
+
 	public void BtnSoundPlay() {
 		Play( BtnSoundNumber, SOUND_TYPE.EFFECT_TYPE, 0f );
 	}

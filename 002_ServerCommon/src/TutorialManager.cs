@@ -50,6 +50,7 @@ public class TutorialManager : MonoBehaviour
 	public enum ObjectType
 	{
 		NONE = 0,
+		Button = NONE,	// a plain button: a click goes on to the next step
 		WaitChangeUI,
 		Icon,
 		NoneDestroy,

@@ -259,7 +259,7 @@ public partial class WorldMapUI : MonoBehaviour {
 
     public void SelectFCInfoBtn() {
         // The first-clear popup does nothing while any beginner tutorial is running.
-        if (TutorialManager.instance.CurrentTutorial != TutorialManager.BeginnerTutorial.None) return;
+        if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None) return;
 
         // scenarioStage stays 0 outside the SCENARIO map state, so the lookup below then asks for
         // stage 0.

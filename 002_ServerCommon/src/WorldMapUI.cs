@@ -368,7 +368,7 @@ public partial class WorldMapUI : MonoBehaviour
 		// this frame.
 		StartCoroutine(SetBackBtn());
 
-		if(TutorialManager.instance.CurrentTutorial == TutorialID.NONE)
+		if(TutorialManager.instance.CurrentTutorial == TutorialID.None)
 		{
 			// New players get the scenario tutorial until their max clear level reaches
 			// WorldMapStartIdx + 3. It only starts when no other tutorial is running.
@@ -399,7 +399,7 @@ public partial class WorldMapUI : MonoBehaviour
 	{
 		if(bOpenPopup == false)
 		{
-			if(TutorialManager.instance.CurrentTutorial != TutorialID.NONE)
+			if(TutorialManager.instance.CurrentTutorial != TutorialID.None)
 			{
 				return;
 			}

@@ -30,5 +30,7 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
+        // no glyph texture is drawn here, so there is nothing to fill
+        public void RequestCharactersInTexture(string characters) { }
     }
 }

@@ -7,6 +7,7 @@ namespace UnityEngine
         public float emissionRate { get; set; } = 10f;
         public Color startColor { get; set; } = Color.white;
         public float time { get; set; }
+        public float startLifetime { get; set; } = 5f;
     }
 
     public class ParticleSystemRenderer : Renderer

@@ -39,8 +39,13 @@ namespace UnityEngine
         }
 
         public int bytesDownloaded { get { return m_Bytes == null ? 0 : m_Bytes.Length; } }
-        // no bundle can be read here
-        public AssetBundle assetBundle { get { return null; } }
+        // no bundle can be read from a download here; a WWW made from a loaded bundle gives that bundle
+        AssetBundle m_Bundle;
+        public AssetBundle assetBundle { get { return m_Bundle; } }
+
+        WWW(AssetBundle bundle) { m_Bundle = bundle; url = ""; isDone = true; }
+        // callers pass a loaded bundle where a finished download of it is expected
+        public static implicit operator WWW(AssetBundle bundle) { return bundle == null ? null : new WWW(bundle); }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
