@@ -107,7 +107,7 @@ public class SpecialDungeonUI : MonoBehaviour {
 		// Init needs the prefabs, popup stack and packet list assigned above, and InitExHeroReward
 		// opens its popup only after the screen is built.
 		Init();
-		InitExHeroReward(SpecialDungeonRes.bExHeroDungeonRewards);
+		InitExHeroReward(SpecialDungeonRes.clrrewardinfo.bRemain);
 		// Deferred by one frame inside SetBackBtn before the shared back button is rebound.
 		StartCoroutine(SetBackBtn());
 	}
@@ -181,8 +181,8 @@ public class SpecialDungeonUI : MonoBehaviour {
 		if(reward)
 		{
 			// Cleared before the popup opens so it appears only once per entry.
-			SpecialDungeonRes.bExHeroDungeonRewards = false;
-			PopupManager.instance.MakeExRewardPopup(SpecialDungeonRes.clrreward, new delegatePopupMessage(AskDeleteExReward));
+			SpecialDungeonRes.clrrewardinfo.bRemain = false;
+			PopupManager.instance.MakeExRewardPopup(SpecialDungeonRes.clrrewardinfo.clrreward, new delegatePopupMessage(AskDeleteExReward));
 		}
 		else
 			return;

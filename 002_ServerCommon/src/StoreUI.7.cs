@@ -282,7 +282,7 @@ public partial class StoreUI : MonoBehaviour
 					this._uiController.GetEnterShop.productlist = cashProductList.productlist;
 
 					Transform ditatable = this.transform.FindChild ("Display/scroll/DIA/Grid");
-					List<GeneralGameShopTable.DiaPriceData> resultdiatable = TableManagerCS.instance.GeneralGameShopTable.dialistEx;
+					List<GeneralGameShopTable.ProductInfoEx> resultdiatable = TableManagerCS.instance.GeneralGameShopTable.dialistEx;
 					int Diacount = ditatable.childCount;
 					// Walks the grid children from last to first. Each child's name must parse as
 					// an int index into dialistEx; int.Parse throws on a name that is not a
