@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ServerCommon.DataTables;
+using ServerCommon.HeroAcensions;
+using ServerCommon.Enums;
 
 /// <summary>
 /// One hero-combination slot: hero data, its three required materials and completion marks.
@@ -13,6 +15,17 @@ public class HeroMixInfo : MonoBehaviour
     public GameObject deSelectObj;
     public UISprite heroBackgroundSprite;
     public UISprite heroStarSprite;
+    // Plan-list (HeroMixUI) slot: the label shows the plan's grade as "[b]S", "[b]A" or "[b]B",
+    // and sGradeDeselect greys out an S or A plan that has no calls left.
+    public GameObject right_Board_GradeObj;
+    public GameObject sGradeDeselect;
+
+    // The plan this slot shows (set by SetHeroInfo), and for each of its materials whether an
+    // owned hero, rune or equipment already meets it.
+    [HideInInspector]
+    public HeroAcensionPlan HeroMixSettingList;
+    [HideInInspector]
+    public List<bool> materialBeing = new List<bool>();
 
     [HideInInspector]
     public HeroBases HeroBases = new HeroBases();
@@ -119,5 +132,52 @@ public class HeroMixInfo : MonoBehaviour
         heroStarSprite.MakePixelPerfect();
         // The star sprite is resized to its pixel size first, then uniformly scaled by VECTOR_065.
         heroStarSprite.transform.localScale = DefineClass.VECTOR_065;
+    }
+
+    /// <summary>
+    /// Shows one plan of the plan list: keeps the plan, clears the material marks (one per
+    /// material), writes the grade label HeroMixUI reads back, and shows the plan's hero.
+    /// </summary>
+    public void SetHeroInfo(HeroAcensionPlan plan)
+    {
+        HeroMixSettingList = plan;
+
+        materialBeing = new List<bool>();
+        for (int i = 0; i < plan.materials.Count; i++)
+        {
+            materialBeing.Add(false);
+        }
+
+        UILabel gradeLabel = right_Board_GradeObj.GetComponent<UILabel>();
+        switch (plan.cls)
+        {
+            case HeroAcension_ClassID.S:
+                gradeLabel.text = "[b]S";
+                break;
+            case HeroAcension_ClassID.A:
+                gradeLabel.text = "[b]A";
+                break;
+            case HeroAcension_ClassID.B:
+                gradeLabel.text = "[b]B";
+                break;
+        }
+
+        HeroBases = TableManagerCS.instance.HeroTable.FindHeroBase(plan.heroid);
+        Texture2D tex = (Texture2D)(ManagerCS.instance.Asset_Datas[85].Load(HeroBases.g_index));
+
+        Texture = tex;
+        characterIcon.mainTexture = Texture;
+        heroBackgroundSprite.color = DefineClass.getHeroBackColor(HeroBases.grade);
+        heroStarSprite.spriteName = DefineClass.getStarSpriteName(DefineClass.ProductType.Hero, HeroBases.grade);
+        heroStarSprite.MakePixelPerfect();
+        heroStarSprite.transform.localScale = DefineClass.VECTOR_065;
+    }
+
+    /// <summary>
+    /// Marks material idx of the plan as met by something the player owns.
+    /// </summary>
+    public void MaterialBeingCheck(int idx)
+    {
+        materialBeing[idx] = true;
     }
 }

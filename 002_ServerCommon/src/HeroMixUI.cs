@@ -85,7 +85,7 @@ public class HeroMixUI : MonoBehaviour {
         //프리팹 호출해오기
         HeroMixInfoInit();
 
-        ServerCommon.GameInfos.EnterLobby elHeroMix = _uiController.GetEnterLobby;
+        EnterLobbyContext elHeroMix = _uiController.GetEnterLobby;
 
         _uiController.lockHeroList.Clear();
 
@@ -529,7 +529,7 @@ public class HeroMixUI : MonoBehaviour {
     }
     void ListDlg(ref string p)
     {
-        _uiController.heroMixListSettingResult = JsonConvert.DeserializeObject<HeroAscension_GetPlanList_Result>(p);
+        _uiController.heroMixListSettingResult = JsonConvert.DeserializeObject<HeroAscension_GetPlanListResultParameter>(p);
         bHeroMixInitNow = true;
         bSClassReset = false;
     }
