@@ -327,7 +327,7 @@ public class EquipUI : MonoBehaviour
             gameObject.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(new EventDelegate.Callback(this.SelectEquipIcon)));
             if (TutorialManager.instance.CurrentTutorial == TutorialID.Equip)
             {
-                if (!flag && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.ItemArticle _row) => _row.manidx == _uiController.GetEnterLobby.items[i].manidx) != null)
+                if (!flag && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.EquipItemContext _row) => _row.manidx == _uiController.GetEnterLobby.items[i].manidx) != null)
                 {
                     gameObject.tag = "TUTORIAL";
                     gameObject.AddComponent<TutorialObject>();
@@ -613,7 +613,7 @@ public class EquipUI : MonoBehaviour
             }
             else
             {
-                ItemArticle itemArticle = this._uiController.GetEnterLobby.items.Find((ItemArticle _row) => _row.manidx == this.SelectedItem[i].uidx);
+                EquipItemContext itemArticle = this._uiController.GetEnterLobby.items.Find((EquipItemContext _row) => _row.manidx == this.SelectedItem[i].uidx);
                 if (itemArticle == null)
                 {
                     Debug.LogWarning("is null :: " + this.SelectedItem[i].uidx + " :: " + i);
@@ -716,7 +716,7 @@ public class EquipUI : MonoBehaviour
             this.OpenRightPop();
             // The icon no longer matches an owned item, for example after it was sold or equipped,
             // so the popup is closed again.
-            if (this._uiController.GetEnterLobby.items.Find((ItemArticle row) => row.manidx == this.OpenedIcon.GetComponent<IconManage>().uidx) == null)
+            if (this._uiController.GetEnterLobby.items.Find((EquipItemContext row) => row.manidx == this.OpenedIcon.GetComponent<IconManage>().uidx) == null)
             {
                 this.CloseRightPop();
                 return;
@@ -896,7 +896,7 @@ public class EquipUI : MonoBehaviour
             foreach (ItemArticle current in this.SellItemResultData.eraseditems)
             {
                 long manidx = current.manidx;
-                this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((ItemArticle _row) => _row.manidx == manidx));
+                this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((EquipItemContext _row) => _row.manidx == manidx));
             }
             for (int i = 0; i < this.HeroIconList.Count; i++)
             {
@@ -967,10 +967,10 @@ public class EquipUI : MonoBehaviour
                 foreach (ItemArticle current2 in this.SellItemResultData.eraseditems)
                 {
                     ItemArticle _item = current2;
-                    ItemArticle itemArticle = this._uiController.GetEnterLobby.items.Find((ItemArticle row) => row.manidx == _item.manidx);
+                    EquipItemContext itemArticle = this._uiController.GetEnterLobby.items.Find((EquipItemContext row) => row.manidx == _item.manidx);
                     if (this._uiController.GetEnterLobby.items.Contains(itemArticle))
                     {
-                        this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((ItemArticle _row) => _row.manidx == _item.manidx));
+                        this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((EquipItemContext _row) => _row.manidx == _item.manidx));
                     }
                 }
                 for (int k = 0; k < this.SelectedItem.Count; k++)
@@ -1024,7 +1024,7 @@ public class EquipUI : MonoBehaviour
             }
             // Popups are closed before the error check, so they also close on a failed request.
             this.SetHeroItems(this.EquipResultdata.postheroinfo.wpn, this.EquipResultdata.postheroinfo.amr, this.EquipResultdata.postheroinfo.asr1, this.EquipResultdata.postheroinfo.sprt1, this.EquipResultdata.postheroinfo.sprt2);
-            this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((ItemArticle _row) => _row.manidx == this.OpenedIcon.GetComponent<IconManage>().uidx));
+            this._uiController.GetEnterLobby.items.Remove(this._uiController.GetEnterLobby.items.Find((EquipItemContext _row) => _row.manidx == this.OpenedIcon.GetComponent<IconManage>().uidx));
             for (int i = 0; i < this.HeroIconList.Count; i++)
             {
                 if (this.HeroIconList[i].SelectHerouidx == this.uidx)
@@ -1100,9 +1100,9 @@ public class EquipUI : MonoBehaviour
         {
             num = teamNode.slotidx - 1;
         }
-        int num2 = teamBuffInfo.IncRateAtkPow + teamBuffInfo.AddAtkPow + roleTypeBuffInfo.IncRateAtkPow + roleTypeBuffInfo.AddAtkPow + combatUnitAbilityMods.atkPWRate + abilities.atkPW;
-        int num3 = teamBuffInfo.IncRateDefPow + teamBuffInfo.AddDefPow + roleTypeBuffInfo.IncRateDefPow + roleTypeBuffInfo.AddDefPow + combatUnitAbilityMods.defPWRate + abilities.defPW;
-        int num4 = teamBuffInfo.IncRateMaxHP + teamBuffInfo.AddMaxLife + roleTypeBuffInfo.IncRateMaxHP + roleTypeBuffInfo.AddMaxLife + combatUnitAbilityMods.maxHPRate + abilities.maxHp;
+        float num2 = teamBuffInfo.IncRateAtkPow + teamBuffInfo.AddAtkPow + roleTypeBuffInfo.IncRateAtkPow + roleTypeBuffInfo.AddAtkPow + combatUnitAbilityMods.atkPWRate + abilities.atkPW;
+        float num3 = teamBuffInfo.IncRateDefPow + teamBuffInfo.AddDefPow + roleTypeBuffInfo.IncRateDefPow + roleTypeBuffInfo.AddDefPow + combatUnitAbilityMods.defPWRate + abilities.defPW;
+        float num4 = teamBuffInfo.IncRateMaxHP + teamBuffInfo.AddMaxLife + roleTypeBuffInfo.IncRateMaxHP + roleTypeBuffInfo.AddMaxLife + combatUnitAbilityMods.maxHPRate + abilities.maxHp;
         int num5 = teamBuffInfo.AddAtkSpd + roleTypeBuffInfo.AddAtkSpd + abilities.atkSPD;
         int num6 = teamBuffInfo.AddMovSpd + roleTypeBuffInfo.AddMovSpd + abilities.movSPD;
         int num7 = teamBuffInfo.AddCriChance + roleTypeBuffInfo.AddCriChance + abilities.criC;
@@ -1372,7 +1372,7 @@ public class EquipUI : MonoBehaviour
     /// Creates an inventory icon in the grid matching the item category. The category value is used
     /// directly as the ListGrid index.
     /// </summary>
-    public void AddIcons(ItemArticle data, EquipCategory cat)
+    public void AddIcons(EquipItemContext data, EquipCategory cat)
     {
         GameObject gameObject = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Icon/IconD", "prefab")) as GameObject;
         gameObject.transform.parent = this.ListGrid[(int)cat].transform;
@@ -1426,8 +1426,12 @@ public class EquipUI : MonoBehaviour
     /// EquipItem holds the table idx per slot, and 0 means empty. An empty slot shows a placeholder
     /// icon of that slot type.
     /// </summary>
-    public void SetHeroItems(int wea, int arm, int acc, int sp1, int sp2)
+    public void SetHeroItems(EquipItemContext weaItem, EquipItemContext armItem, EquipItemContext accItem, int sp1, int sp2)
     {
+        // The hero's slots hold the equipped items (null when empty); the icons work on their table idx.
+        int wea = (weaItem != null) ? weaItem.idx : 0;
+        int arm = (armItem != null) ? armItem.idx : 0;
+        int acc = (accItem != null) ? accItem.idx : 0;
         this.EquipItem[0] = wea;
         this.EquipItem[1] = arm;
         this.EquipItem[2] = acc;
@@ -1457,9 +1461,9 @@ public class EquipUI : MonoBehaviour
         }
         this.LeftStars.spriteName = TableManagerCS.instance.HeroTable.GetGrade(this.idx) + "_star";
         this.LeftStars.MakePixelPerfect();
-        this.HeroData.wpn = wea;
-        this.HeroData.amr = arm;
-        this.HeroData.asr1 = acc;
+        this.HeroData.wpn = weaItem;
+        this.HeroData.amr = armItem;
+        this.HeroData.asr1 = accItem;
         this.HeroData.sprt1 = sp1;
         this.HeroData.sprt2 = sp2;
     }
@@ -2211,7 +2215,7 @@ public class EquipUI : MonoBehaviour
                 });
                 // A name of a single space sorts ahead of names that start with digits. This puts
                 // the tutorial's item at the head of its grid.
-                if (TutorialManager.instance.CurrentTutorial == TutorialID.Equip && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.ItemArticle row) => row.manidx == objs[i2].uidx) != null)
+                if (TutorialManager.instance.CurrentTutorial == TutorialID.Equip && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.EquipItemContext row) => row.manidx == objs[i2].uidx) != null)
                 {
                     objs[i2].gameObject.name = " ";
                 }
@@ -2307,7 +2311,7 @@ public class EquipUI : MonoBehaviour
                     objs[j].uidx
                 });
             }
-            if (TutorialManager.instance.CurrentTutorial == TutorialID.Equip && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.ItemArticle row) => row.manidx == objs[j].uidx) != null)
+            if (TutorialManager.instance.CurrentTutorial == TutorialID.Equip && TutorialManager.instance.StartEquipTutorial.addEquipItemList.Find((ServerCommon.EquipItemContext row) => row.manidx == objs[j].uidx) != null)
             {
                 objs[j].gameObject.name = " ";
             }
