@@ -78,7 +78,7 @@ public class BuyPopupHeroMaterialUI : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			// Escape is ignored during a tutorial step or when the guide quest forbids leaving.
-			if (TutorialManager.instance.CurrentTutorial != TutorialManager.EnumTutorialStep.none)
+			if (TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 				return;
 
 			if (ManagerCS.instance.bGuideQuestEscapePossible() == false)

@@ -112,7 +112,7 @@ public class RuneChange : MonoBehaviour {
         // while other popups are open.
         if (Input.GetKeyDown(KeyCode.Escape) == true)
         {
-			if ( TutorialManager.instance.CurrentTutorial != TutorialType.tuto_undefined_state )
+			if ( TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None )
 				return ;
             
             if (_uiController != null && _uiController.GetChatUIEscapeFlag())
