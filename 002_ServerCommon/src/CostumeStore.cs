@@ -674,7 +674,7 @@ public class CostumeStore : MonoBehaviour
     /// </summary>
     eSaleState GetSaleState(SkinList costume)
     {
-        if (costume.type == SkinType.Normal)
+        if (costume.type == eSkinType.general)
             return eSaleState.Basic;
         else if (costume.nEvent == 1)
             return eSaleState.Event;
