@@ -6,6 +6,12 @@ using ServerCommon.Jewels;
 
 public class DefineClass
 {
+	// indexes of ManagerCS.Asset_Datas named by the bundle they hold
+	public enum Asset_Data_Index
+	{
+		GRAPHIC_TILE2,
+	}
+
 	public enum ProductType
 	{
 		Hero 	= 0,

@@ -21,7 +21,7 @@ public class PlayersData
     public CombatUnitAbilities_InGame Datas = new CombatUnitAbilities_InGame();
     public CombatUnitFloatAbilities_InGame ObjectAdapterData = new CombatUnitFloatAbilities_InGame();
     public CombatUnitFloatAbilities_InGame ObjectReverseData = new CombatUnitFloatAbilities_InGame();
-    public int CurrentHP;
+    public Soccer.Inzaghi CurrentHP;
 
     public int RevisionAtk1;
     public int RevisionAtk2;

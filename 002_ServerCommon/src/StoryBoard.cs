@@ -15,6 +15,12 @@ public class StoryBoard : MonoBehaviour
 	public string evTiming = "enter";
 	public int stageNum;
 
+	// story numbers (the scenario table's midx) named by what they tell
+	public enum Stroy_ID
+	{
+		TUTORIAL_RESULT_STORY,
+	}
+
 	public delegate void Callback();
 	Callback mCachedCallback = null;
 
@@ -234,7 +240,7 @@ public class StoryBoard : MonoBehaviour
 	/// Only prepares state. The story itself starts in Start, so this must be called before the
 	/// first frame of a newly created board.
 	/// </summary>
-	public void StartStory(int _stageNum, string _evTiming, Callback callback, bool bLoad = false)
+	public void StartStory(int _stageNum, string _evTiming, Callback callback = null, bool bLoad = false)
 	{
 		bEndStory = false;
 		stageNum = _stageNum;
