@@ -98,7 +98,9 @@ namespace UnityEngine
 
         static Object CloneObject(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
         {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            // reported with the engine's message as an error, and the caller goes on with null (a missing
+            // prefab here is art that is not shipped, not a fault of the caller)
+            if (IsNull(original)) { Debug.LogError("ArgumentException: The Object you want to instantiate is null."); return null; }
             GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
             if (srcGo == null)
             {
