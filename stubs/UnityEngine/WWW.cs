@@ -46,6 +46,8 @@ namespace UnityEngine
         WWW(AssetBundle bundle) { m_Bundle = bundle; url = ""; isDone = true; }
         // callers pass a loaded bundle where a finished download of it is expected
         public static implicit operator WWW(AssetBundle bundle) { return bundle == null ? null : new WWW(bundle); }
+        // and a finished download where its bundle is expected
+        public static implicit operator AssetBundle(WWW www) { return www == null ? null : www.assetBundle; }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
