@@ -211,7 +211,7 @@ public partial class Popup : MonoBehaviour {
         }
 	}
 
-	public void UpdateItemText(EquipItemAbility comparetarget)
+	public void UpdateItemText(EquipItemAbility comparetarget = null)
 	{
 		// NGUI colour tags: [RRGGBB] opens a colour and [-] closes it. Green marks better and red
 		// marks worse than the worn item.

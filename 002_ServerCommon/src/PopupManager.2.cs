@@ -1,0 +1,676 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ServerCommon;
+using ServerCommon.DataTables;
+using ServerCommon.ArenaTournament;
+using ServerCommon.WorldArena;
+using ServerCommon.DataTables.Pets;
+using ServerCommon.SpecialDungeon;
+using Guild = ServerCommon.Guild;
+using GuildConquest = ServerCommon.GuildConquest;
+using SpecialDungeon = ServerCommon.SpecialDungeon;
+
+/// <summary>
+/// The Make...Popup methods from Arena to Lucky: each makes its popup from the prefab
+/// (UI/Popup/New_Popup..., named after the popup's own component where it has one, as
+/// New_PopupWorshipResult is for PopupWorshipResult) and hands it to the Popup.Set... method that
+/// fills it. Those Set... methods put the popup on CurrentPops themselves; where a Set... method
+/// only fills the widgets, the Make method places and stacks the popup (PlacePopup, PushPopup).
+/// </summary>
+public partial class PopupManager
+{
+	// Puts the popup 5 units nearer the camera than the one below it, as every Set... method does.
+	static void PlacePopup(Popup popup)
+	{
+		popup.transform.position = new Vector3(popup.transform.position.x, popup.transform.position.y, (CurrentPops.Count + 1) * -5f);
+	}
+
+	// Closes the small popups, puts the popup on the stack and sorts the cameras.
+	void PushPopup(Popup popup)
+	{
+		RemoveSmallPops();
+		CurrentPops.Add(popup);
+		SortCamera();
+	}
+
+	// A help or guide page: nothing to fill, its close button closes it.
+	Popup CreateHelpPopup(string _prefab)
+	{
+		Popup popup = CreatePopup(_prefab);
+		if (popup != null)
+			popup.SetMakeBagicPopup();
+		return popup;
+	}
+
+	// Arena ------------------------------------------------------------------------------------
+
+	public Popup MakeAccureSystemPopup(PurchaseAccumulationEventResultParameter res)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAccureSystem");
+		if (popup != null)
+			popup.SetAccureSystemPopup(PopupType.ACCURESYSTEM, res);
+		return popup;
+	}
+
+	public Popup MakeAdventureFailGuidePopup(int SelectIdx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAdventureFailGuide");
+		if (popup != null)
+			popup.SetAdventureFailGuidePopup(SelectIdx);
+		return popup;
+	}
+
+	public Popup MakeArenaGradeInfo(int curGrade)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaGradeInfo");
+		if (popup != null)
+			popup.SetArenaGradeInfoPopup(PopupType.ARENAGRADEINFO, curGrade);
+		return popup;
+	}
+
+	public Popup MakeArenaHeroInfo(HeroBases herobase, WorldArenaTeamOverviewNode node)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaHeroInfo");
+		if (popup != null)
+			popup.SetArenaHeroInfoPopup(PopupType.ARENAHEROINFO, herobase, node);
+		return popup;
+	}
+
+	public Popup MakeArenaPetInfo(PetPrime petbases, WorldArenaTeamOverviewNode node)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaPetInfo");
+		if (popup != null)
+			popup.SetArenaPetInfoPopup(PopupType.ARENAPETINFO, petbases, node);
+		return popup;
+	}
+
+	// The league change after an arena season (both directions share PopupArenaRankChange).
+	public Popup MakeArenaRankUpPopup(int beforeLeague, int currentLeague)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaRankChange");
+		if (popup != null)
+			popup.SetArenaRankUpPopup(beforeLeague, currentLeague);
+		return popup;
+	}
+
+	public Popup MakeArenaRankDownPopup(int beforeLeague, int currentLeague)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaRankChange");
+		if (popup != null)
+			popup.SetArenaRankDownPopup(beforeLeague, currentLeague);
+		return popup;
+	}
+
+	/// <summary>
+	/// Another player's team, shown as a bubble at pos (beside the row tapped), like a small popup.
+	/// </summary>
+	public Popup MakeArenaSimpleTeamInfoPopup(string country, int serverid, int userlv, string nickname, string teamJson, Vector3 pos)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaSimpleTeamInfo");
+		if (popup == null)
+			return null;
+
+		popup.SetArenaSimpleTeamInfoPopup(PopupType.ARENASIMPLETEAMINFO, country, serverid, userlv, nickname, teamJson);
+		if (popup.SmallPop != null)
+		{
+			popup.SmallPop.transform.position = new Vector3(pos.x, pos.y, popup.SmallPop.transform.position.z);
+		}
+		return popup;
+	}
+
+	// The defence team (its overview JSON) ...
+	public Popup MakeArenaTeamInfoPopup(string titleLabel, string teaminfo, WorldArenaTeamExtInfo autoskillinfo)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTeamInfo");
+		if (popup != null)
+			popup.SetArenaTeamInfoPopup(PopupType.ARENATEAMINFO, titleLabel, teaminfo, autoskillinfo);
+		return popup;
+	}
+
+	// ... or the attack team being set up; setupMethod saves its auto-skill settings.
+	public Popup MakeArenaTeamInfoPopup(string titleLabel, HeroCompanion[] herolist, ServerCommon.Pets.PetCompanion[] petlist, delegatePopupMessage setupMethod)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTeamInfo");
+		if (popup != null)
+			popup.SetArenaTeamInfoPopup(PopupType.ARENATEAMINFO, titleLabel, herolist, petlist, setupMethod);
+		return popup;
+	}
+
+	// Arena tournament -------------------------------------------------------------------------
+
+	// The gold the cheers of the tournament pay (the cheer popup's info button).
+	public Popup MakeArenaTourmentCheerRewardInfoPopup(int Gold)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentCheerRewardInfo");
+		if (popup != null)
+			popup.SetArenaTourmentRewardInfoPopup(Gold);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentEnterCheerPopup(bool bCheer, int TotalCheerNum, List<ArenaTournamentCheer> CheerPossibleList, long CheerManidx, bool bSeasonEnd, bool bCheerPossible)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentEnterCheer");
+		if (popup != null)
+			popup.SetMakArenaTournamentEnterCheerPopup(bCheer, TotalCheerNum, CheerPossibleList, CheerManidx, bSeasonEnd, bCheerPossible);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentEnterUserDetailPopup(ArenaTournamentJoinPlayerInfoResultParameter info)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentEnterUserDetail");
+		if (popup != null)
+			popup.SetMakArenaTournamentEnterUserDetailPopup(info);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentEnterUserResultPopup(List<ArenaTournamentEndCombatDesc> playerList, ArenaTournamentRound SelectRound, int groupIdx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentEnterUserResult");
+		if (popup != null)
+			popup.SetArenaTourmentEnterUserResultPopup(playerList, SelectRound, groupIdx);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentFinalResultPopup(List<ArenaTournamentSeasonHistory> PrevHistory, ArenaTournamentSeasonHistory CurHistory, int CurSeasonNum)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentFinalResult");
+		if (popup != null)
+			popup.SetArenaTourmentFinalResultPopup(PrevHistory, CurHistory, CurSeasonNum);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentGiveRewardPopup(ArenaTournamentGetRewardResultParameter RewardInfo, delegatePopupMessage TopDlg, delegatePopupMessage BottomLeftDlg, delegatePopupMessage BottomRightDlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupArenaTourmentGiveReward");
+		if (popup != null)
+			popup.SetArenaTourmentGiveRewardPopup(RewardInfo, TopDlg, BottomLeftDlg, BottomRightDlg);
+		return popup;
+	}
+
+	public Popup MakeArenaTourmentHelpPopup()
+	{
+		return CreateHelpPopup("UI/Popup/New_PopupArenaTourmentHelp");
+	}
+
+	// Awakening --------------------------------------------------------------------------------
+
+	public Popup MakeAwakenFragmentStorePopup(ItemTable.eFragmentType type)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenFragmentStore");
+		if (popup != null)
+			popup.SetAwakenFragmentStorePopup(type);
+		return popup;
+	}
+
+	public Popup MakeAwakenFragmentBuyPopup(Shop_AwakeningEquip.FragmentList fragmentProduct, ItemTable.eFragmentType type, int fragmentBuyValue, int fragmentCntValue)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenFragmentBuy");
+		if (popup != null)
+			popup.SetAwakenFragmentBuyPopup(fragmentProduct, type, fragmentBuyValue, fragmentCntValue);
+		return popup;
+	}
+
+	public Popup MakeAwakenFragmentEquipPickPopup(Shop_AwakeningEquip.EquipProductList awakeningEquip)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenFragmentEquipPick");
+		if (popup != null)
+			popup.SetAwakenFragmentEquipPickPopup(awakeningEquip);
+		return popup;
+	}
+
+	public Popup MakeAwakenFragmentEquipPickResultPopup(Shop_AwakeningEquip.EquipProductList awakeningEquip, EquipItemContext item)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenFragmentEquipPickResult");
+		if (popup != null)
+			popup.SetAwakenFragmentEquipPickResultPopup(awakeningEquip, item);
+		return popup;
+	}
+
+	public Popup MakeAwakenMaterialDictionaryPopup(PopupAwakenMaterialDictionary.AwakenMaterialDicType type)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenMaterialDictionary");
+		if (popup != null)
+			popup.SetAwakenMaterialDictionaryPopup(type);
+		return popup;
+	}
+
+	public Popup MakeAwakenSkillSalfBuffPopup(string PopupMsg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenSkillSalfBuff");
+		if (popup != null)
+			popup.SetAwakenSkillSalfBuffPopup(PopupMsg);
+		return popup;
+	}
+
+	// B .. C -----------------------------------------------------------------------------------
+
+	/// <summary>
+	/// An OK/cancel message with the discount event's tooltip of the category; the buttons are
+	/// wired as in MakeBasicOKCLRPopup.
+	/// </summary>
+	public Popup MakeBagicDiscountPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, DiscountCategory category, PacketType packetType)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupBagicDiscount");
+		if (popup == null)
+			return null;
+
+		if (popup.SetInfo != null)
+		{
+			EventDelegate.Set(popup.SetInfo.GetComponent<UIButton>().onClick, popup.PressOKBtn);
+		}
+		if (popup.RightBtn != null)
+		{
+			EventDelegate.Set(popup.RightBtn.GetComponent<UIButton>().onClick, popup.PressCLRBtn);
+		}
+
+		popup.SetBagicDiscountPopup(type, msg, okdlg, clrdlg, category, packetType);
+		return popup;
+	}
+
+	public Popup MakeBossRaidHelpPopup()
+	{
+		return CreateHelpPopup("UI/Popup/New_PopupBossRaidHelp");
+	}
+
+	/// <summary>
+	/// Asks to buy a growth-room ticket at the table's price; the buy button runs
+	/// PopupBuyGrowthTicket.BuyTicket, which closes the popup when the ticket is bought.
+	/// </summary>
+	public Popup MakeBuyGrowthTicketPopup(string msg, RewardType priceType, int priceValue)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupBuyGrowthTicket");
+		if (popup == null)
+			return null;
+
+		popup.SetCheckCostPopup(msg, null, priceType, priceValue);
+		PopupBuyGrowthTicket buy = popup.GetComponent<PopupBuyGrowthTicket>();
+		if (buy != null)
+			buy.Init(popup);
+		return popup;
+	}
+
+	public Popup MakeCharacterDetailRaceInfoPopup(string Race)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCharacterDetailRaceInfo");
+		if (popup != null)
+			popup.SetMakeCharacterDetailRaceInfoPopup(Race);
+		return popup;
+	}
+
+	public Popup MakeCharacterDetailRoleTypeInfoPopup(HeroCombatRoleType RoleType)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCharacterDetailRoleTypeInfo");
+		if (popup != null)
+			popup.SetMakeCharacterDetailRoleTypeInfoPopup(RoleType);
+		return popup;
+	}
+
+	public Popup MakeCostumePackageHelpPopup()
+	{
+		return CreateHelpPopup("UI/Popup/New_PopupCostumePackageHelp");
+	}
+
+	public Popup MakeCostumeSaleBuffPopup(string SaleMsg, string Msg, int DiscountRate, string RemainMsg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCostumeSaleBuff");
+		if (popup != null)
+			popup.SetCostumeSaleBuff(SaleMsg, Msg, DiscountRate, RemainMsg);
+		return popup;
+	}
+
+	public Popup MakeCostumeSaleBuffOkClrPopup(string MainMSG, float DiaCost, float RubyCost, int DiscountRate, delegatePopupMessage OKDelegate)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCostumeSaleBuffOkClr");
+		if (popup != null)
+			popup.SetCostumeSaleBuffOkClr(MainMSG, DiaCost, RubyCost, DiscountRate, OKDelegate);
+		return popup;
+	}
+
+	// D ----------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// Asks to divide the hero idx (manidx uidx) in two; bequip shows the warning that its
+	/// equipment comes off. okdlg runs on OK.
+	/// </summary>
+	public Popup MakeDividePopup(PopupType type, int idx, long uidx, bool bequip, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupDivide");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		popup.SetDivideIcon(idx, uidx, bequip);
+		PushPopup(popup);
+		return popup;
+	}
+
+	// The two heroes the division gave.
+	public Popup MakeDivideFinishPopup(PopupType type, int idx, int idx2)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupDivideFinish");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = null;
+		popup.Btn2Dlg = null;
+		popup.SetDivideFinishIcon(idx, idx2);
+		PushPopup(popup);
+		return popup;
+	}
+
+	// E ----------------------------------------------------------------------------------------
+
+	public Popup MakeEquipChangeConfirmPopup(List<int> EquipItemIdxs, long ManIdx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEquipChangeConfirm");
+		if (popup != null)
+			popup.SetEquipChangeConfirmPopup(EquipItemIdxs, ManIdx);
+		return popup;
+	}
+
+	public Popup MakeEquipDecompositionConfirmPopup(EquipItemContext[] DecompositionSlotList, delegatePopupMessage onConfirm)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEquipDecompositionConfirm");
+		if (popup != null)
+			popup.SetEquipDecompositionConfirmPopup(DecompositionSlotList, onConfirm);
+		return popup;
+	}
+
+	public Popup MakeEquipDecompositionResultPopup(List<ItemArticle> shardList)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEquipDecompositionResult");
+		if (popup != null)
+			popup.SetEquipDecompositionResultPopup(shardList);
+		return popup;
+	}
+
+	public Popup MakeEquipItemOptionChnageOkCLRPopup(string str, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEquipItemOptionChnageOkCLR");
+		if (popup != null)
+			popup.SetEquipItemOptionChnageOkCLRPopup(str, okdlg);
+		return popup;
+	}
+
+	/// <summary>
+	/// Asks to evolve _left with _right (their icons side by side); okdlg runs on OK.
+	/// </summary>
+	public Popup MakeEvolutionReadyPopup(HeroCompanion _left, HeroCompanion _right, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEvolutionReady");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.OKCLR;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		popup.SetEvolutionReady(_left, _right);
+		PushPopup(popup);
+		return popup;
+	}
+
+	public Popup MakeExRewardPopup(List<HeroDungonClrReward> rewardlist, delegatePopupMessage dlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExReward");
+		if (popup != null)
+			popup.SetExRewardPopup(PopupType.EXREWARD, rewardlist, dlg);
+		return popup;
+	}
+
+	// F ----------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// Asks to fuse _left with _right (their icons side by side); okdlg runs on OK.
+	/// </summary>
+	public Popup MakeFusionReadyPopup(HeroCompanion _left, HeroCompanion _right, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupFusionReady");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.OKCLR;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		popup.SetFusionReady(_left, _right);
+		PushPopup(popup);
+		return popup;
+	}
+
+	// G ----------------------------------------------------------------------------------------
+
+	public Popup MakeGetRewardPopup(RewardValueDesc reward)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGetReward");
+		if (popup != null)
+			popup.SetGetRewardPopup(reward);
+		return popup;
+	}
+
+	public Popup MakeGrowthRoomEnterPopup(int roomidx, long selectidx = 0, delegatePopupMessage selectdlg = null)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGrowthRoomHeroSelect");
+		if (popup != null)
+			popup.SetGrowthRoomEnterPopup(roomidx, selectidx, selectdlg);
+		return popup;
+	}
+
+	public Popup MakeGrowthStartPopup(string msg, int ticket, RewardType type, int value, delegatePopupMessage okbtn)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGrowthStart");
+		if (popup != null)
+			popup.SetGrowthStartPopup(msg, ticket, type, value, okbtn);
+		return popup;
+	}
+
+	public Popup MakeGrowthInfoPopup(HeroCompanion herodata, HeroGrowth before, HeroGrowth after)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGrowthRoom_GrowthInfo");
+		if (popup != null)
+			popup.SetGrowthInfoPopup(herodata, before, after);
+		return popup;
+	}
+
+	public Popup MakeGrowthCompletePopup(HeroCompanion herodata, HeroGrowth before, HeroGrowth after)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGrowthRoom_GrowthInfo");
+		if (popup != null)
+			popup.SetGrowthCompletePopup(herodata, before, after);
+		return popup;
+	}
+
+	public Popup MakeGrowthGuidePopup()
+	{
+		return CreateHelpPopup("UI/Popup/New_PopupGrowthGuide");
+	}
+
+	public Popup MakeGuideQuestClearPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuideQuestClear");
+		if (popup != null)
+			popup.SetGuideQuestClearPopup(PopupType.GUIDEQUESTCLEAR);
+		return popup;
+	}
+
+	public Popup MakeGuideQuestHelpPopup(PerformGuideQuestTask currentTask)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuideQuestHelp");
+		if (popup != null)
+			popup.SetGuideQuestHelpPopup(PopupType.GUIDEQUESTHELP, currentTask);
+		return popup;
+	}
+
+	public Popup MakeGuideQuestRewardPopup(NewGuideQuest_TakeRewardResultParameter res)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuideQuestComplete");
+		if (popup != null)
+			popup.SetGuideQuestRewardPopup(PopupType.GUIDEQUESTREWARD, res);
+		return popup;
+	}
+
+	// Guild ------------------------------------------------------------------------------------
+
+	public Popup MakeGuildInfoPopup(Guild.GetGuildVisibleInfoResultParameter res)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildInfo");
+		if (popup != null)
+			popup.SetGuildInfoPopup(res);
+		return popup;
+	}
+
+	public Popup MakeGuildNameChangePopup(int pidx, delegateReceiveMessage dlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildNameChange");
+		if (popup != null)
+			popup.SetGuildNameChangePopup(pidx, dlg);
+		return popup;
+	}
+
+	public Popup MakeGuildShopCharge(Guild.GuildFinance finance, List<Guild.GuildCoinShopDesc> productList)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildShopCharge");
+		if (popup != null)
+			popup.SetGuildShopChargePopup(finance, productList);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerNoticePopup(GuildConquest.GetGuildNoticeBoardResultParameter res, Guild.GuildMemberGrade guildGrade, int nMyGuildIdx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerNotice");
+		if (popup != null)
+			popup.SetGuildTowerNoticePopup(res, guildGrade, nMyGuildIdx);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerRewardPopup(GuildConquest.GetGuildRaidRewardInfoResultParameter res, int nDifficult, int nMyGuildIdx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerReward");
+		if (popup != null)
+			popup.SetGuildTowerRewardPopup(res, nDifficult, nMyGuildIdx);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerRewardListPopup(GuildTowerRewardGrade type, int nDifficult)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerRewardList");
+		if (popup != null)
+			popup.SetGuildTowerRewardListPopup(type, nDifficult);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerRewardRoulettePopup(GuildConquest.TakeGuildRaidRewardResultParameter res, int difficult)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerRewardRoulette");
+		if (popup != null)
+			popup.SetGuildTowerRewardRoulettePopup(res, difficult);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerRewardRouletteOkPopup(GuildConquest.TakeGuildRaidRewardResultParameter res)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerRewardRouletteOk");
+		if (popup != null)
+			popup.SetGuildTowerRewardRouletteOkPopup(res);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerHelpPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerHelp");
+		if (popup != null)
+			popup.SetGuildTowerHelpPopup();
+		return popup;
+	}
+
+	public Popup MakeGuildTowerFloorInfoPopup(List<GuildConquest.GuildRaidMemberInfo> memberList)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerFloorInfo");
+		if (popup != null)
+			popup.SetGuildTowerFloorInfoPopup(memberList);
+		return popup;
+	}
+
+	public Popup MakeGuildTowerBossBuffInfoPopup(GuildRaidTable.GuildRaidBuff activeBuff)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerBossBuffInfo");
+		if (popup != null)
+			popup.SetGuildTowerBossBuffInfoPopup(activeBuff);
+		return popup;
+	}
+
+	public Popup MakeGuildTreasureHunterFilterPopup(PopupGuildTreasureHunterFilter.SetFilterDelegate del, GuildTreasureHunterUI.FilterType type)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTreasureHunterFilter");
+		if (popup != null)
+			popup.SetGuildTreasureHunterFilterPopup(del, type);
+		return popup;
+	}
+
+	// The rewards of a treasure hunt's owner and of its helpers (reward group ids of the table).
+	public Popup MakeGuildTreasureHunterRewardPopup(int groupidx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTreasureHunterReward");
+		if (popup != null)
+			popup.SetGuildTreasureHunterRewardPopup(groupidx);
+		return popup;
+	}
+
+	public Popup MakeGuildTreasureHunterHelperRewardPopup(int groupidx)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTreasureHunterHelperReward");
+		if (popup != null)
+			popup.SetGuildTreasureHunterHelperRewardPopup(groupidx);
+		return popup;
+	}
+
+	// Hero mix ---------------------------------------------------------------------------------
+
+	// Asks to mix the hero _bases; okdlg runs on OK.
+	public Popup MakeHeroMixPopup(delegatePopupMessage okdlg, HeroBases _bases)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupHeroMix");
+		if (popup != null)
+			popup.SetMakeMix(okdlg, _bases);
+		return popup;
+	}
+
+	// The hero the mix made; OkBtn runs on OK.
+	public Popup MakeHeroMixCompletePopup(HeroBases _Bases, delegatePopupMessage _OkBtn = null)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupHeroMixComplete");
+		if (popup != null)
+			popup.SetMakeMixComplete(_Bases, _OkBtn);
+		return popup;
+	}
+
+	// The list of the heroes the player has for a material slot: the caller fills the grid
+	// (the popup's CenterBtn).
+	public Popup MakeHeroMixMaterialPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupHeroMixMaterial");
+		if (popup != null)
+			popup.SetMakeHeroMix();
+		return popup;
+	}
+
+	public Popup MakeHeroMixHelpPopup()
+	{
+		return CreateHelpPopup("UI/Popup/New_PopupHeroMixHelp");
+	}
+
+	// L ----------------------------------------------------------------------------------------
+
+	public Popup MakeLuckyDiceRewardPopup(RewardValueDesc reward, bool bShowChat, delegatePopupMessage dlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupLuckyDiceReward");
+		if (popup != null)
+			popup.SetLuckyDiceRewardPopup(reward, bShowChat, dlg);
+		return popup;
+	}
+}
