@@ -673,4 +673,187 @@ public partial class PopupManager
 			popup.SetLuckyDiceRewardPopup(reward, bShowChat, dlg);
 		return popup;
 	}
+
+	// Costumes -----------------------------------------------------------------------------------
+
+	// The costume package on sale; the caller fills it (CostumeStore.SetCostumePackagePopup).
+	public GameObject MakeCostumePackagePopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupCostumePackage");
+		if (popup == null)
+			return null;
+
+		popup.SetCostumePopup(PopupType.COSTUMEPACKAGE);
+		return popup.gameObject;
+	}
+
+	// A hero's costumes to put on; the caller fills it, clrDlg runs when it is closed.
+	public GameObject MakeEquipCostumePopup(delegatePopupMessage clrDlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEquipCostume");
+		if (popup == null)
+			return null;
+
+		popup.SetCostumePopup(PopupType.EQUIPCOSTUME, clrDlg);
+		return popup.gameObject;
+	}
+
+	// E (more) ------------------------------------------------------------------------------------
+
+	// The experience potions to use on a hero or pet: the caller's screen fills it.
+	public Popup MakeEXPPotionPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupEXPPotion");
+		if (popup != null)
+			popup.SetEXPPotionPopup(PopupType.EXPPotion);
+		return popup;
+	}
+
+	/// <summary>
+	/// The event package's notice: the event names its popup's prefab (imageurl, e.g.
+	/// PopupEventGuerillaStore01); null when there is no such prefab. The caller fills it.
+	/// </summary>
+	public Popup MakeEventCashProductPopup(string imageurl)
+	{
+		Popup popup = CreatePopup("UI/Popup/" + imageurl);
+		if (popup != null)
+			popup.SetEventCashProductPopup();
+		return popup;
+	}
+
+	// Asks to expand a storage by one step from cur places, for gems; okdlg sends the request.
+	public Popup MakeExpandEquipPopup(int cur, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExpandEquip");
+		if (popup != null)
+			popup.SetExpandEquip(PopupType.OKCLR, cur, okdlg);
+		return popup;
+	}
+
+	public Popup MakeExpandHeroPopup(int cur, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExpandHero");
+		if (popup != null)
+			popup.SetExpandHero(PopupType.OKCLR, cur, okdlg);
+		return popup;
+	}
+
+	public Popup MakeExpandPetPopup(int cur, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExpandPet");
+		if (popup != null)
+			popup.SetExpandPet(PopupType.OKCLR, cur, okdlg);
+		return popup;
+	}
+
+	public Popup MakeExpandRunePopup(int cur, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExpandRune");
+		if (popup != null)
+			popup.SetExpandRune(PopupType.OKCLR, cur, okdlg);
+		return popup;
+	}
+
+	public Popup MakeExpandJewelPopup(int cur, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExpandJewel");
+		if (popup != null)
+			popup.SetExpandJewel(PopupType.OKCLR, cur, okdlg);
+		return popup;
+	}
+
+	// The older screens (TeamManagement, EquipUI) ask the same through these names.
+	public Popup MakeExtendEquipPopup(int cur, delegatePopupMessage okdlg)
+	{
+		return MakeExpandEquipPopup(cur, okdlg);
+	}
+
+	public Popup MakeExtendHeroPopup(int cur, delegatePopupMessage okdlg)
+	{
+		return MakeExpandHeroPopup(cur, okdlg);
+	}
+
+	public Popup MakeExtendRunePopup(int cur, delegatePopupMessage okdlg)
+	{
+		return MakeExpandRunePopup(cur, okdlg);
+	}
+
+	// Exploration: the caller fills the popup (its Camera/Panel) ---------------------------------
+
+	public GameObject MakeExploreArmesJoinPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExploreArmesJoin");
+		if (popup == null)
+			return null;
+		popup.SetExploreArmesJoinPopup();
+		return popup.gameObject;
+	}
+
+	public GameObject MakeExploreArmesStartPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExploreArmesStart");
+		if (popup == null)
+			return null;
+		popup.SetExploreArmesStartPopup();
+		return popup.gameObject;
+	}
+
+	public GameObject MakeExploreArmesRewardPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExploreArmesReward");
+		if (popup == null)
+			return null;
+		popup.SetExploreArmesRewardPopup();
+		return popup.gameObject;
+	}
+
+	public GameObject MakeExploreArmesRewardInfoPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExploreArmesRewardInfo");
+		if (popup == null)
+			return null;
+		popup.SetExploreArmesRewardInfoPopup();
+		return popup.gameObject;
+	}
+
+	// F (more) ------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// The hero idx a fusion or evolution gave. okdlg runs on OK; with recompositiondlg the popup
+	/// also offers to fuse again (a 6-star result), which runs it.
+	/// </summary>
+	public Popup MakeFusionPopup(int idx, delegatePopupMessage okdlg, delegatePopupMessage recompositiondlg = null)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupFusion");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.FUSION;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		popup.SetFusionPopup(idx, recompositiondlg);
+		PushPopup(popup);
+		return popup;
+	}
+
+	// L (more) ------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// The hero's limit break result; obj: the new limit stage, the new max level (both strings),
+	/// the hero and the manidx list of the heroes used. okdlg runs on OK.
+	/// </summary>
+	public Popup MakeLimitUPPopup(List<object> obj, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupLimitUP");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.LimitResult;
+		popup.Btn1Dlg = okdlg;
+		popup.SetLimitUPPopup(obj);
+		PushPopup(popup);
+		return popup;
+	}
 }
