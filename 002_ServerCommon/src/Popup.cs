@@ -128,6 +128,53 @@ public partial class Popup : MonoBehaviour
             }
         }
 
+    /// <summary>
+    /// The equipment item popup below grade 7 (PopupManager.MakeItemPopup): the icon of equip, or
+    /// of the item idx when there is no owned item, its name and stats, compared with the item of
+    /// the other item popup (ITEM with ITEM2) as SetAwakenItemIcon does. closedlg runs on close.
+    /// </summary>
+    public void SetItemIcon(IconManage selectIcon, int idx, ServerCommon.EquipItemContext equip, PopupItemSubType subtype, delegatePopupMessage closedlg)
+    {
+        GameObject Icon = GameObject.Instantiate(ManagerCS.instance.IconC) as GameObject;
+        Icon.transform.parent = ItemIconPos.transform;
+        Icon.transform.localPosition = Vector3.zero;
+        Icon.transform.localScale = Vector3.one;
+
+        ItemIcon = Icon.GetComponent<IconManage>();
+        if (equip != null)
+        {
+            idx = equip.idx;
+            ItemIcon.SetEquipIcon(equip, 0.0f);
+            EquipItemInfo = equip;
+            EquipItemManIdx = equip.manidx;
+        }
+        else
+        {
+            ItemIcon.SetEquipIcon(idx, 0.0f);
+        }
+        SelectedIcon = selectIcon;
+        ItemIdx = idx;
+
+        ItemAbility = TableManagerCS.instance.EquipItemTable.FindAbility(idx);
+        ItemName.text = ItemAbility.names;
+
+        UpdateItemData(idx);
+
+        PopupType otherType = (_PType == PopupType.ITEM) ? PopupType.ITEM2 : PopupType.ITEM;
+        Popup popup2 = PopupManager.CurrentPops.Find(row => (row._PType == otherType));
+        if (popup2 != null) {
+            UpdateItemText(popup2.ItemAbility);
+
+            popup2.UpdateItemData(popup2.ItemIdx);
+            popup2.UpdateItemText(ItemAbility);
+        }
+        else {
+            UpdateItemText(null);
+        }
+
+        Btn3Dlg = closedlg;
+    }
+
     public void SetMaterialIcon(ServerCommon.ItemArticle item, PopupItemSubType subtype, delegatePopupMessage closedlg)
     {
         UIController _uiController = GameObject.Find("UIObject").GetComponent<UIController>();

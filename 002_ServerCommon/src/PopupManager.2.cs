@@ -856,4 +856,188 @@ public partial class PopupManager
 		PushPopup(popup);
 		return popup;
 	}
+
+	// Items ----------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// An equipment item below grade 7: the item idx (a table item, e.g. a craft's result) or the
+	/// owned item equip, selectIcon the inventory icon tapped. okdlg runs on OK (equip, unequip),
+	/// clrdlg on sell, closedlg on close. ITEM and ITEM2 (the equipped one) stand side by side to be
+	/// compared (New_PopupEquip and New_PopupEquip2); ITEMSELL sells from the one count. The item
+	/// popup shows no message: msg is not shown.
+	/// </summary>
+	public Popup MakeItemPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, int idx, PopupItemSubType subtype = PopupItemSubType.NORMAL)
+	{
+		return MakeItemPopup(type, null, okdlg, clrdlg, closedlg, idx, null, subtype);
+	}
+
+	public Popup MakeItemPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, EquipItemContext equip, PopupItemSubType subtype = PopupItemSubType.NORMAL)
+	{
+		return MakeItemPopup(type, null, okdlg, clrdlg, closedlg, 0, equip, subtype);
+	}
+
+	public Popup MakeItemPopup(PopupType type, string msg, IconManage selectIcon, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, EquipItemContext equip, PopupItemSubType subtype = PopupItemSubType.NORMAL)
+	{
+		return MakeItemPopup(type, selectIcon, okdlg, clrdlg, closedlg, 0, equip, subtype);
+	}
+
+	Popup MakeItemPopup(PopupType type, IconManage selectIcon, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, int idx, EquipItemContext equip, PopupItemSubType subtype)
+	{
+		Popup popup = CreatePopup(type == PopupType.ITEM2 ? "UI/Popup/New_PopupEquip2" : "UI/Popup/New_PopupEquip");
+		if (popup == null)
+			return null;
+
+		if (type == PopupType.ITEMSELL)
+		{
+			SellCount = 1;
+		}
+
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = clrdlg;
+		popup.SetItemIcon(selectIcon, idx, equip, subtype, closedlg);
+		PushPopup(popup);
+		return popup;
+	}
+
+	/// <summary>
+	/// An equipment item of grade 7 and up (New_PopupAwakenItem): as MakeItemPopup, and its centre
+	/// button opens the item's jewel sockets (state: whether a hero wears it); refreshDlg runs
+	/// after a jewel change. equipDlg runs on equip (OK), sellDlg on sell, closeDlg on close.
+	/// </summary>
+	public Popup MakeItemAwakenPopup(PopupType type, string msg, EquipItemContext equip, delegatePopupMessage equipDlg, delegatePopupMessage sellDlg, delegatePopupMessage closeDlg, delegatePopupMessage refreshDlg, PopupJewelEquip.EquipItemState state)
+	{
+		return MakeItemAwakenPopup(type, msg, null, equip, equipDlg, sellDlg, closeDlg, refreshDlg, state);
+	}
+
+	public Popup MakeItemAwakenPopup(PopupType type, string msg, IconManage selectIcon, EquipItemContext equip, delegatePopupMessage equipDlg, delegatePopupMessage sellDlg, delegatePopupMessage closeDlg, delegatePopupMessage refreshDlg, PopupJewelEquip.EquipItemState state = PopupJewelEquip.EquipItemState.NotEquiped)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupAwakenItem");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = equipDlg;
+		popup.Btn2Dlg = sellDlg;
+		popup.SetAwakenItemIcon(selectIcon, equip, equipDlg, sellDlg, closeDlg, refreshDlg, state);
+		PushPopup(popup);
+		return popup;
+	}
+
+	/// <summary>
+	/// A hero material the player has (HEROMATERIALITEM): okdlg on OK, clrdlg sells the count
+	/// chosen (the popup stays open), closedlg on close.
+	/// </summary>
+	public Popup MakeHeroMaterialPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, ItemArticle item, PopupItemSubType subtype = PopupItemSubType.NORMAL)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupHeroMaterial");
+		if (popup == null)
+			return null;
+
+		SellCount = 1;
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = clrdlg;
+		popup.SetHeroMaterialIcon(item, subtype, closedlg);
+		PushPopup(popup);
+		return popup;
+	}
+
+	// Jewels ---------------------------------------------------------------------------------------
+
+	/// <summary>
+	/// A jewel the player has (PopupJewelDetail, which wires its enchant, upgrade and sell buttons
+	/// to the callbacks); closeDlg runs on close.
+	/// </summary>
+	public Popup MakeJewelPopup(IconManage selectIcon, ServerCommon.Jewels.JewelPrime jewel, delegatePopupMessage enchantDlg, delegatePopupMessage upgradeDlg, delegatePopupMessage evolutionDlg, delegatePopupMessage sellDlg, delegatePopupMessage closeDlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupJewelDetail");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.Jewel;
+		popup.Btn1Dlg = null;
+		popup.Btn2Dlg = null;
+		popup.Btn3Dlg = closeDlg;
+		PopupJewelDetail detail = popup.GetComponent<PopupJewelDetail>();
+		detail.SetJewelDetailPopup(selectIcon, jewel, enchantDlg, upgradeDlg, evolutionDlg, sellDlg, closeDlg);
+		PushPopup(popup);
+		return popup;
+	}
+
+	/// <summary>
+	/// The jewel sockets of the item equip (PopupJewelEquip); refreshDlg runs after a change.
+	/// </summary>
+	public Popup MakeJewelEquipPopup(EquipItemContext equip, PopupJewelEquip.EquipItemState state, delegatePopupMessage refreshDlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupJewelEquip");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.Jewel;
+		popup.Btn1Dlg = null;
+		popup.Btn2Dlg = null;
+		popup.GetComponent<PopupJewelEquip>().SetJewelEquipPopup(equip, state, refreshDlg);
+		PushPopup(popup);
+		return popup;
+	}
+
+	/// <summary>
+	/// The options the jewel will have after the enchant (enchantExp experience, enchantStep steps
+	/// gained); okdlg runs the enchant.
+	/// </summary>
+	public Popup MakeJewelEnchantReadyPopup(ServerCommon.Jewels.JewelPrime jewel, int enchantExp, int enchantStep, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupJewelEnchantReady");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = PopupType.OKCLR;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		popup.GetComponent<PopupJewelEnchantReady>().SetJewelEnchantReadyPopup(jewel, enchantExp, enchantStep);
+		PushPopup(popup);
+		return popup;
+	}
+
+	/// <summary>
+	/// The jewel an enchant, composition or evolution gave, under the title; the popup's detail
+	/// (PopupJewelDetail) shows it and its close button closes it.
+	/// </summary>
+	public Popup MakeJewelResultPopup(PopupType type, ServerCommon.Jewels.JewelPrime jewel, string title)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupJewelResult");
+		if (popup == null)
+			return null;
+
+		PlacePopup(popup);
+		popup._PType = type;
+		popup.Btn1Dlg = null;
+		popup.Btn2Dlg = null;
+		PopupJewelDetail detail = popup.GetComponent<PopupJewelDetail>();
+		detail.SetJewelInfo(jewel, title);
+		if (detail.CloseBtn != null)
+		{
+			EventDelegate.Set(detail.CloseBtn.onClick, popup.PressCloseBtn);
+		}
+		PushPopup(popup);
+		return popup;
+	}
+
+	// Guild (more) ---------------------------------------------------------------------------------
+
+	// The guild's emblems to pick from; OK puts the one picked on the open rename popup.
+	public Popup MakeGuildEmblemChangePopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildEmblemChange");
+		if (popup != null)
+			popup.MakeEmblemPopup();
+		return popup;
+	}
 }
