@@ -633,7 +633,7 @@ public partial class Popup : MonoBehaviour
 					}
 					else
 					{
-						Pets.PetPrime Sbase = TableManagerCS.instance.PetTable.FindPetBase(oview2.idx);
+						ServerCommon.DataTables.Pets.PetPrime Sbase = TableManagerCS.instance.PetTable.FindPetBase(oview2.idx);
 
 						ListItem.FindChild("iconback").GetComponent<UISprite>().color = DefineClass.getPetBackColor(Sbase.grade);
 						ListItem.FindChild("star/Star").GetComponent<UISprite>().spriteName = DefineClass.GetTranscendenceStarCheck(DefineClass.ProductType.Pet, oview2.maxlv, Sbase.grade);

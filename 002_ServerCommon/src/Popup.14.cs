@@ -104,7 +104,7 @@ public partial class Popup : MonoBehaviour
 					usertf.FindChild("un").gameObject.SetActive(false);
 					usertf.FindChild("invalidity").gameObject.SetActive(false);
 
-					byte nHeroGrade			= TableManagerCS.instance.HeroTable.FindHeroBase( CurHistory.playerlist[n].leader_hidx).grade;
+					int nHeroGrade			= TableManagerCS.instance.HeroTable.FindHeroBase( CurHistory.playerlist[n].leader_hidx).grade;
 					usertf.FindChild("icon").GetComponent<UISprite>().color = DefineClass.getHeroBackColor( nHeroGrade );
 					
 					string strIconName = ManagerCS.instance.GetHeroCostumeIcon( CurHistory.playerlist[n].leader_hidx, CurHistory.playerlist[n].leader_costidx, 0);
@@ -276,7 +276,7 @@ public partial class Popup : MonoBehaviour
 						usertf.FindChild("un").gameObject.SetActive(false);
 						usertf.FindChild("invalidity").gameObject.SetActive(false);
 
-						byte nHeroGrade			= TableManagerCS.instance.HeroTable.FindHeroBase( PrevHistory[i].playerlist[n].leader_hidx).grade;
+						int nHeroGrade			= TableManagerCS.instance.HeroTable.FindHeroBase( PrevHistory[i].playerlist[n].leader_hidx).grade;
 						usertf.FindChild("icon").GetComponent<UISprite>().color						= DefineClass.getHeroBackColor( nHeroGrade );
 						
 						string strIconName = ManagerCS.instance.GetHeroCostumeIcon( PrevHistory[i].playerlist[n].leader_hidx, PrevHistory[i].playerlist[n].leader_costidx, 0 );
@@ -547,7 +547,7 @@ public partial class Popup : MonoBehaviour
 		// equiptype indexes this array directly: 0 is blank, 1 to 3 are the localized type names,
 		// and 4 is "Error". A value above 4 throws.
 		this.Itemtype.text			= array3[(int)TableManagerCS.instance.EquipItemTable.FindAbility(idx).equiptype];
-		byte itemgrade								= TableManagerCS.instance.EquipItemTable.FindAbility(idx).grade;
+		int itemgrade								= TableManagerCS.instance.EquipItemTable.FindAbility(idx).grade;
 		List<int> lastIdxList						= null;
 		ServerCommon.DataTables.SetItemEffect effectInfo			= null;
 		TableManagerCS.instance.SetItemTable.Find(idx, ref lastIdxList, ref effectInfo, TableManagerCS.instance.EquipItemTable);

@@ -582,7 +582,7 @@ public partial class Popup : MonoBehaviour {
 		
 		SetItemPos[1].transform.FindChild("name").GetComponent<UILabel>().text = info.guildPrimeInfo.introstr;
 		
-		if(info.guildPrimeInfo.jointype == ServerCommon.Guild.HowToJoinType.free)
+		if(info.guildPrimeInfo.jointype == ServerCommon.Guild.GuildJoinType.Free)
 		{
 			SetItemPos[2].transform.FindChild("title").GetComponent<UILabel>().text = SSLocalization.Format("GuildUI", 25);
 			SetItemPos[2].transform.FindChild("name").GetComponent<UILabel>().text = SSLocalization.Format("GuildUI", 110);

@@ -620,7 +620,7 @@ public partial class Popup : MonoBehaviour {
 
 
 
-			ServerCommon.DataTables.BufferDesc skillMonth = TableManagerCS.instance.HeroTable.FindSprtPassiveBuff(heroidx);
+			ServerCommon.DataTables.SupportPassiveBuff skillMonth = TableManagerCS.instance.HeroTable.FindSprtPassiveBuff(heroidx);
 
 			var difficultTex = Resmanager.LoadTextureToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillMonth.bufficon);
 
