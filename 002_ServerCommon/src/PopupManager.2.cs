@@ -711,11 +711,11 @@ public partial class PopupManager
 
 	/// <summary>
 	/// The event package's notice: the event names its popup's prefab (imageurl, e.g.
-	/// PopupEventGuerillaStore01); null when there is no such prefab. The caller fills it.
+	/// PopupEventGuerillaStore01), whose popup is a UIEventCashProductPopupButton; null when there is no such prefab. The caller fills it.
 	/// </summary>
-	public Popup MakeEventCashProductPopup(string imageurl)
+	public UIEventCashProductPopupButton MakeEventCashProductPopup(string imageurl)
 	{
-		Popup popup = CreatePopup("UI/Popup/" + imageurl);
+		UIEventCashProductPopupButton popup = CreatePopup("UI/Popup/" + imageurl) as UIEventCashProductPopupButton;
 		if (popup != null)
 			popup.SetEventCashProductPopup();
 		return popup;
