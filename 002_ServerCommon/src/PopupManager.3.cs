@@ -10,18 +10,18 @@ using ServerCommon.Pets;
 /// New_PopupEquip3 and New_PopupWorshipResult) and hands it to the Popup Set... method that
 /// fills it. Most Set methods place the popup and push it on CurrentPops themselves; for those
 /// that only fill the widgets (the ready, power-up and limit-up popups, the icon popups) the
-/// Make method places and pushes it (PushPopup).
+/// Make method places and pushes it (StackPopup).
 /// </summary>
 public partial class PopupManager
 {
-	const string PopupPath = "UI/Popup/";
+	const string PopupDir = "UI/Popup/";
 
 	/// <summary>
 	/// Stacks a popup whose Set method does not: it goes 5 units nearer the camera than the
 	/// popup below it, gets its type and callbacks (OK: okdlg, cancel: clrdlg), closes the small
 	/// popups and draws on top.
 	/// </summary>
-	void PushPopup(Popup popup, PopupType type, delegatePopupMessage okdlg, delegatePopupMessage clrdlg)
+	void StackPopup(Popup popup, PopupType type, delegatePopupMessage okdlg, delegatePopupMessage clrdlg)
 	{
 		popup.transform.position = new Vector3(popup.transform.position.x, popup.transform.position.y, (CurrentPops.Count + 1) * -5f);
 		popup._PType = type;
@@ -38,7 +38,7 @@ public partial class PopupManager
 	/// The buttons of a popup made from its own prefab: the left and centre buttons accept
 	/// (PressOKBtn), the right one cancels (PressCLRBtn). A Set method may wire a button again.
 	/// </summary>
-	static void SetPopupButtons(Popup popup)
+	static void WirePopupButtons(Popup popup)
 	{
 		if (popup.CenterBtn != null && popup.CenterBtn.GetComponent<UIButton>() != null)
 		{
@@ -55,17 +55,14 @@ public partial class PopupManager
 	}
 
 	/// <summary>
-	/// A popup of its own prefab that only shows a notice (its art carries the text): OK closes it.
+	/// A popup of its own prefab that only shows a notice or a help page (its art carries the
+	/// text): the basic popup set-up stacks it, its close button closes it.
 	/// </summary>
 	Popup MakeNoticePopup(string _prefab)
 	{
 		Popup popup = CreatePopup(_prefab);
-		if (popup == null)
-		{
-			return null;
-		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.OK, null, null);
+		if (popup != null)
+			popup.SetMakeBagicPopup();
 		return popup;
 	}
 
@@ -76,7 +73,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeMakeItemPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupMakeItem");
+		Popup popup = CreatePopup(PopupDir + "New_PopupMakeItem");
 		if (popup != null)
 			popup.SetMakeItem();
 		return popup;
@@ -88,18 +85,18 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeMakePopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, EquipCraftingPlanDetailDesc plan)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupMakeItemInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupMakeItemInfo");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		if (popup.PopupText != null)
 		{
 			popup.PopupText.text = msg;
 		}
 		popup.SetMakeIcon(plan, PopupItemSubType.NORMAL, closedlg);
-		PushPopup(popup, type, okdlg, clrdlg);
+		StackPopup(popup, type, okdlg, clrdlg);
 		return popup;
 	}
 
@@ -108,19 +105,19 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeMaterialPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, ItemArticle item)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupMaterial");
+		Popup popup = CreatePopup(PopupDir + "New_PopupMaterial");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		if (popup.PopupText != null)
 		{
 			popup.PopupText.text = msg;
 		}
 		SellCount = 1;
 		popup.SetMaterialIcon(item, PopupItemSubType.NORMAL, closedlg);
-		PushPopup(popup, type, okdlg, clrdlg);
+		StackPopup(popup, type, okdlg, clrdlg);
 		return popup;
 	}
 
@@ -130,7 +127,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSelectMakeEquipMaterialPopup(EquipCraftingPlanDetailDesc plan, delegatePopupMessage okDlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupEquip3");
+		Popup popup = CreatePopup(PopupDir + "New_PopupEquip3");
 		if (popup != null)
 			popup.SetSelectMakeEquipMaterialPopup(PopupType.OKCLR, plan, okDlg);
 		return popup;
@@ -142,7 +139,7 @@ public partial class PopupManager
 
 	public Popup MakeMissionRewardPopup(List<RewardValueDesc> _rewardList)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupMissionReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupMissionReward");
 		if (popup != null)
 			popup.SetMissionRewardPopup(_rewardList);
 		return popup;
@@ -153,10 +150,10 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeMonsterRewardPopup(int monsteridx)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupMonsterReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupMonsterReward");
 		if (popup != null)
 		{
-			SetPopupButtons(popup);
+			WirePopupButtons(popup);
 			popup.SetMonsterRewardPopup(PopupType.OK, monsteridx);
 		}
 		return popup;
@@ -167,10 +164,10 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePetFirstMaxLvRewardPopup(int petIdx)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPetFirstMaxLvReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetFirstMaxLvReward");
 		if (popup != null)
 		{
-			SetPopupButtons(popup);
+			WirePopupButtons(popup);
 			popup.SetPetFirstMaxLvRewardPopup(PopupType.OK, petIdx);
 		}
 		return popup;
@@ -181,13 +178,13 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePetLimitUpPopup(int _nUpLimitStage, PetCompanion _companion, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPetLimitUp");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetLimitUp");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.LimitResult, okdlg, null);
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.LimitResult, okdlg, null);
 		popup.SetPetLimitUpPopup(_nUpLimitStage, _companion);
 		return popup;
 	}
@@ -197,14 +194,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePetPreLimitUPPopup(int _nFirstInLimitStage, int _nUpLimitStage, PetCompanion _companion, RewardType _valueType, int _value, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPetPreLimitUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetPreLimitUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetPetPreLimitUPPopup(_nFirstInLimitStage, _nUpLimitStage, _companion, _valueType, _value);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -213,13 +210,13 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePetPowerUPPopup(PetCompanion _pre, PetCompanion _post)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPetPowerUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetPowerUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.OK, null, null);
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OK, null, null);
 		popup.SetPetPowerUPPopup(_pre, _post);
 		return popup;
 	}
@@ -229,14 +226,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePetPrePowerUPPopup(List<string> str, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPetPrePowerUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetPrePowerUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetPetPrePowerUPPopup(str);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -245,13 +242,13 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePowerUPPopup(HeroCompanion _pre, HeroCompanion _post)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPowerUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPowerUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.OK, null, null);
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OK, null, null);
 		popup.SetPowerUPPopup(_pre, _post);
 		return popup;
 	}
@@ -262,14 +259,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePrePowerUPPopup(List<string> str, bool bEquip, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPrePowerUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPrePowerUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetPrePowerUPPopup(str, bEquip);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -278,14 +275,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePreLimitUPPopup(List<object> obj, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPreLimitUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPreLimitUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetPreLimitUPPopup(obj);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -294,14 +291,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSuperPowerUPReadyPopup(HeroCompanion _left, HeroCompanion _right, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSuperPowerUPReady");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSuperPowerUPReady");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetFusionReady(_left, _right, true);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -310,13 +307,13 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSuperPowerUPPopup(HeroCompanion _pre, HeroCompanion _post, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSuperPowerUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSuperPowerUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.OK, okdlg, null);
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OK, okdlg, null);
 		popup.SetPowerUPPopup(_pre, _post);
 		return popup;
 	}
@@ -326,14 +323,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSpecialPowerUpReadyPopup(HeroCompanion _left, HeroCompanion _right, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialPowerUpReady");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialPowerUpReady");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetSpecialEnchantReady(_left, _right);
-		PushPopup(popup, PopupType.OKCLR, okdlg, null);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
 		return popup;
 	}
 
@@ -342,13 +339,13 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSpecialPowerUpPopup(HeroCompanion _pre, HeroCompanion _post, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialPowerUp");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialPowerUp");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
-		PushPopup(popup, PopupType.OK, okdlg, null);
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OK, okdlg, null);
 		popup.SetSpecialPowerUpSuccessPopup(_pre, _post);
 		return popup;
 	}
@@ -358,14 +355,14 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSpecialPowerUpFailPopup(int _step, int _bonus, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialPowerUpFail");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialPowerUpFail");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetSpecialPowerUpFailPopup(_step, _bonus);
-		PushPopup(popup, PopupType.OK, okdlg, null);
+		StackPopup(popup, PopupType.OK, okdlg, null);
 		return popup;
 	}
 
@@ -374,18 +371,18 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeRandomLevelPopup(PopupType type, string msg, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRandomLevel");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRandomLevel");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		if (popup.PopupText != null)
 		{
 			popup.PopupText.text = msg;
 		}
 		popup.SetRandom();
-		PushPopup(popup, type, okdlg, null);
+		StackPopup(popup, type, okdlg, null);
 		return popup;
 	}
 
@@ -395,20 +392,20 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeRandomLevelFinishPopup(HeroCompanion _pre, HeroCompanion _post, int upLv)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRandomLevelFinish");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRandomLevelFinish");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetRandomLevelFinish(_pre.lv, upLv);
-		PushPopup(popup, PopupType.OK, null, null);
+		StackPopup(popup, PopupType.OK, null, null);
 		return popup;
 	}
 
 	public Popup MakeReFusionPopup(int preidx, int postidx, delegatePopupMessage dlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupReFusion");
+		Popup popup = CreatePopup(PopupDir + "New_PopupReFusion");
 		if (popup != null)
 			popup.SetReFusionPopup(preidx, postidx, dlg);
 		return popup;
@@ -431,7 +428,7 @@ public partial class PopupManager
 	public Popup MakeRunePopup(PopupType _type, IconManage selectIcon, ServerCommon.Runes.RuneArticle rune, int heroidx, delegatePopupMessage selldlg, delegatePopupMessage equipdlg,
 		delegatePopupMessage changedlg, delegatePopupMessage fusiondlg, delegatePopupMessage optionchangedlg, delegatePopupMessage closedlg, delegatePopupMessage upgradedlg, bool isOpenSlot = true)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRune");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRune");
 		if (popup != null)
 			popup.SetRuneItemPopup(_type, selectIcon, rune, heroidx, selldlg, equipdlg, changedlg, fusiondlg, optionchangedlg, closedlg, upgradedlg, isOpenSlot);
 		return popup;
@@ -442,7 +439,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSelectHero(long manidx, delegatePopupMessage dlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSelectHero");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSelectHero");
 		if (popup != null)
 			popup.SetSelectHero(manidx, dlg);
 		return popup;
@@ -454,7 +451,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeStrongGuidePopup(GuidePopType type, int SelectIdx = 0)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupStrongGuide");
+		Popup popup = CreatePopup(PopupDir + "New_PopupStrongGuide");
 		if (popup != null)
 			popup.SetStrongGuidePopup(type, SelectIdx);
 		return popup;
@@ -466,7 +463,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeStoreBuyPopup(int popupidx, int _targetidx, bool _bUseDictionary = false)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupBuyHeroMaterial");
+		Popup popup = CreatePopup(PopupDir + "New_PopupBuyHeroMaterial");
 		if (popup != null)
 			popup.SetMakeStoreBuyPopup(PopupType.BUYPOPUPHEROMATERIAL, popupidx, _targetidx, _bUseDictionary);
 		return popup;
@@ -482,7 +479,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSynastryPopup(int SynastryType = 0)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSynastry");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSynastry");
 		if (popup != null)
 			popup.SetSynastryPopup(PopupType.OK);
 		return popup;
@@ -490,7 +487,7 @@ public partial class PopupManager
 
 	public Popup MakeSynastryDetailPopup(int _synastry)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSynastryDetail");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSynastryDetail");
 		if (popup != null)
 			popup.SetSynastryDetailPopup(PopupType.OK, _synastry);
 		return popup;
@@ -498,7 +495,7 @@ public partial class PopupManager
 
 	public Popup MakePassiveSkillListPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPassiveSkillList");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPassiveSkillList");
 		if (popup != null)
 			popup.SetPassiveSkillListPopup(PopupType.OK);
 		return popup;
@@ -616,7 +613,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeOkButtonTriple(PopupType _type, string _msg, string _btn1msg, string _btn2msg, delegatePopupMessage _btn1msgdlg, delegatePopupMessage _btn2msgdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupOKButton3");
+		Popup popup = CreatePopup(PopupDir + "New_PopupOKButton3");
 		if (popup != null)
 			popup.SetOkButtonTriple(_type, _msg, _btn1msg, _btn2msg, _btn1msgdlg, _btn2msgdlg);
 		return popup;
@@ -627,7 +624,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeResOKCLRPopup(PopupType _type, string _msg, RewardType _rewardtype, string _value, delegatePopupMessage _btn1dlg, delegatePopupMessage _btn2dlg = null)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupResOKCLR");
+		Popup popup = CreatePopup(PopupDir + "New_PopupResOKCLR");
 		if (popup != null)
 			popup.SetResOKCLRPopup(_type, _msg, _rewardtype, _value, _btn1dlg, _btn2dlg);
 		return popup;
@@ -643,19 +640,19 @@ public partial class PopupManager
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetResourcePopup(str, rType, v1, okdlg, clrdlg);
 		return popup;
 	}
 
 	public Popup MakeNickChangePopup(long pidx, delegateReceiveMessage dlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupNickChange");
+		Popup popup = CreatePopup(PopupDir + "New_PopupNickChange");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetNickChangePopup(pidx, dlg);
 		return popup;
 	}
@@ -665,12 +662,12 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeUserLevelUPPopup(int targetlv, int getdia, int getkey, delegatePopupMessage okdlg = null)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupUserLevelUP");
+		Popup popup = CreatePopup(PopupDir + "New_PopupUserLevelUP");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetUserLevelUPPopup(PopupType.OK, targetlv, getdia, getkey, okdlg);
 		return popup;
 	}
@@ -680,12 +677,12 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakePiecePopup(RewardValueDesc piece, delegatePopupMessage okdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupPiece");
+		Popup popup = CreatePopup(PopupDir + "New_PopupPiece");
 		if (popup == null)
 		{
 			return null;
 		}
-		SetPopupButtons(popup);
+		WirePopupButtons(popup);
 		popup.SetPiecePopup(PopupType.OK, piece, okdlg, null);
 		return popup;
 	}
@@ -694,27 +691,27 @@ public partial class PopupManager
 	// cleared.
 	public Popup MakePopupHardOpen()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupHardOpen");
+		return MakeNoticePopup(PopupDir + "New_PopupHardOpen");
 	}
 
 	public Popup MakePopupHellOpen()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupHellOpen");
+		return MakeNoticePopup(PopupDir + "New_PopupHellOpen");
 	}
 
 	public Popup MakePopupNormalClear()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupNormalClear");
+		return MakeNoticePopup(PopupDir + "New_PopupNormalClear");
 	}
 
 	public Popup MakePopupHardClear()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupHardClear");
+		return MakeNoticePopup(PopupDir + "New_PopupHardClear");
 	}
 
 	public Popup MakePopupHellClear()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupHellClear");
+		return MakeNoticePopup(PopupDir + "New_PopupHellClear");
 	}
 
 	/// <summary>
@@ -723,7 +720,7 @@ public partial class PopupManager
 	/// </summary>
 	public PopupWorshipResult MakeWorshipResult()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupWorshipResult");
+		Popup popup = CreatePopup(PopupDir + "New_PopupWorshipResult");
 		if (popup == null)
 		{
 			return null;
@@ -738,7 +735,7 @@ public partial class PopupManager
 
 	public Popup MakeSweepLoadingPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSweepLoading");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSweepLoading");
 		if (popup != null)
 			popup.SetSweepLoading(PopupType.SWEEPLOADING);
 		return popup;
@@ -749,7 +746,7 @@ public partial class PopupManager
 	/// </summary>
 	public Popup MakeSweepResultPopup(int gainGold, int clearGold, FinanceParameter addfinance, List<RewardValueDesc> sweepRewards, PetAbilitySupplementReward PASRewards, delegatePopupMessage okdlg, delegatePopupMessage restartdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSweepResult");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSweepResult");
 		if (popup != null)
 			popup.SetSweepResult(PopupType.SWEEPRESULT, gainGold, clearGold, addfinance, sweepRewards, PASRewards, okdlg, restartdlg);
 		return popup;
@@ -761,7 +758,7 @@ public partial class PopupManager
 
 	public Popup MakeRealTimeArenaHelpPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRealTimeArenaHelp");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRealTimeArenaHelp");
 		if (popup != null)
 			popup.SetRealTimeArenaHelpPopup();
 		return popup;
@@ -769,7 +766,7 @@ public partial class PopupManager
 
 	public Popup MakeRealTimeArenaRankRewardPopup(int _rank, double _rate, int _value)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRealTimeArenaRankReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRealTimeArenaRankReward");
 		if (popup != null)
 			popup.SetRealTimeArenaRankRewardPopup(_rank, _rate, _value);
 		return popup;
@@ -777,7 +774,7 @@ public partial class PopupManager
 
 	public Popup MakeRealTimeArenaRewardInfoPopup(int _joinCnt)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRealTimeArenaRewardInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRealTimeArenaRewardInfo");
 		if (popup != null)
 			popup.SetRealTimeArenaRewardInfoPopup(_joinCnt);
 		return popup;
@@ -785,7 +782,7 @@ public partial class PopupManager
 
 	public Popup MakeRealTimeArenaSkillInfoPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupRealTimeArenaSkillInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupRealTimeArenaSkillInfo");
 		if (popup != null)
 			popup.SetRealTimeArenaSkillInfoPopup();
 		return popup;
@@ -797,7 +794,7 @@ public partial class PopupManager
 
 	public Popup MakeShopAskPopup(string _msg, delegatePopupMessage _okdlg, delegatePopupMessage _clrdlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopAsk");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopAsk");
 		if (popup != null)
 			popup.SetShopAskPopup(_msg, _okdlg, _clrdlg);
 		return popup;
@@ -805,7 +802,7 @@ public partial class PopupManager
 
 	public Popup MakeShopLuckyInfoPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopLuckyInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopLuckyInfo");
 		if (popup != null)
 			popup.SetShopLuckyInfoPopup();
 		return popup;
@@ -813,7 +810,7 @@ public partial class PopupManager
 
 	public Popup MakeShopPickOkCLRPopup(string _title)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopPickOkCLR");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopPickOkCLR");
 		if (popup != null)
 			popup.SetShopPickOkCLRPopup(_title);
 		return popup;
@@ -821,7 +818,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultHeroPopup(PopupResultGetHero.CallUIState _CallState, HeroCompanion _heroCompanion = null)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultHero");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultHero");
 		if (popup != null)
 			popup.SetShopResultHeroPopup(_CallState, _heroCompanion);
 		return popup;
@@ -829,7 +826,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultHero10Popup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultHero10");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultHero10");
 		if (popup != null)
 			popup.SetShopResultHero10Popup();
 		return popup;
@@ -837,7 +834,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultItemPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultItem");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultItem");
 		if (popup != null)
 			popup.SetShopResultItemPopup();
 		return popup;
@@ -845,7 +842,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultPetPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultPet");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultPet");
 		if (popup != null)
 			popup.SetShopResultPetPopup();
 		return popup;
@@ -853,7 +850,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultRunePopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultRune");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultRune");
 		if (popup != null)
 			popup.SetShopResultRunePopup();
 		return popup;
@@ -861,7 +858,7 @@ public partial class PopupManager
 
 	public Popup MakeShopResultJewelPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopResultJewel");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopResultJewel");
 		if (popup != null)
 			popup.SetShopResultJewelPopup();
 		return popup;
@@ -869,7 +866,7 @@ public partial class PopupManager
 
 	public Popup MakeShopMileageHelpPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopMileageHelp");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopMileageHelp");
 		if (popup != null)
 			popup.SetShopMileageHelpPopup();
 		return popup;
@@ -877,7 +874,7 @@ public partial class PopupManager
 
 	public Popup MakeShopMileageAskPopup(ShopExMileageTable.ProductInfo _info)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopMileageAsk");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopMileageAsk");
 		if (popup != null)
 			popup.SetShopMileageAskPopup(_info);
 		return popup;
@@ -885,7 +882,7 @@ public partial class PopupManager
 
 	public Popup MakeShopMileageResultPopup(ServerCommon.RenewShop.ExchangeMileageBoxResult _res)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopMileageResult");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopMileageResult");
 		if (popup != null)
 			popup.SetShopMileageResultPopup(_res);
 		return popup;
@@ -893,7 +890,7 @@ public partial class PopupManager
 
 	public Popup MakeShopAwakenHeroPickingPopup(ReformCashShopOrderInfo _info, ServerCommon.CashProduct.AwakeningHeroCashProduct _product)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopAwakenHeroPicking");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopAwakenHeroPicking");
 		if (popup != null)
 			popup.SetShopAwakenHeroPickingPopup(_info, _product);
 		return popup;
@@ -901,7 +898,7 @@ public partial class PopupManager
 
 	public Popup MakeShopAwakenHeroPickingDetailInfoPopup(HeroBases _heroBases)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupShopAwakenHeroPickingDetailInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupShopAwakenHeroPickingDetailInfo");
 		if (popup != null)
 			popup.SetShopAwakenHeroPickingDetailInfoPopup(_heroBases);
 		return popup;
@@ -913,12 +910,12 @@ public partial class PopupManager
 
 	public Popup MakeSkewedHelpPopup()
 	{
-		return MakeNoticePopup(PopupPath + "New_PopupSkewedHelp");
+		return MakeNoticePopup(PopupDir + "New_PopupSkewedHelp");
 	}
 
 	public Popup MakeSpecialDungeonAccureRewardPopup(SpecialDungeonLobbyUI.eDungeonType _type)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialDungeonAccureReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialDungeonAccureReward");
 		if (popup != null)
 			popup.SetSpecialDungeonAccureRewardPopup(_type);
 		return popup;
@@ -926,7 +923,7 @@ public partial class PopupManager
 
 	public Popup MakeSpecialDungeonAccureRewardOkPopup(List<RewardValueDesc> _list)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialDungeonAccureRewardOk");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialDungeonAccureRewardOk");
 		if (popup != null)
 			popup.SetSpecialDungeonAccureRewardOkPopup(_list);
 		return popup;
@@ -934,7 +931,7 @@ public partial class PopupManager
 
 	public Popup MakeSpecialDungeonClearRewardPopup(SpecialDungeonLobbyUI.eDungeonType _type, int _didx)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialDungeonClearReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialDungeonClearReward");
 		if (popup != null)
 			popup.SetSpecialDungeonClearRewardPopup(_type, _didx);
 		return popup;
@@ -942,7 +939,7 @@ public partial class PopupManager
 
 	public Popup MakeSpecialDungeonExitReCountRewardPopup(ServerCommon.SpecialDungeon.AwakeningDungonClrRewardInfo _rewardInfo)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialDungeonExitReCountReward");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialDungeonExitReCountReward");
 		if (popup != null)
 			popup.SetSpecialDungeonExitReCountRewardPopup(_rewardInfo);
 		return popup;
@@ -950,7 +947,7 @@ public partial class PopupManager
 
 	public Popup MakeSpecialDungeonSynastryHeroListPopup(SpecialDungeonLobbyUI.eDungeonType _type, int _synastry)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupSpecialDungeonSynastryHeroList");
+		Popup popup = CreatePopup(PopupDir + "New_PopupSpecialDungeonSynastryHeroList");
 		if (popup != null)
 			popup.SetSpecialDungeonSynastryHeroListPopup(_type, _synastry);
 		return popup;
@@ -958,7 +955,7 @@ public partial class PopupManager
 
 	public Popup MakeVortexDungeonHeroListPopup(List<VortexDungeonTable.HeroReqInfo> heroReqList)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupVortexDungeonHeroList");
+		Popup popup = CreatePopup(PopupDir + "New_PopupVortexDungeonHeroList");
 		if (popup != null)
 			popup.SetVortexDungeonHeroListPopup(heroReqList);
 		return popup;
@@ -966,7 +963,7 @@ public partial class PopupManager
 
 	public Popup MakeVortexDungeonSetItemCreaftPopup()
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupVortexDungeonSetItemCraft");
+		Popup popup = CreatePopup(PopupDir + "New_PopupVortexDungeonSetItemCraft");
 		if (popup != null)
 			popup.SetVortexDungeonSetItemCraftPopup();
 		return popup;
@@ -974,7 +971,7 @@ public partial class PopupManager
 
 	public Popup MakeVortexDungeonSetItemResultPopup(EquipItemAbility _equip, bool bResult)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupVortexDungeonSetItemResult");
+		Popup popup = CreatePopup(PopupDir + "New_PopupVortexDungeonSetItemResult");
 		if (popup != null)
 			popup.SetVortexDungeonSetItemResultPopup(_equip, bResult);
 		return popup;
@@ -986,7 +983,7 @@ public partial class PopupManager
 
 	public Popup MakeTeamBuffRenewalPopup(List<long> _curHeroList, TeamBuffHeroAutoSettingDlg _autoEquipDlg, bool _bTeamManagement = false)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTeamBuffRenewal");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTeamBuffRenewal");
 		if (popup != null)
 			popup.SetTeamBuffPopup(_curHeroList, _autoEquipDlg, _bTeamManagement);
 		return popup;
@@ -994,7 +991,7 @@ public partial class PopupManager
 
 	public Popup MakeTeamBuffRenewalCheckPopup(ServerCommon.HeroTeamBuff.HeroTeamBuffDesc _teambuff, TeamBuffCheckPopupState _state, Return_HeroTeamBuffDescDelegate _returnDlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTeamBuffRenewalCheck");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTeamBuffRenewalCheck");
 		if (popup != null)
 			popup.SetTeamBuffCheckPopup(_teambuff, _state, _returnDlg);
 		return popup;
@@ -1002,7 +999,7 @@ public partial class PopupManager
 
 	public Popup MakeTeamBuffRenewalCheckPopup(TeamBuffInfo _teambuff, TeamBuffCheckPopupState _state, HeroTeamBuff_RegisterDelegate _regDlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTeamBuffRenewalCheck");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTeamBuffRenewalCheck");
 		if (popup != null)
 			popup.SetTeamBuffCheckPopup(_teambuff, _state, _regDlg);
 		return popup;
@@ -1010,7 +1007,7 @@ public partial class PopupManager
 
 	public Popup MakeTeamBuffRenewalCheckPopup(List<int> _herolist, TeamBuffCheckPopupState _state, HeroTeamBuff_RegisterDelegate _regDlg)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTeamBuffRenewalCheck");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTeamBuffRenewalCheck");
 		if (popup != null)
 			popup.SetTeamBuffCheckPopup(_herolist, _state, _regDlg);
 		return popup;
@@ -1018,7 +1015,7 @@ public partial class PopupManager
 
 	public Popup MakeTowerBossCharacterDetailPopup(int linksummonboss)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTowerBossCharacterDetail");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTowerBossCharacterDetail");
 		if (popup != null)
 			popup.SetTowerBossCharacterDetailPopup(linksummonboss);
 		return popup;
@@ -1026,7 +1023,7 @@ public partial class PopupManager
 
 	public Popup MakeTowerMaterialInfoPopup(TowerCategory _category)
 	{
-		Popup popup = CreatePopup(PopupPath + "New_PopupTowerMaterialInfo");
+		Popup popup = CreatePopup(PopupDir + "New_PopupTowerMaterialInfo");
 		if (popup != null)
 			popup.SetTowerMaterialInfoPopup(_category);
 		return popup;
