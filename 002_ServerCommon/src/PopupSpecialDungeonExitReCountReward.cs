@@ -340,9 +340,9 @@ public class PopupSpecialDungeonExitReCountReward : MonoBehaviour
                 }
 
                 ServerCommon.RewardValueDesc rewardInfo = null;
-                for (int i = 0; i < AwakeningDungeon_ChooseClrRewardsResult.clrreward.Count; i++)
+                for (int i = 0; i < AwakeningDungeon_ChooseClrRewardsResult.clrrewards.Count; i++)
                 {
- 		            rewardInfo = AwakeningDungeon_ChooseClrRewardsResult.clrreward[i];
+ 		            rewardInfo = AwakeningDungeon_ChooseClrRewardsResult.clrrewards[i];
                 }
 
                 // The popup closes only when both an item and a reward were returned; otherwise it
