@@ -81,7 +81,7 @@ public partial class PopupManager
 
 	/// <summary>
 	/// A crafting plan: the product, its options and the materials. okdlg crafts, closedlg runs
-	/// when the popup closes.
+	/// when the popup closes; msg goes to the popup's text where the prefab has one.
 	/// </summary>
 	public Popup MakeMakePopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, EquipCraftingPlanDetailDesc plan)
 	{
@@ -101,7 +101,8 @@ public partial class PopupManager
 	}
 
 	/// <summary>
-	/// A crafting material: its icon, count and where it is found; the sell count starts at one.
+	/// A crafting material: its icon, count and where it is found. clrdlg sells (the popup
+	/// stays open), closedlg runs when it closes; the sell count starts at one.
 	/// </summary>
 	public Popup MakeMaterialPopup(PopupType type, string msg, delegatePopupMessage okdlg, delegatePopupMessage clrdlg, delegatePopupMessage closedlg, ItemArticle item)
 	{
@@ -641,6 +642,20 @@ public partial class PopupManager
 			return null;
 		}
 		WirePopupButtons(popup);
+		// The common popup shows its buttons as MakePopup does for a two-button message; the
+		// resource set-up then hides the right one and shows the price.
+		if (popup.CenterBtn != null)
+		{
+			popup.CenterBtn.SetActive(false);
+		}
+		if (popup.LeftBtn != null)
+		{
+			popup.LeftBtn.SetActive(true);
+		}
+		if (popup.SmallPop != null)
+		{
+			popup.SmallPop.SetActive(false);
+		}
 		popup.SetResourcePopup(str, rType, v1, okdlg, clrdlg);
 		return popup;
 	}
