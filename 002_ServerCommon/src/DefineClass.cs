@@ -111,6 +111,21 @@ public class DefineClass
 			return Color.white;
 	}
 
+	/// <summary>
+	/// The back colour of a product's icon by its kind: a pet's, an item's or rune's, a jewel's, else a hero's.
+	/// </summary>
+	public static Color getHeroBackColor( ProductType _type, int grade )
+	{
+		switch( _type )
+		{
+		case ProductType.Pet: return getPetBackColor( grade );
+		case ProductType.Item:
+		case ProductType.Rune: return getEquipBackColor( grade );
+		case ProductType.Jewel: return getJewelBackColor( grade );
+		default: return getHeroBackColor( grade );
+		}
+	}
+
 	public static Color getTowerMonsterBackColor()
 	{
 		return getColor( 188, 163, 153, 255 );
