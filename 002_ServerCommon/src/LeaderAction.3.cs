@@ -111,7 +111,7 @@ public partial class LeaderAction : ObjectActionManager
 		tempCostumeResource = null;
 	}
 
-	public void Instane_LobbyAnimation_LoadObject(GameObject _AnimationObject, GameObject _CostumeObject, Vector3 _LocalScale, LOBBY_ANIMATION_TYPE _anitype, Texture _toonTex)
+	public void Instane_LobbyAnimation_LoadObject(GameObject _AnimationObject, GameObject _CostumeObject, Vector3 _LocalScale, LOBBY_ANIMATION_TYPE _anitype, Texture _toonTex = null)
 	{
 		if(_AnimationObject == null || _CostumeObject == null)
 			return;
@@ -178,7 +178,7 @@ public partial class LeaderAction : ObjectActionManager
 			AI_Module.SetLobbyMode(true);
 	}
 
-	public void Instane_LobbyPetAnimation(int _HeroIndex, int _charsize, LOBBY_ANIMATION_TYPE _anitype, Texture _toonTex)
+	public void Instane_LobbyPetAnimation(int _HeroIndex, int _charsize, LOBBY_ANIMATION_TYPE _anitype, Texture _toonTex = null)
 	{
 		GameObject tempAnimationResource = ManagerCS.instance.GetPetResource(_HeroIndex);
 		GameObject tempCostumeResource = ManagerCS.instance.GetPetSkin(_HeroIndex);

@@ -288,7 +288,7 @@ protected void UpdatePassiveData()
             SetMoveSpeed(1.5f);
         }
 		//------------------------------------------------------------------------motion setting
-        public void SetAnimation(AnimationData motion, bool _IsAttackType)
+        public void SetAnimation(AnimationData motion, bool _IsAttackType = false)
         {
             // Any of these early returns leaves the current animation and all state unchanged.
             if (motion == null) return;
@@ -406,7 +406,7 @@ protected void UpdatePassiveData()
           }
         }
 
-        public void SetDeath( BattleManager _pBattleManager, Figo TestTime = null)
+        public void SetDeath( BattleManager _pBattleManager = null, Figo TestTime = null)
         {
             // Guards against a second death. IsHeroDeath is set only on the non-friend path below.
             if (IsHeroDeath) return;
@@ -518,7 +518,7 @@ protected void UpdatePassiveData()
 //-------------------------------------------------------------------------------------
     #region [Change]
     //-------------------------------------------------------
-    protected void SetDamageCount_Billboard(float nDamageCount, bool _IsTrouble, int _AttackCombatUIdx = -1, CREATURE_TYPE _CreatureType = CREATURE_TYPE.NONE)
+    protected void SetDamageCount_Billboard(float nDamageCount, bool _IsTrouble = false, int _AttackCombatUIdx = -1, CREATURE_TYPE _CreatureType = CREATURE_TYPE.NONE)
     {
     	GameObject refCount = NGUITools.AddChild(this.UI_BillboardObject, DamageNumberObject);
     	refCount.layer = LayerMask.NameToLayer("SubCamera_Layer");

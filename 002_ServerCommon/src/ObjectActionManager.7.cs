@@ -9,7 +9,7 @@ public partial class ObjectActionManager : MonoBehaviour
 	/// true only when a BuffObjectData has been added to pLeaderData.TroubleDataList. Every false
 	/// return leaves that list unchanged.
 	/// </summary>
-	protected bool SetTroubleData(Transform _AttackTransform, CombatData _AttackCombatData, bool _IsLeaderType)
+	protected bool SetTroubleData(Transform _AttackTransform, CombatData _AttackCombatData, bool _IsLeaderType = false)
 	{
 		// A dead unit, or one in magic-shield mode, never takes a new status effect, and these
 		// exits happen before any random roll.
