@@ -74,6 +74,7 @@ public class RealTimeArenaAction : ObjectActionManager
     private bool            IsHitMode           = false;
 	private int				curAttNum			= 0;
 	private int				curDownMotionNum	= 0;
+	private int				HeroID				= 0;
 	private float			curDownTime			= 0;
 	private float			StartSkillTime		= 0;
 	// Abuse report 여부
