@@ -47,7 +47,7 @@ public partial class ManagerCS : MonoBehaviour
     }
 
     /// <summary>The icon of the hero, or of its costume when it wears one.</summary>
-    public string GetHeroCostumeIcon(int _heroidx, int _cosidx, long _cosmanidx)
+    public string GetHeroCostumeIcon(int _heroidx, int _cosidx, long _cosmanidx = 0)
     {
         if (_cosidx > 0)
         {

@@ -272,6 +272,18 @@ public partial class ManagerCS : MonoBehaviour
 
     // --- tutorial ---
 
+    /// <summary>The tutorial dungeon built on the client: its stages, with the boss's stats (not in the answer's list) among the monsters'.</summary>
+    public void Recv_TutorialDungeonInfo(StartDungeonResultParameter _res, CombatUnitAbilities _bossData)
+    {
+        List<CombatUnitAbilities> monabillist = _res.monabillist != null ? new List<CombatUnitAbilities>(_res.monabillist) : new List<CombatUnitAbilities>();
+        if (_bossData != null && !monabillist.Exists(row => row.idx == _bossData.idx))
+            monabillist.Add(_bossData);
+        SetSceneInfoList(_res.stagelist, monabillist, _res.rndboxlist, _res.translist);
+        IsAppearGoblin = _res.bAppearGoblin;
+        GoblinInfoData = _res.goblin;
+    }
+
+
     public void Recv_TutorialPlayerDataInfo(StartDungeonResultParameter _res)
     {
         Recv_PlayerDataInfo(_res);
@@ -500,6 +512,7 @@ public partial class ManagerCS : MonoBehaviour
         TotalDamage = 0;
         DPSTotalDamage = 0;
         DieMonster_List.Clear();
+        GainBox_List.Clear();
         liSkillThird.Clear();
         IsPetStart = new bool[PetData.Count];
 

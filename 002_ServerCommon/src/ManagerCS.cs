@@ -260,6 +260,8 @@ public partial class ManagerCS : MonoBehaviour
     public int AwakenSpecialDungeonChooseCardIdx = 0;
     public List<RewardValueDesc> AwakenSpecialDungeonClrReward = new List<RewardValueDesc>();
     public List<AwakeningDungeonClrReward> awakenSpecialDungeonClrrewardList = new List<AwakeningDungeonClrReward>();
+    /// <summary>The adventure screen to open straight away (a guide or mission's shortcut), None when none.</summary>
+    public NewBattleUI.AdventureState eDirectAdventureBattleState = NewBattleUI.AdventureState.None;
     public int FriendHelperidx = 0;
     public int FriendHelperCosidx = 0;
     public string FriendHelperUrl = string.Empty;
@@ -269,6 +271,8 @@ public partial class ManagerCS : MonoBehaviour
     // --- battle ---
     public List<GameObject> EnemyList = new List<GameObject>();
     public List<DieMonsterInfo> DieMonster_List = new List<DieMonsterInfo>();
+    /// <summary>The boxes opened in this battle (stage and position), reported with its end.</summary>
+    public List<GainBoxInfo> GainBox_List = new List<GainBoxInfo>();
     public GoblinEngagementInfo DieGoblin = new GoblinEngagementInfo();
     public GoblinInfo GoblinInfoData = null;
     public Soccer.Inzaghi GainGold = 0;
@@ -288,10 +292,15 @@ public partial class ManagerCS : MonoBehaviour
     public Soccer.Inzaghi CurDefenseRoundScore = 0;
     public Soccer.Inzaghi CurDefenseComboScore = 0;
     public bool bDefenseAuto = false;
+    /// <summary>The defense battle's phase, round, combo and score as it is played (DefenseUI starts it from the server's record).</summary>
+    public DefenseRecord_InGame DefenseRecord = new DefenseRecord_InGame();
 
     // --- arena, arena tournament, guild war ---
     public WorldArena_StartResultInfo ArenaData = null;
     public WorldArenaWinComboBuff ArenaBuff = null;
+    /// <summary>The two sides of the arena battle being fought, as the arena's ready screen had them.</summary>
+    public WorldArenaReadyData ArenaMyData = new WorldArenaReadyData();
+    public WorldArenaReadyData ArenaEnemyData = new WorldArenaReadyData();
     public bool bPvpCustomSkillOrder = false;
     public bool bPvpEnemyCustomSkillOrder = false;
     /// <summary>-1 while no tournament round is being fought.</summary>
@@ -317,6 +326,8 @@ public partial class ManagerCS : MonoBehaviour
     public List<BossRaidBaseTable.ConsumeItemInfo> BossRaidPlayerConsumeItemList = new List<BossRaidBaseTable.ConsumeItemInfo>();
     public bool bBossRaidDisconnectToNetwork = false;
     public bool bRTADisconnectToNetwork = false;
+    /// <summary>The player's raid party whose abilities the boss-raid battle reckons.</summary>
+    public BossRaidHeroAbility BossRaidHeroAbility = new BossRaidHeroAbility();
 
     // --- helpers ---
     /// <summary>The boss-raid room the player is in.</summary>
