@@ -421,8 +421,8 @@ public class PvpUI : MonoBehaviour {
 	/// <returns>The image to asset.</returns>
 	/// <param name="asset">Asset.</param>
 	/// <param name="name">Name.</param>
-	Texture2D LoadImageToAsset(AssetBundle asset, string name){
-		Texture2D image		= (Texture2D)asset.Load(name);
+	Texture2D LoadImageToAsset(WWW asset, string name){
+		Texture2D image		= (Texture2D)asset.assetBundle.Load(name);
 		return image;
 	}
 
