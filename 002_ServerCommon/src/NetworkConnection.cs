@@ -354,6 +354,30 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         _result = NetworkCS.receiver.Request_ETC(_pack.packetType, _pack.param);
         if (_result == string.Empty)
         {
+            _result = NetworkCS.receiver.Request_Johnny(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Dylan(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Leo(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Syna(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Edgar(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
+            _result = NetworkCS.receiver.Request_Chase(_pack.packetType, _pack.param);
+        }
+        if (_result == string.Empty)
+        {
             _result = NetworkCS.receiver.Request_Taldalix(_pack.packetType, _pack.param);
         }
 
@@ -568,6 +592,12 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
         if (result == 0)
         {
             NetworkCS.receiver.Receive_ETC(type, parse);
+            NetworkCS.receiver.Receive_Johnny(type, parse);
+            NetworkCS.receiver.Receive_Dylan(type, parse);
+            NetworkCS.receiver.Receive_Leo(type, parse);
+            NetworkCS.receiver.Receive_Syna(type, parse);
+            NetworkCS.receiver.Receive_Edgar(type, parse);
+            NetworkCS.receiver.Receive_Chase(type, parse);
             NetworkCS.receiver.Receive_Taldalix(type, parse);
         }
         if (dlg != null)
