@@ -15,6 +15,42 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.CheckChinaIPRequestParameter:
+				result = ReqCheckChinaIP();
+				break;
+			case PacketType.CheckChinaIPWithNicknameRequestParameter:
+				result = ReqCheckChinaIPWithNickname();
+				break;
+			case PacketType.ContinueSweepAdventureRequestParameter:
+				result = ReqContinueSweepAdventure(data);
+				break;
+			case PacketType.EnterSpecialDungeonModeRequestParameter:
+				result = ReqEnterSpecialDungeonMode();
+				break;
+			case PacketType.ExHeroDungeon_ChooseClrRewardsRequestParameter:
+				result = ReqExHeroDungeon_ChooseClrRewards(data);
+				break;
+			case PacketType.ExHeroDungeon_DeleteClrRewardsRequestParameter:
+				result = ReqExHeroDungeon_DeleteClrRewards();
+				break;
+			case PacketType.EnterTowerRushWorldV2RequestParameter:
+				result = ReqEnterTowerRushWorldV2();
+				break;
+			case PacketType.EndTowerRushCombatV2RequestParameter:
+				result = ReqEndTowerRushCombatV2(data);
+				break;
+			case PacketType.EnterGuildRaidWorldRequestParameter:
+				result = ReqEnterGuildRaidWorld(data);
+				break;
+			case PacketType.EndGuildRaidCombatRequestParameter:
+				result = ReqEndGuildRaidCombat(data);
+				break;
+			case PacketType.DeleteGuildNoticeBoardRequestParameter:
+				result = ReqDeleteGuildNoticeBoard(data);
+				break;
+			case PacketType.FaceBook_AddInvitationLogRequestParameter:
+				result = ReqFaceBook_AddInvitationLog(data);
+				break;
 		}
 
 		return result;
@@ -27,6 +63,237 @@ public partial class NetworkReceive
 	{
 		switch (type)
 		{
+			case PacketType.ContinueSweepAdventureRequestParameter:
+				RevContinueSweepAdventure(parse);
+				break;
+			case PacketType.EnterSpecialDungeonModeRequestParameter:
+				RevEnterSpecialDungeonMode(parse);
+				break;
+			case PacketType.EndTowerRushCombatV2RequestParameter:
+				RevEndTowerRushCombatV2(parse);
+				break;
+			case PacketType.EnterGuildRaidWorldRequestParameter:
+				RevEnterGuildRaidWorld(parse);
+				break;
+			case PacketType.EndGuildRaidCombatRequestParameter:
+				RevEndGuildRaidCombat(parse);
+				break;
 		}
 	}
+
+	#region 접속 지역
+
+	/// <summary>
+	/// This request class has no fields (it does not derive from ClientProtocolGenenal), so the
+	/// body is an empty object; Title sends it to the login server before any login.
+	/// </summary>
+	private string ReqCheckChinaIP()
+	{
+		CheckChinaIPRequestParameter rp = new CheckChinaIPRequestParameter();
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	private string ReqCheckChinaIPWithNickname()
+	{
+		CheckChinaIPWithNicknameRequestParameter rp = new CheckChinaIPWithNicknameRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	#endregion
+
+	#region 모험 소탕
+
+	private string ReqContinueSweepAdventure(List<object> _params)
+	{
+		ContinueSweepAdventureRequestParameter rp = new ContinueSweepAdventureRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.didx = (int)_params[0];
+		rp.usingTeamIdx = (int)_params[1];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevContinueSweepAdventure(string p)
+	{
+		ContinueSweepAdventureResultParameter t = JsonConvert.DeserializeObject<ContinueSweepAdventureResultParameter>(p);
+		SetReceiveFinaceDataToUI(t.syncfinance);
+		SetReceiveMissionDataToUI(t.successMissionList);
+	}
+
+	#endregion
+
+	#region 스페셜 던전
+
+	private string ReqEnterSpecialDungeonMode()
+	{
+		EnterSpecialDungeonModeRequestParameter rp = new EnterSpecialDungeonModeRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevEnterSpecialDungeonMode(string p)
+	{
+		EnterSpecialDungeonModeResultParameter t = JsonConvert.DeserializeObject<EnterSpecialDungeonModeResultParameter>(p);
+		SetReceiveFinaceDataToUI(t.finance);
+	}
+
+	private string ReqExHeroDungeon_ChooseClrRewards(List<object> _params)
+	{
+		ExHeroDungeon_ChooseClrRewardsRequestParameter rp = new ExHeroDungeon_ChooseClrRewardsRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.clrrewardidx = (int)_params[0];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	private string ReqExHeroDungeon_DeleteClrRewards()
+	{
+		ExHeroDungeon_DeleteClrRewardsRequestParameter rp = new ExHeroDungeon_DeleteClrRewardsRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	#endregion
+
+	#region 타워 러시
+
+	private string ReqEnterTowerRushWorldV2()
+	{
+		ServerCommon.TowerRush.EnterTowerRushWorldV2RequestParameter rp = new ServerCommon.TowerRush.EnterTowerRushWorldV2RequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	private string ReqEndTowerRushCombatV2(List<object> _params)
+	{
+		// The caller hands over the whole request, filled during the combat; only the
+		// session fields are added here.
+		ServerCommon.TowerRush.EndTowerRushCombatV2RequestParameter rp = (ServerCommon.TowerRush.EndTowerRushCombatV2RequestParameter)_params[0];
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevEndTowerRushCombatV2(string p)
+	{
+		ServerCommon.TowerRush.EndTowerRushCombatV2ResultParameter t = JsonConvert.DeserializeObject<ServerCommon.TowerRush.EndTowerRushCombatV2ResultParameter>(p);
+		SetReceiveMissionDataToUI(t.successMissionList);
+	}
+
+	#endregion
+
+	#region 길드 레이드
+
+	private string ReqEnterGuildRaidWorld(List<object> _params)
+	{
+		ServerCommon.GuildConquest.EnterGuildRaidWorldRequestParameter rp = new ServerCommon.GuildConquest.EnterGuildRaidWorldRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.guildIdx = (int)_params[0];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevEnterGuildRaidWorld(string p)
+	{
+		ServerCommon.GuildConquest.EnterGuildRaidWorldResultParameter t = JsonConvert.DeserializeObject<ServerCommon.GuildConquest.EnterGuildRaidWorldResultParameter>(p);
+		SetReceiveFinaceDataToUI(t.fiance);
+	}
+
+	private string ReqEndGuildRaidCombat(List<object> _params)
+	{
+		// The caller hands over the whole request, filled during the combat; only the
+		// session fields are added here.
+		ServerCommon.GuildConquest.EndGuildRaidCombatRequestParameter rp = (ServerCommon.GuildConquest.EndGuildRaidCombatRequestParameter)_params[0];
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevEndGuildRaidCombat(string p)
+	{
+		ServerCommon.GuildConquest.EndGuildRaidCombatResultParameter t = JsonConvert.DeserializeObject<ServerCommon.GuildConquest.EndGuildRaidCombatResultParameter>(p);
+		SetReceiveFinaceDataToUI(t.finance);
+		SetReceiveMissionDataToUI(t.successMissionList);
+	}
+
+	private string ReqDeleteGuildNoticeBoard(List<object> _params)
+	{
+		ServerCommon.GuildConquest.DeleteGuildNoticeBoardRequestParameter rp = new ServerCommon.GuildConquest.DeleteGuildNoticeBoardRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.guildIdx = (int)_params[0];
+		rp.manIdx = (long)_params[1];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	#endregion
+
+	#region 페이스북
+
+	/// <summary>
+	/// FriendManagement adds one entry per invited Facebook id, each as a string.
+	/// </summary>
+	private string ReqFaceBook_AddInvitationLog(List<object> _params)
+	{
+		FaceBook_AddInvitationLogRequestParameter rp = new FaceBook_AddInvitationLogRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		for (int i = 0; i < _params.Count; i++)
+		{
+			rp.target_scopedid.Add((string)_params[i]);
+		}
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	#endregion
 }
