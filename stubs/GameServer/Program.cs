@@ -1,0 +1,35 @@
+// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT).
+using System;
+using System.Threading;
+
+namespace GameServer
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string portText = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+			int port;
+			if (string.IsNullOrEmpty(portText) || !int.TryParse(portText, out port) || port < 0 || port > 65535)
+			{
+				Console.Error.WriteLine("usage: dotnet run --project stubs/GameServer -- <port>  (or set GAME_SERVER_PORT)");
+				return 2;
+			}
+
+			StandInServer server = new StandInServer(port);
+			server.Log = Console.Out;
+			server.Start();
+			Console.WriteLine("game server stand-in on 127.0.0.1:" + server.Port + " (Ctrl+C stops it)");
+
+			ManualResetEvent stop = new ManualResetEvent(false);
+			Console.CancelKeyPress += delegate (object sender, ConsoleCancelEventArgs e)
+			{
+				e.Cancel = true;
+				stop.Set();
+			};
+			stop.WaitOne();
+			server.Stop();
+			return 0;
+		}
+	}
+}
