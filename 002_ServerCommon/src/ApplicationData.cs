@@ -126,6 +126,33 @@ public class ApplicationData
 		// arrays are indexed together and must have matching lengths.
 		Login_IpList	= IpList;
 		Login_PortList	= PortList;
+
+		// A run or a test points every entry at one server (the stand-in, README) instead of the
+		// names above; the caller's arrays are left as they are.
+		string host;
+		int port;
+		if (TryGetServerSetting(out host, out port))
+		{
+			Login_IpList	= new string[IpList.Length];
+			Login_PortList	= new int[PortList.Length];
+			for (int i = 0; i < Login_IpList.Length; i++)
+				Login_IpList[i] = host;
+			for (int i = 0; i < Login_PortList.Length; i++)
+				Login_PortList[i] = port;
+		}
+	}
+
+	/// <summary>
+	/// The server setting: GAME_SERVER_PORT, with GAME_SERVER_HOST (127.0.0.1 when unset). False
+	/// when GAME_SERVER_PORT is unset or not a port number.
+	/// </summary>
+	public static bool TryGetServerSetting(out string host, out int port)
+	{
+		host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+		if (string.IsNullOrEmpty(host))
+			host = "127.0.0.1";
+		string portText = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+		return int.TryParse(portText, out port) && port > 0 && port < 65536;
 	}
 
 	public static string GetLoginServerIP(int idx)
