@@ -16,7 +16,16 @@ namespace GameServer
 				return 2;
 			}
 
-			StandInServer server = new StandInServer(port);
+			StandInServer server;
+			try
+			{
+				server = new StandInServer(port);
+			}
+			catch (InvalidOperationException e)
+			{
+				Console.Error.WriteLine(e.Message);
+				return 1;
+			}
 			server.Log = Console.Out;
 			server.Start();
 			Console.WriteLine("game server stand-in on 127.0.0.1:" + server.Port + " (Ctrl+C stops it)");

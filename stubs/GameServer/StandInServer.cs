@@ -251,6 +251,12 @@ namespace GameServer
 				catch (InvalidOperationException)
 				{
 				}
+				catch (Exception e)
+				{
+					// A frame that cannot be read (wrong global key, cut short) ends its connection,
+					// not the server.
+					server.WriteLog("frame not readable, connection closed: " + e.Message);
+				}
 				server.WriteLog("closed " + socket.remoteAddress);
 				Close();
 				server.Forget(this);
