@@ -1319,6 +1319,9 @@ public class Title : MonoBehaviour
 
 	void GetCheckServerIPAndPORT(out string _CheckerServerIP, out int _CheckerPort)
 	{
+		// The server setting (GAME_SERVER_PORT) points the check server at this machine.
+		if (ApplicationData.TryGetServerSetting(out _CheckerServerIP, out _CheckerPort))
+			return;
 		if (SceneStarter.sGameServer == SceneStarter.SelectServer.Commercial_Server)
 		{
 			_CheckerServerIP = "notice.gameserver.example";
@@ -1760,6 +1763,14 @@ public class Title : MonoBehaviour
 
 						NetworkCS.instance.serverip = resultParm.gameserver_ip;
 						NetworkCS.instance.severport = resultParm.gameserver_port;
+						string settingHost;
+						int settingPort;
+						if (ApplicationData.TryGetServerSetting(out settingHost, out settingPort))
+						{
+							// The server setting (GAME_SERVER_PORT) keeps the game server on this machine.
+							NetworkCS.instance.serverip = settingHost;
+							NetworkCS.instance.severport = settingPort;
+						}
 
 						Debug.LogWarning("C2SHive_LogInRequestParameter :: Server IP :" + NetworkCS.instance.serverip + "  Port:" + NetworkCS.instance.severport);
 
