@@ -124,6 +124,9 @@ namespace ServerCommon
 		InEvent,
 		InEndNear,
 		initial,
+		/// <summary>Older names of Wait: the event has not begun.</summary>
+		Ready = Wait,
+		BeforeStart = Wait,
 	}
 	
 	/// <summary>

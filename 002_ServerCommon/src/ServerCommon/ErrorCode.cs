@@ -796,5 +796,10 @@ namespace ServerCommon
 		TempleateErrorCode = 9000003,
 		ReCashProductSync = 9000004, // 재시도 : 캐쉬성 상품 구매 처리 일부 또는 작업 중 실패함. 캐시 상품 정보가 일부 실패함.
 		ChinaServiceCashError = 9100001, // 캐시 관련 데이터 로드 실패
+		/// <summary>Codes the client checks for that no band above numbers.</summary>
+		CurrentTowerIsInProgress,
+		NotEnoughLimitForDungeonContinuation,
+		/// <summary>The guild tower's raid is closed (1001: the raid ended or its waiting time passed).</summary>
+		TowerRaidClose = NotGuildRaidSeason,
 	} // enum ErrorCode終わり
 }

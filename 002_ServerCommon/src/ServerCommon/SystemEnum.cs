@@ -131,6 +131,22 @@ namespace ServerCommon
 		COSTUME = Costume,
 		MORTALMATERIAL = 48, CLASSMETERIAL, EMBLEM, BLOOD_PLEDGE,
 		STAR_1, STAR_2, STAR_3, STAR_4, STAR_5, STAR_6, STAR_7, STAR_8, STAR_9, STAR_10,
+		// Past every reward number: a currency the refusion cost names, and squares the lucky-dice
+		// board leaves empty. No reward carries these numbers.
+		StarlightStone,
+		neverUsed1,
+		neverUsed2,
+		neverUsed3,
+		neverUsed4,
+		neverUsed7,
+
+		// Names some screens use for the types above.
+		Item_None = None,
+		NONE = None,
+		Coupon = RandomCoupon,
+		Opcoupon = OptionalCouponGroup,
+		Coin = Gold,
+		Gem = Gems,
 	}
 
 	/// <summary>

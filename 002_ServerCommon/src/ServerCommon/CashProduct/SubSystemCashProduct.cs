@@ -55,6 +55,7 @@ namespace ServerCommon.CashProduct
 
 		,SpecialGuarrila = 200
 		,WeekGuarrila = 201 /// 주간 게릴라 고정 가격 변경
+		,ItemBuyCountLimit = TotalBuyCountLimit // 구매 횟수 제한 (older name)
 	}
 
 	public enum PremiumTypes	//editor script enum 공용.

@@ -7,5 +7,7 @@ namespace ServerCommon.DataTables
 		/// </summary>
 		general = 0,
 		costume = 1,
+		/// <summary>Older name of general.</summary>
+		basic = general,
 	}
 }

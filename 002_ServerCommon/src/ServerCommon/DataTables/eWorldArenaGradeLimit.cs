@@ -10,5 +10,6 @@ namespace ServerCommon.DataTables
 		Unrank,				/// 언랭커 ( 던전 랭킹 제한 없음 )
 		PointAndPercent,	/// N위대 까지 & 백분을 기준 분기
 		PointAndRanking,	/// N위? 등 내부서열	
+		NotCounting = None,	/// 미사용 rows (older name)
 	}
 }

@@ -90,6 +90,8 @@ namespace ServerCommon.Enums
 		Healer = 2,
 		Dealer = 3,
 		Max = 4,
+		/// <summary>The account's own level gauge, not a hero role; past Max so no role array grows.</summary>
+		BOSS_RAID_ROLE_ACCOUNT = 5,
 	}
 
 	public enum BossRaidRoomType
@@ -698,6 +700,7 @@ namespace ServerCommon.Enums
 		TOWER			= 3,		// 타워 러쉬
 		GUILDRAID		= 4,		// 길드 레이드
 		SCENARIO		= 5,		// 시나리오
+		SOCCER			= ALL,		// older name of ALL
 	}
 
 	public enum TeamType
@@ -813,6 +816,8 @@ namespace ServerCommon.Enums
 		Ready = 0,
 		Win = 1,
 		Lose = 2,
+		/// <summary>Older name of Ready: no result yet.</summary>
+		None = Ready,
 	}		
 	
 	public enum WorldArenaPlayingStep

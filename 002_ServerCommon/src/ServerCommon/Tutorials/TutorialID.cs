@@ -95,5 +95,8 @@ namespace ServerCommon.Tutorials
         /// The highest ID here is 67; a new tutorial takes the next number.
         /// </summary>
         RealTimeArenaTutorial = 67,
+        /// <summary>Older names: NONE is None; Tutorial is the defense-team tutorial the arena defense setting screen runs.</summary>
+        NONE = None,
+        Tutorial = Arena_Defense,
     }
 }

@@ -154,6 +154,8 @@ public enum PetFusionState
 	None,
 	Fusion,
 	Evolution,
+	/// <summary>The state before the first pick: the same as None.</summary>
+	First = None,
 }
 
 public enum PopupItemSubType
@@ -190,7 +192,9 @@ public enum RTA_SpecialSkillOpt
     SYNASTRY_REINFORCE,
     SYNASTRY_WEAKENING,
     METEOR,
-    TAG_BAN
+    TAG_BAN,
+    /// <summary>Revives at once; the only option that is not announced as a skill use.</summary>
+    INSTANT_REVIVAL,
 }
 
 public enum RaidTeamSelectState
@@ -274,6 +278,8 @@ public enum SKILL_TYPE
 	ATTACK_SKILL_TYPE,
 	INSTANTLY_HEAL_TYPE, //즉발회복
 	TICK_HEAL_TYPE,  //틱회복
+	/// <summary>No skill (the older name of NONE_TYPE).</summary>
+	NONE_SKILL_TYPE = NONE_TYPE,
 }
 
 
@@ -308,6 +314,11 @@ public enum SYNASTRY_KIND
 	/// </summary>
 	NORMAL_MAX = NORMAL_PEACE_TYPE,
 	DEVILRAID_MAX = DEVILRAID_FEITH_TYPE,
+	/// <summary>The older names of the ranges' ends (SynastryData): normal kinds 1 to 3, devil raid kinds 4 to 6.</summary>
+	NOMRAL_SHIELD_TYPE = NORMAL_CREATION_TYPE,
+	NOMRAL_MAGIC_TYPE = NORMAL_PEACE_TYPE,
+	DEVILRAID_DEMAGE_TYPE = DEVILRAID_JUSTICE_TYPE,
+	DEVILRAID_DEFENSE_TYPE = DEVILRAID_FEITH_TYPE,
 }
 
 public enum ScenarioState
@@ -433,7 +444,9 @@ public enum TeamBuffState
 	PossibleRegister,
 	ImpossibleRegister,
 	PossibleGetReward,
-	ImpossibleGetReward
+	ImpossibleGetReward,
+	/// <summary>The older name of Equiped: a buff in effect, sorted first in the register list.</summary>
+	Complete = Equiped,
 }
 
 public enum TeamGridMenu
@@ -514,6 +527,23 @@ public enum TowerCategory
 	/// </summary>
 	TowerNormalMax = Normal_Andria,
 	TowerAllMax = Awaken_Andria,
+	/// <summary>
+	/// The tower screen's own numbering (TowerUI): TOWER1-4 are the normal towers, TOWER5-8 their
+	/// awakened forms (a value above 4 is awakened; the value indexes the boss timers and names the
+	/// sprites). TOWER1 shares its value with Devil_Tower.
+	/// </summary>
+	TOWER1 = 1,
+	TOWER2,
+	TOWER3,
+	TOWER4,
+	TOWER5,
+	TOWER6,
+	TOWER7,
+	TOWER8,
+	/// <summary>The renewed screen's normal tower, sent as the type of its ready request (a type above 1 is a fortress category).</summary>
+	TOWER_NORMAL = Devil_Tower,
+	/// <summary>The first fortress category.</summary>
+	Category_1 = Normal_Tyrant,
 }
 
 public enum UIState
@@ -595,6 +625,16 @@ public enum UIState
 	RealTimeArenaStore,
 	RealTimeArenaHeroSelect,
 	SpecialPowerUp,
+	/// <summary>Screens some callers still name; appended so the values above keep their numbers.</summary>
+	Battle,
+	None,
+	BossRaidWeedFarm,
+	GuildRaidReady,
+	GuildRaidLobby,
+	Dungeon_Battle,
+	HellDungeonTeamSetting,
+	ExStageReady,
+	SpecialAdventure,
 }
 
 public enum VariationProcessState
@@ -753,7 +793,9 @@ public enum ePostBoxState
 	KEY,
 	GOLD,
 	DIA,
-	PICK
+	PICK,
+	/// <summary>No post box tab chosen yet.</summary>
+	None,
 }
 
 public enum eSealArea
