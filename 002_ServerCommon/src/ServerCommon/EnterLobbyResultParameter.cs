@@ -63,6 +63,8 @@ namespace ServerCommon
         public byte prevRank;
         public WorldArenaGrade arenaGrade = WorldArenaGrade.CHALLENGER_UN_RANK;
         public int remainDiceTime;
+        /// <summary>Seconds until the hero ascension's next plan (HeroAscensionPlanStatus.remainTime).</summary>
+        public int haRemainTime;
 
         //길드
         public bool bJoinGuild;

@@ -13,6 +13,8 @@ namespace ServerCommon
         /// message whose type was never set reads as FinAck.
         /// </summary>
         FinAck                         = 0, 
+        /// <summary>No message chosen yet (a field's starting value); the same number as FinAck.</summary>
+        NONE = FinAck,
         /// <summary>
         /// In most groups a request takes an odd number and its result the next even number, so
         /// result = request + 1 (1 -&gt; 2, 100 -&gt; 101). Lookups that pair the two by arithmetic
@@ -165,6 +167,8 @@ namespace ServerCommon
         AwakeningEquip_EnterShopResultParameter = 10034,
         PurchaseAccumulationEventRequestParameter = 10035,
         PurchaseAccumulationEventResultParameter  = 10036,
+        PickRubyShopRequestParameter = 10037,
+        PickRubyShopResultParameter  = 10038,
         // End of Shop Group
 
         // Start of Adventure Group
@@ -1076,6 +1080,13 @@ namespace ServerCommon
         HeroAscension_GetPlanListResultParameter = 802002,
         HeroAscension_CommitPlanProductionRequestParameter = 802003,
 		HeroAscension_CommitPlanProductionResultParameter = 802004,
+        /// <summary>The newer names of the plan list pair (the same messages).</summary>
+        HeroAscension_GetPlanList_Request = HeroAscension_GetPlanListRequestParameter,
+        HeroAscension_GetPlanList_Result = HeroAscension_GetPlanListResultParameter,
+        HeroAscension_RefreshPlanList_Request = 802005,
+        HeroAscension_RefreshPlanList_Result = 802006,
+        HeroAscension_ExtensionPlanLife_Request = 802007,
+        HeroAscension_ExtensionPlanLife_Result = 802008,
         // end of hero ascension
 
         // start of pet category

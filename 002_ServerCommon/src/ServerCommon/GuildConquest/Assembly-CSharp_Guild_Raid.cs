@@ -33,6 +33,14 @@ namespace ServerCommon.GuildConquest
     public FinanceParameter fiance = new FinanceParameter();
     public GuildRaidFinance grFinance = new GuildRaidFinance();
     public Dictionary<int, GuildRaidRankingDifficulty> grRankList = new Dictionary<int, GuildRaidRankingDifficulty>();
+    /// <summary>
+    /// The raid's overview as the lobby shows it: the player's score, the top guild, the
+    /// player's guild and the hall of fame (the fields of GuildRaidWorldDifficulty).
+    /// </summary>
+    public long myScores;
+    public GuildRaidRankNode topGuild = new GuildRaidRankNode();
+    public GuildRaidOverview myGuildInfo = new GuildRaidOverview();
+    public List<GuildRaidHallOfFameDesc> hallOfFameList = new List<GuildRaidHallOfFameDesc>();
   }
 
   public class GetGuildRaidRewardInfoRequestParameter : ClientProtocolGenenal
@@ -56,6 +64,10 @@ namespace ServerCommon.GuildConquest
     /// Rewards grouped by an int key, each key holding its own list.
     /// </summary>
     public Dictionary<int, List<Node>> grRewardDiffList = new Dictionary<int, List<Node>>();
+    /// <summary>
+    /// The rewards of the raid being shown, one per score-reward row with a reward, in row order.
+    /// </summary>
+    public List<Node> rewardInfoList = new List<Node>();
   }
 
   public class GuildRewardValueDesc : RewardValueDesc

@@ -19,6 +19,13 @@ namespace ServerCommon.GuildConquest
 		/// Rankings keyed by an int per difficulty; starts empty rather than null.
 		/// </summary>
 		public Dictionary<int, GuildRaidRankingDifficulty> grRankingDiffList = new Dictionary<int, GuildRaidRankingDifficulty>();
+		/// <summary>
+		/// The ranking of the raid being shown, the player's guild and the player's own score, as
+		/// the ranking screen lists them.
+		/// </summary>
+		public List<GuildRaidRankNode> rankList = new List<GuildRaidRankNode>();
+		public GuildRaidOverview myGuildInfo = new GuildRaidOverview();
+		public long myScores;
 
 	}
 }

@@ -12,6 +12,8 @@ namespace ServerCommon.HeroAcensions
     public int groupidx;
     public int heroidx;
     public int cnt;
+    /// <summary>Whether this plan's hero has been called (produced) already.</summary>
+    public bool bCalled;
   }
 
   public class HeroAscension_GetPlanListRequestParameter : ClientProtocolGenenal
@@ -20,6 +22,8 @@ namespace ServerCommon.HeroAcensions
 
   public class HeroAscension_GetPlanListResultParameter
   {
+    public bool bRefresh = false;
+    public HeroAscensionPlanStatus primeInfo = new HeroAscensionPlanStatus();
     public List<HeroAcensionPlan> planlist = new List<HeroAcensionPlan>();
   }
 

@@ -135,6 +135,16 @@ namespace ServerCommon.TowerRush
 
         public int lv;
 
+        /// <summary>
+        /// The level last played in this tower, where its screen opens.
+        /// </summary>
+        public int recentlv;
+
+        /// <summary>
+        /// The tower's boss as it stands now.
+        /// </summary>
+        public TowerBossDesc bossinfo = new TowerBossDesc();
+
         #endregion
     }
 
