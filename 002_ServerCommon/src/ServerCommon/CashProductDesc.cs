@@ -262,6 +262,8 @@ namespace ServerCommon
     {
         public int pidx; //App에서 처리하고 있어서 아직 json명세 유지        
         public int addDia;
+        /// <summary>The bought pack's title, shown in the confirmation.</summary>
+        public string titles;
 
         /// <summary>
         /// Premium state after purchase. Unlike the lists, it is not pre-created and may be null.

@@ -16,5 +16,7 @@ namespace ServerCommon
         public int label;
         public int AView;
         public bool bTView;
+        /// <summary>The market the row is shown on ("and", "ios"; any other value: every market).</summary>
+        public string e_Mkt = string.Empty;
     }
 }

@@ -18,6 +18,8 @@ namespace ServerCommon
 		/// Passed back unchanged in the Confirm request.
 		/// </summary>
 		public string pseq = String.Empty;
+		/// <summary>The special product being bought.</summary>
+		public SpecialCashProductDesc product = new SpecialCashProductDesc();
 	}
 
 	/// <summary>

@@ -188,9 +188,14 @@ namespace ServerCommon
         public int freeCoolTimeSecs = 0;
         public bool bCanFree;
         public int popupidx;
+        /// <summary>The pick pool the product draws from (1 random equipment, 10 hero by clover, 20 hero by gold).</summary>
+        public int poolkey;
     }
     public class RubyGameShopProductDesc
     {
+        /// <summary>The older name of no, the product's index.</summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public int idx { get { return no; } set { no = value; } }
         public int no; //인덱스는 1이상 무한 //enum_cashmanu 에서 get하는 idx가 작성 된 경우 title, iconurl 은 표시하지 않는다. 기간이벤트로 인식되며 파라미터를 다시전송해야 한다. 일단 0으로 가능하기는 하나 음의 값은 유효하지 않다.
         public SpendFinanceType spendtype; //기본 비용과 판매시 비용
         public int spendvalue;
@@ -243,5 +248,9 @@ namespace ServerCommon
         public int pIdx;
         public string productid;
         public int buycnt;
+        /// <summary>The package product index the shop table's rows name (fixedpackageproduct_idx), its prefab and its market.</summary>
+        public int idx;
+        public string prefab;
+        public string exposeMkt;
     }
 }

@@ -7,5 +7,7 @@ namespace ServerCommon.RenewShop
 		public int pidx = 0;
 		public string productid;
 		public int remaintimesec = 0;
+		/// <summary>Whether the product can be bought now.</summary>
+		public bool bPossible;
 	}
 }

@@ -4,5 +4,7 @@ namespace ServerCommon.RenewShop
 	{
 		public int evtidx = 0;
 		public string productid;
+		/// <summary>Whether the product can be bought now.</summary>
+		public bool bPossible;
 	}
 }
