@@ -52,6 +52,12 @@ namespace ServerCommon
         public EquipItemContext resultEquip;
 
         /// <summary>
+        /// The crafted equipment's item number (0 when resultEquip is not set).
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public int resultEquipIdx { get { return resultEquip != null ? resultEquip.idx : 0; } }
+
+        /// <summary>
         /// When true, the client must resync its inventory rather than apply updateEquipList.
         /// </summary>
         public bool bSync = false;//true면, 갱신할 useEquipItem을 받지 않았다는걸 뜻한다. 유저들의 인벤토리 상태를 확인할수 있는 웹툴을 지원할수 있게됐다. 20130529

@@ -433,6 +433,16 @@ namespace ServerCommon
         public List<JewelSlotContext> slots = new List<JewelSlotContext>();			// 보석 슬롧 정보
 
         /// <summary>
+        /// An equipment slot read as a number is the equipped item's number (idx), 0 for an empty
+        /// slot, as screens that keep a hero's weapon, armour and accessory as numbers read it
+        /// (wpn != 0, FindAbility(wpn)).
+        /// </summary>
+        public static implicit operator int(EquipItemContext item)
+        {
+            return item != null ? item.idx : 0;
+        }
+
+        /// <summary>
         /// Deep copy. Jewel slots are cloned rather than shared, and the list is cleared first so
         /// repeated copies do not pile up slots.
         /// </summary>

@@ -39,6 +39,14 @@ namespace ServerCommon.DataTables
 		public int IncRateMaxHP;
 		public int SkillPowIncRate;
 
+		/// <summary>The contents the buff applies in (0: all).</summary>
+		public ServerCommon.Enums.TeamBuffApplyType ApplyType;
+		/// <summary>The order the register list shows the buff in.</summary>
+		public int order;
+		/// <summary>The reward for registering the buff: its RewardType and amount.</summary>
+		public int rvd_t;
+		public int rvd_v1;
+
 		public string setname { get {
 			switch (ServerCommonProperties.country) {
 				case "KR": return setnameKR;

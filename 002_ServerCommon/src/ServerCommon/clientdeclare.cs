@@ -587,6 +587,10 @@ namespace ServerCommon
 	public class UnEquipResultParameter
 	{	
 		/// <summary>
+		/// The item put back into the bag slot (idx 0: none), as the equipment screen shows it.
+		/// </summary>
+		public ItemArticle itemslotinfo = new ItemArticle();
+		/// <summary>
 		/// This has no initializer, so it is null unless filled. The awakening variant below starts
 		/// it as a new EquipItemContext.
 		/// </summary>
@@ -607,6 +611,10 @@ namespace ServerCommon
 	
 	public class EquipResultParameter
 	{	
+		/// <summary>
+		/// The item that came off the hero into the bag (idx 0: none), as the equipment screen shows it.
+		/// </summary>
+		public ItemArticle itemslotinfo = new ItemArticle();
 		/// <summary>
 		/// This is null unless filled, while postheroinfo and finance always exist.
 		/// </summary>

@@ -126,6 +126,7 @@ namespace ServerCommon.DataTables
 			public int cooltime;
 			public int duration;
 			public int v1;
+			public ServerCommon.Enums.BossRaidConsumeItemType Type;
 		}
 
 		public class RoleInfo

@@ -53,6 +53,10 @@ namespace ServerCommon.DataTables
 			public int RewardType = 0;	// 보상타입
 			public int title_csv = 0;	// 타이틀
 			public int explain_csv = 0;	// 설명	
+			[Newtonsoft.Json.JsonIgnore]
+			public string title { get { return SSLocalization.Get( "GuildRaidRewardTitle", title_csv ); } }	// 타이틀 (GetRewardBoxBoardTitleCSV)
+			[Newtonsoft.Json.JsonIgnore]
+			public string explain { get { return SSLocalization.Get( "GuildRaidRewardExplain", explain_csv ); } }	// 설명 (GetRewardBoxBoardExplainCSV)
 		}
 		public List<GuildRewardBoxBoardList> rewardBoxBoardList = new List<GuildRewardBoxBoardList>();
 		/// <summary>
@@ -77,6 +81,8 @@ namespace ServerCommon.DataTables
 			public int bossNameR = 0; // 보스 명 R
 			public int bossNameG = 0; // 보스 명 G
 			public int bossNameB = 0; // 보스 명 B
+			[Newtonsoft.Json.JsonIgnore]
+			public string towerName { get { return SSLocalization.Get( "GuildRaidUI", name_csv ); } }	// 명칭 (GetTowerCateCSV)
 		}
 		public List<GuildTowerCateList>	towercatelist = new List<GuildTowerCateList>();
 		/// <summary>

@@ -94,6 +94,14 @@ namespace ServerCommon.Enums
 		BOSS_RAID_ROLE_ACCOUNT = 5,
 	}
 
+	/// <summary>
+	/// The kind of a boss-raid consumable (BossRaidBaseTable.ConsumeItemStatusInfo.Type).
+	/// </summary>
+	public enum BossRaidConsumeItemType
+	{
+		OP_HEP,
+	}
+
 	public enum BossRaidRoomType
 	{
 		/// <summary>

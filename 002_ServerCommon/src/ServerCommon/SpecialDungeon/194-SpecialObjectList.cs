@@ -64,7 +64,12 @@ namespace ServerCommon.SpecialDungeon
     {
         public int idx;
         public RewardValueDesc reward = new RewardValueDesc();
-        
+
+        /// <summary>The reward's card index (idx).</summary>
+        public int index()
+        {
+            return idx;
+        }
     }
 
     /// <summary>

@@ -22,6 +22,10 @@ namespace ServerCommon.RoomContents.BossRaid.DataClass
         public HeroCompanion owninfo = new HeroCompanion();
 
         public CombatUnitAbilities stats = new CombatUnitAbilities();
+
+        /// <summary>The real-time arena's unit: its abilities and its slot in the team.</summary>
+        public CombatUnitAbilities abilities = new CombatUnitAbilities();
+        public int slotidx;
     }
     public class CombatObjectData : CombatUnitData
     {
