@@ -899,7 +899,7 @@ public partial class TableManagerCS : MonoBehaviour
     /// <summary>
     /// Convenience overload that packs the values into a RewardValueDesc. v3 defaults to 0.
     /// </summary>
-    public string FindIconName(RewardType type, int v1, int v2, int v3 = 0, bool bNewGuideQuest = false)
+    public string FindIconName(RewardType type, int v1, int v2 = 0, int v3 = 0, bool bNewGuideQuest = false)
     {
         ServerCommon.RewardValueDesc desc = new ServerCommon.RewardValueDesc();
 

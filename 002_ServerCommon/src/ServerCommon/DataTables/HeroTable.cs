@@ -725,6 +725,12 @@ namespace ServerCommon.DataTables
         /// Growth and rune bonuses are applied to basestat before equipment is added. Equipment and
         /// jewels go into itemstat, with awaken values based on cuaItem.
         /// </summary>
+        /// <summary>The same without a jewel table: the client's own (TableManagerCS) is used.</summary>
+        public void GetAbility(HeroCompanion hc, EquipItemTable equipitmtbl, SetItemTable setitiemtbl, CombatUnitAbilities basestat, CombatUnitAbilities itemstat, CombatUnitAbilities passiveStat, List<ServerCommon.Runes.RuneArticle> runes, CombatUnitAbilities runestat, SupportPassiveBuff runesprbf, int squididx = 0)
+        {
+            GetAbility(hc, equipitmtbl, setitiemtbl, TableManagerCS.instance.JewelTable, basestat, itemstat, passiveStat, runes, runestat, runesprbf, squididx);
+        }
+
         public void GetAbility(HeroCompanion hc, EquipItemTable equipitmtbl, SetItemTable setitiemtbl, JewelTable jeweltbl, CombatUnitAbilities basestat, CombatUnitAbilities itemstat, CombatUnitAbilities passiveStat, List<ServerCommon.Runes.RuneArticle> runes, CombatUnitAbilities runestat, SupportPassiveBuff runesprbf, int squididx = 0)
         {
             var basedata = FindHeroBase(hc.idx);
@@ -862,11 +868,11 @@ namespace ServerCommon.DataTables
             CombatUnitAbilities runecua,
             SupportPassiveBuff runesprbf,
             List<ServerCommon.Costume.CostumeArticle> costumelist,
-            BossRaidRoleAbilityInfo bossraidAbilityInfo,
-            CombatUnitAbilities bossraidrolecua,
-            CombatUnitAbilityMods bossraidrolemod,
-            BossRaidBaseTable.SupportersInfo supportersAbilityInfo,
-            int squadidx = 0)
+            BossRaidRoleAbilityInfo bossraidAbilityInfo = null,
+            CombatUnitAbilities bossraidrolecua = null,
+            CombatUnitAbilityMods bossraidrolemod = null,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo = null,
+            int slotidx = 0)
         {
             var basedata = FindHeroBase(hc.idx);
 
@@ -890,7 +896,7 @@ namespace ServerCommon.DataTables
 
             GetHeroGrowthAbility(hc.GetHeroGrowth(), null, growthcua, growthmod);
             GetPassiveAbility(passivestat, hc.PassiveSkillID, hc.PassiveSkillID2);
-            GetRuneAbility(hc, runecua, basestat, runes, runesprbf, squadidx);
+            GetRuneAbility(hc, runecua, basestat, runes, runesprbf, slotidx);
 
             GetETCAbility(basestat, teambuffhero, rateMonthstat, addMonthstat, guildcua, guildmod, growthcua, growthmod, passivestat, costumestat, bossraidAbilityInfo, bossraidrolecua, bossraidrolemod, supportersAbilityInfo);
 
@@ -976,6 +982,112 @@ namespace ServerCommon.DataTables
             }
             itemstat.Add(runecua);
 
+        }
+
+        /// <summary>
+        /// The form that takes the hero's role (grade) team buff beside its team buff: both count
+        /// as one team buff (their values added), growth adds nothing.
+        /// </summary>
+        public void GetAbilityEx(HeroCompanion hc,
+            CombatUnitAbilities basestat,
+            CombatUnitAbilities itemstat,
+            TeamBuffInfo teambuffhero,
+            RoleTypeBuffInfo rolebuffhero,
+            CombatUnitAbilityMods rateMonthstat,
+            CombatUnitAbilities addMonthstat,
+            CombatUnitAbilities guildcua,
+            CombatUnitAbilityMods guildmod,
+            CombatUnitAbilities passivestat,
+            EquipItemTable equipitmtbl,
+            SetItemTable setitiemtbl,
+            JewelTable jeweltbl,
+            List<ServerCommon.Runes.RuneArticle> runes,
+            CombatUnitAbilities runecua,
+            SupportPassiveBuff runesprbf,
+            List<ServerCommon.Costume.CostumeArticle> costumelist,
+            BossRaidRoleAbilityInfo bossraidAbilityInfo = null,
+            CombatUnitAbilities bossraidrolecua = null,
+            CombatUnitAbilityMods bossraidrolemod = null,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo = null,
+            int slotidx = 0)
+        {
+            GetAbilityEx(hc, basestat, itemstat, SumTeamBuff(teambuffhero, rolebuffhero), rateMonthstat, addMonthstat, guildcua, guildmod,
+                new CombatUnitAbilities(), new CombatUnitAbilityMods(), passivestat, equipitmtbl, setitiemtbl, jeweltbl, runes, runecua, runesprbf, costumelist,
+                bossraidAbilityInfo, bossraidrolecua, bossraidrolemod, supportersAbilityInfo, slotidx);
+        }
+
+        /// <summary>
+        /// The same without a jewel table: the client's own (TableManagerCS) is used.
+        /// </summary>
+        public void GetAbilityEx(HeroCompanion hc,
+            CombatUnitAbilities basestat,
+            CombatUnitAbilities itemstat,
+            TeamBuffInfo teambuffhero,
+            RoleTypeBuffInfo rolebuffhero,
+            CombatUnitAbilityMods rateMonthstat,
+            CombatUnitAbilities addMonthstat,
+            CombatUnitAbilities guildcua,
+            CombatUnitAbilityMods guildmod,
+            CombatUnitAbilities passivestat,
+            EquipItemTable equipitmtbl,
+            SetItemTable setitiemtbl,
+            List<ServerCommon.Runes.RuneArticle> runes,
+            CombatUnitAbilities runecua,
+            SupportPassiveBuff runesprbf,
+            List<ServerCommon.Costume.CostumeArticle> costumelist,
+            BossRaidRoleAbilityInfo bossraidAbilityInfo,
+            CombatUnitAbilities bossraidrolecua,
+            CombatUnitAbilityMods bossraidrolemod,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo,
+            int slotidx = 0)
+        {
+            GetAbilityEx(hc, basestat, itemstat, teambuffhero, rolebuffhero, rateMonthstat, addMonthstat, guildcua, guildmod, passivestat,
+                equipitmtbl, setitiemtbl, TableManagerCS.instance.JewelTable, runes, runecua, runesprbf, costumelist,
+                bossraidAbilityInfo, bossraidrolecua, bossraidrolemod, supportersAbilityInfo, slotidx);
+        }
+
+        /// <summary>
+        /// A team buff and a role (grade) team buff as one: every value of the two added; a null
+        /// buff adds nothing.
+        /// </summary>
+        static TeamBuffInfo SumTeamBuff(TeamBuffInfo teambuff, TeamBuffInfo rolebuff)
+        {
+            TeamBuffInfo sum = new TeamBuffInfo();
+            TeamBuffInfo[] parts = new TeamBuffInfo[] { teambuff, rolebuff };
+            for (int i = 0; i < parts.Length; i++)
+            {
+                TeamBuffInfo b = parts[i];
+                if (null == b)
+                {
+                    continue;
+                }
+                sum.AddAtkPow += b.AddAtkPow;
+                sum.AddDefPow += b.AddDefPow;
+                sum.AddMaxLife += b.AddMaxLife;
+                sum.AddCriChance += b.AddCriChance;
+                sum.AddDodge += b.AddDodge;
+                sum.AddCCRes += b.AddCCRes;
+                sum.AddAtkSpd += b.AddAtkSpd;
+                sum.AddMovSpd += b.AddMovSpd;
+                sum.AddSkillPow += b.AddSkillPow;
+                sum.AddResFD += b.AddResFD;
+                sum.AddResID += b.AddResID;
+                sum.AddResPD += b.AddResPD;
+                sum.AddResED += b.AddResED;
+                sum.AddResWD += b.AddResWD;
+                sum.AddResAll += b.AddResAll;
+                sum.AddRresMelee += b.AddRresMelee;
+                sum.AddResRanged += b.AddResRanged;
+                sum.AddSkill2sec += b.AddSkill2sec;
+                sum.AddSumtime += b.AddSumtime;
+                sum.AddIgnoreEnArmor += b.AddIgnoreEnArmor;
+                sum.AdddecSkillCool += b.AdddecSkillCool;
+                sum.IncRateAtkPow += b.IncRateAtkPow;
+                sum.IncRateDefPow += b.IncRateDefPow;
+                sum.IncRateMaxHP += b.IncRateMaxHP;
+                sum.SkillPowIncRate += b.SkillPowIncRate;
+            }
+            return sum;
         }
 
         /// <summary>
@@ -1087,6 +1199,29 @@ namespace ServerCommon.DataTables
             }
 
             return basestat;
+        }
+
+        /// <summary>
+        /// The form without the supporters' row and the jewel table (the client's own jewel table,
+        /// TableManagerCS's, is used; no supporters' defence rate).
+        /// </summary>
+        public CombatUnitAbilities GetTotalAbilityEx(HeroCompanion hc,
+                                                    TeamBuffInfo teamBuffInfo,
+                                                    CombatUnitAbilityMods rateMonthstat,
+                                                    CombatUnitAbilities addMonthstat,
+                                                    CombatUnitAbilities guildcua,
+                                                    CombatUnitAbilityMods guildmod,
+                                                    CombatUnitAbilities growthcua,
+                                                    CombatUnitAbilityMods growthmod,
+                                                    CombatUnitAbilities passivestat,
+                                                    BossRaidRoleAbilityInfo bossraidAbilityInfo,
+                                                    CombatUnitAbilities bossraidrolecua,
+                                                    CombatUnitAbilityMods bossraidrolemod,
+                                                    EquipItemTable equipitmtbl,
+                                                    SetItemTable setitiemtbl)
+        {
+            return GetTotalAbilityEx(hc, teamBuffInfo, rateMonthstat, addMonthstat, guildcua, guildmod, growthcua, growthmod, passivestat,
+                bossraidAbilityInfo, bossraidrolecua, bossraidrolemod, null, equipitmtbl, setitiemtbl, TableManagerCS.instance.JewelTable);
         }
 
         public CombatUnitAbilities GetTotalAbilityEx(HeroCompanion hc,
@@ -1391,11 +1526,11 @@ namespace ServerCommon.DataTables
             CombatUnitAbilities addMonthstat,
             List<ServerCommon.Runes.RuneArticle> runes,
             List<ServerCommon.Costume.CostumeArticle> costumelist,
-            List<BossRaidRoleAbilityInfo> roleAbilityInfoList,
-            CombatUnitAbilities bossraidsuprolecua,
-            CombatUnitAbilityMods bossraidsuprolemod,
-            BossRaidBaseTable.SupportersInfo supportersAbilityInfo,
-            bool bPassiveRemove)
+            List<BossRaidRoleAbilityInfo> roleAbilityInfoList = null,
+            CombatUnitAbilities bossraidsuprolecua = null,
+            CombatUnitAbilityMods bossraidsuprolemod = null,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo = null,
+            bool bPassiveRemove = false)
         {
             CombatUnitAbilities result = new CombatUnitAbilities();
 
@@ -1535,6 +1670,62 @@ namespace ServerCommon.DataTables
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// The form that takes the role (grade) team buff beside the team buff: both count as one
+        /// team buff (their values added).
+        /// </summary>
+        public CombatUnitAbilities GetLeaderStatBySupportsEx(
+            List<HeroCompanion> herolist,
+            List<Numeric32> monthHerolist,
+            List<ServerCommon.Guild.GuildBuffPrimeDesc> guildbufflist,
+            int srptCnt,
+            EquipItemTable equipitmtbl,
+            SetItemTable setitiemtbl,
+            JewelTable jeweltbl,
+            TeamBuffInfo teambuffhero,
+            RoleTypeBuffInfo rolebuffhero,
+            CombatUnitAbilityMods rateMonthstat,
+            CombatUnitAbilities addMonthstat,
+            List<ServerCommon.Runes.RuneArticle> runes,
+            List<ServerCommon.Costume.CostumeArticle> costumelist,
+            List<BossRaidRoleAbilityInfo> roleAbilityInfoList = null,
+            CombatUnitAbilities bossraidsuprolecua = null,
+            CombatUnitAbilityMods bossraidsuprolemod = null,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo = null,
+            bool bPassiveRemove = false)
+        {
+            return GetLeaderStatBySupportsEx(herolist, monthHerolist, guildbufflist, srptCnt, equipitmtbl, setitiemtbl, jeweltbl,
+                SumTeamBuff(teambuffhero, rolebuffhero), rateMonthstat, addMonthstat, runes, costumelist,
+                roleAbilityInfoList, bossraidsuprolecua, bossraidsuprolemod, supportersAbilityInfo, bPassiveRemove);
+        }
+
+        /// <summary>
+        /// The same without a jewel table: the client's own (TableManagerCS) is used.
+        /// </summary>
+        public CombatUnitAbilities GetLeaderStatBySupportsEx(
+            List<HeroCompanion> herolist,
+            List<Numeric32> monthHerolist,
+            List<ServerCommon.Guild.GuildBuffPrimeDesc> guildbufflist,
+            int srptCnt,
+            EquipItemTable equipitmtbl,
+            SetItemTable setitiemtbl,
+            TeamBuffInfo teambuffhero,
+            RoleTypeBuffInfo rolebuffhero,
+            CombatUnitAbilityMods rateMonthstat,
+            CombatUnitAbilities addMonthstat,
+            List<ServerCommon.Runes.RuneArticle> runes,
+            List<ServerCommon.Costume.CostumeArticle> costumelist,
+            List<BossRaidRoleAbilityInfo> roleAbilityInfoList = null,
+            CombatUnitAbilities bossraidsuprolecua = null,
+            CombatUnitAbilityMods bossraidsuprolemod = null,
+            BossRaidBaseTable.SupportersInfo supportersAbilityInfo = null,
+            bool bPassiveRemove = false)
+        {
+            return GetLeaderStatBySupportsEx(herolist, monthHerolist, guildbufflist, srptCnt, equipitmtbl, setitiemtbl, TableManagerCS.instance.JewelTable,
+                teambuffhero, rolebuffhero, rateMonthstat, addMonthstat, runes, costumelist,
+                roleAbilityInfoList, bossraidsuprolecua, bossraidsuprolemod, supportersAbilityInfo, bPassiveRemove);
         }
 
         /// <summary>
