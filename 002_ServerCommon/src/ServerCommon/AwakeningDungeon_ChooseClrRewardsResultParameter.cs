@@ -9,9 +9,5 @@ namespace ServerCommon
     {
         public List<RewardValueDesc>    clrrewards          = new List<RewardValueDesc>();
         public List<ItemArticle>        sync_HeroMaterial   = new List<ItemArticle>();
-
-        /// <summary>The same list as clrrewards.</summary>
-        [Newtonsoft.Json.JsonIgnore]
-        public List<RewardValueDesc>    clrreward { get { return clrrewards; } }
     }
 }

@@ -20,11 +20,6 @@ namespace ServerCommon
         public bool                                         bADEvent = false;
         public bool                                         bSADEvent = false;
         public HeroDungonClrRewardInfo                      clrrewardinfo = new HeroDungonClrRewardInfo();
-        /// <summary>Whether hero dungeon clear rewards are left to take (clrrewardinfo.bRemain), and those rewards.</summary>
-        [Newtonsoft.Json.JsonIgnore]
-        public bool                                         bExHeroDungeonRewards { get { return clrrewardinfo.bRemain; } set { clrrewardinfo.bRemain = value; } }
-        [Newtonsoft.Json.JsonIgnore]
-        public List<HeroDungonClrReward>                    clrreward { get { return clrrewardinfo.clrreward; } }
         public List<TwistDungeonDifficulty>                 activelist = new List<TwistDungeonDifficulty>();
         /// <summary>
         /// Defaults to Normal when no previous difficulty is recorded.

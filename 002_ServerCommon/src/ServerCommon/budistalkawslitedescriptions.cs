@@ -193,9 +193,6 @@ namespace ServerCommon
     }
     public class RubyGameShopProductDesc
     {
-        /// <summary>The older name of no, the product's index.</summary>
-        [Newtonsoft.Json.JsonIgnore]
-        public int idx { get { return no; } set { no = value; } }
         public int no; //인덱스는 1이상 무한 //enum_cashmanu 에서 get하는 idx가 작성 된 경우 title, iconurl 은 표시하지 않는다. 기간이벤트로 인식되며 파라미터를 다시전송해야 한다. 일단 0으로 가능하기는 하나 음의 값은 유효하지 않다.
         public SpendFinanceType spendtype; //기본 비용과 판매시 비용
         public int spendvalue;

@@ -9,9 +9,6 @@ namespace ServerCommon
 	{
 		public int no;
 		public int remainsecs;
-		/// <summary>The older name of no.</summary>
-		[Newtonsoft.Json.JsonIgnore]
-		public int idx { get { return no; } set { no = value; } }
 	}
 
 

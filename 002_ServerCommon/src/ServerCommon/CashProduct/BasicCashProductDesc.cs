@@ -6,9 +6,6 @@ namespace ServerCommon.CashProduct
     public class BasicCashProductDesc
     {
         public int manidx;
-        /// <summary>The older name of manidx.</summary>
-        [Newtonsoft.Json.JsonIgnore]
-        public int idx { get { return manidx; } set { manidx = value; } }
         public MktType marketid;
         public string appid;
         public string productid;

@@ -9,9 +9,6 @@ namespace ServerCommon.CashProduct
     public class EventCashProductSaleDesc
     {
         public int evtidx;
-        /// <summary>The older name of evtidx.</summary>
-        [Newtonsoft.Json.JsonIgnore]
-        public int idx { get { return evtidx; } set { evtidx = value; } }
         public DateTime startdate;
         public DateTime enddate;
         public int remaintimesec;

@@ -282,10 +282,6 @@ namespace ServerCommon.DataTables
 
             public int no;
 
-            /// <summary>The older name of no.</summary>
-            [Newtonsoft.Json.JsonIgnore]
-            public int idx { get { return no; } set { no = value; } }
-
             public int fixedpackageproduct_idx;     // 고정 패키지 상품 (SpecialCashProductDesc.idx)
 
             public string prefab;   // 프리팹 이미지명

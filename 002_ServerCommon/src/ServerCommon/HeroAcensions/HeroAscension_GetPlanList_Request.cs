@@ -36,11 +36,10 @@ namespace ServerCommon.HeroAcensions
 	{
 	}
 
-	/// <summary>
-	/// The newer name of the plan list answer: the same fields (bRefresh, primeInfo, planlist),
-	/// so a screen may keep it where the older HeroAscension_GetPlanListResultParameter is kept.
-	/// </summary>
-	public class HeroAscension_GetPlanList_Result : HeroAscension_GetPlanListResultParameter
+	public class HeroAscension_GetPlanList_Result
 	{
+		public bool bRefresh = false;
+		public HeroAscensionPlanStatus primeInfo = new HeroAscensionPlanStatus();
+		public List<HeroAcensionPlan> planlist = new List<HeroAcensionPlan>();
 	}
 }

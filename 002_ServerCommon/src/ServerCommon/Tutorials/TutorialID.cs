@@ -95,8 +95,7 @@ namespace ServerCommon.Tutorials
         /// The highest ID here is 67; a new tutorial takes the next number.
         /// </summary>
         RealTimeArenaTutorial = 67,
-        /// <summary>Older names: NONE is None; Tutorial is the defense-team tutorial the arena defense setting screen runs.</summary>
-        NONE = None,
+        /// <summary>The older name of the defense-team tutorial the arena defense setting screen runs.</summary>
         Tutorial = Arena_Defense,
     }
 }
