@@ -50,7 +50,7 @@ namespace ServerCommon
         /// <summary>
         /// Null unless the pick produced an item; pickItemidx stays 0 in that case.
         /// </summary>
-        public ItemArticle addItem = null;
+        public EquipItemContext addItem = null;
 
         /// <summary>
         /// 뽑은 룬 코드

@@ -589,7 +589,7 @@ namespace ServerCommon
 		/// <summary>
 		/// The item put back into the bag slot (idx 0: none), as the equipment screen shows it.
 		/// </summary>
-		public ItemArticle itemslotinfo = new ItemArticle();
+		public EquipItemContext itemslotinfo = new EquipItemContext();
 		/// <summary>
 		/// This has no initializer, so it is null unless filled. The awakening variant below starts
 		/// it as a new EquipItemContext.
@@ -614,7 +614,7 @@ namespace ServerCommon
 		/// <summary>
 		/// The item that came off the hero into the bag (idx 0: none), as the equipment screen shows it.
 		/// </summary>
-		public ItemArticle itemslotinfo = new ItemArticle();
+		public EquipItemContext itemslotinfo = new EquipItemContext();
 		/// <summary>
 		/// This is null unless filled, while postheroinfo and finance always exist.
 		/// </summary>

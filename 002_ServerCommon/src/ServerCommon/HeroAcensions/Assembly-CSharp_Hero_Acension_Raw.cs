@@ -14,6 +14,18 @@ namespace ServerCommon.HeroAcensions
     public int cnt;
     /// <summary>Whether this plan's hero has been called (produced) already.</summary>
     public bool bCalled;
+    /// <summary>The same as heroidx: the hero the plan produces.</summary>
+    public int heroid { get { return heroidx; } set { heroidx = value; } }
+    /// <summary>The plan's class (S, A, B).</summary>
+    public ServerCommon.Enums.HeroAcension_ClassID cls;
+    /// <summary>The materials the plan asks for: each a reward type (hero, rune, item) and its number or grade.</summary>
+    public List<MaterialNode> materials = new List<MaterialNode>();
+
+    public class MaterialNode
+    {
+      public int type;
+      public int idx;
+    }
   }
 
   public class HeroAscension_GetPlanListRequestParameter : ClientProtocolGenenal
