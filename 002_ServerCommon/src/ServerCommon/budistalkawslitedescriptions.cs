@@ -188,6 +188,8 @@ namespace ServerCommon
         public int freeCoolTimeSecs = 0;
         public bool bCanFree;
         public int popupidx;
+        /// <summary>The pick pool the product draws from (1 random equipment, 10 hero by clover, 20 hero by gold).</summary>
+        public int poolkey;
     }
     public class RubyGameShopProductDesc
     {
@@ -243,5 +245,9 @@ namespace ServerCommon
         public int pIdx;
         public string productid;
         public int buycnt;
+        /// <summary>The package product index the shop table's rows name (fixedpackageproduct_idx), its prefab and its market.</summary>
+        public int idx;
+        public string prefab;
+        public string exposeMkt;
     }
 }

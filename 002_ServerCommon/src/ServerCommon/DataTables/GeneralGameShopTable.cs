@@ -282,6 +282,8 @@ namespace ServerCommon.DataTables
 
             public int no;
 
+            public int fixedpackageproduct_idx;     // 고정 패키지 상품 (SpecialCashProductDesc.idx)
+
             public string prefab;   // 프리팹 이미지명
 
             public int spendtype;   // 재화타입 SpendFinanceType
