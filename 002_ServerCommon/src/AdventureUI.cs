@@ -1401,7 +1401,7 @@ public class AdventureUI : MonoBehaviour
                     // the node list must be in slot order.
                     if (nodelist[i].slotidx == 1 + i)
                     {
-                        this.TeamSquad[i].GetComponent<NewIconManage>().SetHero(this.SearchHSIdx(nodelist[i].hsidx), 0f, false, true, valueIsPremiumLine: valueIsPremiumLine);
+                        this.TeamSquad[i].GetComponent<NewIconManage>().SetHero(this.SearchHSIdx(nodelist[i].hsidx), 0f, false, true);
 
                         this.TeamSquad[i].transform.FindChild("back/HeroMonthLine").gameObject.SetActive(false);
                         this.TeamSquad[i].transform.FindChild("back/name").localPosition = this.vecIconName;
@@ -1495,7 +1495,7 @@ public class AdventureUI : MonoBehaviour
             SupportPassiveBuff sup = new SupportPassiveBuff();
             CombatUnitAbilities costumeStat = new CombatUnitAbilities();
             TableManagerCS.instance.HeroTable.GetAbilityEx(leader, skillAbility, skillAbility_Support, tbi, hMod, hStat, grabStat, grabMod,
-                                                            myEetEquip, mySetEquip, costumeStat,
+                                                            mySetEquip, myEetEquip, costumeStat,
                                                             TableManagerCS.instance.EquipItemTable, TableManagerCS.instance.SetItemTable, TableManagerCS.instance.JewelTable,
                                                             this._uiController.GetEnterLobby.runes, myJewelEquip, sup, this._uiController.GetEnterLobby.costumeList);
             if (TableManagerCS.instance.HeroTable.FindHeroBase(leader.idx).skillprimary != 0)
@@ -1577,7 +1577,7 @@ public class AdventureUI : MonoBehaviour
             CombatUnitAbilities LeaderStatBuff = TableManagerCS.instance.HeroTable.GetLeaderStatBySupportsEx(myHeros, this._uiController.GetEnterLobby.monthOfHeroInfo.heroIdList, this._uiController.GetEnterLobby.activatedguildbuffList,
                 TableManagerCS.instance.PlayerStatusTable.levellist.Find(delegate (PlayerLevelDesc row) { return row.uLv == this._uiController.GetEnterLobby.curPlayerLevelInfo.curLv; }).sprtCnt,
                 TableManagerCS.instance.EquipItemTable, TableManagerCS.instance.SetItemTable, TableManagerCS.instance.JewelTable,
-                tbi, this._uiController.GetEnterLobby.monthOfHeroInfo.modInfo, this._uiController.GetEnterLobby.monthOfHeroInfo.cua, this._uiController.GetEnterLobby.runes, this._uiController.GetEnterLobby.costumeList, returnSupportFirst: false);
+                tbi, this._uiController.GetEnterLobby.monthOfHeroInfo.modInfo, this._uiController.GetEnterLobby.monthOfHeroInfo.cua, this._uiController.GetEnterLobby.runes, this._uiController.GetEnterLobby.costumeList);
             this.LeaderBuffText[0].text = "+" + LeaderStatBuff.atkPW;
             this.LeaderBuffText[1].text = "+" + LeaderStatBuff.defPW;
             this.LeaderBuffText[2].text = "+" + LeaderStatBuff.maxHp;
@@ -1593,7 +1593,7 @@ public class AdventureUI : MonoBehaviour
             CombatUnitAbilities LeaderStatBuff_Support = TableManagerCS.instance.HeroTable.GetLeaderStatBySupportsEx(myHeros, this._uiController.GetEnterLobby.monthOfHeroInfo.heroIdList, this._uiController.GetEnterLobby.activatedguildbuffList,
                 TableManagerCS.instance.PlayerStatusTable.levellist.Find(delegate (PlayerLevelDesc row) { return row.uLv == this._uiController.GetEnterLobby.curPlayerLevelInfo.curLv; }).sprtCnt,
                 TableManagerCS.instance.EquipItemTable, TableManagerCS.instance.SetItemTable, TableManagerCS.instance.JewelTable,
-                tbi, this._uiController.GetEnterLobby.monthOfHeroInfo.modInfo, this._uiController.GetEnterLobby.monthOfHeroInfo.cua, this._uiController.GetEnterLobby.runes, this._uiController.GetEnterLobby.costumeList, returnSupportFirst: false);
+                tbi, this._uiController.GetEnterLobby.monthOfHeroInfo.modInfo, this._uiController.GetEnterLobby.monthOfHeroInfo.cua, this._uiController.GetEnterLobby.runes, this._uiController.GetEnterLobby.costumeList);
 
             int nSupportAtkPow = LeaderStatBuff_Support.atkPW;
             int nSupportDefPow = LeaderStatBuff_Support.defPW;

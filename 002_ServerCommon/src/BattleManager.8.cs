@@ -679,7 +679,7 @@ public partial class BattleManager : MonoBehaviour
 
             // Running out of continues is handled before the general error check: the popup
             // refreshes the daily limit count, and the team is not revived.
-            if (NetworkCS.ResultValue == ServerCommon.ErrorCode.NotEnoughLimitForDungeonContinuation)
+            if (NetworkCS.ResultValue == (int)ServerCommon.ErrorCode.NotEnoughLimitForDungeonContinuation)
             {
                 PopupManager.instance.MakePopup(PopupType.OK, TableManagerCS.instance.GetErrorMsg(NetworkCS.ResultValue), () => { ManagerCS.instance.RefreshDailyActiveLimit(SetLimitCount); });
                 return;
@@ -942,12 +942,12 @@ public partial class BattleManager : MonoBehaviour
 
             // This server code and the one below are checked before the general error check, so
             // each shows its own popup and returns to the lobby.
-            if (NetworkCS.ResultValue == ServerCommon.ErrorCode.TowerRaidClose)    // 1001: GuildRaidID가 0일경우 (클리어 또는 대기시간 지나서 안들어감)
+            if (NetworkCS.ResultValue == (int)ServerCommon.ErrorCode.TowerRaidClose)    // 1001: GuildRaidID가 0일경우 (클리어 또는 대기시간 지나서 안들어감)
             {
                 PopupManager.instance.MakePopup(PopupType.OK, SSLocalization.Format("GuildRaidUI", (int)SSLocalization.TranslateKey.OTHER_PLAYER_PLAYING), SelectLobbyBtn);
             }
 
-			else if (NetworkCS.ResultValue == ServerCommon.ErrorCode.CurrentTowerIsInProgress)
+			else if (NetworkCS.ResultValue == (int)ServerCommon.ErrorCode.CurrentTowerIsInProgress)
             {
                 PopupManager.instance.MakePopup(PopupType.OK, SSLocalization.Format("GuildUI", (int)SSLocalization.TranslateKey.REJECT_GUILD_RAID), SelectLobbyBtn);
             }

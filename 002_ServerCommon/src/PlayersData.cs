@@ -103,4 +103,11 @@ public class PlayersData
         RevisionAtk2 = _HeroBase.RevisionAtk2;
         RevisionAtk3 = _HeroBase.RevisionAtk3;
     }
+
+    public void SetRevisionAtk(ServerCommon.DataTables.Pets.PetPrime _PetBase)
+    {
+        RevisionAtk1 = _PetBase.RevisionAtk1;
+        RevisionAtk2 = _PetBase.RevisionAtk2;
+        RevisionAtk3 = _PetBase.RevisionAtk3;
+    }
 }

@@ -59,5 +59,8 @@ namespace ServerCommon.DataTables.Pets
         public int skillsecondary;
         public string voicesnd;
         public int GroupNumber;
+        public int RevisionAtk1;
+        public int RevisionAtk2;
+        public int RevisionAtk3;
     }
 }
