@@ -109,7 +109,7 @@ public class DictionaryUI : MonoBehaviour {
 		if(!bOpenPopup){
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
-				if(TutorialManager.instance.CurrentTutorial != TUTORIAL_TYPE.NONE)
+				if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 					return;
 
 				if(ManagerCS.instance.bGuideQuestEscapePossible() == false)

@@ -1278,7 +1278,7 @@ public IconManage[] GetTeamSquadIconManager()
     /// </summary>
     public void CheckMakeTutorial()
     {
-        Transform[] child = MakePlanGrid.GetChildList();
+        List<Transform> child = MakePlanGrid.GetChildList();
         foreach (Transform group in child)
         {
             for (int i = 0; i < group.childCount; i++)
