@@ -64,7 +64,7 @@ public class EXPPotionUI : BaseUI
 		{
 			// Escape is ignored during a tutorial or a guide step that blocks it, and it first
 			// closes the chat if the chat owns the key.
-			if(TutorialManager.instance.CurrentTutorial != TutorialManager.eTUTORIAL.NONE)
+			if(TutorialManager.instance.CurrentTutorial != ServerCommon.Tutorials.TutorialID.None)
 				return;
 
 			if(ManagerCS.instance.bGuideQuestEscapePossible() == false)
