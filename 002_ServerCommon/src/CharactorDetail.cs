@@ -721,9 +721,9 @@ public class CharactorDetail : MonoBehaviour
 		// These sums only decide the color of each stat: green when above 0, red when below, plain
 		// when exactly 0. They are not the values shown. For example, a month rate of 10 and a
 		// guild attack value of -15 gives -5, so attack is drawn red.
-		int AtkPowerDif = Monthmod.atkPWRate + Monthcua.atkPW + GuildBuffMod.atkPWRate + GuildBuffCUA.atkPW;
-		int DefPowerDif = Monthmod.defPWRate + Monthcua.defPW + GuildBuffMod.defPWRate + GuildBuffCUA.defPW;
-		int MaxHpDif = Monthmod.maxHPRate + Monthcua.maxHp + GuildBuffMod.maxHPRate + GuildBuffCUA.maxHp;
+		float AtkPowerDif = Monthmod.atkPWRate + Monthcua.atkPW + GuildBuffMod.atkPWRate + GuildBuffCUA.atkPW;
+		float DefPowerDif = Monthmod.defPWRate + Monthcua.defPW + GuildBuffMod.defPWRate + GuildBuffCUA.defPW;
+		float MaxHpDif = Monthmod.maxHPRate + Monthcua.maxHp + GuildBuffMod.maxHPRate + GuildBuffCUA.maxHp;
 		int AtkSpeedDif = Monthcua.atkSPD + GuildBuffCUA.atkSPD;
 		int MovSpeedDif = Monthcua.movSPD + GuildBuffCUA.movSPD;
 		int CriChanceDif = Monthcua.criC + GuildBuffCUA.criC;

@@ -1964,7 +1964,7 @@ public IconManage[] GetTeamSquadIconManager()
         TeamBuffInfo _tmpTeamBuffInfo = new TeamBuffInfo();
         // Only a set buff with ApplyType NONE is passed on. Otherwise _tmpTeamBuffInfo stays a
         // fresh, empty buff.
-        if (cCurHeroBuffInfo.ApplyType == BuffApplyType.NONE)
+        if (cCurHeroBuffInfo.ApplyType == Enums.TeamBuffApplyType.ALL)
         {
             TableManagerCS.instance.TeamBuffTable.CopyFrom(_tmpTeamBuffInfo, cCurHeroBuffInfo);
         }
@@ -2063,9 +2063,9 @@ public IconManage[] GetTeamSquadIconManager()
 
         // These sums only decide the colour: positive is green, negative is red, zero is plain.
         // The number shown is complete ability plus the support bonus.
-        int _heroAtk = _monthmodInfo.atkPWRate + _monthcua.atkPW + _guildmod.atkPWRate + _guildcua.atkPW + _tmpTeamBuffInfo.AddAtkPow + _tmpTeamBuffInfo.IncRateAtkPow + cCurGradeBuffInfo.AddAtkPow + cCurGradeBuffInfo.IncRateAtkPow + _leaderHeroAbility.atkPW + _costumeStat.atkRate;
-		int _heroDef = _monthmodInfo.defPWRate + _monthcua.defPW + _guildmod.defPWRate + _guildcua.defPW + _tmpTeamBuffInfo.AddDefPow + _tmpTeamBuffInfo.IncRateDefPow + cCurGradeBuffInfo.AddDefPow + cCurGradeBuffInfo.IncRateDefPow + _leaderHeroAbility.defPW + _costumeStat.defRate;
-		int _heroHp = _monthmodInfo.maxHPRate + _monthcua.maxHp + _guildmod.maxHPRate + _guildcua.maxHp + _tmpTeamBuffInfo.AddMaxLife + _tmpTeamBuffInfo.IncRateMaxHP + cCurGradeBuffInfo.AddMaxLife + cCurGradeBuffInfo.IncRateMaxHP + _leaderHeroAbility.maxHp + _costumeStat.hpRate;
+        float _heroAtk = _monthmodInfo.atkPWRate + _monthcua.atkPW + _guildmod.atkPWRate + _guildcua.atkPW + _tmpTeamBuffInfo.AddAtkPow + _tmpTeamBuffInfo.IncRateAtkPow + cCurGradeBuffInfo.AddAtkPow + cCurGradeBuffInfo.IncRateAtkPow + _leaderHeroAbility.atkPW + _costumeStat.atkRate;
+		float _heroDef = _monthmodInfo.defPWRate + _monthcua.defPW + _guildmod.defPWRate + _guildcua.defPW + _tmpTeamBuffInfo.AddDefPow + _tmpTeamBuffInfo.IncRateDefPow + cCurGradeBuffInfo.AddDefPow + cCurGradeBuffInfo.IncRateDefPow + _leaderHeroAbility.defPW + _costumeStat.defRate;
+		float _heroHp = _monthmodInfo.maxHPRate + _monthcua.maxHp + _guildmod.maxHPRate + _guildcua.maxHp + _tmpTeamBuffInfo.AddMaxLife + _tmpTeamBuffInfo.IncRateMaxHP + cCurGradeBuffInfo.AddMaxLife + cCurGradeBuffInfo.IncRateMaxHP + _leaderHeroAbility.maxHp + _costumeStat.hpRate;
         CombatUnitAbilities _supportabilFixed = TableManagerCS.instance.HeroTable.GetLeaderStatBySupportsEx(
             _listHero,
             _uiController.GetEnterLobby.monthOfHeroInfo.heroIdList,
@@ -2148,7 +2148,7 @@ public IconManage[] GetTeamSquadIconManager()
         }
 
         TeamBuffInfo _tmpTeamBuffInfo = new TeamBuffInfo();
-        if (cCurHeroBuffInfo.ApplyType == BuffApplyType.NONE)
+        if (cCurHeroBuffInfo.ApplyType == Enums.TeamBuffApplyType.ALL)
         {
             TableManagerCS.instance.TeamBuffTable.CopyFrom(_tmpTeamBuffInfo, cCurHeroBuffInfo);
         }
