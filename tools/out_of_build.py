@@ -105,6 +105,8 @@ print('in build: %d of %d; out: %d' % (total - len(out), total, len(out)))
 
 # The README's section, from the same list.
 NOTES = {
+    '002_ServerCommon/src/PvpUI.cs':
+        'the older arena screen: it keeps the old arena\'s `ReadyArenaMatchResultParameter` in `ManagerCS.ArenaData`, which the battle code reads as the world arena\'s `WorldArena_StartResultInfo` (`my_team`, `enemy_team`); no screen opens `PvpUI`',
     '002_ServerCommon/src/ServerCommon/FastBinProtocols/FBP_Flow_EnterLobbyFastResult.cs':
         'calls binary `SerializeToBytes`/`DeserializeFromBytes` on about 40 ServerCommon classes (HeroCompanion, ItemArticle, FinanceParameter ...) that have none; nothing but `PacketType` names it',
 }

@@ -540,6 +540,39 @@ public partial class PopupManager
 		return popup;
 	}
 
+	/// <summary>
+	/// The answer to taking a guild war reward (pType: the season's or the warfare's): its
+	/// "season" or "warfare" part, and "reward" when one was given, "nojoin" when the guild did
+	/// not take part, "noreward" otherwise. OK runs okdlg (the caller refreshes its reward images).
+	/// </summary>
+	public Popup MakeGuildWarRewardPopup(PacketType pType, bool bReward, bool bJoinGuild, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGuildWarReward");
+		if (popup == null)
+			return null;
+
+		ShowChild(popup, "season", pType == PacketType.TakeGuildWarSeasonRewardRequestParameter);
+		ShowChild(popup, "warfare", pType != PacketType.TakeGuildWarSeasonRewardRequestParameter);
+		ShowChild(popup, "reward", bReward);
+		ShowChild(popup, "nojoin", !bReward && !bJoinGuild);
+		ShowChild(popup, "noreward", !bReward && bJoinGuild);
+
+		WirePopupButtons(popup);
+		PlacePopup(popup);
+		popup._PType = PopupType.OK;
+		popup.Btn1Dlg = okdlg;
+		popup.Btn2Dlg = null;
+		PushPopup(popup);
+		return popup;
+	}
+
+	static void ShowChild(Popup popup, string name, bool show)
+	{
+		Transform child = popup.transform.FindChild(name);
+		if (child != null)
+			child.gameObject.SetActive(show);
+	}
+
 	public Popup MakeGuildTowerNoticePopup(GuildConquest.GetGuildNoticeBoardResultParameter res, Guild.GuildMemberGrade guildGrade, int nMyGuildIdx)
 	{
 		Popup popup = CreatePopup("UI/Popup/New_PopupGuildTowerNotice");

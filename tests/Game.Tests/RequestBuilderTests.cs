@@ -23,9 +23,13 @@ namespace Game.Tests
 
         static RequestBuilderTests()
         {
-            Cryption global = new Cryption();
-            Environment.SetEnvironmentVariable("GAME_GLOBAL_KEY", global.KeyBase64String);
-            Environment.SetEnvironmentVariable("GAME_GLOBAL_IV", global.IVBase64String);
+            // One key for the whole run: NetworkCS reads the setting once.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_GLOBAL_KEY")))
+            {
+                Cryption global = new Cryption();
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_KEY", global.KeyBase64String);
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_IV", global.IVBase64String);
+            }
         }
 
         static byte[] ReadExactly(NetworkStream stream, int count)

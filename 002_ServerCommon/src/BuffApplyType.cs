@@ -1,4 +1,0 @@
-public enum BuffApplyType
-{
-    NONE = 0,
-}

@@ -1,4 +1,0 @@
-public enum CurrencyType
-{
-    none = 0,
-}

@@ -1,4 +1,0 @@
-public enum SkinType
-{
-    Normal = 0,
-}

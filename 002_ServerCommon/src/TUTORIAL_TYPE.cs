@@ -1,4 +1,0 @@
-public enum TUTORIAL_TYPE
-{
-    NONE = 0,
-}

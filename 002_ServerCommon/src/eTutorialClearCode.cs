@@ -1,4 +1,0 @@
-public enum eTutorialClearCode
-{
-    INITIAL = 0,
-}

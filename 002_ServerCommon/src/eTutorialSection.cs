@@ -1,4 +1,0 @@
-public enum eTutorialSection
-{
-    NONE = 0,
-}

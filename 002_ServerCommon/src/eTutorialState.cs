@@ -1,4 +1,0 @@
-public enum eTutorialState
-{
-    NONE = 0,
-}

@@ -1,4 +1,0 @@
-public enum eTutorialStep
-{
-    NONE = 0,
-}

@@ -1,4 +1,0 @@
-public enum eTutorialType
-{
-    DONE = 0,
-}
