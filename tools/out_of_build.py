@@ -113,21 +113,25 @@ NOTES = {
 out = sorted(out)
 fixed = sorted(LEFT_OUT)
 rest = [f for f in out if f not in fixed]
-groups = collections.OrderedDict()
-for f in rest:
-    d, n = f.rsplit('/', 1)
-    groups.setdefault(d, []).append(n)
 lines = ['<!-- BEGIN OUT OF BUILD (generated from Assembly-CSharp.csproj) -->', '',
          'Left out for good, because another copy of the same class is built:', '']
 for f in fixed:
     lines.append('- `%s`: %s.' % (f, LEFT_OUT[f]))
-lines += ['', '%d files are not in the build yet: each still uses a class or member that is missing '
-          '(the open issues name them), or a file that is out. By folder:' % len(rest), '']
-for d, names in groups.items():
-    lines.append('- `%s/` (%d): %s' % (d, len(names), ', '.join(names)))
-for f in rest:
-    if f in NOTES:
+noted = [f for f in rest if f in NOTES]
+unnoted = [f for f in rest if f not in NOTES]
+if noted:
+    lines += ['', 'Left out, each for the reason given:', '']
+    for f in noted:
         lines.append('- `%s`: %s.' % (f, NOTES[f]))
+if unnoted:
+    groups = collections.OrderedDict()
+    for f in unnoted:
+        d, n = f.rsplit('/', 1)
+        groups.setdefault(d, []).append(n)
+    lines += ['', '%d files are not in the build yet: each still uses a class or member that is missing '
+              '(the open issues name them), or a file that is out. By folder:' % len(unnoted), '']
+    for d, names in groups.items():
+        lines.append('- `%s/` (%d): %s' % (d, len(names), ', '.join(names)))
 lines += ['', '<!-- END OUT OF BUILD -->']
 p = os.path.join(root, 'README.md')
 r = open(p).read()
