@@ -1,30 +1,69 @@
 using System;
-using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using MyServerLibCP4;
-using SC_LogicLeaderServer;
+using Newtonsoft.Json;
+using ServerCommon;
+using ServerCommon.BossRaid;
+using ServerCommon.Chattings;
 using ServerCommon.RoomContents;
 using ServerCommon.RoomContents.BossRaid;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+    // The chat connection and the boss raid room connection against a listener in the test that
+    // speaks their frames; the connections run on the engine's frame loop as in the program.
     public class RaidChatTests
     {
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(5);
+        static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        class Receiver : INetworkReceiver
+        static RaidChatTests()
         {
-            public readonly BlockingCollection<ASSOCKDESC> Connected = new BlockingCollection<ASSOCKDESC>();
-            public void notifyConnectingResult(int requestID, ASSOCKDESC sockdesc, bool bSuccess, Exception ex)
+            // One global key for the run (NetworkCS reads the setting once), as NetworkTests does.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_GLOBAL_KEY")))
             {
-                if (bSuccess) Connected.Add(sockdesc);
+                Cryption global = new Cryption();
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_KEY", global.KeyBase64String);
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_IV", global.IVBase64String);
             }
-            public void notifyMessage(ASSOCKDESC sockdesc, int length, byte[] data) { }
-            public void notifyReleaseSocket(ASSOCKDESC sockdesc, int errcode) { }
-            public void notifyRegisterSocket(ASSOCKDESC sockdesc, string addressinfo) { }
-            public void writeString(string msg) { }
+        }
+
+        class Host : MonoBehaviour { }
+
+        static void RunFramesUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < Wait)
+            {
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(2);
+            }
+            Assert.True(done());
+        }
+
+        static TcpClient Accept(TcpListener listener)
+        {
+            RunFramesUntil(() => listener.Pending());
+            TcpClient client = listener.AcceptTcpClient();
+            client.ReceiveTimeout = (int)Wait.TotalMilliseconds;
+            return client;
+        }
+
+        // One frame by its leading size (the frame loop runs while the client has yet to send it).
+        static byte[] ReadFrame(TcpClient client)
+        {
+            RunFramesUntil(() => client.Available >= 4);
+            NetworkStream stream = client.GetStream();
+            byte[] frame = new byte[4];
+            ReadFully(stream, frame, 0, 4);
+            int size = BitConverter.ToInt32(frame, 0);
+            Array.Resize(ref frame, size);
+            ReadFully(stream, frame, 4, size - 4);
+            return frame;
         }
 
         static void ReadFully(NetworkStream stream, byte[] buffer, int offset, int count)
@@ -38,97 +77,294 @@ namespace Game.Tests
             }
         }
 
-        // The room message is built and sent as MOConnection.MakeSendPacket does it; the
-        // listener reads the frame by its leading size and reads it back field for field.
-        [Fact]
-        public void UsingItemRoomMessageReadsBackFieldForField()
+        // ---- chat: ChattingConnection.MakeSendPacket's frame and the one DisamField reads ----
+
+        static T ReadChatRequest<T>(TcpClient client, PacketType expected)
+        {
+            byte[] frame = ReadFrame(client);
+            ReadOnlyPacket p = new ReadOnlyPacket(frame, 0, frame.Length);
+            Assert.Equal(frame.Length, p.ReadInt());
+            Assert.Equal((int)expected, p.ReadInt());
+            string key = NetworkCS.GlobalCryption.Decrypt(p.ReadString());
+            string iv = NetworkCS.GlobalCryption.Decrypt(p.ReadString());
+            string json = new Cryption(key, iv).Decrypt(p.ReadString());
+            // The last uint is the sum of every byte before it.
+            uint sum = 0;
+            for (int i = 0; i < frame.Length - 4; ++i) sum += frame[i];
+            Assert.Equal(sum, BitConverter.ToUInt32(frame, frame.Length - 4));
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+
+        static void SendChatAnswer(TcpClient client, PacketType type, int errcode, object body)
+        {
+            Cryption cryption = new Cryption();
+            Packet reply = new Packet();
+            reply.WriteInt(0);
+            reply.WriteInt((int)type);
+            reply.WriteString(NetworkCS.GlobalCryption.Encrypt(cryption.KeyBase64String));
+            reply.WriteString(NetworkCS.GlobalCryption.Encrypt(cryption.IVBase64String));
+            reply.WriteInt(errcode);
+            if (errcode == 0)
+                reply.WriteString(cryption.Encrypt(JsonConvert.SerializeObject(body)));
+            reply.SetInt(reply.PacketLen + 4, 0);
+            uint sum = 0;
+            reply.SumBytes(ref sum);
+            reply.WriteUint(sum);
+            client.GetStream().Write(reply.Buffer, 0, reply.PacketLen);
+        }
+
+        // The chat connection as UIController makes it, logging in as the lobby does.
+        static ChattingConnection StartChat(TcpListener listener, out TcpClient server)
+        {
+            FrameLoop.Reset();
+            NetworkCS.ReceiveChatMessage.Clear();
+            NetworkCS.chatserver_ip = "127.0.0.1";
+            NetworkCS.chatserver_port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            ChattingConnection chat = ChattingConnection.instance;
+            NetworkCS.ChatServer = chat;
+            Assert.True(chat.LogIn("4242", "raider", "ko", 3, 1, 0, false));
+            server = Accept(listener);
+
+            LoginChattingsRequestParameter login = ReadChatRequest<LoginChattingsRequestParameter>(server, PacketType.LoginChattingsRequestParameter);
+            Assert.Equal(4242L, login.pid);
+            Assert.Equal("raider", login.nickname);
+            Assert.Equal("ko", login.langCode);
+            Assert.Equal(3, login.prevArenaGrade);
+            Assert.Equal(1, login.prevArenaGrade_ex);
+            return chat;
+        }
+
+        static TcpListener Listen()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Receiver receiver = new Receiver();
-            ASIOManager manager = new ASIOManager(receiver, "RaidChatTests");
-            Assert.Equal(requesterror.success, manager.connectSocket(1, LLCSocket.GetLLCPrototype().Clone(), "127.0.0.1", port));
-            var accept = listener.AcceptTcpClientAsync();
-            Assert.True(accept.Wait(Wait));
-            TcpClient server = accept.Result;
-            ASSOCKDESC desc;
-            Assert.True(receiver.Connected.TryTake(out desc, Wait));
-            try
-            {
-                UsingItem req = new UsingItem();
-                req.roomNo = 90210L;
-                req.slotno = 2;
-                req.itemidx = 4107;
-
-                Packet sendPacket = new Packet();
-                int addCnt = req.SerializeToBytes(sendPacket.Buffer, sendPacket.Position, sendPacket.PacketLen);
-                Assert.Equal(requesterror.success, desc.theSender.postingSend(desc, addCnt, sendPacket.Buffer));
-
-                server.ReceiveTimeout = (int)Wait.TotalMilliseconds;
-                NetworkStream stream = server.GetStream();
-                byte[] sizeBytes = new byte[4];
-                ReadFully(stream, sizeBytes, 0, 4);
-                int size = BitConverter.ToInt32(sizeBytes, 0);
-                Assert.Equal(addCnt, size);
-                byte[] frame = new byte[size];
-                Array.Copy(sizeBytes, frame, 4);
-                ReadFully(stream, frame, 4, size - 4);
-
-                UsingItem got = new UsingItem();
-                got.DeserializeFromBytes(frame, 0, frame.Length);
-                Assert.Equal(size, got.size);
-                Assert.Equal((int)RCPacketType.UsingItem, got.pn);
-                Assert.Equal(ProtocolHeader.StartPRTVER, got.prtver);
-                Assert.Equal(90210L, got.roomNo);
-                Assert.Equal(2, got.slotno);
-                Assert.Equal(4107, got.itemidx);
-            }
-            finally
-            {
-                desc.theSender.disconnectSocket(desc);
-                server.Close();
-                listener.Stop();
-            }
+            return listener;
         }
 
         [Fact]
-        public void ChatObjectKeepsACopyOfTheMessage()
+        public void ChatLogsInSendsAMessageAndTheRepliesReachChatServerReceiver()
         {
-            ChatMessage msg = new ChatMessage();
-            msg.Type = ChatMessage.ChatType.ChatPet;
-            msg.Name = "sender";
-            msg.Text = "hello";
-            msg.accidx = 77L;
-            msg.contrycode = "KR";
-            msg.channelidx = 3;
-            msg.bGuild = true;
-            msg.HeroIdx = 11;
-            msg.PetIdx = 12;
-            msg.PassiveSkill1 = 13;
-            msg.PassiveSkill2 = 14;
-            msg.ArenaIdx = 15;
-            msg.ArenaExIdx = -1;
-            msg.NotiManIdx = 16L;
+            TcpListener listener = Listen();
+            TcpClient server = null;
+            try
+            {
+                ChattingConnection chat = StartChat(listener, out server);
 
-            ChatMessage copy = new ChatMessage();
-            copy.SetChatMessage(msg);
-            msg.Text = "changed";
+                LoginChattingsResultParameter result = new LoginChattingsResultParameter();
+                result.channelidx = 7;
+                result.channeltype = 2;
+                result.noticeMessage.Add("maintenance at noon");
+                SendChatAnswer(server, PacketType.LoginChattingsResultParameter, 0, result);
+                RunFramesUntil(() => chat.STATE == ChattingConnection.State.Logined);
 
-            Assert.Equal(ChatMessage.ChatType.ChatPet, copy.Type);
-            Assert.Equal("sender", copy.Name);
-            Assert.Equal("hello", copy.Text);
-            Assert.Equal(77L, copy.accidx);
-            Assert.Equal("KR", copy.contrycode);
-            Assert.Equal(3, copy.channelidx);
-            Assert.True(copy.bGuild);
-            Assert.Equal(11, copy.HeroIdx);
-            Assert.Equal(12, copy.PetIdx);
-            Assert.Equal(13, copy.PassiveSkill1);
-            Assert.Equal(14, copy.PassiveSkill2);
-            Assert.Equal(15, copy.ArenaIdx);
-            Assert.Equal(-1, copy.ArenaExIdx);
-            Assert.Equal(16L, copy.NotiManIdx);
+                // ChatServerReceiver.LoginChattingsResult ran: the channel line, the notice, the world.
+                ChatMessage moved = NetworkCS.ReceiveChatMessage.Dequeue();
+                Assert.Equal(ChatMessage.ChatType.ChatSystemChannelMove, moved.Type);
+                Assert.Equal(7, moved.channelidx);
+                Assert.Contains(NetworkCS.ReceiveNoticeMessage, m => m.Type == ChatMessage.ChatType.ChatNotice && m.Text == "maintenance at noon");
+                Assert.Equal(2, NetworkCS.Receiveworldidx);
+
+                Assert.True(chat.SendChatMsg("hello"));
+                SendChatMsgRequestParameter sent = ReadChatRequest<SendChatMsgRequestParameter>(server, PacketType.SendChatMsgRequestParameter);
+                Assert.Equal("hello", sent.chatmsg);
+                Assert.False(sent.bSpam);
+
+                ChatMsgNotificationParameter note = new ChatMsgNotificationParameter();
+                note.sender = "raider";
+                note.chatmsg = "hello";
+                note.accidx = 4242;
+                note.countrycode = "KR";
+                note.channelidx = 7;
+                SendChatAnswer(server, PacketType.ChatMsgNotificationParameter, 0, note);
+                RunFramesUntil(() => NetworkCS.ReceiveChatMessage.Count > 0);
+
+                ChatMessage got = NetworkCS.ReceiveChatMessage.Dequeue();
+                Assert.Equal(ChatMessage.ChatType.ChatNormal, got.Type);
+                Assert.Equal("raider", got.Name);
+                Assert.Equal("hello", got.Text);
+                Assert.Equal(4242L, got.accidx);
+                Assert.Equal("KR", got.contrycode);
+                Assert.Equal(7, got.channelidx);
+                Assert.Equal("[FF111A]raider[-] : hello", NetworkCS.ReceiveRecentMessage);
+                Assert.False(NetworkCS.bRecentGuild);
+            }
+            finally
+            {
+                if (server != null) server.Close();
+                listener.Stop();
+                FrameLoop.Reset();
+            }
+        }
+
+        // A refused login shows the system line and leaves the connection unable to send; a long
+        // message said twice goes out marked as spam.
+        [Fact]
+        public void ChatLoginErrorAndRepeatedLongMessage()
+        {
+            TcpListener listener = Listen();
+            TcpClient server = null;
+            try
+            {
+                ChattingConnection chat = StartChat(listener, out server);
+                SendChatAnswer(server, PacketType.LoginChattingsResultParameter, 10001, null);
+                RunFramesUntil(() => NetworkCS.ReceiveChatMessage.Count > 0);
+
+                ChatMessage line = NetworkCS.ReceiveChatMessage.Dequeue();
+                Assert.Equal(ChatMessage.ChatType.ChatSystem, line.Type);
+                Assert.Equal(SSLocalization.Format("chat", 20), line.Text);
+                Assert.Equal(ChattingConnection.State.WaitLogined, chat.STATE);
+                Assert.False(chat.SendChatMsg("hello"));
+                server.Close();
+                server = null;
+                RunFramesUntil(() => chat.STATE == ChattingConnection.State.Disconnected);
+
+                // The lobby's retry (LoginFail) connects again; this time the login is accepted.
+                Assert.True(chat.LogIn("4242", "raider", "ko", 3, 1, 0, true));
+                server = Accept(listener);
+                ReadChatRequest<LoginChattingsRequestParameter>(server, PacketType.LoginChattingsRequestParameter);
+                SendChatAnswer(server, PacketType.LoginChattingsResultParameter, 0, new LoginChattingsResultParameter());
+                RunFramesUntil(() => chat.STATE == ChattingConnection.State.Logined);
+
+                string longText = new string('a', GameConstraints.SpamTextLength);
+                Assert.True(chat.SendChatMsg(longText));
+                Assert.False(ReadChatRequest<SendChatMsgRequestParameter>(server, PacketType.SendChatMsgRequestParameter).bSpam);
+                Assert.True(chat.SendChatMsg(longText));
+                Assert.True(ReadChatRequest<SendChatMsgRequestParameter>(server, PacketType.SendChatMsgRequestParameter).bSpam);
+            }
+            finally
+            {
+                if (server != null) server.Close();
+                listener.Stop();
+                FrameLoop.Reset();
+            }
+        }
+
+        // ---- boss raid room: MOConnection's binary room messages ----
+
+        static void SendRoomAnswer(TcpClient client, ServerCommon.RoomContents.ResponseHeader answer)
+        {
+            byte[] buffer = new byte[4096];
+            int size = answer.SerializeToBytes(buffer, 0, buffer.Length);
+            client.GetStream().Write(buffer, 0, size);
+        }
+
+        // The room connection as BossRaidReady starts it: ConnectMOServer with the party's room.
+        static TcpClient ConnectRoom(TcpListener listener, BossRaidRoomDesc desc, Action ok, Action error)
+        {
+            FrameLoop.Reset();
+            MOConnection.InitMoConnectionData();
+            MOConnection.MoConnectionResultValue = 0;
+            NetworkCS.UserAccount.ctoken = "room-token";
+            desc.roomServerIp = "127.0.0.1";
+            desc.roomServerPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Host host = new GameObject("BossRaidReady").AddComponent<Host>();
+            host.StartCoroutine(MOConnection.instance.ConnectMOServer(desc, delegate () { ok(); }, delegate () { error(); }));
+            TcpClient server = Accept(listener);
+
+            byte[] frame = ReadFrame(server);
+            EnterRoomRequest enter = new EnterRoomRequest();
+            enter.DeserializeFromBytes(frame, 0, frame.Length);
+            Assert.Equal(frame.Length, enter.size);
+            Assert.Equal((int)RCPacketType.EnterRoomRequest, enter.pn);
+            Assert.Equal(1, enter.prtver);
+            Assert.Equal(desc.roomidx, enter.roomNo);
+            Assert.Equal("room-token", enter.ctoken);
+            Assert.Equal("1", enter.ticket);
+            Assert.Equal(JsonConvert.SerializeObject(ManagerCS.instance.GetPlayerRaidCampSettingData()), enter.gameDatasJSON);
+            return server;
+        }
+
+        [Fact]
+        public void RoomIsEnteredAndARoomChatMessageReadsBackFieldForField()
+        {
+            TcpListener listener = Listen();
+            TcpClient server = null;
+            try
+            {
+                bool ok = false, error = false;
+                BossRaidRoomDesc desc = new BossRaidRoomDesc();
+                desc.roomidx = 90210L;
+                server = ConnectRoom(listener, desc, () => ok = true, () => error = true);
+
+                EnterRoomResponse entered = new EnterRoomResponse();
+                entered.prtver = ServerCommon.RoomContents.ProtocolHeader.StartPRTVER;
+                entered.roomNo = 90210L;
+                entered.memberNo = 2;
+                entered.bMaster = true;
+                SendRoomAnswer(server, entered);
+                RunFramesUntil(() => ok);
+
+                Assert.False(error);
+                Assert.Equal(MOConnection.State.Logined, MOConnection.instance.STATE);
+                Assert.Equal(2, NetworkCS.MOStorage.Values.EnterRoomResponse.memberNo);
+                Assert.True(NetworkCS.MOStorage.Values.EnterRoomResponse.bMaster);
+                Assert.Same(desc, ManagerCS.instance.GetBossRaidRoom().RoomDesc);
+
+                MOConnection.instance.ChatSpeakingRequest(4242L, "raider", "pull the boss");
+                byte[] frame = ReadFrame(server);
+                ChatSpeaking said = new ChatSpeaking();
+                said.DeserializeFromBytes(frame, 0, frame.Length);
+                Assert.Equal(frame.Length, said.size);
+                Assert.Equal((int)RCPacketType.ChatSpeaking, said.pn);
+                Assert.Equal(ServerCommon.RoomContents.ProtocolHeader.StartPRTVER, said.prtver);
+                Assert.Equal(90210L, said.roomNo);
+                Assert.Equal(4242L, said.pid);
+                Assert.Equal("raider", said.nickname);
+                Assert.Equal("pull the boss", said.msg);
+
+                // Another member's line comes back into the room chat queue.
+                ChatSpeaking other = new ChatSpeaking();
+                other.roomNo = 90210L;
+                other.pid = 7L;
+                other.nickname = "healer";
+                other.msg = "ready";
+                byte[] buffer = new byte[1024];
+                int size = other.SerializeToBytes(buffer, 0, buffer.Length);
+                server.GetStream().Write(buffer, 0, size);
+                RunFramesUntil(() => NetworkCS.MOStorage.CheatingBuf.Count > 0);
+                ChatSpeaking heard = NetworkCS.MOStorage.CheatingBuf.Dequeue();
+                Assert.Equal(7L, heard.pid);
+                Assert.Equal("healer", heard.nickname);
+                Assert.Equal("ready", heard.msg);
+            }
+            finally
+            {
+                if (server != null) server.Close();
+                listener.Stop();
+                FrameLoop.Reset();
+            }
+        }
+
+        // A room answer below the request protocol version is an error: its code fails the
+        // entry, the error callback runs and the connection is torn down.
+        [Fact]
+        public void RoomErrorAnswerFailsTheEntry()
+        {
+            TcpListener listener = Listen();
+            TcpClient server = null;
+            try
+            {
+                bool ok = false, error = false;
+                BossRaidRoomDesc desc = new BossRaidRoomDesc();
+                desc.roomidx = 31L;
+                server = ConnectRoom(listener, desc, () => ok = true, () => error = true);
+
+                EnterRoomResponse refused = new EnterRoomResponse();
+                refused.errcode = 10099;
+                SendRoomAnswer(server, refused);
+                RunFramesUntil(() => error);
+
+                Assert.False(ok);
+                Assert.Null(NetworkCS.MOStorage.Values.EnterRoomResponse);
+                Assert.NotSame(desc, ManagerCS.instance.GetBossRaidRoom().RoomDesc);
+                RunFramesUntil(() => GameObject.Find("MOConnection") == null);
+            }
+            finally
+            {
+                if (server != null) server.Close();
+                listener.Stop();
+                FrameLoop.Reset();
+            }
         }
     }
 }
