@@ -1133,9 +1133,6 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 				if ( theSockdesc.theSender.postingSend( theSockdesc, theSendPacket.PacketLen, theSendPacket.Buffer ) != 0 ) {
 					Debug.Log (string.Format("[Chattings] try send login fail"));
 					state = State.Disconnected;
-					// The receiver methods return IEnumerator. Calling one without iterating it,
-					// as this does, does not run its body; a caller has to start it as a
-					// coroutine.
 					theReceiver.notifyDisconnected();
 					return;
 				}
