@@ -23,15 +23,12 @@ public partial class PopupManager
 	/// </summary>
 	void StackPopup(Popup popup, PopupType type, delegatePopupMessage okdlg, delegatePopupMessage clrdlg)
 	{
-		popup.transform.position = new Vector3(popup.transform.position.x, popup.transform.position.y, (CurrentPops.Count + 1) * -5f);
+		PlacePopup(popup);
 		popup._PType = type;
 		popup.Btn1Dlg = okdlg;
 		popup.Btn2Dlg = clrdlg;
 		popup.MakeTime = Time.time;
-
-		RemoveSmallPops();
-		CurrentPops.Add(popup);
-		SortCamera();
+		PushPopup(popup);
 	}
 
 	/// <summary>

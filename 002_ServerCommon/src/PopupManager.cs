@@ -88,7 +88,7 @@ public partial class PopupManager : MonoBehaviour
 		bool small = IsSmallPop(type);
 		bool oneButton = IsOneButton(type);
 
-		popup.transform.position = new Vector3(popup.transform.position.x, popup.transform.position.y, (CurrentPops.Count + 1) * -5f);
+		PlacePopup(popup);
 		popup._PType = type;
 		popup.Btn1Dlg = okdlg;
 		popup.Btn2Dlg = clrdlg;
@@ -126,9 +126,7 @@ public partial class PopupManager : MonoBehaviour
 		}
 
 		// A new small popup replaces the open one; a message popup closes the small ones.
-		RemoveSmallPops();
-		CurrentPops.Add(popup);
-		SortCamera();
+		PushPopup(popup);
 
 		return popup;
 	}
