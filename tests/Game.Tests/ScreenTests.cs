@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json;
+using ServerCommon;
+using ServerCommon.DataTables;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The lobby's screen router (UIController.ChangeUI) and the hero power-up screen's cost, run
+    // through the program's own code: screens come from the resource cache Resmanager.Load asks
+    // first, tables are read from JSON as TableManagerCS reads them.
+    public class ScreenTests
+    {
+        // A screen prefab the way Resmanager.Load finds one: in NetworkStorageCS's preloaded
+        // resources. It sits under an inactive holder, as an asset outside the scene would.
+        static GameObject PutPrefab(string path, Action<GameObject> build)
+        {
+            GameObject holder = new GameObject("prefabs");
+            holder.SetActive(false);
+            GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            prefab.transform.parent = holder.transform;
+            build(prefab);
+            FieldInfo field = typeof(NetworkStorageCS).GetField("preLoadStorage", BindingFlags.NonPublic | BindingFlags.Static);
+            ((Dictionary<string, UnityEngine.Object>)field.GetValue(null))[path] = prefab;
+            return prefab;
+        }
+
+        // The lobby scene's parts ChangeUI uses: "UIStorage", and "UIObject" with its TopUI child.
+        static UIController MakeLobby(EnterLobbyContext lobby)
+        {
+            FrameLoop.Reset();
+            NetworkStorageCS.RemoveAllPreLoad();
+            // Title leaves every bundle loaded; these hold no assets (no sound, no art).
+            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+            new GameObject("UIStorage").AddComponent<UIStorage>();
+            GameObject ui = new GameObject("UIObject");
+            GameObject top = new GameObject("TopUI");
+            top.transform.parent = ui.transform;
+            top.AddComponent<UIFinaceController>();
+            UIController controller = ui.AddComponent<UIController>();
+            controller.TopUIObject = new GameObject("TopUIObject");
+            controller.GetEnterLobby = lobby;
+            controller.State = UIState.MainLobby;
+            Assert.Empty(FrameLoop.Exceptions);
+            return controller;
+        }
+
+        static HeroCompanion Hero(long manidx, int idx, int entStep, int entExp, int c_state = 0)
+        {
+            HeroCompanion hero = new HeroCompanion();
+            hero.manidx = manidx;
+            hero.idx = idx;
+            hero.entStep = entStep;
+            hero.entExp = entExp;
+            hero.c_state = c_state;
+            return hero;
+        }
+
+        [Fact]
+        public void ChangeUIOpensTheScreenFromItsPrefabAndLeavesTheLobbyOnTheBackHistory()
+        {
+            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            GameObject prefab = PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+
+            controller.ChangeUI(UIState.PostBox);
+
+            Assert.Equal(UIState.PostBox, controller.State);
+            Assert.Equal(UIState.MainLobby, controller.LastState);
+            Assert.Equal(UIState.MainLobby, controller.PreState.Peek());
+            GameObject screen = controller.CurStateObject;
+            Assert.NotNull(screen);
+            Assert.NotSame(prefab, screen);
+            Assert.Equal("New_PostBox(Clone)", screen.name);
+            Assert.True(screen.activeInHierarchy);
+            Assert.NotNull(screen.GetComponent<PostBoxUI>());
+            // The post box has no money bar of its own: the lobby's TopUI one serves it.
+            Assert.Same(controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>(), controller._FinaceObject);
+            Assert.Equal(new Vector3(0f, -32f, 0f), controller.TopUIObject.transform.localPosition);
+        }
+
+        [Fact]
+        public void ChangeUIClearsScreenMarksPassesTheStackHidesTheTopBarAndCallsBackOnce()
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.heroes.Add(Hero(1, 1001, 0, 0, 8));
+            lobby.heroes.Add(Hero(2, 1002, 0, 0, 5));
+            UIController controller = MakeLobby(lobby);
+            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            PutPrefab("UI/Lobby/New_GuildWarMap", p => { });
+            controller.ChangeUI(UIState.PostBox);
+            int called = 0;
+            controller.changedlg = () => called++;
+
+            controller.ChangeUI(UIState.GuildWarLobby, null, true);
+
+            // 8 marks a hero picked on the last screen; 5 is no such mark and stays.
+            Assert.Equal(0, lobby.heroes[0].c_state);
+            Assert.Equal(5, lobby.heroes[1].c_state);
+            Assert.Equal(UIState.GuildWarLobby, controller.State);
+            Assert.Equal(UIState.PostBox, controller.LastState);
+            Assert.Equal(new[] { UIState.MainLobby }, controller.PreState.ToArray());
+            Assert.Equal(new Vector3(10000f, 0f, 0f), controller.TopUIObject.transform.localPosition);
+            Assert.Equal(1, called);
+            Assert.Null(controller.changedlg);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        // The power-up screen's cost: the table's gold per card at the hero's next step, times the
+        // cards in the slots, less the running discount; and the step the cards' exp would reach.
+        static NewPowerUPUI PowerUpScreen(UIController controller, HeroCompanion target, int cards)
+        {
+            string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "screens", "DataTable_Hero.xlsx.json"));
+            typeof(TableManagerCS).GetField("_HeroTable", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(TableManagerCS.instance, JsonConvert.DeserializeObject<HeroTable>(json));
+            controller.GetHeroList.heroes.Add(target);
+
+            NewPowerUPUI screen = new GameObject("New_PowerUP").AddComponent<NewPowerUPUI>();
+            screen.companionData = target;
+            screen.MoneyLabel = new GameObject("Money").AddComponent<UILabel>();
+            screen.PowerExpLabel = new GameObject("Exp").AddComponent<UILabel>();
+            screen.PowerLevelLabel = new GameObject("Level").AddComponent<UILabel>();
+            screen.ExpectLabel = new GameObject("Expect").AddComponent<UILabel>();
+            screen.ExpectArrow = new GameObject("ExpectArrow");
+            screen.ExpBar = new GameObject("ExpBar").AddComponent<UISlider>();
+            screen.PowerUPIcons = new List<GameObject>();
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject slot = new GameObject((i + 1).ToString());
+                NewIconManage icon = slot.AddComponent<NewIconManage>();
+                slot.SetActive(i < cards);
+                if (i < cards)
+                {
+                    HeroCompanion card = Hero(100 + i, 1002, 0, 0);
+                    controller.GetHeroList.heroes.Add(card);
+                    icon.heroManidx = card.manidx;
+                }
+                screen.PowerUPIcons.Add(slot);
+            }
+            return screen;
+        }
+
+        [Fact]
+        public void PowerUpCostIsTheNextStepsGoldPerCardTimesTheCardsLessTheDiscount()
+        {
+            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 1, 10), 3);
+            ManagerCS.instance.CurDiscountContent = null;
+
+            screen.CalcExp();
+
+            // Step 1 going to 2 costs 500 a card; three cards of (40 * 100 / 100) exp bring
+            // 10 + 120 = 130: step 2 (100) with 30 over, against 150 for step 3.
+            Assert.Equal("1500", screen.MoneyLabel.text);
+            Assert.True(screen.ExpectLabel.gameObject.activeSelf);
+            Assert.Equal("30/150", screen.PowerExpLabel.text);
+
+            DiscountContent discount = new DiscountContent();
+            discount.discountrate = 20;
+            ManagerCS.instance.CurDiscountContent = discount;
+            screen.CalcExp();
+            Assert.Equal("1200", screen.MoneyLabel.text);
+        }
+
+        [Fact]
+        public void PowerUpOfAHeroAtItsLastStepCostsNothingAndShowsTheMaxMark()
+        {
+            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 3, 0), 1);
+            ManagerCS.instance.CurDiscountContent = null;
+
+            screen.CalcExp();
+
+            // Three NORMAL steps in the table: no fourth to buy (the SUPER row does not count).
+            Assert.Equal("0", screen.MoneyLabel.text);
+            Assert.False(screen.ExpectLabel.gameObject.activeSelf);
+            Assert.Equal(SSLocalization.Format("heroInfo", 4), screen.PowerExpLabel.text);
+            Assert.Equal(1f, screen.ExpBar.value);
+        }
+    }
+}
