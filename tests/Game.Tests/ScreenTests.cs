@@ -42,6 +42,7 @@ namespace Game.Tests
             GameObject ui = new GameObject("UIObject");
             GameObject top = new GameObject("TopUI");
             top.transform.parent = ui.transform;
+            top.AddComponent<UIAnchor>();
             top.AddComponent<UIFinaceController>();
             UIController controller = ui.AddComponent<UIController>();
             controller.TopUIObject = new GameObject("TopUIObject");
@@ -108,6 +109,42 @@ namespace Game.Tests
             Assert.Equal(new Vector3(10000f, 0f, 0f), controller.TopUIObject.transform.localPosition);
             Assert.Equal(1, called);
             Assert.Null(controller.changedlg);
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
+        [Fact]
+        public void LeavingAScreenDestroysItButOnlyHidesTheStoredTeamPanel()
+        {
+            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            // The lobby has entered already (its Start sent the lobby request); frames run its coroutines.
+            controller.enabled = false;
+            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            PutPrefab("UI/Lobby/New_EquipEX", p => { });
+            PutPrefab("UI/Lobby/New_TeamManagement", p => p.AddComponent<NewTeamManagement>());
+            controller.ChangeUI(UIState.PostBox);
+            GameObject postBox = controller.CurStateObject;
+
+            controller.ChangeUI(UIState.EquipEX, new List<object> { 7, 70L });
+            FrameLoop.RunFrame();
+            Assert.True(postBox == null);
+            Assert.Equal(7, controller.CurrentSelectIdx);
+            Assert.Equal(70L, controller.CurrentSelectUIdx);
+
+            // The team panel is made once under UIStorage and kept; ChangeUI(TeamManagement) shows it.
+            GameObject panel = controller.UIStorageObject.TeamManagement;
+            Assert.Same(controller.UIStorageObject.transform, panel.transform.parent);
+            Assert.False(panel.activeSelf);
+            panel.SetActive(true);
+            controller.CurStateObject = panel;
+            controller.State = UIState.TeamManagement;
+
+            controller.ChangeUI(UIState.PostBox);
+            FrameLoop.RunFrames(3);
+
+            Assert.True(panel != null);
+            Assert.False(panel.activeSelf);
+            Assert.Same(panel, controller.UIStorageObject.TeamManagement);
+            Assert.Equal("New_PostBox(Clone)", controller.CurStateObject.name);
             Assert.Empty(FrameLoop.Exceptions);
         }
 
