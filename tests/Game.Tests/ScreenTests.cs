@@ -148,6 +148,36 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
+        [Fact]
+        public void BackWaitsForTheSwitchToSettleThenReturnsWithoutPushing()
+        {
+            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            controller.enabled = false;
+            UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+            topBar.BackBtnObj = new GameObject("BackBtn");
+            topBar.BackBtnObj.AddComponent<UIButton>();
+            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            PutPrefab("UI/Lobby/New_EquipEX", p => { });
+            PutPrefab("UI/Lobby/New_CharacterDetailRenewal", p => { });
+            PutPrefab("UI/Lobby/PetDetailRenewal", p => { });
+            controller.ChangeUI(UIState.PostBox);
+            controller.ChangeUI(UIState.EquipEX, new List<object> { 7, 70L });
+
+            controller.PopUI();
+            Assert.Equal(UIState.EquipEX, controller.State);
+
+            FrameLoop.RunFrames(2);
+            controller.PopUI();
+
+            Assert.Equal(UIState.PostBox, controller.State);
+            Assert.Equal(UIState.EquipEX, controller.LastState);
+            Assert.Equal(new[] { UIState.MainLobby }, controller.PreState.ToArray());
+            Assert.Equal("New_PostBox(Clone)", controller.CurStateObject.name);
+            controller.ChangeUI(UIState.EquipEX);
+            Assert.Equal(new[] { UIState.PostBox, UIState.MainLobby }, controller.PreState.ToArray());
+            Assert.Empty(FrameLoop.Exceptions);
+        }
+
         // The power-up screen's cost: the table's gold per card at the hero's next step, times the
         // cards in the slots, less the running discount; and the step the cards' exp would reach.
         static NewPowerUPUI PowerUpScreen(UIController controller, HeroCompanion target, int cards)
