@@ -87,8 +87,8 @@ public partial class Popup : MonoBehaviour
 	public string[] RuneExOptb2 = new string[4];
 	public int[] RuneExOptv2 = new int[4];
 	public bool RuneExMatch;
-	// The prefab's anchors of the seven tooltip arrows (left, right, bottom, top); made in Awake.
-	int[,] ArrowPos;
+	// The prefab's anchors of the seven tooltip arrows (left, right, bottom, top).
+	int[,] ArrowPos = new int[7, 4];
 
 	bool bUpdateItemLock;
 	Equip_LockSwitchResultParameter Equip_LockSwitchResultData;
@@ -133,7 +133,6 @@ public partial class Popup : MonoBehaviour
 	void Awake()
 	{
 		MakeTime = Time.time;
-		ArrowPos = new int[7, 4];
 	}
 
 	void Update()

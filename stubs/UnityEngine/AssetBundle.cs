@@ -1,12 +1,26 @@
-// Stand-in for the engine's UnityEngine.AssetBundle: no bundle can be read here, so a bundle holds no assets.
+// Stand-in for the engine's UnityEngine.AssetBundle: a bundle is a folder (a file:// WWW of a folder gives one); Load finds a file of that name in it as a TextAsset; any other asset is null.
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        public Object Load(string name) { return null; }
-        public Object Load(string name, Type type) { return null; }
+        readonly string m_Folder;
+
+        public AssetBundle() { }
+        internal AssetBundle(string folder) { m_Folder = folder; name = Path.GetFileName(folder); }
+
+        public Object Load(string name) { return Load(name, typeof(Object)); }
+        public Object Load(string name, Type type)
+        {
+            if (m_Folder == null || name == null || !type.IsAssignableFrom(typeof(TextAsset))) return null;
+            // the asset's name is the file's name, or the file's name without its last extension
+            foreach (string f in Directory.GetFiles(m_Folder))
+                if (Path.GetFileName(f) == name || Path.GetFileNameWithoutExtension(f) == name)
+                    return new TextAsset(File.ReadAllBytes(f)) { name = name };
+            return null;
+        }
         public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
 
         // the callers hold bundles where older code held the WWW that downloaded them, and read the bundle through it

@@ -124,7 +124,7 @@ namespace UnityEngine
                         Object nv;
                         if (map.TryGetValue((Object)v, out nv)) f.SetValue(o, nv);
                     }
-                    else if (v is IList && (f.FieldType.IsArray || IsList(f.FieldType)))
+                    else if (v is IList && ((f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1) || IsList(f.FieldType)))
                     {
                         IList list = (IList)v;
                         for (int i = 0; i < list.Count; i++)

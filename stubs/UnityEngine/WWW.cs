@@ -1,4 +1,4 @@
-// Stand-in for the engine's UnityEngine.WWW: file:// addresses are read from disk; every other address fails (no network download here).
+// Stand-in for the engine's UnityEngine.WWW: file:// addresses are read from disk (a folder is an asset bundle); every other address fails (no network download here).
 using System;
 using System.IO;
 using System.Text;
@@ -16,6 +16,7 @@ namespace UnityEngine
             {
                 string path = Uri.UnescapeDataString(url.Substring("file://".Length));
                 if (File.Exists(path)) m_Bytes = File.ReadAllBytes(path);
+                else if (Directory.Exists(path)) m_Bundle = new AssetBundle(path);
                 else error = "Couldn't open file " + path;
             }
             else error = "Cannot connect to destination host";
@@ -39,7 +40,7 @@ namespace UnityEngine
         }
 
         public int bytesDownloaded { get { return m_Bytes == null ? 0 : m_Bytes.Length; } }
-        // no bundle can be read from a download here; a WWW made from a loaded bundle gives that bundle
+        // a file:// folder gives its bundle; a WWW made from a loaded bundle gives that bundle
         AssetBundle m_Bundle;
         public AssetBundle assetBundle { get { return m_Bundle; } }
 
