@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -102,13 +103,25 @@ namespace Game.Tests
             }
         }
 
-        // With no localization file loaded (before Title hands over its bundle), Get and Format give back the key.
+        // Title hands its localization bundle (a folder here) to SSLocalization: Format fills the sheet's row, quoted
+        // text keeps its comma; an index the sheet lacks, a missing sheet, and no bundle at all give back the key.
         [Fact]
-        public void LocalizationWithoutFileGivesBackTheKey()
+        public void LocalizationFillsTheSheetsRowAndGivesBackTheKeyWithoutIt()
         {
-            SSLocalization.SetAssetLocalizeFile(null);
-
-            Assert.Equal("17", SSLocalization.Get("title", 17));
+            WWW bundle = new WWW("file://" + Path.Combine(System.AppContext.BaseDirectory, "Data", "localize"));
+            SSLocalization.SetAssetLocalizeFile(bundle.assetBundle);
+            try
+            {
+                Assert.Equal("Guild rank: 3", SSLocalization.Format("GuildPvp", 45, 3));
+                Assert.Equal("My rank: 1, 2", SSLocalization.Format("GuildPvp", 96, 1, 2));
+                Assert.Equal("Points", SSLocalization.Get("GuildPvp", 73));
+                Assert.Equal("99", SSLocalization.Get("GuildPvp", 99));
+                Assert.Equal("17", SSLocalization.Get("title", 17));
+            }
+            finally
+            {
+                SSLocalization.SetAssetLocalizeFile(null);
+            }
             Assert.Equal("43", SSLocalization.Format("Arena", 43, "100 Gold"));
         }
 
