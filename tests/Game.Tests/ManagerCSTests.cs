@@ -63,5 +63,35 @@ namespace Game.Tests
                 FrameLoop.Reset();
             }
         }
+
+        // A reward line on a screen: the hero's name from the hero table (as the JSON loader reads it)
+        // and the count; currencies count v1, heroes and items v2 (at least 1); a random pick shows no count.
+        [Fact]
+        public void GetRewardExplainNamesTheRewardFromTheTablesWithItsCount()
+        {
+            FrameLoop.Reset();
+            string country = ServerCommonProperties.country;
+            try
+            {
+                ServerCommonProperties.country = "US";
+                LoadedTables.Make().LoadHeroTable();
+                ManagerCS manager = ManagerCS.instance;
+
+                Assert.Equal("Aria x1", manager.GetRewardExplain(RewardType.Hero, 1001, 0));
+                Assert.Equal("Rok x3", manager.GetRewardExplain(new RewardValueDesc { type = RewardType.Hero, v1 = 1002, v2 = 3 }));
+                Assert.Equal("Aria", manager.GetRewardExplain(RewardType.Hero, 1001, 2, 0, true));
+                Assert.Equal("Gold x500", manager.GetRewardExplain(RewardType.Gold, 500, 0));
+                Assert.Equal("Hero x1", manager.GetRewardExplain(RewardType.Hero, 9999, 1));
+                Assert.Equal(string.Empty, manager.GetRewardExplain(null));
+
+                ServerCommonProperties.country = "KR";
+                Assert.Equal("아리아 x1", manager.GetRewardExplain(RewardType.Hero, 1001, 1));
+            }
+            finally
+            {
+                ServerCommonProperties.country = country;
+                FrameLoop.Reset();
+            }
+        }
     }
 }

@@ -38,3 +38,26 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    // TableManagerCS as the program finds it (TableManagerCS.instance takes the one in the scene), holding
+    // the tables its JSON loader would read from bundle slot 88: the same call on the same file text.
+    // (The engine stand-in's AssetBundle holds no files, so slot 88 cannot be fed here yet.)
+    public class LoadedTables : TableManagerCS
+    {
+        static T Read<T>(string asset)
+        {
+            string file = Path.Combine(System.AppContext.BaseDirectory, "Data", "manager", asset + ".json");
+            return JsonConvert.DeserializeObject<T>(File.ReadAllText(file));
+        }
+
+        public static LoadedTables Make()
+        {
+            return new UnityEngine.GameObject("TableManager").AddComponent<LoadedTables>();
+        }
+
+        public void LoadHeroTable() { _HeroTable = Read<HeroTable>("DataTable_Hero.xlsx"); }
+        public void LoadSkillThirdTable() { _SkillThirdTable = Read<SkillThirdTable>("DataTable_SkillThird.xlsx"); }
+    }
+}
