@@ -36,6 +36,33 @@ namespace Game.Tests
                 ServerCommonProperties.country = country;
             }
         }
+        // Title's balance table (DataTable_Constraints, read as JSON) sets GameConstraints by name, from both
+        // its lists: numbers parsed, texts as written; an unknown name or an unreadable number changes nothing.
+        [Fact]
+        public void ConstraintsTableSetsTheGameConstraintsByName()
+        {
+            int maxLv = GameConstraints.LimitHeroMaxLv, gpgs = GameConstraints.bUseGPGS, luck = GameConstraints.Shop_PickHeroByGemLuckCnt;
+            string bg = GameConstraints.DayBGName;
+            try
+            {
+                GameConstraints.bUseGPGS = 1;
+                string json = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Data", "manager", "DataTable_Constraints.xlsx.json"));
+                GameConstraints.GameConstraintsLoader loader = JsonConvert.DeserializeObject<GameConstraints.GameConstraintsLoader>(json);
+                loader.MappingToGameConstraints();
+
+                Assert.Equal(60, GameConstraints.LimitHeroMaxLv);
+                Assert.Equal("winter_morning", GameConstraints.DayBGName);
+                Assert.Equal(1, GameConstraints.bUseGPGS);
+                Assert.Equal(7, GameConstraints.Shop_PickHeroByGemLuckCnt);
+            }
+            finally
+            {
+                GameConstraints.LimitHeroMaxLv = maxLv;
+                GameConstraints.bUseGPGS = gpgs;
+                GameConstraints.Shop_PickHeroByGemLuckCnt = luck;
+                GameConstraints.DayBGName = bg;
+            }
+        }
     }
 }
 
