@@ -1,3 +1,5 @@
+using System;
+using ServerCommon;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +30,53 @@ namespace Game.Tests
             {
                 FrameLoop.Reset();
             }
+        }
+
+        // A screen asks for the discount of its action (SetDiscountEventInfo): the running festival's content of
+        // that category and protocol, none once the festival is over; when the server answers that the client's
+        // discount is out of date (IsDiscountEventSync), its festival replaces the client's and the screen redoes.
+        [Fact]
+        public void DiscountOfAnActionComesFromTheRunningFestivalAndTheServersReplacesIt()
+        {
+            FrameLoop.Reset();
+            try
+            {
+                ManagerCS manager = ManagerCS.instance;
+                DateTime now = DateTime.Now;
+                manager.DiscountFestivalList.Add(Festival(1, now.AddDays(-3), now.AddDays(-1), 50));
+                manager.DiscountFestivalList.Add(Festival(2, now.AddHours(-1), now.AddHours(1), 20));
+
+                manager.SetDiscountEventInfo(DiscountCategory.HERO, PacketType.EnchantingHeroRequestParameter);
+                Assert.Equal(2, ManagerCS.Getdfevtidx());
+                Assert.Equal(1200, manager.GetDiscountPrice(1500));
+
+                manager.SetDiscountEventInfo(DiscountCategory.EQUIP, PacketType.EnchantingHeroRequestParameter);
+                Assert.False(ManagerCS.GetbProgressDF());
+                Assert.Equal(1500, manager.GetDiscountPrice(1500));
+
+                manager.SetDiscountEventInfo(DiscountCategory.HERO, PacketType.EnchantingHeroRequestParameter);
+                Assert.True(manager.IsDiscountEventSync(DiscountCategory.HERO, PacketType.EnchantingHeroRequestParameter, true, null));
+                int redone = 0;
+                DiscountFestival server = Festival(2, default(DateTime), default(DateTime), 10);
+                server.RemainTimeSec = 600;
+                Assert.False(manager.IsDiscountEventSync(DiscountCategory.HERO, PacketType.EnchantingHeroRequestParameter, false, server, () => redone++));
+                Assert.Equal(1, redone);
+                Assert.Equal(1350, manager.GetDiscountPrice(1500));
+
+                Assert.False(manager.IsDiscountEventSync(DiscountCategory.HERO, PacketType.EnchantingHeroRequestParameter, false, null));
+                Assert.Equal(1500, manager.GetDiscountPrice(1500));
+            }
+            finally
+            {
+                FrameLoop.Reset();
+            }
+        }
+
+        static DiscountFestival Festival(int evtidx, DateTime start, DateTime end, int rate)
+        {
+            DiscountFestival festival = new DiscountFestival { evtidx = evtidx, startDate = start, endDate = end };
+            festival.contents.Add(new DiscountContent { evtidx = evtidx, category = DiscountCategory.HERO, protocol_id = PacketType.EnchantingHeroRequestParameter, discountrate = rate });
+            return festival;
         }
     }
 }
