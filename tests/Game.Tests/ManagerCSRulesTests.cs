@@ -72,6 +72,39 @@ namespace Game.Tests
             }
         }
 
+        // Auto combat and auto skill are switched on per game mode and saved; the next battle of that mode
+        // (InitInGameSetting, after a restart too) starts with them on, a battle of another mode with them off.
+        [Fact]
+        public void AutoModesSavedForAGameModeComeBackInItsNextBattle()
+        {
+            FrameLoop.Reset();
+            try
+            {
+                ManagerCS manager = ManagerCS.instance;
+                manager.AddAutoCombatList(GAME_TYPE.ADVENTURE_GAME_TYPE);
+                manager.AddAutoSkillList(GAME_TYPE.PVP_GAME_TYPE);
+                manager.SaveAutoMoveMode();
+                manager.SaveAutoSkillMode();
+
+                FrameLoop.Reset();
+                manager = ManagerCS.instance;
+                manager.InitInGameSetting(GAME_TYPE.ADVENTURE_GAME_TYPE);
+                Assert.True(manager.IsAutoMoveMode);
+                Assert.False(manager.IsAutoSkillMode);
+                Assert.Equal(GAME_TYPE.ADVENTURE_GAME_TYPE, manager.GameType);
+
+                manager.InitInGameSetting(GAME_TYPE.PVP_GAME_TYPE);
+                Assert.False(manager.IsAutoMoveMode);
+                Assert.True(manager.IsAutoSkillMode);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("AutoCombatList");
+                PlayerPrefs.DeleteKey("AutoSkillList");
+                FrameLoop.Reset();
+            }
+        }
+
         static DiscountFestival Festival(int evtidx, DateTime start, DateTime end, int rate)
         {
             DiscountFestival festival = new DiscountFestival { evtidx = evtidx, startDate = start, endDate = end };
