@@ -36,6 +36,7 @@ namespace Game.Tests
                 ServerCommonProperties.country = country;
             }
         }
+
         // Title's balance table (DataTable_Constraints, read as JSON) sets GameConstraints by name, from both
         // its lists: numbers parsed, texts as written; an unknown name or an unreadable number changes nothing.
         [Fact]
