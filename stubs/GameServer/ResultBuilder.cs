@@ -5,6 +5,7 @@ using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
+using MyServerLibCP4;
 using ServerCommon;
 
 namespace GameServer
@@ -112,6 +113,16 @@ namespace GameServer
 		/// </summary>
 		public static string Build(PacketType requestType, string requestJson)
 		{
+			return Build(requestType, requestJson, null);
+		}
+
+		/// <summary>
+		/// As Build, and with the global key given, what only the server knows about itself: the
+		/// login reply's mainTime (the server's clock) encrypted with the global key, as Title
+		/// decrypts it.
+		/// </summary>
+		public static string Build(PacketType requestType, string requestJson, Cryption global)
+		{
 			Type resultClass = FindResultClass(requestType);
 			if (resultClass == null || resultClass.GetConstructor(Type.EmptyTypes) == null)
 				return "{}";
@@ -120,6 +131,9 @@ namespace GameServer
 			JObject request = ParseObject(requestJson);
 			if (request != null)
 				CopySharedMembers(request, result);
+			DRATADEXHive_LogInResultParameter login = result as DRATADEXHive_LogInResultParameter;
+			if (login != null && global != null)
+				login.mainTime = global.Encrypt(DateTime.Now.ToString());
 			return JsonConvert.SerializeObject(result);
 		}
 

@@ -182,7 +182,7 @@ namespace GameServer
 			string requestJson = new Cryption(key, iv).Decrypt(Encoding.Default.GetString(request.ReadBytes()));
 
 			PacketType replyType = ResultBuilder.ReplyType(requestType);
-			string replyJson = ResultBuilder.Build(requestType, requestJson);
+			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption);
 			WriteLog(requestType + " " + requestJson);
 			WriteLog(replyType + " " + replyJson);
 

@@ -19,6 +19,12 @@ public class EventDelegate
 		get { return mCallback != null ? mCallback.Target as MonoBehaviour : null; }
 	}
 
+	// The name of the method the callback runs, as NGUI's.
+	public string methodName
+	{
+		get { return mCallback != null ? mCallback.Method.Name : null; }
+	}
+
 	public void Clear()
 	{
 		mCallback = null;

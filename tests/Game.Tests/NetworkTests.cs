@@ -13,14 +13,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class NetworkTests
+    // What the network tests share: the run's global key (given to NetworkCS and the game-server
+    // stand-in through their setting), a loopback server's side of one request, and frames run
+    // until a reply has come.
+    internal static class Loopback
     {
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        public static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        // The test's own global key and IV, given to NetworkCS through its setting.
-        static NetworkTests()
+        // One key for the whole run: NetworkCS reads the setting once.
+        public static void UseTestGlobalKey()
         {
-            // One key for the whole run: NetworkCS reads the setting once.
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_GLOBAL_KEY")))
             {
                 Cryption global = new Cryption();
@@ -44,7 +46,7 @@ namespace Game.Tests
 
         // The server's side: reads one request frame, decrypts its body and answers it in the
         // layout DisamField reads, with its checksum (spoiled when badChecksum).
-        static string Serve(TcpListener listener, string replyJson, bool badChecksum, out int requestType)
+        public static string Serve(TcpListener listener, string replyJson, bool badChecksum, out int requestType)
         {
             using (TcpClient client = listener.AcceptTcpClient())
             {
@@ -81,8 +83,8 @@ namespace Game.Tests
             }
         }
 
-        // Runs frames (the send waits in a coroutine for the connection) until done or Wait is over.
-        static void RunFramesUntil(Func<bool> done)
+        // Runs frames (a send waits in a coroutine for its connection) until done or Wait is over.
+        public static void RunFramesUntil(Func<bool> done)
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (!done() && clock.Elapsed < Wait)
@@ -90,6 +92,16 @@ namespace Game.Tests
                 FrameLoop.RunFrame();
                 System.Threading.Thread.Sleep(2);
             }
+        }
+    }
+
+    public class NetworkTests
+    {
+        static readonly TimeSpan Wait = Loopback.Wait;
+
+        static NetworkTests()
+        {
+            Loopback.UseTestGlobalKey();
         }
 
         static TcpListener StartServer()
@@ -115,12 +127,12 @@ namespace Game.Tests
                 string replyJson = JsonConvert.SerializeObject(answer);
 
                 int requestType = 0;
-                Task<string> server = Task.Run(() => Serve(listener, replyJson, false, out requestType));
+                Task<string> server = Task.Run(() => Loopback.Serve(listener, replyJson, false, out requestType));
 
                 NetworkCS.ResultValue = -1;
                 string received = null;
                 NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { received = obj; });
-                RunFramesUntil(() => received != null);
+                Loopback.RunFramesUntil(() => received != null);
 
                 Assert.Equal(replyJson, received);
                 Assert.Equal(0, NetworkCS.ResultValue);
@@ -151,18 +163,18 @@ namespace Game.Tests
                 answer.bGuest = true;
                 string replyJson = JsonConvert.SerializeObject(answer);
                 int requestType = 0;
-                Task<string> server = Task.Run(() => Serve(listener, replyJson, false, out requestType));
+                Task<string> server = Task.Run(() => Loopback.Serve(listener, replyJson, false, out requestType));
 
                 string received = null;
                 NetworkCS.instance.Connect2(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { received = obj; }, "127.0.0.1", port);
-                RunFramesUntil(() => received != null);
+                Loopback.RunFramesUntil(() => received != null);
 
                 Assert.Equal(replyJson, received);
                 Assert.Equal(0, NetworkCS.ResultValue);
                 Assert.True(server.Wait(Wait));
                 Assert.Equal((int)PacketType.GetPlayerFinanceRequestParameter, requestType);
                 // The one-request connection goes once the reply has been handled.
-                RunFramesUntil(() => GameObject.Find("NetworkConnection2") == null);
+                Loopback.RunFramesUntil(() => GameObject.Find("NetworkConnection2") == null);
                 Assert.Null(GameObject.Find("NetworkConnection2"));
             }
             finally
@@ -178,16 +190,16 @@ namespace Game.Tests
             try
             {
                 int requestType = 0;
-                Task<string> server = Task.Run(() => Serve(listener, "{}", true, out requestType));
+                Task<string> server = Task.Run(() => Loopback.Serve(listener, "{}", true, out requestType));
 
                 NetworkCS.ResultValue = 77;
                 bool called = false;
                 NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { called = true; });
-                RunFramesUntil(() => server.IsCompleted);
+                Loopback.RunFramesUntil(() => server.IsCompleted);
                 Assert.True(server.Wait(Wait));
                 // The reply is matched to the request and dropped: the request leaves the list,
                 // the delegate is not called and ResultValue is not touched.
-                RunFramesUntil(() => NetworkConnection.packetList.Count == 0);
+                Loopback.RunFramesUntil(() => NetworkConnection.packetList.Count == 0);
 
                 Assert.Empty(NetworkConnection.packetList);
                 Assert.False(called);
