@@ -15,6 +15,9 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.ReformCashShop_GetRequestParameter:
+				result = ReqReformCashShop_Get(data);
+				break;
 			case PacketType.ReadyGuildRaidCombatRequestParameter:
 				result = ReqReadyGuildRaidCombat(data);
 				break;
@@ -848,4 +851,18 @@ public partial class NetworkReceive
 		NetworkCS.isFinaceChange = true;
 	}
 
+	// PopupPackageShop: the market type as its int value.
+	private string ReqReformCashShop_Get(List<object> _params)
+	{
+		ServerCommon.RenewShop.ReformCashShop_GetRequestParameter rp = new ServerCommon.RenewShop.ReformCashShop_GetRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = (int)_params[0];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

@@ -15,6 +15,24 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.CommonShopCashProduct_PreparePurchaseRequest:
+				result = ReqCommonShopCashProduct_PreparePurchase(data);
+				break;
+			case PacketType.CommonShopCashProduct_ConfirmRequest:
+				result = ReqCommonShopCashProduct_Confirm(data);
+				break;
+			case PacketType.CommonShopCashProductCheck_PreparePurchaseRequest:
+				result = ReqCommonShopCashProductCheck_PreparePurchase(data);
+				break;
+			case PacketType.CommonShopCashProductCheck_ConfirmPurchaseRequest:
+				result = ReqCommonShopCashProductCheck_ConfirmPurchase(data);
+				break;
+			case PacketType.DirectBuyShopFunctionRequest:
+				result = ReqDirectBuyShopFunction(data);
+				break;
+			case PacketType.DirectBuyShopHeroRequest:
+				result = ReqDirectBuyShopHero(data);
+				break;
 			case PacketType.CheckChinaIPRequestParameter:
 				result = ReqCheckChinaIP();
 				break;
@@ -296,4 +314,177 @@ public partial class NetworkReceive
 	}
 
 	#endregion
+
+	// PopupPackageShop: the common product's manidx and event idx (ints).
+	private string ReqCommonShopCashProduct_PreparePurchase(List<object> _params)
+	{
+		ServerCommon.RenewShop.CommonShopCashProduct_PreparePurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProduct_PreparePurchaseRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = ApplicationData.MarketType;
+		rp.phoneModel = ApplicationData.phoneModel;
+		rp.device = ApplicationData.device;
+		rp.udid = ApplicationData.Hivedid;
+		rp.osversion = ApplicationData.osversion;
+		rp.country = ApplicationData.country;
+		rp.language = ApplicationData.language;
+		rp.mac = ApplicationData.macAddr;
+		rp.mdn = ApplicationData.phoneNum;
+		rp.androidid = ApplicationData.android_id;
+		rp.device_language = ApplicationData.Device_Language;
+		rp.game_language = ApplicationData.Game_Language;
+
+		rp.manidx = (int)_params[0];
+		rp.evtidx = (int)_params[1];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// PopupPackageShop: the prepared sequence, then the store receipt, signature and transaction id, as in ReqMonthlyCashProductPackage_Confirm.
+	private string ReqCommonShopCashProduct_Confirm(List<object> _params)
+	{
+		ServerCommon.RenewShop.CommonShopCashProduct_ConfirmRequest rp = new ServerCommon.RenewShop.CommonShopCashProduct_ConfirmRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = ApplicationData.MarketType;
+		rp.phoneModel = ApplicationData.phoneModel;
+		rp.device = ApplicationData.device;
+		rp.udid = ApplicationData.Hivedid;
+		rp.osversion = ApplicationData.osversion;
+		rp.country = ApplicationData.country;
+		rp.language = ApplicationData.language;
+		rp.mac = ApplicationData.macAddr;
+		rp.mdn = ApplicationData.phoneNum;
+		rp.androidid = ApplicationData.android_id;
+		rp.device_language = ApplicationData.Device_Language;
+		rp.game_language = ApplicationData.Game_Language;
+
+		rp.pseq = (string)_params[0];
+		if (ApplicationData.MarketType == MktType.googleplay_norritec)
+		{
+			rp.norritec_data = new ConfirmPurchaseCashProductRequestParameter.NorritecInfo();
+			rp.norritec_data.tradeno = (string)_params[1];
+			rp.norritec_data.memberid = ApplicationData.HiveUid;
+		}
+		else
+		{
+			rp.google_data = new ConfirmPurchaseCashProductRequestParameter.GoogleInfo();
+			rp.google_data.transaction = (string)_params[1];
+			rp.google_data.signature = (string)_params[2];
+			rp.google_data.orderid = (string)_params[3];
+		}
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// PopupPackageShop (account-checking shop): the common product's manidx and event idx (ints).
+	private string ReqCommonShopCashProductCheck_PreparePurchase(List<object> _params)
+	{
+		ServerCommon.RenewShop.CommonShopCashProductCheck_PreparePurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProductCheck_PreparePurchaseRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = ApplicationData.MarketType;
+		rp.phoneModel = ApplicationData.phoneModel;
+		rp.device = ApplicationData.device;
+		rp.udid = ApplicationData.Hivedid;
+		rp.osversion = ApplicationData.osversion;
+		rp.country = ApplicationData.country;
+		rp.language = ApplicationData.language;
+		rp.mac = ApplicationData.macAddr;
+		rp.mdn = ApplicationData.phoneNum;
+		rp.androidid = ApplicationData.android_id;
+		rp.device_language = ApplicationData.Device_Language;
+		rp.game_language = ApplicationData.Game_Language;
+
+		rp.manidx = (int)_params[0];
+		rp.evtidx = (int)_params[1];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// PopupPackageShop (account-checking shop): the prepared sequence, then the store receipt, signature and transaction id.
+	private string ReqCommonShopCashProductCheck_ConfirmPurchase(List<object> _params)
+	{
+		ServerCommon.RenewShop.CommonShopCashProductCheck_ConfirmPurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProductCheck_ConfirmPurchaseRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = ApplicationData.MarketType;
+		rp.phoneModel = ApplicationData.phoneModel;
+		rp.device = ApplicationData.device;
+		rp.udid = ApplicationData.Hivedid;
+		rp.osversion = ApplicationData.osversion;
+		rp.country = ApplicationData.country;
+		rp.language = ApplicationData.language;
+		rp.mac = ApplicationData.macAddr;
+		rp.mdn = ApplicationData.phoneNum;
+		rp.androidid = ApplicationData.android_id;
+		rp.device_language = ApplicationData.Device_Language;
+		rp.game_language = ApplicationData.Game_Language;
+
+		rp.pseq = (string)_params[0];
+		if (ApplicationData.MarketType == MktType.googleplay_norritec)
+		{
+			rp.norritec_data = new ConfirmPurchaseCashProductRequestParameter.NorritecInfo();
+			rp.norritec_data.tradeno = (string)_params[1];
+			rp.norritec_data.memberid = ApplicationData.HiveUid;
+		}
+		else
+		{
+			rp.google_data = new ConfirmPurchaseCashProductRequestParameter.GoogleInfo();
+			rp.google_data.transaction = (string)_params[1];
+			rp.google_data.signature = (string)_params[2];
+			rp.google_data.orderid = (string)_params[3];
+		}
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// RenewalStoreUI: the product's pIdx and the shop's bShopDailyBuyLimit.
+	private string ReqDirectBuyShopFunction(List<object> _params)
+	{
+		ServerCommon.RenewShop.DirectBuyShopFunctionRequest rp = new ServerCommon.RenewShop.DirectBuyShopFunctionRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.buyProductNo = (int)_params[0];
+		rp.bShopDailyBuyLimit = (bool)_params[1];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// RenewalStoreUI: the pick count, the product's pIdx and the shop's bShopDailyBuyLimit.
+	private string ReqDirectBuyShopHero(List<object> _params)
+	{
+		ServerCommon.RenewShop.DirectBuyShopHeroRequest rp = new ServerCommon.RenewShop.DirectBuyShopHeroRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.trycnt = (int)_params[0];
+		rp.pidx = (int)_params[1];
+		rp.bShopDailyBuyLimit = (bool)_params[2];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

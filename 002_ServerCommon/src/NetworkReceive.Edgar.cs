@@ -15,6 +15,9 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.Pet_BuyRandomPetByGems_Request:
+				result = ReqPet_BuyRandomPetByGems(data);
+				break;
 			case PacketType.Pet_Enchant_Request:
 				result = ReqPet_Enchant(data);
 				break;
@@ -615,4 +618,20 @@ public partial class NetworkReceive
 		return JsonConvert.SerializeObject(rp);
 	}
 
+	// RenewalStoreUI: the pick count, the product's pIdx and the shop's bShopDailyBuyLimit.
+	private string ReqPet_BuyRandomPetByGems(List<object> _params)
+	{
+		ServerCommon.Pets.Pet_BuyRandomPetByGems_Request rp = new ServerCommon.Pets.Pet_BuyRandomPetByGems_Request();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.trycnt = (int)_params[0];
+		rp.pidx = (int)_params[1];
+		rp.bShopDailyBuyLimit = (bool)_params[2];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

@@ -15,6 +15,9 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.BuyPlayingKeyRequestParameter:
+				result = ReqBuyPlayingKey(data);
+				break;
 			case PacketType.AwakeningDungeon_StartRequestParameter:
 				result = ReqAwakeningDungeon_Start(data);
 				break;
@@ -488,4 +491,23 @@ public partial class NetworkReceive
 	}
 
 	#endregion
+
+	// RenewalStoreUI: the product's pIdx and the shop's bShopDailyBuyLimit; StoreUI sends the product no only.
+	private string ReqBuyPlayingKey(List<object> _params)
+	{
+		BuyPlayingKeyRequestParameter rp = new BuyPlayingKeyRequestParameter();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.buyProductNo = (int)_params[0];
+		if (_params.Count > 1)
+		{
+			rp.bShopDailyBuyLimit = (bool)_params[1];
+		}
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

@@ -15,6 +15,9 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.GetShopCashProductRequest:
+				result = ReqGetShopCashProduct(data);
+				break;
 			case PacketType.GetGuildNoticeBoardRequestParameter:
 				result = ReqGetGuildNoticeBoard(data);
 				break;
@@ -722,4 +725,19 @@ public partial class NetworkReceive
 	}
 
 	#endregion
+
+	// UIController and RenewalStoreUI: the market type as its int value.
+	private string ReqGetShopCashProduct(List<object> _params)
+	{
+		ServerCommon.RenewShop.GetShopCashProductRequest rp = new ServerCommon.RenewShop.GetShopCashProductRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.mkt = (int)_params[0];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

@@ -15,6 +15,9 @@ public partial class NetworkReceive
 
 		switch (type)
 		{
+			case PacketType.MessageBuyShopHeroRequest:
+				result = ReqMessageBuyShopHero(data);
+				break;
 			case PacketType.HeroTeamBuff_DeleteRequestParameter:
 				result = ReqHeroTeamBuff_Delete(data);
 				break;
@@ -494,4 +497,20 @@ public partial class NetworkReceive
 		return JsonConvert.SerializeObject(rp);
 	}
 
+	// RenewalStoreUI: the pick count, the product's pIdx and the shop's bShopDailyBuyLimit.
+	private string ReqMessageBuyShopHero(List<object> _params)
+	{
+		ServerCommon.RenewShop.MessageBuyShopHeroRequest rp = new ServerCommon.RenewShop.MessageBuyShopHeroRequest();
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+
+		rp.trycnt = (int)_params[0];
+		rp.pidx = (int)_params[1];
+		rp.bShopDailyBuyLimit = (bool)_params[2];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 }

@@ -97,14 +97,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PetSellBodyHoldsThePetsAndTheTeamFlag()
+        public void BuyPlayingKeyReadsTheRenewedAndTheOldStoresLists()
         {
-            // PetDetail: pets sold, team changed flag, teams or null, active team idx.
-            JObject body = Send(PacketType.Pet_Sell_Request, new List<object> { new List<long> { 41L, 42L }, false, null, 3 });
+            // RenewalStoreUI: the product's pIdx and the shop's daily-limit flag.
+            JObject renewed = Send(PacketType.BuyPlayingKeyRequestParameter, new List<object> { 3101, true });
+            Assert.Equal(3101, (int)renewed["buyProductNo"]);
+            Assert.True((bool)renewed["bShopDailyBuyLimit"]);
 
-            Assert.Equal(new long[] { 41L, 42L }, body["petmanidxlist"].ToObject<long[]>());
-            Assert.False((bool)body["bSetTeam"]);
-            Assert.Equal(3, (int)body["lastteamidx"]);
+            // StoreUI: the product no only.
+            JObject old = Send(PacketType.BuyPlayingKeyRequestParameter, new List<object> { 3102 });
+            Assert.Equal(3102, (int)old["buyProductNo"]);
+            Assert.False((bool)old["bShopDailyBuyLimit"]);
         }
 
         [Fact]
