@@ -33,7 +33,7 @@ namespace Game.Tests
             UnityEngine.FrameLoop.Reset();
             try
             {
-                LoadedTables.Make().LoadSkillThirdTable();
+                TableBundle.Feed();
                 List<AwakenPetSkillData> list = ManagerCS.instance.GetPetAwakenInGameDataList(501, 502);
 
                 Assert.Equal(new[] { AWAKENING_PET_SKILL_TYPE.DrunkenMove, AWAKENING_PET_SKILL_TYPE.FrozenPrison }, list.Select(row => row.PassiveType));

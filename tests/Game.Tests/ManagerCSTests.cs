@@ -74,7 +74,7 @@ namespace Game.Tests
             try
             {
                 ServerCommonProperties.country = "US";
-                LoadedTables.Make().LoadHeroTable();
+                TableBundle.Feed();
                 ManagerCS manager = ManagerCS.instance;
 
                 Assert.Equal("Aria x1", manager.GetRewardExplain(RewardType.Hero, 1001, 0));

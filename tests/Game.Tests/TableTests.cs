@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using UnityEngine;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.DataTables;
@@ -64,28 +66,68 @@ namespace Game.Tests
                 GameConstraints.DayBGName = bg;
             }
         }
+
+        // Title puts the downloaded table bundle in slot 88 and TableManagerCS reads each table from it: as lines
+        // (a row count, then one field per line, section after section) when the starter asks for the text
+        // tables, else as JSON.
+        [Fact]
+        public void HeroTableLoadsFromTheTitlesBundleAsTextAndAsJson()
+        {
+            FrameLoop.Reset();
+            bool binary = ApplicationData.bBinaryTableLoad;
+            try
+            {
+                TableBundle.Feed();
+
+                ApplicationData.bBinaryTableLoad = true;
+                HeroTable text = TableManagerCS.instance.HeroTable;
+                Assert.Equal(new[] { 1001, 1002 }, text.bases.Select(row => row.uidx));
+                HeroBases rok = text.FindHeroBase(1002);
+                Assert.Equal("로크", rok.heronameKR);
+                Assert.Equal("Rok", rok.heronameUS);
+                Assert.Equal("hero_rok", rok.g_index);
+                Assert.Equal(2, rok.usingSupports);
+                Assert.Equal(HeroCombatRoleType.def, rok.HEROTYPE);
+                Assert.Equal(HeroAttackType.melee, rok.ATTACKTYPE);
+                Assert.Equal(130, rok.RevisionAtk3);
+                Assert.Equal(850, text.stats.Single().hp);
+                Assert.Same(text, TableManagerCS.instance.HeroTable);
+
+                TableManagerCS.instance.DestroyInstance();
+                ApplicationData.bBinaryTableLoad = false;
+                HeroTable json = TableManagerCS.instance.HeroTable;
+                Assert.NotSame(text, json);
+                Assert.Equal("Aria", json.GetHeroName(1001));
+                Assert.Equal(HeroCombatRoleType.atk, json.FindHeroBase(1001).HEROTYPE);
+                Assert.Equal(HeroAttackType.range, json.FindHeroBase(1001).ATTACKTYPE);
+
+                // a table the bundle lacks is logged and read as null, and tried again on the next read
+                Assert.Null(TableManagerCS.instance.HeroFusionTable);
+            }
+            finally
+            {
+                ApplicationData.bBinaryTableLoad = binary;
+                FrameLoop.Reset();
+            }
+        }
     }
 }
 
 namespace Game.Tests
 {
-    // TableManagerCS as the program finds it (TableManagerCS.instance takes the one in the scene), holding
-    // the tables its JSON loader would read from bundle slot 88: the same call on the same file text.
-    // (The engine stand-in's AssetBundle holds no files, so slot 88 cannot be fed here yet.)
-    public class LoadedTables : TableManagerCS
+    // Title's table bundle in slot 88, fed as Title feeds it: the bundle's file address (a folder of the
+    // test's table files) through WWW.LoadFromCacheOrDownload, then dn.assetBundle.
+    public static class TableBundle
     {
-        static T Read<T>(string asset)
+        public static void Feed()
         {
-            string file = Path.Combine(System.AppContext.BaseDirectory, "Data", "manager", asset + ".json");
-            return JsonConvert.DeserializeObject<T>(File.ReadAllText(file));
+            string bundle = Path.Combine(Application.persistentDataPath, "t-manager-tables");
+            Directory.CreateDirectory(bundle);
+            foreach (string f in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data", "manager")))
+                File.Copy(f, Path.Combine(bundle, Path.GetFileName(f)), true);
+            ManagerCS.instance.Asset_Datas = new AssetBundle[89];
+            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("t-manager-tables"), 1))
+                ManagerCS.instance.Asset_Datas[88] = dn.assetBundle;
         }
-
-        public static LoadedTables Make()
-        {
-            return new UnityEngine.GameObject("TableManager").AddComponent<LoadedTables>();
-        }
-
-        public void LoadHeroTable() { _HeroTable = Read<HeroTable>("DataTable_Hero.xlsx"); }
-        public void LoadSkillThirdTable() { _SkillThirdTable = Read<SkillThirdTable>("DataTable_SkillThird.xlsx"); }
     }
 }
