@@ -46,7 +46,7 @@ public class PetResult : MonoBehaviour
 
     float timescale = 0.5f;
 
-    enum PetResultState { IDLE = 0, SETDATA = 1, CALCDATA = 2, RESULTEND = 3 }
+    public enum PetResultState { IDLE = 0, SETDATA = 1, CALCDATA = 2, RESULTEND = 3 }
 
 	// Use this for initialization
 	void Start () 
@@ -153,7 +153,7 @@ public class PetResult : MonoBehaviour
         return max;
     }
 
-    void SetHeroResultState(PetResultState state)
+    public void SetHeroResultState(PetResultState state)
     {
         // Setting the current state again does nothing, so SETDATA's reset of t_ from p_ runs only
         // once.

@@ -57,7 +57,7 @@ public class ResultUI : MonoBehaviour
     public GameObject BossFirstSuccessPanel;
 
     public PlayerResult PlayerInfo;
-    public HeroResult[] TeamInfo;
+    public PetResult[] TeamInfo;
     public CharModelViewUI[] TeamModel;
     public CharModelViewUI PetModel;
 
@@ -1458,7 +1458,7 @@ public class ResultUI : MonoBehaviour
             {
                 TeamInfo[i].n_level = curHeroList[i].lv;
                 TeamInfo[i].n_exp = curHeroList[i].exp;
-                TeamInfo[i].SetHeroResultState(HeroResult.HeroResultState.SETDATA);
+                TeamInfo[i].SetHeroResultState(PetResult.PetResultState.SETDATA);
 
                 LvGap = TeamInfo[i].n_level - TeamInfo[i].p_level;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -88,6 +89,303 @@ namespace Game.Tests
             finally
             {
                 FrameLoop.Reset();
+            }
+        }
+
+        // ---- a monster as BattleManager.AddMonster makes it, and a hero's attack ----
+
+        // MonsterAction keeps its models in slots indexed by HeroAnimationResourceType's value
+        // minus one ("Main and Chicken must stay numbered from 1"); the enum has Main = 0, so
+        // every monster model set-up throws. These tests pass once it reads Main = 1, Chicken = 2.
+        const string ModelSlots = "HeroAnimationResourceType.cs: Main = 1, Chicken = 2 (not t-battle's file)";
+
+        // The battle's BattleManager. Its Awake loads the map, the team and the in-game UI of the
+        // battle scene, which do not exist here, so it stays unwoken (its object inactive) and
+        // holds only the in-game resources LoadInGameResources would give it.
+        static BattleManager MakeBattle()
+        {
+            GameObject holder = new GameObject("BattleManager");
+            holder.SetActive(false);
+            BattleManager battle = holder.AddComponent<BattleManager>();
+
+            GameObject billboard = new GameObject("UI_Billboard");
+            GameObject gauge = new GameObject("E_HP_Gauge");
+            gauge.transform.parent = billboard.transform;
+            gauge.AddComponent<UIProgressBar>();
+            new GameObject("L_HP_Gauge").transform.parent = billboard.transform;
+            battle.BillboardResource = billboard;
+
+            GameObject number = new GameObject("NumberText");
+            number.AddComponent<UILabel>();
+            number.AddComponent<TweenPosition>();
+            battle.DamageNumberResource = number;
+
+            battle.NormalDamageResource = new GameObject("e_damage_n_01");
+            battle.CriticalDamageResource = new GameObject("e_damage_c_01");
+            battle.NormalDamagePetAwakenWeaponChangelingResource = new GameObject("e_damage_n_changeling");
+            battle.CriticalDamagePetAwakenWeaponChangelingResource = new GameObject("e_damage_c_changeling");
+            battle.CriticalTextResource = new GameObject("Critical_text");
+            battle.CriticalTextResource.AddComponent<UILabel>();
+
+            GameObject camera = new GameObject("Main Camera");
+            battle.pMainCamera = camera.AddComponent<Camera>();
+            camera.AddComponent<CameraAction>();
+            camera.AddComponent<ShakeCamera>();
+            return battle;
+        }
+
+        // The monster prefab's parts MonsterAction reads (its CharacterController and its
+        // AI_DATA/AI_MONSTER child), then the two calls BattleManager.AddMonster makes.
+        static MonsterAction SpawnMonster(BattleManager battle, int stageNo, int posIndex, ServerCommon.CombatUnitAbilities stat)
+        {
+            GameObject monster = new GameObject("2001_orc");
+            monster.AddComponent<CharacterController>();
+            MonsterAction action = monster.AddComponent<MonsterAction>();
+            GameObject aiData = new GameObject("AI_DATA");
+            aiData.transform.parent = monster.transform;
+            GameObject ai = new GameObject("AI_MONSTER");
+            ai.transform.parent = aiData.transform;
+            ai.AddComponent<AI_Monster>();
+
+            // initMonsterAction finds the scene's BattleManager by name; this one is not awake.
+            typeof(MonsterAction).GetField("pBattleManager", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(action, battle);
+
+            GameObject motions = new GameObject("Motion");
+            motions.transform.parent = monster.transform;
+            // the prefab's battle-idle, hit and stun motions and the model's clips of those names
+            action.BATTLE_IDLE_DATA = motions.AddComponent<AnimationData>();
+            action.BATTLE_IDLE_DATA.Animation_Name = "battle_idle";
+            action.BATTLE_IDLE_DATA.Animation_Wrap = WrapMode.Loop;
+            action.HIT_DATA = motions.AddComponent<AnimationData>();
+            action.HIT_DATA.Animation_Name = "hit";
+            action.HIT_DATA.Animation_Wrap = WrapMode.Once;
+            action.STUN_DATA = motions.AddComponent<AnimationData>();
+            action.STUN_DATA.Animation_Name = "stun";
+            action.STUN_DATA.Animation_Wrap = WrapMode.Loop;
+            GameObject model = new GameObject("2001_orc_ani");
+            Animation clips = model.AddComponent<Animation>();
+            foreach (string name in new[] { "battle_idle", "hit", "stun" })
+            {
+                AnimationClip clip = new AnimationClip();
+                clip.length = name == "hit" ? 0.3f : 1f;
+                clips.AddClip(clip, name);
+            }
+            action.initMonsterAction(1001, stageNo, posIndex, false, 0f, model, null);
+            action.InitMonsterStat(MONSTER_TYPE.NORMAL_MONSTER_TYPE, 0, 0, 100, stat, 0);
+            ManagerCS.instance.EnemyList.Add(monster);
+            return action;
+        }
+
+        static ServerCommon.CombatUnitAbilities MonsterStat(int hp, int def, int resMelee)
+        {
+            ServerCommon.CombatUnitAbilities stat = new ServerCommon.CombatUnitAbilities();
+            stat.curHp = hp;
+            stat.maxHp = hp;
+            stat.defPW = def;
+            stat.resMelee = resMelee;
+            return stat;
+        }
+
+        // A melee hero's first normal hit, as ObjectActionManager.SetAttackData fills it.
+        static CombatData HeroHit(int atk, int criC, int criD, int ignoreArmor)
+        {
+            CombatUnitAbilities_InGame hero = new CombatUnitAbilities_InGame();
+            hero.atkType = ServerCommon.HeroAttackType.melee;
+            SkillData attack = new SkillData();
+            attack.SkillType = SKILL_TYPE.ATTACK_SKILL_TYPE;
+            SkillDataPrimary2 attack2 = new SkillDataPrimary2();
+            attack2.SkillType = SKILL_TYPE.ATTACK_SKILL_TYPE;
+
+            CombatData hit = new CombatData();
+            hit.SetAttackData(101, ATTACK_KIND.NORMAL, CREATURE_TYPE.LEADER_TYPE, SYNASTRY_HERO.NONE_TYPE,
+                SYNASTRY_KIND.NONE_TYPE, COLLISION_AFTER_SPECIAL_SKILL.NONE, atk, 0, criC, criD, criD, 0, 0,
+                ignoreArmor, 0, 100, 100, 100, 1, hero, attack, attack2, new BuffData(), new PassiveData(),
+                new PassiveData(), new List<AwakenPetSkillData>(), new List<PetBuffData>());
+            return hit;
+        }
+
+        static int Hit(MonsterAction monster, CombatData hit)
+        {
+            GameObject hero = new GameObject("hero");
+            hero.tag = "LEADER";
+            int before = (int)monster.MonsterHP;
+            bool firstHit = false;
+            monster.setHit(new AttackData(), hero.transform, hit, CREATURE_TYPE.LEADER_TYPE, ref firstHit);
+            return before - (int)monster.MonsterHP;
+        }
+
+        static void StartBattle()
+        {
+            FrameLoop.Reset();
+            ManagerCS.instance.GameType = GAME_TYPE.STAGE_GAME_TYPE;
+            ManagerCS.instance.EnemyList.Clear();
+            ManagerCS.instance.DieMonster_List.Clear();
+            // The program's own switch for damage without the random spread (SceneStarter).
+            SceneStarter.bInGameNotRandomDamage = true;
+        }
+
+        static void EndBattle()
+        {
+            SceneStarter.bInGameNotRandomDamage = false;
+            ManagerCS.instance.LeaderObject = null;
+            ManagerCS.instance.EnemyList.Clear();
+            ManagerCS.instance.DieMonster_List.Clear();
+            FrameLoop.Reset();
+        }
+
+        // A hero's normal hit: attack less the monster's defence, less its melee resistance
+        // percent, times the first hit's revision (100%). 1000 attack on 200 defence and 10%
+        // resistance takes 720 HP, and the number shown over the monster is 720.
+        [Fact(Skip = ModelSlots)]
+        public void HeroHitLowersMonsterHpByTheComputedDamage()
+        {
+            StartBattle();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(5000, 200, 10));
+
+                Assert.Equal(720, Hit(monster, HeroHit(1000, 0, 0, 0)));
+                Assert.Equal(4280, (int)monster.MonsterHP);
+                Assert.Contains(monster.GetComponentsInChildren<UILabel>(true), l => l.text == "720");
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                EndBattle();
+            }
+        }
+
+        // Critical and armour piercing, each a roll against the hero's chance: a critical hit
+        // multiplies the damage after defence by the critical damage percent (200% doubles 800
+        // to 1600); a piercing hit ignores the defence (1000).
+        [Fact(Skip = ModelSlots)]
+        public void CriticalDoublesDamageAfterDefenceAndPiercingIgnoresDefence()
+        {
+            StartBattle();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(50000, 200, 0));
+
+                Assert.Equal(800, Hit(monster, HeroHit(1000, 0, 0, 0)));
+                Assert.Equal(1000, Hit(monster, HeroHit(1000, 0, 0, 100)));
+                Assert.Equal(1600, Hit(monster, HeroHit(1000, 100, 200, 0)));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                EndBattle();
+            }
+        }
+    
+        static void RunFor(float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time < end)
+                FrameLoop.RunFrames(1);
+        }
+
+        // A monster's own defence buff (DEF_POWER_UP) raises the defence a hero's hit is measured
+        // against by its percent, for its time: 200 defence +50% leaves 700 of 1000; once its
+        // 2 seconds are over the same hit takes 800 again.
+        [Fact(Skip = ModelSlots)]
+        public void MonsterDefenceBuffHoldsForItsTimeThenExpires()
+        {
+            StartBattle();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(50000, 200, 0));
+                // a monster's frame runs its buffs only while it has a target: the leader
+                ManagerCS.instance.LeaderObject = new GameObject("leader");
+
+                BuffData buff = new BuffData();
+                buff.BuffIndex = BUFF_TYPE.DEF_POWER_UP_TYPE;
+                buff.BuffType1 = BUFF_TYPE.DEF_POWER_UP_TYPE;
+                buff.BuffSkillPower1 = 50;
+                buff.BuffSkillTime = 2;
+                buff.BuffSkillChance = 100;
+                monster.SetBuffData(buff);
+
+                Assert.Equal(700, Hit(monster, HeroHit(1000, 0, 0, 0)));
+                RunFor(1.5f);
+                Assert.Equal(700, Hit(monster, HeroHit(1000, 0, 0, 0)));
+                RunFor(1f);
+                Assert.Equal(800, Hit(monster, HeroHit(1000, 0, 0, 0)));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                EndBattle();
+            }
+        }
+
+        // A hit that takes the last HP kills the monster on its next frame: its stage and
+        // position go onto ManagerCS.DieMonster_List, the defeated monsters BattleManager sends
+        // when the stage is cleared (CorutineGameClear), once however many frames it lies dead,
+        // and its body leaves the colliding layer.
+        [Fact(Skip = ModelSlots)]
+        public void LethalHitKillsTheMonsterAndItsDeathIsCountedOnce()
+        {
+            StartBattle();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(500, 200, 0));
+                ManagerCS.instance.LeaderObject = new GameObject("leader");
+
+                Hit(monster, HeroHit(1000, 0, 0, 0));
+                Assert.True((int)monster.MonsterHP <= 0);
+                Assert.Empty(ManagerCS.instance.DieMonster_List);
+
+                RunFor(1f);
+                DieMonsterInfo dead = Assert.Single(ManagerCS.instance.DieMonster_List);
+                Assert.Equal(3, dead.StageNo);
+                Assert.Equal(7, dead.PositionIndex);
+                Assert.Equal(LayerMask.NameToLayer("NotCollision_Layer"), monster.gameObject.layer);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                EndBattle();
+            }
+        }
+    
+        // A hit whose second skill stuns (chance 100): the monster plays its hit reaction, then
+        // stands in its stun motion (its frames do nothing else) until the stun's 2 seconds are
+        // over, then it is back in battle idle.
+        [Fact(Skip = ModelSlots)]
+        public void StunningHitHoldsTheMonsterInStunForItsTime()
+        {
+            StartBattle();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(50000, 200, 0));
+                ManagerCS.instance.LeaderObject = new GameObject("leader");
+                Assert.Equal(ActionState.BATTLE_IDLE, monster.CurrentActionState);
+
+                CombatData hit = HeroHit(1000, 0, 0, 0);
+                hit.SecondSkillData.BuffIndex = BUFF_TYPE.STUN_TYPE;
+                hit.SecondSkillData.BuffType1 = BUFF_TYPE.STUN_TYPE;
+                hit.SecondSkillData.BuffSkillChance = 100;
+                hit.SecondSkillData.BuffSkillTime = 2;
+                Hit(monster, hit);
+                Assert.Equal(ActionState.HIT, monster.CurrentActionState);
+
+                RunFor(1f);
+                Assert.Equal(ActionState.STUN, monster.CurrentActionState);
+                RunFor(0.5f);
+                Assert.Equal(ActionState.STUN, monster.CurrentActionState);
+                RunFor(1f);
+                Assert.Equal(ActionState.BATTLE_IDLE, monster.CurrentActionState);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                EndBattle();
             }
         }
     }
