@@ -388,5 +388,37 @@ namespace Game.Tests
                 EndBattle();
             }
         }
+    
+        // Effect texts (evade, critical, ignore-defence) over the monsters are capped by kind:
+        // BattleManager refuses a sixth live copy of one text, still allows another kind, and
+        // allows the text again once a copy is gone.
+        [Fact]
+        public void EffectTextsOfOneKindAreCappedAtFiveLiveCopies()
+        {
+            FrameLoop.Reset();
+            try
+            {
+                BattleManager battle = MakeBattle();
+                const string evade = "Re_Effect/re_condition/new_text/Evade_text";
+                GameObject prefab = new GameObject("Evade_text");
+                List<GameObject> shown = new List<GameObject>();
+                for (int i = 0; i < 5; i++)
+                {
+                    Assert.True(battle.BoolEffectTextList(evade));
+                    shown.Add((GameObject)Object.Instantiate(prefab));
+                    battle.SetEffectTextList(shown[i]);
+                }
+                Assert.False(battle.BoolEffectTextList(evade));
+                Assert.True(battle.BoolEffectTextList("Re_Effect/re_condition/new_text/Critical_text"));
+
+                Object.Destroy(shown[0]);
+                FrameLoop.RunFrames(1);
+                Assert.True(battle.BoolEffectTextList(evade));
+            }
+            finally
+            {
+                FrameLoop.Reset();
+            }
+        }
     }
 }
