@@ -1,5 +1,5 @@
 public enum HeroAnimationResourceType
 {
-    Main = 0,
-    Chicken = 1,
+    Main = 1,
+    Chicken = 2,
 }

@@ -94,11 +94,6 @@ namespace Game.Tests
 
         // ---- a monster as BattleManager.AddMonster makes it, and a hero's attack ----
 
-        // MonsterAction keeps its models in slots indexed by HeroAnimationResourceType's value
-        // minus one ("Main and Chicken must stay numbered from 1"); the enum has Main = 0, so
-        // every monster model set-up throws. These tests pass once it reads Main = 1, Chicken = 2.
-        const string ModelSlots = "HeroAnimationResourceType.cs: Main = 1, Chicken = 2 (not t-battle's file)";
-
         // The battle's BattleManager. Its Awake loads the map, the team and the in-game UI of the
         // battle scene, which do not exist here, so it stays unwoken (its object inactive) and
         // holds only the in-game resources LoadInGameResources would give it.
@@ -237,7 +232,7 @@ namespace Game.Tests
         // A hero's normal hit: attack less the monster's defence, less its melee resistance
         // percent, times the first hit's revision (100%). 1000 attack on 200 defence and 10%
         // resistance takes 720 HP, and the number shown over the monster is 720.
-        [Fact(Skip = ModelSlots)]
+        [Fact]
         public void HeroHitLowersMonsterHpByTheComputedDamage()
         {
             StartBattle();
@@ -260,7 +255,7 @@ namespace Game.Tests
         // Critical and armour piercing, each a roll against the hero's chance: a critical hit
         // multiplies the damage after defence by the critical damage percent (200% doubles 800
         // to 1600); a piercing hit ignores the defence (1000).
-        [Fact(Skip = ModelSlots)]
+        [Fact]
         public void CriticalDoublesDamageAfterDefenceAndPiercingIgnoresDefence()
         {
             StartBattle();
@@ -290,7 +285,7 @@ namespace Game.Tests
         // A monster's own defence buff (DEF_POWER_UP) raises the defence a hero's hit is measured
         // against by its percent, for its time: 200 defence +50% leaves 700 of 1000; once its
         // 2 seconds are over the same hit takes 800 again.
-        [Fact(Skip = ModelSlots)]
+        [Fact]
         public void MonsterDefenceBuffHoldsForItsTimeThenExpires()
         {
             StartBattle();
@@ -326,7 +321,7 @@ namespace Game.Tests
         // position go onto ManagerCS.DieMonster_List, the defeated monsters BattleManager sends
         // when the stage is cleared (CorutineGameClear), once however many frames it lies dead,
         // and its body leaves the colliding layer.
-        [Fact(Skip = ModelSlots)]
+        [Fact]
         public void LethalHitKillsTheMonsterAndItsDeathIsCountedOnce()
         {
             StartBattle();
@@ -356,7 +351,7 @@ namespace Game.Tests
         // A hit whose second skill stuns (chance 100): the monster plays its hit reaction, then
         // stands in its stun motion (its frames do nothing else) until the stun's 2 seconds are
         // over, then it is back in battle idle.
-        [Fact(Skip = ModelSlots)]
+        [Fact]
         public void StunningHitHoldsTheMonsterInStunForItsTime()
         {
             StartBattle();
