@@ -13,10 +13,6 @@ namespace Game.Tests
     {
         static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        // RealTimeArenaConnection.cs is not in the build yet (it waits on PopupManager, TableManagerCS,
-        // UIController, RealTimeArenaManager and RealTimeArenaHeroSelect): define RTA_CONNECTION_IN_BUILD
-        // once it is.
-#if RTA_CONNECTION_IN_BUILD
         static byte[] ReadExactly(NetworkStream stream, int count)
         {
             byte[] data = new byte[count];
@@ -137,7 +133,6 @@ namespace Game.Tests
                 listener.Stop();
             }
         }
-#endif
 
         [Fact]
         public void TheOtherPlayerIsFoundByAccountAndServerTogether()
