@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using ServerCommon;
 using ServerCommon.RealTimeArena;
 using UnityEngine;
 using Xunit;
@@ -131,6 +134,191 @@ namespace Game.Tests
             finally
             {
                 listener.Stop();
+            }
+        }
+
+        // A room server that keeps every message the client sends and writes what the test gives it.
+        sealed class RoomServer : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly Task<TcpClient> accepted;
+            public readonly BlockingCollection<byte[]> Received = new BlockingCollection<byte[]>();
+
+            public RoomServer()
+            {
+                listener.Start();
+                accepted = Task.Run(() =>
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    Task.Run(() =>
+                    {
+                        try { while (true) Received.Add(ReadMessage(client.GetStream())); }
+                        catch (Exception) { }
+                    });
+                    return client;
+                });
+            }
+
+            public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+
+            public void Send(ProtocolHeader message)
+            {
+                byte[] buffer = new byte[1024];
+                int n = message.SerializeToBytes(buffer, 0, buffer.Length);
+                accepted.Result.GetStream().Write(buffer, 0, n);
+            }
+
+            public void Dispose()
+            {
+                if (accepted.IsCompleted) accepted.Result.Close();
+                listener.Stop();
+            }
+        }
+
+        // The hero select screen as its prefab wires it: every widget it names, the lobby's (empty) hero list.
+        static RealTimeArenaHeroSelect OpenHeroSelect()
+        {
+            UIController controller = new GameObject("UIObject").AddComponent<UIController>();
+            controller.enabled = false;
+            // Its own Awake wants the lobby scene (the menu music's clip, UIStorage): not what is tested here.
+            FrameLoop.Exceptions.Clear();
+            controller.GetEnterLobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            controller._FinaceObject = new GameObject("Finance").AddComponent<UIFinaceController>();
+            controller._FinaceObject.enabled = false;
+            controller._FinaceObject.BackBtnObj = new GameObject("BackBtn");
+            controller._FinaceObject.BackBtnObj.AddComponent<UIButton>();
+
+            GameObject obj = new GameObject("RealTimeArenaHeroSelect");
+            obj.SetActive(false);
+            RealTimeArenaHeroSelect screen = obj.AddComponent<RealTimeArenaHeroSelect>();
+            foreach (FieldInfo field in typeof(RealTimeArenaHeroSelect).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                GameObject child = new GameObject(field.Name);
+                child.transform.parent = obj.transform;
+                if (field.FieldType == typeof(GameObject)) field.SetValue(screen, child);
+                else if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(screen, child.AddComponent(field.FieldType));
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                screen.ATeam_HeroList.Add(new GameObject("A" + i).AddComponent<RealTimeArenaHeroIcon>());
+                screen.BTeam_HeroList.Add(new GameObject("B" + i).AddComponent<RealTimeArenaHeroIcon>());
+            }
+            obj.SetActive(true);
+            return screen;
+        }
+
+        // Frames with the player pressing both skip buttons each frame, until the client sends a message.
+        static byte[] PressSkipsUntilSent(RealTimeArenaHeroSelect screen, RoomServer server, RTArenaPacketType expected)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            byte[] message;
+            while (!server.Received.TryTake(out message, 2))
+            {
+                Assert.True(clock.Elapsed < Wait, "nothing sent, waiting for " + expected);
+                screen.SelectHero_Skip();
+                screen.BanHero_Skip();
+                FrameLoop.RunFrame();
+            }
+            Assert.Equal(expected, (RTArenaPacketType)BitConverter.ToInt32(message, 8));
+            Assert.Equal(5120L, BitConverter.ToInt64(message, 12));
+            return message;
+        }
+
+        // The other player's turn: pressing sends nothing.
+        static void PressSkipsFor(RealTimeArenaHeroSelect screen, RoomServer server, float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time < end)
+            {
+                screen.SelectHero_Skip();
+                screen.BanHero_Skip();
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(1);
+            }
+            Assert.Empty(server.Received);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HeroSelectTakesPicksThenBansInTurnsTheMasterFirst(bool master)
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
+                room.roomno = 5120;
+                room.bMaster = master;
+                ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
+                NetworkCS.RTAStorage = new RealTimeArenaStorage();
+                NetworkCS.RTAStorage.Values.EnterRoomNotification = new EnterRoomNotification();
+                RealTimeArenaConnection connection = new GameObject("RealTimeArenaConnection").AddComponent<RealTimeArenaConnection>();
+                connection.Init(NetworkCS.RTAReceiver, 1);
+                NetworkCS.RTAServer = connection;
+                Assert.True(connection.LogIn(room.roomno, "127.0.0.1", server.Port));
+                RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
+
+                RealTimeArenaHeroSelect screen = OpenHeroSelect();
+                PressSkipsUntilSent(screen, server, RTArenaPacketType.ReadyHeroSelectRequest);
+                server.Send(new ReadyHeroSelectNotification());
+                float phaseStart = Time.time;
+
+                // Picks: the master first, then by turns, until both have all theirs (a skip counts as one).
+                for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroSelectCount; turn++)
+                {
+                    bool masterTurn = turn % 2 == 0;
+                    if (masterTurn == master)
+                    {
+                        HeroSelectRequest request = new HeroSelectRequest();
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroSelectRequest);
+                        request.DeserializeFromBytes(sent, 0, sent.Length);
+                        Assert.Equal(-1L, request.hero_manidx);
+                        if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroSelectWaitSec);
+                    }
+                    else
+                        PressSkipsFor(screen, server, turn == 0 ? GameConstraints.RealTimeArena_HeroSelectWaitSec + 1 : 0.2f);
+                    HeroSelectNotification pick = new HeroSelectNotification();
+                    pick.bMaster = masterTurn;
+                    pick.slot = turn / 2;
+                    pick.heroidx = -1;
+                    server.Send(pick);
+                }
+                phaseStart = Time.time;
+
+                // Bans: the master first again; a ban notification names the side whose hero is banned.
+                // This player skips; the other bans this player's slots 0 and 1.
+                for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroBanCount; turn++)
+                {
+                    bool masterTurn = turn % 2 == 0;
+                    HeroBanNotification ban = new HeroBanNotification();
+                    ban.bMaster = !masterTurn;
+                    if (masterTurn == master)
+                    {
+                        HeroBanRequest request = new HeroBanRequest();
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroBanRequest);
+                        request.DeserializeFromBytes(sent, 0, sent.Length);
+                        Assert.Equal(-1, request.slot);
+                        if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroBanWaitSec);
+                        ban.slot = -1;
+                    }
+                    else
+                    {
+                        PressSkipsFor(screen, server, turn == 0 ? GameConstraints.RealTimeArena_HeroBanWaitSec + 1 : 0.2f);
+                        ban.slot = turn / 2;
+                    }
+                    server.Send(ban);
+                }
+
+                // Both done: the client is ready for combat, and sends nothing else.
+                PressSkipsUntilSent(screen, server, RTArenaPacketType.ReadyCombatRequest);
+                PressSkipsFor(screen, server, 0.5f);
+                connection.Close();
+
+                Assert.True(screen.ATeam_HeroList[0].bBan);
+                Assert.True(screen.ATeam_HeroList[1].bBan);
+                Assert.False(screen.ATeam_HeroList[2].bBan);
+                Assert.DoesNotContain(screen.BTeam_HeroList, icon => icon.bBan);
+                Assert.Empty(FrameLoop.Exceptions);
             }
         }
 
