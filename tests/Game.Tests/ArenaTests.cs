@@ -168,10 +168,68 @@ namespace Game.Tests
                 accepted.Result.GetStream().Write(buffer, 0, n);
             }
 
+            public void Send(ResponseHeader message)
+            {
+                byte[] buffer = new byte[1024];
+                int n = message.SerializeToBytes(buffer, 0, buffer.Length);
+                accepted.Result.GetStream().Write(buffer, 0, n);
+            }
+
             public void Dispose()
             {
                 if (accepted.IsCompleted) accepted.Result.Close();
                 listener.Stop();
+            }
+        }
+
+        // The room connection logged in to the server, as NetworkCS.RTAServer.
+        static RealTimeArenaConnection Connect(RoomServer server, bool master)
+        {
+            RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
+            room.roomno = 5120;
+            room.bMaster = master;
+            ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
+            NetworkCS.RTAStorage = new RealTimeArenaStorage();
+            NetworkCS.RTAStorage.Values.EnterRoomNotification = new EnterRoomNotification();
+            RealTimeArenaConnection connection = new GameObject("RealTimeArenaConnection").AddComponent<RealTimeArenaConnection>();
+            connection.Init(NetworkCS.RTAReceiver, 1);
+            NetworkCS.RTAServer = connection;
+            Assert.True(connection.LogIn(room.roomno, "127.0.0.1", server.Port));
+            RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
+            Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+            return connection;
+        }
+
+        [Fact]
+        public void ARefusedEntryKeepsTheErrorCodeAndNoAnswer()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, false);
+                try
+                {
+                    connection.EnterRealTimeArenaRoom();
+                    Assert.True(server.Received.TryTake(out byte[] request, Wait));
+                    Assert.Equal(RTArenaPacketType.EnterRoomRequest, (RTArenaPacketType)BitConverter.ToInt32(request, 8));
+
+                    EnterRoomResponse refusal = new EnterRoomResponse();
+                    refusal.errcode = (int)ErrorCode.RealTimeArena_NotUser;
+                    server.Send(refusal);
+                    RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+
+                    // The waiting screen is released, the code kept for it to show; no answer, nothing for the UI.
+                    Assert.True(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                    Assert.Equal((int)ErrorCode.RealTimeArena_NotUser, RealTimeArenaConnection.RTAConnectionResultValue);
+                    Assert.Null(NetworkCS.RTAStorage.Values.EnterRoomResponse);
+                    Assert.Equal(0, connection.GetNotificationBufCount());
+                    Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+                }
+                finally
+                {
+                    RealTimeArenaConnection.RTAConnectionResultValue = 0;
+                    connection.Close();
+                }
             }
         }
 
@@ -246,17 +304,7 @@ namespace Game.Tests
             FrameLoop.Reset();
             using (RoomServer server = new RoomServer())
             {
-                RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
-                room.roomno = 5120;
-                room.bMaster = master;
-                ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
-                NetworkCS.RTAStorage = new RealTimeArenaStorage();
-                NetworkCS.RTAStorage.Values.EnterRoomNotification = new EnterRoomNotification();
-                RealTimeArenaConnection connection = new GameObject("RealTimeArenaConnection").AddComponent<RealTimeArenaConnection>();
-                connection.Init(NetworkCS.RTAReceiver, 1);
-                NetworkCS.RTAServer = connection;
-                Assert.True(connection.LogIn(room.roomno, "127.0.0.1", server.Port));
-                RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
+                RealTimeArenaConnection connection = Connect(server, master);
 
                 RealTimeArenaHeroSelect screen = OpenHeroSelect();
                 PressSkipsUntilSent(screen, server, RTArenaPacketType.ReadyHeroSelectRequest);
