@@ -233,6 +233,48 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AfterAReconnectTheConnectionPingsAndDropsWhenThePingsGoUnanswered()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, true);
+                ManagerCS.instance.bRTADisconnectToNetwork = false;
+                server.Send(new ReConnectResponse());
+                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bReconnectResponse);
+
+                // Answered, the pings keep the link past the limit: one about every tick.
+                int pings = 0;
+                float end = Time.time + GameConstraints.RealTimeArena_PingLimitTimeSec + 2;
+                while (Time.time < end)
+                {
+                    FrameLoop.RunFrame();
+                    System.Threading.Thread.Sleep(1);
+                    byte[] sent;
+                    while (server.Received.TryTake(out sent))
+                    {
+                        Assert.Equal(RTArenaPacketType.CheckPing, (RTArenaPacketType)BitConverter.ToInt32(sent, 8));
+                        Assert.Equal(5120L, BitConverter.ToInt64(sent, 12));
+                        CheckPing answer = new CheckPing();
+                        answer.roomNo = 5120;
+                        server.Send(answer);
+                        pings++;
+                    }
+                }
+                Assert.InRange(pings, GameConstraints.RealTimeArena_PingLimitTimeSec, GameConstraints.RealTimeArena_PingLimitTimeSec + 3);
+                Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+                Assert.False(ManagerCS.instance.bRTADisconnectToNetwork);
+
+                // Unanswered, the link is given up once the limit has passed.
+                end = Time.time + GameConstraints.RealTimeArena_PingLimitTimeSec + 1;
+                while (Time.time < end && connection) FrameLoop.RunFrame();
+                Assert.True(ManagerCS.instance.bRTADisconnectToNetwork);
+                Assert.Equal(RealTimeArenaConnection.RTAState.None, connection.STATE);
+                Assert.False(connection);
+            }
+        }
+
         // The hero select screen as its prefab wires it: every widget it names, the lobby's (empty) hero list.
         static RealTimeArenaHeroSelect OpenHeroSelect()
         {
