@@ -54,86 +54,44 @@ namespace Game.Tests
         public void RoomConnectionEntersTheRoomAndReadsTheAnswerAndTheNotification()
         {
             FrameLoop.Reset();
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
+            using (RoomServer server = new RoomServer())
             {
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
                 NetworkCS.UserNickName = "arena-tester";
-                RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
-                room.roomno = 4411;
-                room.bMaster = true;
-                ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
-                NetworkCS.RTAStorage = new RealTimeArenaStorage();
-
-                // The room server: reads the enter request, answers it and tells who is in the room.
-                Task<EnterRoomRequest> server = Task.Run(() =>
-                {
-                    using (TcpClient client = listener.AcceptTcpClient())
-                    {
-                        NetworkStream stream = client.GetStream();
-                        stream.ReadTimeout = (int)Wait.TotalMilliseconds;
-                        byte[] message = ReadMessage(stream);
-                        EnterRoomRequest request = new EnterRoomRequest();
-                        request.DeserializeFromBytes(message, 0, message.Length);
-
-                        byte[] buffer = new byte[1024];
-                        EnterRoomResponse response = new EnterRoomResponse();
-                        int n = response.SerializeToBytes(buffer, 0, buffer.Length);
-                        EnterRoomNotification notification = new EnterRoomNotification();
-                        notification.roomNo = request.roomNo;
-                        notification.Master.accidx = 7;
-                        notification.Master.serverID = 1;
-                        notification.playerA.userInfo.accidx = 7;
-                        notification.playerA.userInfo.serverID = 1;
-                        notification.playerA.nickname = request.nickname;
-                        notification.playerB.userInfo.accidx = 9;
-                        notification.playerB.userInfo.serverID = 2;
-                        notification.playerB.nickname = "rival";
-                        n += notification.SerializeToBytes(buffer, n, buffer.Length - n);
-                        // Both messages in one write: the socket splits them by their lengths.
-                        stream.Write(buffer, 0, n);
-                        // Stays open until the client has read them.
-                        try { stream.Read(new byte[1], 0, 1); } catch (System.IO.IOException) { }
-                        return request;
-                    }
-                });
-
-                GameObject obj = new GameObject("RealTimeArenaConnection");
-                RealTimeArenaConnection connection = obj.AddComponent<RealTimeArenaConnection>();
-                connection.Init(NetworkCS.RTAReceiver, 1);
-                Assert.True(connection.LogIn(room.roomno, "127.0.0.1", port));
-                RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
-                Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
-
+                RealTimeArenaConnection connection = Connect(server, true);
                 connection.EnterRealTimeArenaRoom();
-                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
-                connection.Close();
-
-                Assert.True(server.Wait(Wait));
-                EnterRoomRequest sent = server.Result;
+                Assert.True(server.Received.TryTake(out byte[] message, Wait));
+                EnterRoomRequest sent = new EnterRoomRequest();
+                sent.DeserializeFromBytes(message, 0, message.Length);
                 Assert.Equal(100, sent.pn);
-                Assert.Equal(4411, sent.roomNo);
+                Assert.Equal(5120, sent.roomNo);
                 Assert.Equal(NetworkCS.UserAccount.ctoken, sent.ctoken);
                 Assert.Equal("arena-tester", sent.nickname);
                 Assert.True(sent.bRoomMaster);
 
-                Assert.True(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                // The answer and who is in the room, in one write: the socket splits them by their lengths.
+                byte[] buffer = new byte[1024];
+                int n = new EnterRoomResponse().SerializeToBytes(buffer, 0, buffer.Length);
+                EnterRoomNotification notification = new EnterRoomNotification();
+                notification.roomNo = sent.roomNo;
+                notification.playerA.nickname = sent.nickname;
+                notification.playerB.userInfo.accidx = 9;
+                notification.playerB.userInfo.serverID = 2;
+                notification.playerB.nickname = "rival";
+                n += notification.SerializeToBytes(buffer, n, buffer.Length - n);
+                server.Write(buffer, n);
+                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
+                connection.Close();
+
                 Assert.Equal(0, RealTimeArenaConnection.RTAConnectionResultValue);
                 Assert.NotNull(NetworkCS.RTAStorage.Values.EnterRoomResponse);
-
                 RealTimeArenaProtocolData data = connection.GetUseUINotificationBuf();
                 Assert.Equal(RTArenaPacketType.EnterRoomNotification, data.type);
                 EnterRoomNotification received = new EnterRoomNotification();
                 received.DeserializeFromBytes(data.GetData(), 0, data.GetLength());
-                Assert.Equal(4411, received.roomNo);
+                Assert.Equal(5120, received.roomNo);
                 Assert.Equal("rival", received.playerB.nickname);
                 Assert.Equal(9, received.playerB.userInfo.accidx);
-            }
-            finally
-            {
-                listener.Stop();
             }
         }
 
@@ -161,18 +119,18 @@ namespace Game.Tests
 
             public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
+            public void Write(byte[] buffer, int n) { accepted.Result.GetStream().Write(buffer, 0, n); }
+
             public void Send(ProtocolHeader message)
             {
                 byte[] buffer = new byte[1024];
-                int n = message.SerializeToBytes(buffer, 0, buffer.Length);
-                accepted.Result.GetStream().Write(buffer, 0, n);
+                Write(buffer, message.SerializeToBytes(buffer, 0, buffer.Length));
             }
 
             public void Send(ResponseHeader message)
             {
                 byte[] buffer = new byte[1024];
-                int n = message.SerializeToBytes(buffer, 0, buffer.Length);
-                accepted.Result.GetStream().Write(buffer, 0, n);
+                Write(buffer, message.SerializeToBytes(buffer, 0, buffer.Length));
             }
 
             public void Dispose()
