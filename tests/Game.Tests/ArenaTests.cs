@@ -265,16 +265,19 @@ namespace Game.Tests
             return screen;
         }
 
-        // Frames with the player pressing both skip buttons each frame, until the client sends a message.
-        static byte[] PressSkipsUntilSent(RealTimeArenaHeroSelect screen, RoomServer server, RTArenaPacketType expected)
+        // Frames with the player pressing both skip buttons each frame (or not), until the client sends a message.
+        static byte[] PressSkipsUntilSent(RealTimeArenaHeroSelect screen, RoomServer server, RTArenaPacketType expected, bool press = true)
         {
             Stopwatch clock = Stopwatch.StartNew();
             byte[] message;
             while (!server.Received.TryTake(out message, 2))
             {
                 Assert.True(clock.Elapsed < Wait, "nothing sent, waiting for " + expected);
-                screen.SelectHero_Skip();
-                screen.BanHero_Skip();
+                if (press)
+                {
+                    screen.SelectHero_Skip();
+                    screen.BanHero_Skip();
+                }
                 FrameLoop.RunFrame();
             }
             Assert.Equal(expected, (RTArenaPacketType)BitConverter.ToInt32(message, 8));
@@ -312,16 +315,20 @@ namespace Game.Tests
                 float phaseStart = Time.time;
 
                 // Picks: the master first, then by turns, until both have all theirs (a skip counts as one).
+                // On the last turn this player lets the time run out: the screen picks (here skips) for them.
                 for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroSelectCount; turn++)
                 {
                     bool masterTurn = turn % 2 == 0;
                     if (masterTurn == master)
                     {
+                        bool last = turn >= 2 * GameConstraints.RealTimeArena_MaxHeroSelectCount - 2;
+                        float turnStart = Time.time;
                         HeroSelectRequest request = new HeroSelectRequest();
-                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroSelectRequest);
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroSelectRequest, !last);
                         request.DeserializeFromBytes(sent, 0, sent.Length);
                         Assert.Equal(-1L, request.hero_manidx);
                         if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroSelectWaitSec);
+                        Assert.Equal(last, Time.time - turnStart >= GameConstraints.RealTimeArena_MaxPickTimeSec);
                     }
                     else
                         PressSkipsFor(screen, server, turn == 0 ? GameConstraints.RealTimeArena_HeroSelectWaitSec + 1 : 0.2f);
@@ -334,7 +341,7 @@ namespace Game.Tests
                 phaseStart = Time.time;
 
                 // Bans: the master first again; a ban notification names the side whose hero is banned.
-                // This player skips; the other bans this player's slots 0 and 1.
+                // This player skips (the last time by letting the time run out); the other bans this player's slots 0 and 1.
                 for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroBanCount; turn++)
                 {
                     bool masterTurn = turn % 2 == 0;
@@ -342,11 +349,14 @@ namespace Game.Tests
                     ban.bMaster = !masterTurn;
                     if (masterTurn == master)
                     {
+                        bool last = turn >= 2 * GameConstraints.RealTimeArena_MaxHeroBanCount - 2;
+                        float turnStart = Time.time;
                         HeroBanRequest request = new HeroBanRequest();
-                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroBanRequest);
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroBanRequest, !last);
                         request.DeserializeFromBytes(sent, 0, sent.Length);
                         Assert.Equal(-1, request.slot);
                         if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroBanWaitSec);
+                        Assert.Equal(last, Time.time - turnStart >= GameConstraints.RealTimeArena_MaxBanTimeSec);
                         ban.slot = -1;
                     }
                     else
