@@ -233,6 +233,24 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void WhenTheRoomServerDropsTheLinkTheConnectionGivesUpTheRoom()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, true);
+                ManagerCS.instance.bRTADisconnectToNetwork = false;
+                server.Dispose();
+                RunFramesUntil(() => !connection);
+
+                // The receiver offers the reconnect and the connection object is gone: a new one comes next time.
+                Assert.False(connection);
+                Assert.Equal(RealTimeArenaConnection.RTAState.None, connection.STATE);
+                Assert.True(ManagerCS.instance.bRTADisconnectToNetwork);
+            }
+        }
+
         // The hero select screen as its prefab wires it: every widget it names, the lobby's (empty) hero list.
         static RealTimeArenaHeroSelect OpenHeroSelect()
         {
