@@ -58,9 +58,26 @@ namespace Game.Tests
             {
                 NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
                 NetworkCS.UserNickName = "arena-tester";
-                RealTimeArenaConnection connection = Connect(server, true);
-                connection.EnterRealTimeArenaRoom();
-                Assert.True(server.Received.TryTake(out byte[] message, Wait));
+                // As the arena screen does on a match: the room's address, then connect, then (once in) enter.
+                RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
+                room.roomno = 5120;
+                room.ip = "127.0.0.1";
+                room.port = server.Port;
+                room.bMaster = true;
+                ManagerCS.instance.SetRealTimeArenaRoomDesc(room);
+                NetworkCS.RTAStorage.Values.bEnterRoomResponse = true;   // an earlier room's: connecting clears it
+                bool failed = false;
+                RealTimeArenaConnection.bHideProgress = false;   // as at start (a closed room's request to hide outlives it)
+                RealTimeArenaConnection connection = RealTimeArenaConnection.instance;
+                connection.StartCoroutine(connection.ConnectRTAServer(room, () => NetworkCS.RTAServer.EnterRealTimeArenaRoom(), () => failed = true));
+                Assert.True(NetworkCS.instance.LoadProgress.activeSelf);
+                Assert.False(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                byte[] message = null;
+                RunFramesUntil(() => server.Received.TryTake(out message));
+                Assert.NotNull(message);
+                Assert.Same(connection, NetworkCS.RTAServer);
+                Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+                Assert.False(failed);
                 EnterRoomRequest sent = new EnterRoomRequest();
                 sent.DeserializeFromBytes(message, 0, message.Length);
                 Assert.Equal(100, sent.pn);
@@ -83,6 +100,7 @@ namespace Game.Tests
                 RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
                 connection.Close();
 
+                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
                 Assert.Equal(0, RealTimeArenaConnection.RTAConnectionResultValue);
                 Assert.NotNull(NetworkCS.RTAStorage.Values.EnterRoomResponse);
                 RealTimeArenaProtocolData data = connection.GetUseUINotificationBuf();
