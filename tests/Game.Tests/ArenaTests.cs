@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using ServerCommon;
 using ServerCommon.RealTimeArena;
 using UnityEngine;
 using Xunit;
@@ -13,10 +16,6 @@ namespace Game.Tests
     {
         static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        // RealTimeArenaConnection.cs is not in the build yet (it waits on PopupManager, TableManagerCS,
-        // UIController, RealTimeArenaManager and RealTimeArenaHeroSelect): define RTA_CONNECTION_IN_BUILD
-        // once it is.
-#if RTA_CONNECTION_IN_BUILD
         static byte[] ReadExactly(NetworkStream stream, int count)
         {
             byte[] data = new byte[count];
@@ -55,89 +54,367 @@ namespace Game.Tests
         public void RoomConnectionEntersTheRoomAndReadsTheAnswerAndTheNotification()
         {
             FrameLoop.Reset();
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
+            using (RoomServer server = new RoomServer())
             {
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
                 NetworkCS.UserNickName = "arena-tester";
+                // As the arena screen does on a match: the room's address, then connect, then (once in) enter.
                 RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
-                room.roomno = 4411;
+                room.roomno = 5120;
+                room.ip = "127.0.0.1";
+                room.port = server.Port;
                 room.bMaster = true;
-                ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
-                NetworkCS.RTAStorage = new RealTimeArenaStorage();
-
-                // The room server: reads the enter request, answers it and tells who is in the room.
-                Task<EnterRoomRequest> server = Task.Run(() =>
-                {
-                    using (TcpClient client = listener.AcceptTcpClient())
-                    {
-                        NetworkStream stream = client.GetStream();
-                        stream.ReadTimeout = (int)Wait.TotalMilliseconds;
-                        byte[] message = ReadMessage(stream);
-                        EnterRoomRequest request = new EnterRoomRequest();
-                        request.DeserializeFromBytes(message, 0, message.Length);
-
-                        byte[] buffer = new byte[1024];
-                        EnterRoomResponse response = new EnterRoomResponse();
-                        int n = response.SerializeToBytes(buffer, 0, buffer.Length);
-                        EnterRoomNotification notification = new EnterRoomNotification();
-                        notification.roomNo = request.roomNo;
-                        notification.Master.accidx = 7;
-                        notification.Master.serverID = 1;
-                        notification.playerA.userInfo.accidx = 7;
-                        notification.playerA.userInfo.serverID = 1;
-                        notification.playerA.nickname = request.nickname;
-                        notification.playerB.userInfo.accidx = 9;
-                        notification.playerB.userInfo.serverID = 2;
-                        notification.playerB.nickname = "rival";
-                        n += notification.SerializeToBytes(buffer, n, buffer.Length - n);
-                        // Both messages in one write: the socket splits them by their lengths.
-                        stream.Write(buffer, 0, n);
-                        // Stays open until the client has read them.
-                        try { stream.Read(new byte[1], 0, 1); } catch (System.IO.IOException) { }
-                        return request;
-                    }
-                });
-
-                GameObject obj = new GameObject("RealTimeArenaConnection");
-                RealTimeArenaConnection connection = obj.AddComponent<RealTimeArenaConnection>();
-                connection.Init(NetworkCS.RTAReceiver, 1);
-                Assert.True(connection.LogIn(room.roomno, "127.0.0.1", port));
-                RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
+                ManagerCS.instance.SetRealTimeArenaRoomDesc(room);
+                NetworkCS.RTAStorage.Values.bEnterRoomResponse = true;   // an earlier room's: connecting clears it
+                bool failed = false;
+                RealTimeArenaConnection.bHideProgress = false;   // as at start (a closed room's request to hide outlives it)
+                RealTimeArenaConnection connection = RealTimeArenaConnection.instance;
+                connection.StartCoroutine(connection.ConnectRTAServer(room, () => NetworkCS.RTAServer.EnterRealTimeArenaRoom(), () => failed = true));
+                Assert.True(NetworkCS.instance.LoadProgress.activeSelf);
+                Assert.False(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                byte[] message = null;
+                RunFramesUntil(() => server.Received.TryTake(out message));
+                Assert.NotNull(message);
+                Assert.Same(connection, NetworkCS.RTAServer);
                 Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
-
-                connection.EnterRealTimeArenaRoom();
-                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
-                connection.Close();
-
-                Assert.True(server.Wait(Wait));
-                EnterRoomRequest sent = server.Result;
+                Assert.False(failed);
+                EnterRoomRequest sent = new EnterRoomRequest();
+                sent.DeserializeFromBytes(message, 0, message.Length);
                 Assert.Equal(100, sent.pn);
-                Assert.Equal(4411, sent.roomNo);
+                Assert.Equal(5120, sent.roomNo);
                 Assert.Equal(NetworkCS.UserAccount.ctoken, sent.ctoken);
                 Assert.Equal("arena-tester", sent.nickname);
                 Assert.True(sent.bRoomMaster);
 
-                Assert.True(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                // The answer and who is in the room, in one write: the socket splits them by their lengths.
+                byte[] buffer = new byte[1024];
+                int n = new EnterRoomResponse().SerializeToBytes(buffer, 0, buffer.Length);
+                EnterRoomNotification notification = new EnterRoomNotification();
+                notification.roomNo = sent.roomNo;
+                notification.playerA.nickname = sent.nickname;
+                notification.playerB.userInfo.accidx = 9;
+                notification.playerB.userInfo.serverID = 2;
+                notification.playerB.nickname = "rival";
+                n += notification.SerializeToBytes(buffer, n, buffer.Length - n);
+                server.Write(buffer, n);
+                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
+                connection.Close();
+
+                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
                 Assert.Equal(0, RealTimeArenaConnection.RTAConnectionResultValue);
                 Assert.NotNull(NetworkCS.RTAStorage.Values.EnterRoomResponse);
-
                 RealTimeArenaProtocolData data = connection.GetUseUINotificationBuf();
                 Assert.Equal(RTArenaPacketType.EnterRoomNotification, data.type);
                 EnterRoomNotification received = new EnterRoomNotification();
                 received.DeserializeFromBytes(data.GetData(), 0, data.GetLength());
-                Assert.Equal(4411, received.roomNo);
+                Assert.Equal(5120, received.roomNo);
                 Assert.Equal("rival", received.playerB.nickname);
                 Assert.Equal(9, received.playerB.userInfo.accidx);
             }
-            finally
+        }
+
+        // A room server that keeps every message the client sends and writes what the test gives it.
+        sealed class RoomServer : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            readonly Task<TcpClient> accepted;
+            public readonly BlockingCollection<byte[]> Received = new BlockingCollection<byte[]>();
+
+            public RoomServer()
             {
+                listener.Start();
+                accepted = Task.Run(() =>
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    Task.Run(() =>
+                    {
+                        try { while (true) Received.Add(ReadMessage(client.GetStream())); }
+                        catch (Exception) { }
+                    });
+                    return client;
+                });
+            }
+
+            public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+
+            public void Write(byte[] buffer, int n) { accepted.Result.GetStream().Write(buffer, 0, n); }
+
+            public void Send(ProtocolHeader message)
+            {
+                byte[] buffer = new byte[1024];
+                Write(buffer, message.SerializeToBytes(buffer, 0, buffer.Length));
+            }
+
+            public void Send(ResponseHeader message)
+            {
+                byte[] buffer = new byte[1024];
+                Write(buffer, message.SerializeToBytes(buffer, 0, buffer.Length));
+            }
+
+            public void Dispose()
+            {
+                if (accepted.IsCompleted) accepted.Result.Close();
                 listener.Stop();
             }
         }
-#endif
+
+        // The room connection logged in to the server, as NetworkCS.RTAServer.
+        static RealTimeArenaConnection Connect(RoomServer server, bool master)
+        {
+            RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
+            room.roomno = 5120;
+            room.bMaster = master;
+            ManagerCS.instance.CurRealTimeArenaRoomDesc = room;
+            NetworkCS.RTAStorage = new RealTimeArenaStorage();
+            NetworkCS.RTAStorage.Values.EnterRoomNotification = new EnterRoomNotification();
+            RealTimeArenaConnection connection = new GameObject("RealTimeArenaConnection").AddComponent<RealTimeArenaConnection>();
+            connection.Init(NetworkCS.RTAReceiver, 1);
+            NetworkCS.RTAServer = connection;
+            Assert.True(connection.LogIn(room.roomno, "127.0.0.1", server.Port));
+            RunFramesUntil(() => connection.STATE == RealTimeArenaConnection.RTAState.Logined);
+            Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+            return connection;
+        }
+
+        [Fact]
+        public void ARefusedEntryKeepsTheErrorCodeAndNoAnswer()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, false);
+                try
+                {
+                    connection.EnterRealTimeArenaRoom();
+                    Assert.True(server.Received.TryTake(out byte[] request, Wait));
+                    Assert.Equal(RTArenaPacketType.EnterRoomRequest, (RTArenaPacketType)BitConverter.ToInt32(request, 8));
+
+                    EnterRoomResponse refusal = new EnterRoomResponse();
+                    refusal.errcode = (int)ErrorCode.RealTimeArena_NotUser;
+                    server.Send(refusal);
+                    RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+
+                    // The waiting screen is released, the code kept for it to show; no answer, nothing for the UI.
+                    Assert.True(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                    Assert.Equal((int)ErrorCode.RealTimeArena_NotUser, RealTimeArenaConnection.RTAConnectionResultValue);
+                    Assert.Null(NetworkCS.RTAStorage.Values.EnterRoomResponse);
+                    Assert.Equal(0, connection.GetNotificationBufCount());
+                    Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+                }
+                finally
+                {
+                    RealTimeArenaConnection.RTAConnectionResultValue = 0;
+                    connection.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void AfterAReconnectTheConnectionPingsAndDropsWhenThePingsGoUnanswered()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, true);
+                ManagerCS.instance.bRTADisconnectToNetwork = false;
+                server.Send(new ReConnectResponse());
+                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bReconnectResponse);
+
+                // Answered, the pings keep the link past the limit: one about every tick.
+                int pings = 0;
+                float end = Time.time + GameConstraints.RealTimeArena_PingLimitTimeSec + 2;
+                while (Time.time < end)
+                {
+                    FrameLoop.RunFrame();
+                    System.Threading.Thread.Sleep(1);
+                    byte[] sent;
+                    while (server.Received.TryTake(out sent))
+                    {
+                        Assert.Equal(RTArenaPacketType.CheckPing, (RTArenaPacketType)BitConverter.ToInt32(sent, 8));
+                        Assert.Equal(5120L, BitConverter.ToInt64(sent, 12));
+                        CheckPing answer = new CheckPing();
+                        answer.roomNo = 5120;
+                        server.Send(answer);
+                        pings++;
+                    }
+                }
+                Assert.InRange(pings, GameConstraints.RealTimeArena_PingLimitTimeSec, GameConstraints.RealTimeArena_PingLimitTimeSec + 3);
+                Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
+                Assert.False(ManagerCS.instance.bRTADisconnectToNetwork);
+
+                // Unanswered, the link is given up once the limit has passed.
+                end = Time.time + GameConstraints.RealTimeArena_PingLimitTimeSec + 1;
+                while (Time.time < end && connection) FrameLoop.RunFrame();
+                Assert.True(ManagerCS.instance.bRTADisconnectToNetwork);
+                Assert.Equal(RealTimeArenaConnection.RTAState.None, connection.STATE);
+                Assert.False(connection);
+            }
+        }
+
+        [Fact]
+        public void WhenTheRoomServerDropsTheLinkTheConnectionGivesUpTheRoom()
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, true);
+                ManagerCS.instance.bRTADisconnectToNetwork = false;
+                server.Dispose();
+                RunFramesUntil(() => !connection);
+
+                // The receiver offers the reconnect and the connection object is gone: a new one comes next time.
+                Assert.False(connection);
+                Assert.Equal(RealTimeArenaConnection.RTAState.None, connection.STATE);
+                Assert.True(ManagerCS.instance.bRTADisconnectToNetwork);
+            }
+        }
+
+        // The hero select screen as its prefab wires it: every widget it names, the lobby's (empty) hero list.
+        static RealTimeArenaHeroSelect OpenHeroSelect()
+        {
+            UIController controller = new GameObject("UIObject").AddComponent<UIController>();
+            controller.enabled = false;
+            // Its own Awake wants the lobby scene (the menu music's clip, UIStorage): not what is tested here.
+            FrameLoop.Exceptions.Clear();
+            controller.GetEnterLobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            controller._FinaceObject = new GameObject("Finance").AddComponent<UIFinaceController>();
+            controller._FinaceObject.enabled = false;
+            controller._FinaceObject.BackBtnObj = new GameObject("BackBtn");
+            controller._FinaceObject.BackBtnObj.AddComponent<UIButton>();
+
+            GameObject obj = new GameObject("RealTimeArenaHeroSelect");
+            obj.SetActive(false);
+            RealTimeArenaHeroSelect screen = obj.AddComponent<RealTimeArenaHeroSelect>();
+            foreach (FieldInfo field in typeof(RealTimeArenaHeroSelect).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                GameObject child = new GameObject(field.Name);
+                child.transform.parent = obj.transform;
+                if (field.FieldType == typeof(GameObject)) field.SetValue(screen, child);
+                else if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(screen, child.AddComponent(field.FieldType));
+            }
+            for (int i = 0; i < 3; i++)
+            {
+                screen.ATeam_HeroList.Add(new GameObject("A" + i).AddComponent<RealTimeArenaHeroIcon>());
+                screen.BTeam_HeroList.Add(new GameObject("B" + i).AddComponent<RealTimeArenaHeroIcon>());
+            }
+            obj.SetActive(true);
+            return screen;
+        }
+
+        // Frames with the player pressing both skip buttons each frame (or not), until the client sends a message.
+        static byte[] PressSkipsUntilSent(RealTimeArenaHeroSelect screen, RoomServer server, RTArenaPacketType expected, bool press = true)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            byte[] message;
+            while (!server.Received.TryTake(out message, 2))
+            {
+                Assert.True(clock.Elapsed < Wait, "nothing sent, waiting for " + expected);
+                if (press)
+                {
+                    screen.SelectHero_Skip();
+                    screen.BanHero_Skip();
+                }
+                FrameLoop.RunFrame();
+            }
+            Assert.Equal(expected, (RTArenaPacketType)BitConverter.ToInt32(message, 8));
+            Assert.Equal(5120L, BitConverter.ToInt64(message, 12));
+            return message;
+        }
+
+        // The other player's turn: pressing sends nothing.
+        static void PressSkipsFor(RealTimeArenaHeroSelect screen, RoomServer server, float seconds)
+        {
+            float end = Time.time + seconds;
+            while (Time.time < end)
+            {
+                screen.SelectHero_Skip();
+                screen.BanHero_Skip();
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(1);
+            }
+            Assert.Empty(server.Received);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HeroSelectTakesPicksThenBansInTurnsTheMasterFirst(bool master)
+        {
+            FrameLoop.Reset();
+            using (RoomServer server = new RoomServer())
+            {
+                RealTimeArenaConnection connection = Connect(server, master);
+
+                RealTimeArenaHeroSelect screen = OpenHeroSelect();
+                PressSkipsUntilSent(screen, server, RTArenaPacketType.ReadyHeroSelectRequest);
+                server.Send(new ReadyHeroSelectNotification());
+                float phaseStart = Time.time;
+
+                // Picks: the master first, then by turns, until both have all theirs (a skip counts as one).
+                // On the last turn this player lets the time run out: the screen picks (here skips) for them.
+                for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroSelectCount; turn++)
+                {
+                    bool masterTurn = turn % 2 == 0;
+                    if (masterTurn == master)
+                    {
+                        bool last = turn >= 2 * GameConstraints.RealTimeArena_MaxHeroSelectCount - 2;
+                        float turnStart = Time.time;
+                        HeroSelectRequest request = new HeroSelectRequest();
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroSelectRequest, !last);
+                        request.DeserializeFromBytes(sent, 0, sent.Length);
+                        Assert.Equal(-1L, request.hero_manidx);
+                        if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroSelectWaitSec);
+                        Assert.Equal(last, Time.time - turnStart >= GameConstraints.RealTimeArena_MaxPickTimeSec);
+                    }
+                    else
+                        PressSkipsFor(screen, server, turn == 0 ? GameConstraints.RealTimeArena_HeroSelectWaitSec + 1 : 0.2f);
+                    HeroSelectNotification pick = new HeroSelectNotification();
+                    pick.bMaster = masterTurn;
+                    pick.slot = turn / 2;
+                    pick.heroidx = -1;
+                    server.Send(pick);
+                }
+                phaseStart = Time.time;
+
+                // Bans: the master first again; a ban notification names the side whose hero is banned.
+                // This player skips (the last time by letting the time run out); the other bans this player's slots 0 and 1.
+                for (int turn = 0; turn < 2 * GameConstraints.RealTimeArena_MaxHeroBanCount; turn++)
+                {
+                    bool masterTurn = turn % 2 == 0;
+                    HeroBanNotification ban = new HeroBanNotification();
+                    ban.bMaster = !masterTurn;
+                    if (masterTurn == master)
+                    {
+                        bool last = turn >= 2 * GameConstraints.RealTimeArena_MaxHeroBanCount - 2;
+                        float turnStart = Time.time;
+                        HeroBanRequest request = new HeroBanRequest();
+                        byte[] sent = PressSkipsUntilSent(screen, server, RTArenaPacketType.HeroBanRequest, !last);
+                        request.DeserializeFromBytes(sent, 0, sent.Length);
+                        Assert.Equal(-1, request.slot);
+                        if (turn == 0) Assert.True(Time.time - phaseStart >= GameConstraints.RealTimeArena_HeroBanWaitSec);
+                        Assert.Equal(last, Time.time - turnStart >= GameConstraints.RealTimeArena_MaxBanTimeSec);
+                        ban.slot = -1;
+                    }
+                    else
+                    {
+                        PressSkipsFor(screen, server, turn == 0 ? GameConstraints.RealTimeArena_HeroBanWaitSec + 1 : 0.2f);
+                        ban.slot = turn / 2;
+                    }
+                    server.Send(ban);
+                }
+
+                // Both done: the client is ready for combat, and sends nothing else.
+                PressSkipsUntilSent(screen, server, RTArenaPacketType.ReadyCombatRequest);
+                PressSkipsFor(screen, server, 0.5f);
+                connection.Close();
+
+                Assert.True(screen.ATeam_HeroList[0].bBan);
+                Assert.True(screen.ATeam_HeroList[1].bBan);
+                Assert.False(screen.ATeam_HeroList[2].bBan);
+                Assert.DoesNotContain(screen.BTeam_HeroList, icon => icon.bBan);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
 
         [Fact]
         public void TheOtherPlayerIsFoundByAccountAndServerTogether()
