@@ -3,13 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	// A copy of prefab as the last child of parent, at the parent's origin with no rotation and unit
+	// A copy of prefab (named as the engine names a copy) as the last child of parent, at the parent's origin with no rotation and unit
 	// scale, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		// Made under the parent, so that its scripts wake only if the parent is active.
 		GameObject go = parent != null ? Object.Instantiate(prefab, parent.transform) : Object.Instantiate(prefab);
-		go.name = prefab.name;
 		if (parent != null)
 		{
 			Transform t = go.transform;

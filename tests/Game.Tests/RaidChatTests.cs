@@ -252,6 +252,8 @@ namespace Game.Tests
         static TcpClient ConnectRoom(TcpListener listener, BossRaidRoomDesc desc, Action ok, Action error)
         {
             FrameLoop.Reset();
+            // no popup is open (DisconnectState keeps the connection while one is)
+            PopupManager.CurrentPops.Clear();
             MOConnection.InitMoConnectionData();
             MOConnection.MoConnectionResultValue = 0;
             NetworkCS.UserAccount.ctoken = "room-token";
