@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using GameServer;
+using MyServerLibCP4;
+using Newtonsoft.Json;
+using ServerCommon;
+using ServerCommon.CashProduct;
+using ServerCommon.DataTables;
+using ServerCommon.RenewShop;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The store screen (RenewalStoreUI, the one UIController opens for UIState.Shop) and the
+    // mission screen, built as their prefabs would be and run on the engine stand-in's frames.
+    public class ShopTests
+    {
+        static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+        static ShopTests()
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_GLOBAL_KEY")))
+            {
+                Cryption global = new Cryption();
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_KEY", global.KeyBase64String);
+                Environment.SetEnvironmentVariable("GAME_GLOBAL_IV", global.IVBase64String);
+            }
+        }
+
+        // The tables come from asset bundle 88, which the engine stand-in cannot hold: this
+        // TableManagerCS (found by TableManagerCS.instance in the scene) holds the rows read from
+        // the test's JSON files, deserialized as the table properties do.
+        class ShopTables : TableManagerCS
+        {
+            public void Fill(string shopJson, string mileageJson)
+            {
+                _ShopExTable = JsonConvert.DeserializeObject<ShopExTable>(shopJson);
+                _ShopExMileageTable = JsonConvert.DeserializeObject<ShopExMileageTable>(mileageJson);
+            }
+        }
+
+        static string Data(string name)
+        {
+            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "shop", name));
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            f.SetValue(target, value);
+        }
+
+        // A prefab put in the program's resource cache, where Resmanager.Load looks first.
+        static void PutResource(string path, GameObject prefab)
+        {
+            FieldInfo f = typeof(NetworkStorageCS).GetField("preLoadStorage", BindingFlags.Static | BindingFlags.NonPublic);
+            ((Dictionary<string, UnityEngine.Object>)f.GetValue(null))[path] = prefab;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+
+        static void RunFramesUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < Wait)
+            {
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(2);
+            }
+        }
+
+        // The lobby's objects the screens find: UIStorage, and UIObject (UIController) with its TopUI.
+        static UIController MakeLobby()
+        {
+            new GameObject("UIStorage").AddComponent<UIStorage>();
+            GameObject ui = new GameObject("UIObject");
+            ui.SetActive(false);
+            UIController controller = ui.AddComponent<UIController>();
+            // its Start enters the lobby (chat, login routing): the screens only read its state
+            controller.enabled = false;
+            GameObject top = Child(ui, "TopUI");
+            UIFinaceController finance = top.AddComponent<UIFinaceController>();
+            finance.enabled = false;
+            UIWidget[] widgets = new UIWidget[Enum.GetValues(typeof(TopUIType)).Length];
+            for (int i = 0; i < widgets.Length; i++)
+                widgets[i] = Child<UIWidget>(top, ((TopUIType)i).ToString());
+            Set(finance, "widgets", widgets);
+            finance.BackBtnObj = Child(top, "BackBtn");
+            finance.BackBtnObj.AddComponent<UIButton>();
+            ui.SetActive(true);
+            controller.GetEnterLobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            return controller;
+        }
+
+        // RenewalStoreUI's prefab: the screen with its TopUI and the parts Awake and Update reach.
+        static GameObject MakeStorePrefab()
+        {
+            GameObject store = new GameObject("RenewalStoreUI");
+            store.SetActive(false);
+            store.AddComponent<TopUI>();
+            RenewalStoreUI ui = store.AddComponent<RenewalStoreUI>();
+            ui.BannerGrid = Child<UIGrid>(store, "BannerGrid");
+            ui.BannerScrollView = Child<UIScrollView>(store, "BannerScrollView");
+            ui.BannerCenterOnChild = Child<UICenterOnChild>(store, "BannerCenter");
+            ui.BannerWrapContent = Child<UIWrapContent>(store, "BannerWrap");
+            ui.StoreTabObjs = new GameObject[5];
+            ui.StoreTabOnBtnObjs = new GameObject[5];
+            ui.StoreTabOffBtnObjs = new GameObject[5];
+            ui.StoreBarObjs = new GameObject[5];
+            ui.StoreListScrollViews = new UIScrollView[5];
+            ui.StoreListGrids = new UIGrid[5];
+            for (int i = 0; i < 5; i++)
+            {
+                ui.StoreTabObjs[i] = Child(store, "Tab" + i);
+                ui.StoreTabOnBtnObjs[i] = Child(store, "TabOn" + i);
+                ui.StoreTabOffBtnObjs[i] = Child(store, "TabOff" + i);
+                ui.StoreBarObjs[i] = Child(store, "Bar" + i);
+                ui.StoreListScrollViews[i] = Child<UIScrollView>(store, "List" + i);
+                ui.StoreListGrids[i] = Child<UIGrid>(ui.StoreListScrollViews[i].gameObject, "Grid");
+            }
+            ui.DiaStoreTabBarOnBtnObjs = new[] { Child(store, "DiaOn0"), Child(store, "DiaOn1") };
+            ui.DiaStoreTabBarOffBtnObjs = new[] { Child(store, "DiaOff0"), Child(store, "DiaOff1") };
+            ui.StoreBarTitleLabel = Child<UILabel>(store, "BarTitle");
+            ui.MileageUnObj = Child(store, "MileageUn");
+            ui.MileageBoxImg = Child<UISprite>(store, "MileageBox");
+            ui.MileageProgressBar = Child<UIProgressBar>(store, "MileageBar");
+            ui.MileageEffect = Child(store, "MileageEffect");
+            ui.MileageGaugeValue = Child<UILabel>(store, "MileageValue");
+            return store;
+        }
+
+        // A diamond product's list item (UI/StoreItem/<prefabName>): the children setStoreDiaItemObj finds.
+        static GameObject MakeDiaItemPrefab()
+        {
+            GameObject item = new GameObject("DiaItem");
+            item.SetActive(false);
+            Child<UILabel>(item, "title");
+            Child<UISprite>(item, "icon");
+            GameObject btn = Child(item, "btn");
+            btn.AddComponent<UIButton>();
+            Child<UILabel>(btn, "value");
+            return item;
+        }
+
+        [Fact]
+        public void ACashPurchaseAnsweredUnpaidIsCancelledAndLeavesTheGoodsAsTheyWere()
+        {
+            FrameLoop.Reset();
+            NetworkConnection.packetList.Clear();
+            PlayerPrefs.SetInt("bPurchaseInfo", 0);
+            StringWriter log = new StringWriter();
+            StandInServer server = new StandInServer(0);
+            server.Log = log;
+            server.Start();
+            try
+            {
+                NetworkCS.instance.serverip = "127.0.0.1";
+                NetworkCS.instance.severport = server.Port;
+                NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
+                // the player's goods as the login's finance answer leaves them
+                NetworkCS.FinaceData = new FinanceParameter();
+                NetworkCS.FinaceData.cash = 120;
+                NetworkCS.FinaceData.ruby = 30;
+                NetworkCS.FinaceData.gold = 5000;
+
+                // The SDK is started (as Title does) and its first answer handled.
+                CommonModuleDelegate.Initialize(null, false, false);
+                // the downloaded bundles (the stand-in's hold no assets)
+                ManagerCS.instance.Asset_Datas = new AssetBundle[131];
+                for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                    ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+                ApplicationData.bInappPrepare = false;
+                FrameLoop.RunFrames(2);
+
+                new GameObject("TableManager").AddComponent<ShopTables>().Fill(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
+                // The shop's product list as fetched just now, so the screen does not fetch it again.
+                GetShopCashProudctResult products = JsonConvert.DeserializeObject<GetShopCashProudctResult>(Data("GetShopCashProduct.json"));
+                ManagerCS.instance.GetShopCashProduct = products;
+                ManagerCS.instance.GetShopCashProductTime = DateTime.Now;
+                ManagerCS.instance.GetShopCashProductUTC = DateTime.UtcNow;
+
+                UIController controller = MakeLobby();
+                int newMessages = controller.GetEnterLobby.newMsgCnt;
+                PutResource("UI/StoreItem/ShopDiaItem", MakeDiaItemPrefab());
+                GameObject store = UnityEngine.Object.Instantiate(MakeStorePrefab()) as GameObject;
+                store.SetActive(true);
+                FrameLoop.RunFrames(2);
+                Assert.Empty(FrameLoop.Exceptions);
+
+                // The diamond tab lists the product; its button is the purchase.
+                GameObject item = store.GetComponent<RenewalStoreUI>().StoreListGrids[(int)RenewalStoreUI.eStoreTabType.Dia - 1].transform.GetChild(0).gameObject;
+                UIButton buy = item.transform.FindChild("btn").GetComponent<UIButton>();
+                EventDelegate.Execute(buy.onClick);
+
+                // until the cancel's answer is back and matched to its request
+                RunFramesUntil(() => log.ToString().Contains("CancelPurchaseCashProductResultParameter") && NetworkConnection.packetList.Count == 0);
+                FrameLoop.RunFrames(3);
+                string sent = log.ToString();
+
+                Assert.Empty(FrameLoop.Exceptions);
+                // Prepared with the server, refused by billing, cancelled with the server; never confirmed.
+                Assert.Contains("PreparePurchaseCashProductRequestParameter", sent);
+                Assert.Contains("\"product_manidx\":7001", sent);
+                Assert.Contains("CancelPurchaseCashProductRequestParameter", sent);
+                Assert.DoesNotContain("ConfirmPurchaseCashProduct", sent);
+                // the last SDK call was the purchase: billing's refusal, not a failed start, cancelled it
+                Assert.Equal(C2SModule.Api.C2SModule_Inapp_Purchase, ApplicationData.saveC2sApi);
+                Assert.Equal(0, PlayerPrefs.GetInt("bPurchaseInfo", -1));
+                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
+                Assert.Equal(120, NetworkCS.FinaceData.cash);
+                Assert.Equal(30, NetworkCS.FinaceData.ruby);
+                Assert.Equal(5000, NetworkCS.FinaceData.gold);
+                Assert.Equal(newMessages, controller.GetEnterLobby.newMsgCnt);
+            }
+            finally
+            {
+                server.Stop();
+                ManagerCS.instance.Asset_Datas = null;
+                ManagerCS.instance.GetShopCashProduct = null;
+                NetworkStorageCS.RemoveAllPreLoad();
+            }
+        }
+    }
+}
