@@ -34,12 +34,17 @@ namespace Game.Tests
         // The tables come from asset bundle 88, which the engine stand-in cannot hold: this
         // TableManagerCS (found by TableManagerCS.instance in the scene) holds the rows read from
         // the test's JSON files, deserialized as the table properties do.
-        class ShopTables : TableManagerCS
+        class Tables : TableManagerCS
         {
-            public void Fill(string shopJson, string mileageJson)
+            public void FillShop(string shopJson, string mileageJson)
             {
                 _ShopExTable = JsonConvert.DeserializeObject<ShopExTable>(shopJson);
                 _ShopExMileageTable = JsonConvert.DeserializeObject<ShopExMileageTable>(mileageJson);
+            }
+
+            public void FillMission(string missionJson)
+            {
+                _MissionTable = JsonConvert.DeserializeObject<MissionTable>(missionJson);
             }
         }
 
@@ -83,6 +88,24 @@ namespace Game.Tests
             }
         }
 
+        // A fresh scene, the game-server stand-in (its log: each request and answer) and the
+        // downloaded bundles (the stand-in's hold no assets).
+        static StandInServer StartServer(StringWriter log)
+        {
+            FrameLoop.Reset();
+            NetworkConnection.packetList.Clear();
+            StandInServer server = new StandInServer(0);
+            server.Log = log;
+            server.Start();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = server.Port;
+            NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
+            ManagerCS.instance.Asset_Datas = new AssetBundle[131];
+            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+            return server;
+        }
+
         // The lobby's objects the screens find: UIStorage, and UIObject (UIController) with its TopUI.
         static UIController MakeLobby()
         {
@@ -103,6 +126,8 @@ namespace Game.Tests
             finance.BackBtnObj.AddComponent<UIButton>();
             ui.SetActive(true);
             controller.GetEnterLobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            // what ChangeUI leaves for a screen without a finance controller of its own
+            controller._FinaceObject = finance;
             return controller;
         }
 
@@ -159,18 +184,11 @@ namespace Game.Tests
         [Fact]
         public void ACashPurchaseAnsweredUnpaidIsCancelledAndLeavesTheGoodsAsTheyWere()
         {
-            FrameLoop.Reset();
-            NetworkConnection.packetList.Clear();
             PlayerPrefs.SetInt("bPurchaseInfo", 0);
             StringWriter log = new StringWriter();
-            StandInServer server = new StandInServer(0);
-            server.Log = log;
-            server.Start();
+            StandInServer server = StartServer(log);
             try
             {
-                NetworkCS.instance.serverip = "127.0.0.1";
-                NetworkCS.instance.severport = server.Port;
-                NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
                 // the player's goods as the login's finance answer leaves them
                 NetworkCS.FinaceData = new FinanceParameter();
                 NetworkCS.FinaceData.cash = 120;
@@ -179,14 +197,10 @@ namespace Game.Tests
 
                 // The SDK is started (as Title does) and its first answer handled.
                 CommonModuleDelegate.Initialize(null, false, false);
-                // the downloaded bundles (the stand-in's hold no assets)
-                ManagerCS.instance.Asset_Datas = new AssetBundle[131];
-                for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
-                    ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
                 ApplicationData.bInappPrepare = false;
                 FrameLoop.RunFrames(2);
 
-                new GameObject("TableManager").AddComponent<ShopTables>().Fill(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
+                new GameObject("TableManager").AddComponent<Tables>().FillShop(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
                 // The shop's product list as fetched just now, so the screen does not fetch it again.
                 GetShopCashProudctResult products = JsonConvert.DeserializeObject<GetShopCashProudctResult>(Data("GetShopCashProduct.json"));
                 ManagerCS.instance.GetShopCashProduct = products;
@@ -232,6 +246,80 @@ namespace Game.Tests
                 ManagerCS.instance.Asset_Datas = null;
                 ManagerCS.instance.GetShopCashProduct = null;
                 NetworkStorageCS.RemoveAllPreLoad();
+            }
+        }
+        static GameObject[] Objects(GameObject parent, string name)
+        {
+            return new[] { Child(parent, name + 0), Child(parent, name + 1), Child(parent, name + 2) };
+        }
+
+        // MissionDailyUI's prefab: three tabs, the gauge and the claim-all button.
+        static GameObject MakeMissionPrefab()
+        {
+            GameObject screen = new GameObject("MissionDailyUI");
+            screen.SetActive(false);
+            MissionDailyUI ui = screen.AddComponent<MissionDailyUI>();
+            ui.OnTabObjs = Objects(screen, "On");
+            ui.OffTabObjs = Objects(screen, "Off");
+            ui.NewMarkObjs = Objects(screen, "New");
+            ui.ScrollViews = new UIScrollView[3];
+            ui.Grids = new UIGrid[3];
+            for (int i = 0; i < 3; i++)
+            {
+                ui.ScrollViews[i] = Child<UIScrollView>(screen, "List" + i);
+                ui.Grids[i] = Child<UIGrid>(ui.ScrollViews[i].gameObject, "Grid");
+            }
+            ui.GaugeTitleLabel = Child<UILabel>(screen, "GaugeTitle");
+            ui.GaugeRewardImg = Child<UISprite>(screen, "GaugeReward");
+            ui.GaugeRewardExplainLabel = Child<UILabel>(screen, "GaugeExplain");
+            ui.GaugeRateLabel = Child<UILabel>(screen, "GaugeRate");
+            ui.GaugeProgressBar = Child<UIProgressBar>(screen, "GaugeBar");
+            ui.GaugeUnReceiveBtnObj = Child(screen, "GaugeUnReceive");
+            ui.RemainTimeLabel = Child<UILabel>(screen, "RemainTime");
+            ui.ReceiveBtnObj = Child(screen, "ReceiveAll");
+            return screen;
+        }
+
+        [Fact]
+        public void TheMissionScreenClaimsOnlyTheMissionsDoneAndNotYetTaken()
+        {
+            StringWriter log = new StringWriter();
+            StandInServer server = StartServer(log);
+            try
+            {
+                new GameObject("TableManager").AddComponent<Tables>().FillMission(Data("DataTable_Mission.json"));
+                UIController controller = MakeLobby();
+                // the mission list as UIController's answer handler keeps it, opened on the daily tab
+                controller.GetMissionDailyList = JsonConvert.DeserializeObject<GetMissionListResultParameter>(Data("GetMissionList.json"));
+                controller.MissionDailyChangeState = eMissionDailyTab.Daily;
+
+                GameObject screen = UnityEngine.Object.Instantiate(MakeMissionPrefab()) as GameObject;
+                screen.SetActive(true);
+                FrameLoop.RunFrames(2);
+                Assert.Empty(FrameLoop.Exceptions);
+
+                MissionDailyUI ui = screen.GetComponent<MissionDailyUI>();
+                // done and not taken: daily 11 and weekly 21; 12 is taken, 13 and 22 are not done
+                Assert.Equal(2, controller.GetEnterLobby.newMissionReward);
+                Assert.True(ui.NewMarkObjs[0].activeSelf);
+                Assert.True(ui.NewMarkObjs[1].activeSelf);
+                Assert.False(ui.NewMarkObjs[2].activeSelf);
+                Assert.True(ui.ReceiveBtnObj.activeSelf);
+                // 2 of 3 daily missions done, the all-done reward not taken: the gauge's button stays
+                Assert.True(ui.GaugeUnReceiveBtnObj.activeSelf);
+                Assert.Equal(2f / 3f, ui.GaugeProgressBar.value, 3);
+
+                ui.SelectAllReceiveBtn();
+                RunFramesUntil(() => log.ToString().Contains("TakeMissionRewardResultParameter") && NetworkConnection.packetList.Count == 0);
+                FrameLoop.RunFrames(3);
+
+                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":1,\"midxlist\":[11],", log.ToString());
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                server.Stop();
+                ManagerCS.instance.Asset_Datas = null;
             }
         }
     }
