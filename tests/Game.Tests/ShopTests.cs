@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.CashProduct;
 using ServerCommon.DataTables;
+using ServerCommon.GuildConquest;
 using ServerCommon.RenewShop;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,11 @@ namespace Game.Tests
             {
                 _ShopExTable = JsonConvert.DeserializeObject<ShopExTable>(shopJson);
                 _ShopExMileageTable = JsonConvert.DeserializeObject<ShopExMileageTable>(mileageJson);
+            }
+
+            public void FillGuildRaid(string guildRaidJson)
+            {
+                _GuildRaidTable = JsonConvert.DeserializeObject<GuildRaidTable>(guildRaidJson);
             }
 
             public void FillMission(string missionJson)
@@ -181,6 +187,24 @@ namespace Game.Tests
             return item;
         }
 
+        // The store as UIController opens it (UIState.Shop, on the diamond tab), with the shop's
+        // product list as fetched just now, so the screen does not fetch it again.
+        static RenewalStoreUI OpenStore(out UIController controller)
+        {
+            new GameObject("TableManager").AddComponent<Tables>().FillShop(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
+            ManagerCS.instance.GetShopCashProduct = JsonConvert.DeserializeObject<GetShopCashProudctResult>(Data("GetShopCashProduct.json"));
+            ManagerCS.instance.GetShopCashProductTime = DateTime.Now;
+            ManagerCS.instance.GetShopCashProductUTC = DateTime.UtcNow;
+
+            controller = MakeLobby();
+            PutResource("UI/StoreItem/ShopDiaItem", MakeDiaItemPrefab());
+            GameObject store = UnityEngine.Object.Instantiate(MakeStorePrefab()) as GameObject;
+            store.SetActive(true);
+            FrameLoop.RunFrames(2);
+            Assert.Empty(FrameLoop.Exceptions);
+            return store.GetComponent<RenewalStoreUI>();
+        }
+
         [Fact]
         public void ACashPurchaseAnsweredUnpaidIsCancelledAndLeavesTheGoodsAsTheyWere()
         {
@@ -200,23 +224,12 @@ namespace Game.Tests
                 ApplicationData.bInappPrepare = false;
                 FrameLoop.RunFrames(2);
 
-                new GameObject("TableManager").AddComponent<Tables>().FillShop(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
-                // The shop's product list as fetched just now, so the screen does not fetch it again.
-                GetShopCashProudctResult products = JsonConvert.DeserializeObject<GetShopCashProudctResult>(Data("GetShopCashProduct.json"));
-                ManagerCS.instance.GetShopCashProduct = products;
-                ManagerCS.instance.GetShopCashProductTime = DateTime.Now;
-                ManagerCS.instance.GetShopCashProductUTC = DateTime.UtcNow;
-
-                UIController controller = MakeLobby();
+                UIController controller;
+                RenewalStoreUI store = OpenStore(out controller);
                 int newMessages = controller.GetEnterLobby.newMsgCnt;
-                PutResource("UI/StoreItem/ShopDiaItem", MakeDiaItemPrefab());
-                GameObject store = UnityEngine.Object.Instantiate(MakeStorePrefab()) as GameObject;
-                store.SetActive(true);
-                FrameLoop.RunFrames(2);
-                Assert.Empty(FrameLoop.Exceptions);
 
                 // The diamond tab lists the product; its button is the purchase.
-                GameObject item = store.GetComponent<RenewalStoreUI>().StoreListGrids[(int)RenewalStoreUI.eStoreTabType.Dia - 1].transform.GetChild(0).gameObject;
+                GameObject item = store.StoreListGrids[(int)RenewalStoreUI.eStoreTabType.Dia - 1].transform.GetChild(0).gameObject;
                 UIButton buy = item.transform.FindChild("btn").GetComponent<UIButton>();
                 EventDelegate.Execute(buy.onClick);
 
@@ -239,6 +252,50 @@ namespace Game.Tests
                 Assert.Equal(30, NetworkCS.FinaceData.ruby);
                 Assert.Equal(5000, NetworkCS.FinaceData.gold);
                 Assert.Equal(newMessages, controller.GetEnterLobby.newMsgCnt);
+            }
+            finally
+            {
+                server.Stop();
+                ManagerCS.instance.Asset_Datas = null;
+                ManagerCS.instance.GetShopCashProduct = null;
+                NetworkStorageCS.RemoveAllPreLoad();
+            }
+        }
+
+        [Fact]
+        public void TheStoreListsItsMarketsProductsAndTheMileageGaugeRunsFromTheTierReachedToTheNext()
+        {
+            StandInServer server = StartServer(new StringWriter());
+            try
+            {
+                ApplicationData.MarketType = MktType.GooglePlay;
+                UIController controller;
+                RenewalStoreUI store = OpenStore(out controller);
+
+                // of the two diamond rows, the one shown on iOS only is left out
+                Transform grid = store.StoreListGrids[(int)RenewalStoreUI.eStoreTabType.Dia - 1].transform;
+                Assert.Equal(1, grid.childCount);
+                Assert.StartsWith("5_1_01_7001_", grid.GetChild(0).name);
+
+                // tiers at 100, 300 and 600 points (the cheapest has the highest orderid)
+                store.SetShopMileage(50);
+                Assert.Equal(50, controller.GetEnterLobby.shop_mileagePoint);
+                Assert.True(store.MileageUnObj.activeSelf);
+                Assert.Equal("MileageBox1", store.MileageBoxImg.spriteName);
+                Assert.Equal(50f / 99f, store.MileageProgressBar.value, 4);
+
+                store.SetShopMileage(350);
+                Assert.False(store.MileageUnObj.activeSelf);
+                Assert.False(store.MileageEffect.activeSelf);
+                Assert.Equal("MileageBox2", store.MileageBoxImg.spriteName);
+                Assert.Equal(50f / 299f, store.MileageProgressBar.value, 4);
+
+                store.SetShopMileage(1234);
+                Assert.True(store.MileageEffect.activeSelf);
+                Assert.Equal("MileageBox3", store.MileageBoxImg.spriteName);
+                Assert.Equal(1f, store.MileageProgressBar.value, 4);
+                Assert.Equal("[b]1,234", store.MileageGaugeValue.text);
+                Assert.Empty(FrameLoop.Exceptions);
             }
             finally
             {
@@ -320,6 +377,42 @@ namespace Game.Tests
             {
                 server.Stop();
                 ManagerCS.instance.Asset_Datas = null;
+            }
+        }
+        // The guild tower boss's special buffs, as a boss (MonsterAction) sums them from the table.
+        [Fact]
+        public void AGuildTowerBossSumsTheOptionsOfItsLinkedBuffsAndARushTakesTheRushList()
+        {
+            FrameLoop.Reset();
+            EndGuildRaidCombatRequestParameter endData = ManagerCS.instance.GuildTowerRushEndData;
+            try
+            {
+                new GameObject("TableManager").AddComponent<Tables>().FillGuildRaid(Data("DataTable_GuildRaid.json"));
+                // entered as EnterInGameGuildTower leaves it: no boss sequence, not a rush
+                ManagerCS.instance.GuildTowerRushEndData = new EndGuildRaidCombatRequestParameter();
+
+                GuildTowerBossSpecialBuffManager buffs = new GuildTowerBossSpecialBuffManager();
+                buffs.Init(2, 1);
+                // buff 1: defence ignored 10; buff 2: attack speed 15 and move speed 20 (its
+                // second option); the link to buff 99 has no row; difficulty 3's link is not this boss's
+                Assert.Equal(10, buffs.IgnoreEnPower);
+                Assert.Equal(15, buffs.OriginalAttackSpeedPersent);
+                Assert.Equal(20, buffs.OriginalMoveSpeedPersent);
+                Assert.Equal(0, buffs.ResistanceChance);
+                Assert.Equal(0f, buffs.DownSkillTimePersent);
+
+                // a rush boss (bossSeqID above 0) takes category 1 + 5, and Init starts over
+                ManagerCS.instance.GuildTowerRushEndData = new EndGuildRaidCombatRequestParameter();
+                ManagerCS.instance.GuildTowerRushEndData.bossSeqID = 3;
+                buffs.Init(2, 1);
+                Assert.Equal(0, buffs.IgnoreEnPower);
+                Assert.Equal(0, buffs.OriginalAttackSpeedPersent);
+                Assert.Equal(25, buffs.ResistanceChance);
+                Assert.Equal(7f, buffs.DownSkillTimePersent);
+            }
+            finally
+            {
+                ManagerCS.instance.GuildTowerRushEndData = endData;
             }
         }
     }
