@@ -7,7 +7,6 @@ using GameServer;
 using MyServerLibCP4;
 using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.CashProduct;
 using ServerCommon.DataTables;
 using ServerCommon.GuildConquest;
 using ServerCommon.RenewShop;
@@ -259,6 +258,7 @@ namespace Game.Tests
                 ManagerCS.instance.Asset_Datas = null;
                 ManagerCS.instance.GetShopCashProduct = null;
                 NetworkStorageCS.RemoveAllPreLoad();
+                ApplicationData.bInappPrepare = false;
             }
         }
 
