@@ -83,6 +83,13 @@ namespace Game.Tests
             return Child(parent, name).AddComponent<T>();
         }
 
+        // The server's log as far as written (it writes from its connection threads, under a lock on it).
+        static string Text(StringWriter log)
+        {
+            lock (log)
+                return log.ToString();
+        }
+
         static void RunFramesUntil(Func<bool> done)
         {
             Stopwatch clock = Stopwatch.StartNew();
@@ -233,9 +240,9 @@ namespace Game.Tests
                 EventDelegate.Execute(buy.onClick);
 
                 // until the cancel's answer is back and matched to its request
-                RunFramesUntil(() => log.ToString().Contains("CancelPurchaseCashProductResultParameter") && NetworkConnection.packetList.Count == 0);
+                RunFramesUntil(() => Text(log).Contains("CancelPurchaseCashProductResultParameter") && NetworkConnection.packetList.Count == 0);
                 FrameLoop.RunFrames(3);
-                string sent = log.ToString();
+                string sent = Text(log);
 
                 Assert.Empty(FrameLoop.Exceptions);
                 // Prepared with the server, refused by billing, cancelled with the server; never confirmed.
@@ -367,10 +374,10 @@ namespace Game.Tests
                 Assert.Equal(2f / 3f, ui.GaugeProgressBar.value, 3);
 
                 ui.SelectAllReceiveBtn();
-                RunFramesUntil(() => log.ToString().Contains("TakeMissionRewardResultParameter") && NetworkConnection.packetList.Count == 0);
+                RunFramesUntil(() => Text(log).Contains("TakeMissionRewardResultParameter") && NetworkConnection.packetList.Count == 0);
                 FrameLoop.RunFrames(3);
 
-                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":1,\"midxlist\":[11],", log.ToString());
+                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":1,\"midxlist\":[11],", Text(log));
                 Assert.Empty(FrameLoop.Exceptions);
             }
             finally
