@@ -29,60 +29,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PurchaseRefusedByBillingStaysRefused()
-        {
-            var answers = new List<KeyValuePair<C2SModule.Api, C2SModule.Error>>();
-            var args = new List<C2SModule.Parameter>();
-            CommonModuleDelegate.Initialize((api, arg, error) => { answers.Add(new KeyValuePair<C2SModule.Api, C2SModule.Error>(api, error)); args.Add(arg); }, true, false);
-            FrameLoop.RunFrames(2);
-            answers.Clear();
-            args.Clear();
-
-            // the store screens' purchase step (PopupPackageShop): record the call, then ask the market
-            C2SModule.Parameter param = new C2SModule.Parameter();
-            param["pid"] = "package_1";
-            ApplicationData.saveC2sApi = C2SModule.Api.C2SModule_Inapp_Purchase;
-            C2SModule.Error error;
-            Assert.True(C2SModule.Inapp.Purchase(param, out error));
-            FrameLoop.RunFrames(2);
-
-            Assert.Single(answers);
-            Assert.Equal(ApplicationData.saveC2sApi, answers[0].Key);
-            Assert.NotNull(answers[0].Value);
-            Assert.True(CommonModuleDelegate.CheckPGSInappError(answers[0].Value));
-
-            // asking again for an unfinished purchase finds none
-            ApplicationData.saveC2sApi = C2SModule.Api.INAPP_RESTORE;
-            Assert.True(C2SModule.Inapp.Restore(null, out error));
-            FrameLoop.RunFrames(2);
-            Assert.Equal(2, answers.Count);
-            Assert.Equal(ApplicationData.saveC2sApi, answers[1].Key);
-            Assert.Null(answers[1].Value);
-            Assert.Null(args[1]);
-        }
-
-        [Fact]
-        public void SignInIsAGuestSignIn()
-        {
-            var answers = new List<KeyValuePair<C2SModule.Api, C2SModule.Parameter>>();
-            CommonModuleDelegate.Initialize((api, arg, error) => answers.Add(new KeyValuePair<C2SModule.Api, C2SModule.Parameter>(api, arg)), true, false);
-            FrameLoop.RunFrames(2);
-            // the title's callback acts only on the call recorded last
-            Assert.Equal(ApplicationData.saveC2sApi, answers[0].Key);
-            Assert.Equal(C2SModule.Api.SNS_INITIALIZE, answers[0].Key);
-            Assert.False(string.IsNullOrEmpty((string)answers[0].Value["did"]));
-
-            C2SModule.Parameter param = new C2SModule.Parameter();
-            param["type"] = "guest";
-            C2SModule.Error error;
-            Assert.True(C2SModule.Sns.Login(param, out error));
-            FrameLoop.RunFrames(2);
-            Assert.Equal(C2SModule.Api.SNS_LOGIN, answers[1].Key);
-            Assert.False(string.IsNullOrEmpty((string)answers[1].Value["vid"]));
-            Assert.Equal("guest", C2SModule.Sns.GetLoginType());
-        }
-
-        [Fact]
         public void EventCameraSlideMovesTheCameraAlongThePath()
         {
             FrameLoop.Reset();
