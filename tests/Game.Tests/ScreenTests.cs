@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Newtonsoft.Json;
 using ServerCommon;
-using ServerCommon.DataTables;
 using UnityEngine;
 using Xunit;
 
@@ -182,9 +180,10 @@ namespace Game.Tests
         // cards in the slots, less the running discount; and the step the cards' exp would reach.
         static NewPowerUPUI PowerUpScreen(UIController controller, HeroCompanion target, int cards)
         {
-            string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "screens", "DataTable_Hero.xlsx.json"));
-            typeof(TableManagerCS).GetField("_HeroTable", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(TableManagerCS.instance, JsonConvert.DeserializeObject<HeroTable>(json));
+            // the table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON
+            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "screens")).assetBundle;
+            ApplicationData.bBinaryTableLoad = false;
+            TableManagerCS.instance.DestroyInstance();
             controller.GetHeroList.heroes.Add(target);
 
             NewPowerUPUI screen = new GameObject("New_PowerUP").AddComponent<NewPowerUPUI>();

@@ -121,13 +121,16 @@ namespace Game.Tests
     {
         public static void Feed()
         {
-            string bundle = Path.Combine(Application.persistentDataPath, "t-manager-tables");
+            string bundle = Path.Combine(Application.persistentDataPath, "tables");
             Directory.CreateDirectory(bundle);
             foreach (string f in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data", "manager")))
                 File.Copy(f, Path.Combine(bundle, Path.GetFileName(f)), true);
             ManagerCS.instance.Asset_Datas = new AssetBundle[89];
-            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("t-manager-tables"), 1))
+            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("tables"), 1))
                 ManagerCS.instance.Asset_Datas[88] = dn.assetBundle;
+            // read as JSON unless a test asks for the text tables (a start before may have set them)
+            ApplicationData.bBinaryTableLoad = false;
+            TableManagerCS.instance.DestroyInstance();
         }
     }
 }
