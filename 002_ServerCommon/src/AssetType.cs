@@ -1,4 +1,0 @@
-public enum AssetType
-{
-    LDHEROIMAGE_GLOBAL = 0,
-}
