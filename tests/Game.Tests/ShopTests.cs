@@ -31,26 +31,16 @@ namespace Game.Tests
             }
         }
 
-        // The tables come from asset bundle 88, which the engine stand-in cannot hold: this
-        // TableManagerCS (found by TableManagerCS.instance in the scene) holds the rows read from
-        // the test's JSON files, deserialized as the table properties do.
-        class Tables : TableManagerCS
+        // Title's table bundle in slot 88, a folder of the test's tables here, read by TableManagerCS's own
+        // loaders: as text (a row count, then one field per line) where the loader reads text and the
+        // test asks for it (bBinaryTableLoad, as the starter sets it), else as JSON.
+        static void FeedTables(bool text)
         {
-            public void FillShop(string shopJson, string mileageJson)
-            {
-                _ShopExTable = JsonConvert.DeserializeObject<ShopExTable>(shopJson);
-                _ShopExMileageTable = JsonConvert.DeserializeObject<ShopExMileageTable>(mileageJson);
-            }
-
-            public void FillGuildRaid(string guildRaidJson)
-            {
-                _GuildRaidTable = JsonConvert.DeserializeObject<GuildRaidTable>(guildRaidJson);
-            }
-
-            public void FillMission(string missionJson)
-            {
-                _MissionTable = JsonConvert.DeserializeObject<MissionTable>(missionJson);
-            }
+            if (ManagerCS.instance.Asset_Datas == null || ManagerCS.instance.Asset_Datas.Length <= 88)
+                ManagerCS.instance.Asset_Datas = new AssetBundle[89];
+            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "shop")).assetBundle;
+            ApplicationData.bBinaryTableLoad = text;
+            TableManagerCS.instance.DestroyInstance();
         }
 
         static string Data(string name)
@@ -197,7 +187,7 @@ namespace Game.Tests
         // product list as fetched just now, so the screen does not fetch it again.
         static RenewalStoreUI OpenStore(out UIController controller)
         {
-            new GameObject("TableManager").AddComponent<Tables>().FillShop(Data("DataTable_Shop_Ex.xlsx.json"), Data("DataTable_Shop_MileageBox.xlsx.json"));
+            FeedTables(false);
             ManagerCS.instance.GetShopCashProduct = JsonConvert.DeserializeObject<GetShopCashProudctResult>(Data("GetShopCashProduct.json"));
             ManagerCS.instance.GetShopCashProductTime = DateTime.Now;
             ManagerCS.instance.GetShopCashProductUTC = DateTime.UtcNow;
@@ -351,7 +341,7 @@ namespace Game.Tests
             StandInServer server = StartServer(log);
             try
             {
-                new GameObject("TableManager").AddComponent<Tables>().FillMission(Data("DataTable_Mission.json"));
+                FeedTables(true);
                 UIController controller = MakeLobby();
                 // the mission list as UIController's answer handler keeps it, opened on the daily tab
                 controller.GetMissionDailyList = JsonConvert.DeserializeObject<GetMissionListResultParameter>(Data("GetMissionList.json"));
@@ -384,6 +374,7 @@ namespace Game.Tests
             {
                 server.Stop();
                 ManagerCS.instance.Asset_Datas = null;
+                ApplicationData.bBinaryTableLoad = false;
             }
         }
         // The guild tower boss's special buffs, as a boss (MonsterAction) sums them from the table.
@@ -394,7 +385,7 @@ namespace Game.Tests
             EndGuildRaidCombatRequestParameter endData = ManagerCS.instance.GuildTowerRushEndData;
             try
             {
-                new GameObject("TableManager").AddComponent<Tables>().FillGuildRaid(Data("DataTable_GuildRaid.json"));
+                FeedTables(false);
                 // entered as EnterInGameGuildTower leaves it: no boss sequence, not a rush
                 ManagerCS.instance.GuildTowerRushEndData = new EndGuildRaidCombatRequestParameter();
 
@@ -420,6 +411,7 @@ namespace Game.Tests
             finally
             {
                 ManagerCS.instance.GuildTowerRushEndData = endData;
+                ManagerCS.instance.Asset_Datas = null;
             }
         }
     }
