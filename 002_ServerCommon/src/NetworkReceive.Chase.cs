@@ -196,11 +196,7 @@ public partial class NetworkReceive
 	private string ReqReadyGuildRaidCombat(List<object> _params)
 	{
 		ServerCommon.GuildConquest.ReadyGuildRaidCombatRequestParameter rp = new ServerCommon.GuildConquest.ReadyGuildRaidCombatRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 
@@ -212,11 +208,7 @@ public partial class NetworkReceive
 	private string ReqReadyTowerRushCombat(List<object> _params)
 	{
 		ServerCommon.TowerRush.ReadyTowerRushCombatRequestParameter rp = new ServerCommon.TowerRush.ReadyTowerRushCombatRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.towerlv = (int)_params[0];
 		rp.towertype = (int)_params[1];
@@ -239,11 +231,7 @@ public partial class NetworkReceive
 	private string ReqReadyTowerRushCombatV2(List<object> _params)
 	{
 		ServerCommon.TowerRush.ReadyTowerRushCombatV2RequestParameter rp = new ServerCommon.TowerRush.ReadyTowerRushCombatV2RequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.retry = (int)_params[0];
 		rp.bCash = (bool)_params[1];
@@ -265,11 +253,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_BuyShopProduct(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_BuyShopProductRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_BuyShopProductRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pidx = (int)_params[0];
 
@@ -287,11 +271,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_BuyTicket(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_BuyTicketRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_BuyTicketRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -307,11 +287,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_CancelMatching(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_CancelMatchingRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_CancelMatchingRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -320,11 +296,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_CheckMatching(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_CheckMatchingRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_CheckMatchingRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -333,11 +305,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_EnterMode(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_EnterModeRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_EnterModeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -352,11 +320,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_EnterShop(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_EnterShopRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_EnterShopRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -365,11 +329,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_Mission(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_MissionRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_MissionRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -384,11 +344,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_RefreshShopProduct(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_RefreshShopProductRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_RefreshShopProductRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -404,11 +360,7 @@ public partial class NetworkReceive
 	private string ReqRealTimeArena_StartMatching(List<object> _params)
 	{
 		ServerCommon.RealTimeArena.RealTimeArena_StartMatchingRequestParameter rp = new ServerCommon.RealTimeArena.RealTimeArena_StartMatchingRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -417,11 +369,7 @@ public partial class NetworkReceive
 	private string ReqRegisterGuildNoticetoGuildPublicChatMSG(List<object> _params)
 	{
 		ServerCommon.GuildConquest.RegisterGuildNoticetoGuildPublicChatMSGRequestParameter rp = new ServerCommon.GuildConquest.RegisterGuildNoticetoGuildPublicChatMSGRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 		rp.guildNotice_manIdx = (long)_params[1];
@@ -433,11 +381,7 @@ public partial class NetworkReceive
 	private string ReqRename_AccountNickName(List<object> _params)
 	{
 		ServerCommon.Rename_AccountNickNameRequestParameter rp = new ServerCommon.Rename_AccountNickNameRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.newnickname = (string)_params[0];
 		rp.pidx = (int)_params[1];
@@ -456,11 +400,7 @@ public partial class NetworkReceive
 	private string ReqRename_GuildName(List<object> _params)
 	{
 		ServerCommon.Rename_GuildNameRequestParameter rp = new ServerCommon.Rename_GuildNameRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.newguildname = (string)_params[0];
 		rp.newemblem = (int)_params[1];
@@ -481,11 +421,7 @@ public partial class NetworkReceive
 	private string ReqRune_ChangeOption(List<object> _params)
 	{
 		ServerCommon.Runes.Rune_ChangeOptionRequestParameter rp = new ServerCommon.Runes.Rune_ChangeOptionRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.rune_manidx = (long)_params[0];
 		rp.opt_manidxlist = (List<Numeric64>)_params[1];
@@ -506,11 +442,7 @@ public partial class NetworkReceive
 	private string ReqRune_ChangeOptionRollback(List<object> _params)
 	{
 		ServerCommon.Runes.Rune_ChangeOptionRollbackRequestParameter rp = new ServerCommon.Runes.Rune_ChangeOptionRollbackRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.rune_manidx = (long)_params[0];
 
@@ -521,11 +453,7 @@ public partial class NetworkReceive
 	private string ReqSetGuildRaidDifficulty(List<object> _params)
 	{
 		ServerCommon.GuildConquest.SetGuildRaidDifficultyRequestParameter rp = new ServerCommon.GuildConquest.SetGuildRaidDifficultyRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 		rp.difficulty = (int)_params[1];
@@ -538,11 +466,7 @@ public partial class NetworkReceive
 	private string ReqShop_BuyFragment(List<object> _params)
 	{
 		ServerCommon.Shop_BuyFragmentRequestParameter rp = new ServerCommon.Shop_BuyFragmentRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pickidx = (int)_params[0];
 		rp.buycnt = (int)_params[1];
@@ -563,11 +487,7 @@ public partial class NetworkReceive
 	private string ReqSpecialEnchantingHero(List<object> _params)
 	{
 		ServerCommon.SpecialEnchantingHeroRequestParameter rp = new ServerCommon.SpecialEnchantingHeroRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.heromanidx = (long)_params[0];
 		rp.consumedheromanidx = (long)_params[1];
@@ -593,11 +513,7 @@ public partial class NetworkReceive
 	private string ReqStartGuildRaidCombat(List<object> _params)
 	{
 		ServerCommon.GuildConquest.StartGuildRaidCombatRequestParameter rp = new ServerCommon.GuildConquest.StartGuildRaidCombatRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		int pos = 0;
 		if (_params.Count > 3)
@@ -615,11 +531,7 @@ public partial class NetworkReceive
 	private string ReqSummonTowerHero(List<object> _params)
 	{
 		ServerCommon.TowerRush.SummonTowerHeroRequestParameter rp = new ServerCommon.TowerRush.SummonTowerHeroRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.towerid = (int)_params[0];
 		rp.spendpiecelist = (List<ItemArticle>)_params[1];
@@ -637,11 +549,7 @@ public partial class NetworkReceive
 	private string ReqSummonTowerHeroV2(List<object> _params)
 	{
 		ServerCommon.TowerRush.SummonTowerHeroV2RequestParameter rp = new ServerCommon.TowerRush.SummonTowerHeroV2RequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.cateid = (int)_params[0];
 		rp.spendpiece = (ItemArticle)_params[1];
@@ -659,11 +567,7 @@ public partial class NetworkReceive
 	private string ReqSuperAwakeningDungeonAccumulateReward_Take(List<object> _params)
 	{
 		ServerCommon.SuperAwakeningDungeonAccumulateReward_TakeRequestParameter rp = new ServerCommon.SuperAwakeningDungeonAccumulateReward_TakeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.choose = (RewardValueDesc)_params[0];
 
@@ -680,11 +584,7 @@ public partial class NetworkReceive
 	private string ReqSuperAwakeningDungeon_ChooseClrRewards(List<object> _params)
 	{
 		ServerCommon.SuperAwakeningDungeon_ChooseClrRewardsRequestParameter rp = new ServerCommon.SuperAwakeningDungeon_ChooseClrRewardsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.clrrewardidx = (int)_params[0];
 
@@ -697,11 +597,7 @@ public partial class NetworkReceive
 	private string ReqSuperAwakeningDungeon_End(List<object> _params)
 	{
 		ServerCommon.SuperAwakeningDungeon_EndRequestParameter rp = new ServerCommon.SuperAwakeningDungeon_EndRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.clrcode = (string)_params[0];
 		rp.dticket = (long)_params[1];
@@ -725,11 +621,7 @@ public partial class NetworkReceive
 	private string ReqSuperAwakeningDungeon_Start(List<object> _params)
 	{
 		ServerCommon.SuperAwakeningDungeon_StartRequestParameter rp = new ServerCommon.SuperAwakeningDungeon_StartRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.retry = (int)_params[0];
 		rp.didx = (int)_params[1];
@@ -753,11 +645,7 @@ public partial class NetworkReceive
 	private string ReqTakeGuildRaidReward(List<object> _params)
 	{
 		ServerCommon.GuildConquest.TakeGuildRaidRewardRequestParameter rp = new ServerCommon.GuildConquest.TakeGuildRaidRewardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.seasonIdx = (int)_params[0];
 		rp.rewardIdx = (int)_params[1];
@@ -770,11 +658,7 @@ public partial class NetworkReceive
 	private string ReqTakeMissionPerfectReward(List<object> _params)
 	{
 		ServerCommon.TakeMissionPerfectRewardRequestParameter rp = new ServerCommon.TakeMissionPerfectRewardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.category = (MissionJournalCategory)_params[0];
 
@@ -792,11 +676,7 @@ public partial class NetworkReceive
 	private string ReqTakeMissionReward(List<object> _params)
 	{
 		ServerCommon.TakeMissionRewardRequestParameter rp = new ServerCommon.TakeMissionRewardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.category = (MissionJournalCategory)_params[0];
 		rp.midxlist = (List<int>)_params[1];
@@ -815,11 +695,7 @@ public partial class NetworkReceive
 	private string ReqTransFormRune(List<object> _params)
 	{
 		ServerCommon.Runes.TransFormRuneRequestParameter rp = new ServerCommon.Runes.TransFormRuneRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trunemanidx = (long)_params[0];
 		rp.runeCategory = (int)(ServerCommon.Enums.RuneCategory)_params[1];
@@ -855,11 +731,7 @@ public partial class NetworkReceive
 	private string ReqReformCashShop_Get(List<object> _params)
 	{
 		ServerCommon.RenewShop.ReformCashShop_GetRequestParameter rp = new ServerCommon.RenewShop.ReformCashShop_GetRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.mkt = (int)_params[0];
 

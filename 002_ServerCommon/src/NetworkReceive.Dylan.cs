@@ -115,11 +115,7 @@ public partial class NetworkReceive
 	private string ReqCheckChinaIPWithNickname()
 	{
 		CheckChinaIPWithNicknameRequestParameter rp = new CheckChinaIPWithNicknameRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -131,11 +127,7 @@ public partial class NetworkReceive
 	private string ReqContinueSweepAdventure(List<object> _params)
 	{
 		ContinueSweepAdventureRequestParameter rp = new ContinueSweepAdventureRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.didx = (int)_params[0];
 		rp.usingTeamIdx = (int)_params[1];
@@ -156,11 +148,7 @@ public partial class NetworkReceive
 	private string ReqEnterSpecialDungeonMode()
 	{
 		EnterSpecialDungeonModeRequestParameter rp = new EnterSpecialDungeonModeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -173,11 +161,7 @@ public partial class NetworkReceive
 	private string ReqExHeroDungeon_ChooseClrRewards(List<object> _params)
 	{
 		ExHeroDungeon_ChooseClrRewardsRequestParameter rp = new ExHeroDungeon_ChooseClrRewardsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.clrrewardidx = (int)_params[0];
 
@@ -187,11 +171,7 @@ public partial class NetworkReceive
 	private string ReqExHeroDungeon_DeleteClrRewards()
 	{
 		ExHeroDungeon_DeleteClrRewardsRequestParameter rp = new ExHeroDungeon_DeleteClrRewardsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -203,11 +183,7 @@ public partial class NetworkReceive
 	private string ReqEnterTowerRushWorldV2()
 	{
 		ServerCommon.TowerRush.EnterTowerRushWorldV2RequestParameter rp = new ServerCommon.TowerRush.EnterTowerRushWorldV2RequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -217,11 +193,7 @@ public partial class NetworkReceive
 		// The caller hands over the whole request, filled during the combat; only the
 		// session fields are added here.
 		ServerCommon.TowerRush.EndTowerRushCombatV2RequestParameter rp = (ServerCommon.TowerRush.EndTowerRushCombatV2RequestParameter)_params[0];
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -238,11 +210,7 @@ public partial class NetworkReceive
 	private string ReqEnterGuildRaidWorld(List<object> _params)
 	{
 		ServerCommon.GuildConquest.EnterGuildRaidWorldRequestParameter rp = new ServerCommon.GuildConquest.EnterGuildRaidWorldRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 
@@ -259,11 +227,7 @@ public partial class NetworkReceive
 		// The caller hands over the whole request, filled during the combat; only the
 		// session fields are added here.
 		ServerCommon.GuildConquest.EndGuildRaidCombatRequestParameter rp = (ServerCommon.GuildConquest.EndGuildRaidCombatRequestParameter)_params[0];
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -277,11 +241,7 @@ public partial class NetworkReceive
 	private string ReqDeleteGuildNoticeBoard(List<object> _params)
 	{
 		ServerCommon.GuildConquest.DeleteGuildNoticeBoardRequestParameter rp = new ServerCommon.GuildConquest.DeleteGuildNoticeBoardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 		rp.manIdx = (long)_params[1];
@@ -299,11 +259,7 @@ public partial class NetworkReceive
 	private string ReqFaceBook_AddInvitationLog(List<object> _params)
 	{
 		FaceBook_AddInvitationLogRequestParameter rp = new FaceBook_AddInvitationLogRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		for (int i = 0; i < _params.Count; i++)
 		{
@@ -319,24 +275,7 @@ public partial class NetworkReceive
 	private string ReqCommonShopCashProduct_PreparePurchase(List<object> _params)
 	{
 		ServerCommon.RenewShop.CommonShopCashProduct_PreparePurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProduct_PreparePurchaseRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.manidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -348,24 +287,7 @@ public partial class NetworkReceive
 	private string ReqCommonShopCashProduct_Confirm(List<object> _params)
 	{
 		ServerCommon.RenewShop.CommonShopCashProduct_ConfirmRequest rp = new ServerCommon.RenewShop.CommonShopCashProduct_ConfirmRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.pseq = (string)_params[0];
 		if (ApplicationData.MarketType == MktType.googleplay_norritec)
@@ -389,24 +311,7 @@ public partial class NetworkReceive
 	private string ReqCommonShopCashProductCheck_PreparePurchase(List<object> _params)
 	{
 		ServerCommon.RenewShop.CommonShopCashProductCheck_PreparePurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProductCheck_PreparePurchaseRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.manidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -418,24 +323,7 @@ public partial class NetworkReceive
 	private string ReqCommonShopCashProductCheck_ConfirmPurchase(List<object> _params)
 	{
 		ServerCommon.RenewShop.CommonShopCashProductCheck_ConfirmPurchaseRequest rp = new ServerCommon.RenewShop.CommonShopCashProductCheck_ConfirmPurchaseRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.pseq = (string)_params[0];
 		if (ApplicationData.MarketType == MktType.googleplay_norritec)
@@ -459,11 +347,7 @@ public partial class NetworkReceive
 	private string ReqDirectBuyShopFunction(List<object> _params)
 	{
 		ServerCommon.RenewShop.DirectBuyShopFunctionRequest rp = new ServerCommon.RenewShop.DirectBuyShopFunctionRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.buyProductNo = (int)_params[0];
 		rp.bShopDailyBuyLimit = (bool)_params[1];
@@ -475,11 +359,7 @@ public partial class NetworkReceive
 	private string ReqDirectBuyShopHero(List<object> _params)
 	{
 		ServerCommon.RenewShop.DirectBuyShopHeroRequest rp = new ServerCommon.RenewShop.DirectBuyShopHeroRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];

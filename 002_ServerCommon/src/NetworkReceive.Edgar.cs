@@ -150,11 +150,7 @@ public partial class NetworkReceive
 	private string ReqPet_Enchant(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_Enchant_Request rp = new ServerCommon.Pets.Pet_Enchant_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.dest_manidx = (long)_params[0];
 		rp.bSetTeam = (bool)_params[1];
@@ -181,11 +177,7 @@ public partial class NetworkReceive
 	private string ReqPet_ExpandCabinet(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_ExpandCabinet_Request rp = new ServerCommon.Pets.Pet_ExpandCabinet_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -200,11 +192,7 @@ public partial class NetworkReceive
 	private string ReqPet_HeroExpPotion_Use(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_HeroExpPotion_Use_Request rp = new ServerCommon.Pets.Pet_HeroExpPotion_Use_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.petmanidx = (long)_params[0];
 		rp.uselist = (List<HeroExpPotionUseInfo>)_params[1];
@@ -223,11 +211,7 @@ public partial class NetworkReceive
 	private string ReqPet_LimitBreake(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_LimitBreake_RequestParameter rp = new ServerCommon.Pets.Pet_LimitBreake_RequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.basePetManidx = (long)_params[0];
 		rp.materialPetManidxList = (List<long>)_params[1];
@@ -251,11 +235,7 @@ public partial class NetworkReceive
 	private string ReqPet_LockSwitch(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_LockSwitch_Request rp = new ServerCommon.Pets.Pet_LockSwitch_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.petmanidx = (long)_params[0];
 		rp.tlock = (short)_params[1];
@@ -267,11 +247,7 @@ public partial class NetworkReceive
 	private string ReqPet_PassiveSkill_ConfirmImbue(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_PassiveSkill_ConfirmImbueRequestParameter rp = new ServerCommon.Pets.Pet_PassiveSkill_ConfirmImbueRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.petmanidx = (long)_params[0];
 		rp.skillslot = (short)_params[1];
@@ -285,11 +261,7 @@ public partial class NetworkReceive
 	private string ReqPet_PassiveSkill_Imbue(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_PassiveSkill_ImbueRequestParameter rp = new ServerCommon.Pets.Pet_PassiveSkill_ImbueRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.petmanidx = (long)_params[0];
 		rp.skillslot = (short)_params[1];
@@ -311,11 +283,7 @@ public partial class NetworkReceive
 	private string ReqPet_Sell(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_Sell_Request rp = new ServerCommon.Pets.Pet_Sell_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.petmanidxlist = (List<long>)_params[0];
 		rp.bSetTeam = (bool)_params[1];
@@ -335,11 +303,7 @@ public partial class NetworkReceive
 	private string ReqPickLuckyBox(List<object> _params)
 	{
 		ServerCommon.PickLuckyBoxRequestParameter rp = new ServerCommon.PickLuckyBoxRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
@@ -359,11 +323,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomHeroBestByGems(List<object> _params)
 	{
 		ServerCommon.PickRandomHeroBestByGemsRequestParameter rp = new ServerCommon.PickRandomHeroBestByGemsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
@@ -384,11 +344,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomHeroByGem(List<object> _params)
 	{
 		ServerCommon.PickRandomHeroByGemRequestParameter rp = new ServerCommon.PickRandomHeroByGemRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.related_tutoidx = (int)_params[1];
@@ -411,11 +367,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomHeroByGold(List<object> _params)
 	{
 		ServerCommon.PickRandomHeroByGoldRequestParameter rp = new ServerCommon.PickRandomHeroByGoldRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.bFree = (bool)_params[1];
@@ -436,11 +388,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomHeroContinueByGems(List<object> _params)
 	{
 		ServerCommon.PickRandomHeroContinueByGemsRequestParameter rp = new ServerCommon.PickRandomHeroContinueByGemsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
@@ -460,11 +408,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomJewel(List<object> _params)
 	{
 		ServerCommon.PickRandomJewelRequestParameter rp = new ServerCommon.PickRandomJewelRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
@@ -485,11 +429,7 @@ public partial class NetworkReceive
 	private string ReqPickRandomMidRangeHeroByGold(List<object> _params)
 	{
 		ServerCommon.PickRandomMidRangeHeroByGoldRequestParameter rp = new ServerCommon.PickRandomMidRangeHeroByGoldRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.bFree = (bool)_params[1];
@@ -512,11 +452,7 @@ public partial class NetworkReceive
 	private string ReqPickRubyShop(List<object> _params)
 	{
 		ServerCommon.PickRubyShopRequestParameter rp = new ServerCommon.PickRubyShopRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.shopidx = (int)_params[0];
 
@@ -534,11 +470,7 @@ public partial class NetworkReceive
 	private string ReqPickShopRune(List<object> _params)
 	{
 		ServerCommon.PickShopRuneRequestParameter rp = new ServerCommon.PickShopRuneRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.shopidx = (int)_params[1];
@@ -558,11 +490,7 @@ public partial class NetworkReceive
 	private string ReqPieceExchange_SellPiece(List<object> _params)
 	{
 		ServerCommon.PieceExchange.PieceExchange_SellPieceRequestParameter rp = new ServerCommon.PieceExchange.PieceExchange_SellPieceRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pieceidx = (int)_params[0];
 		rp.cnt = (int)_params[1];
@@ -580,11 +508,7 @@ public partial class NetworkReceive
 	private string ReqPostGuildNoticeBoard(List<object> _params)
 	{
 		ServerCommon.GuildConquest.PostGuildNoticeBoardRequestParameter rp = new ServerCommon.GuildConquest.PostGuildNoticeBoardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 		rp.cont.bodys = (string)_params[1];
@@ -596,11 +520,7 @@ public partial class NetworkReceive
 	private string ReqProtocolDailyActiveLimit(List<object> _params)
 	{
 		ServerCommon.ProtocolDailyActiveLimitRequestParameter rp = new ServerCommon.ProtocolDailyActiveLimitRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -609,11 +529,7 @@ public partial class NetworkReceive
 	private string ReqPurchaseAccumulationEvent(List<object> _params)
 	{
 		ServerCommon.PurchaseAccumulationEventRequestParameter rp = new ServerCommon.PurchaseAccumulationEventRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -622,11 +538,7 @@ public partial class NetworkReceive
 	private string ReqPet_BuyRandomPetByGems(List<object> _params)
 	{
 		ServerCommon.Pets.Pet_BuyRandomPetByGems_Request rp = new ServerCommon.Pets.Pet_BuyRandomPetByGems_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];

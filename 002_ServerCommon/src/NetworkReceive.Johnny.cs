@@ -111,6 +111,34 @@ public partial class NetworkReceive
 		}
 	}
 
+	// The session fields every request of these parts carries: token, game version, language, session key, country.
+	private static void FillSession(ClientProtocolGenenal rp)
+	{
+		rp.ctoken = NetworkCS.UserAccount.ctoken;
+		rp.version = ApplicationData.GameVersion;
+		rp.langCode = ApplicationData.language;
+		rp.sessionKey = ApplicationData.Sessionkey;
+		rp.countryCode = ApplicationData.ClientLanguage;
+	}
+
+	// The session fields, then the store and device fields a purchase request carries.
+	private static void FillCashDevice(CashRequestGeneral rp)
+	{
+		FillSession(rp);
+		rp.mkt = ApplicationData.MarketType;
+		rp.phoneModel = ApplicationData.phoneModel;
+		rp.device = ApplicationData.device;
+		rp.udid = ApplicationData.Hivedid;
+		rp.osversion = ApplicationData.osversion;
+		rp.country = ApplicationData.country;
+		rp.language = ApplicationData.language;
+		rp.mac = ApplicationData.macAddr;
+		rp.mdn = ApplicationData.phoneNum;
+		rp.androidid = ApplicationData.android_id;
+		rp.device_language = ApplicationData.Device_Language;
+		rp.game_language = ApplicationData.Game_Language;
+	}
+
 	#region 각성 던전
 
 	/// <summary>
@@ -120,11 +148,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningDungeon_Start(List<object> _params)
 	{
 		AwakeningDungeon_StartRequestParameter rp = new AwakeningDungeon_StartRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.retry = (int)_params[0];
 		rp.didx = (int)_params[1];
@@ -149,11 +173,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningDungeon_End(List<object> _params)
 	{
 		AwakeningDungeon_EndRequestParameter rp = new AwakeningDungeon_EndRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.clrcode = (string)_params[0];
 		rp.dticket = (long)_params[1];
@@ -174,11 +194,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningDungeon_ChooseClrRewards(List<object> _params)
 	{
 		AwakeningDungeon_ChooseClrRewardsRequestParameter rp = new AwakeningDungeon_ChooseClrRewardsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.clrrewardidx = (int)_params[0];
 
@@ -188,11 +204,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningDungeon_DeleteClrRewards()
 	{
 		AwakeningDungeon_DeleteClrRewardsRequestParameter rp = new AwakeningDungeon_DeleteClrRewardsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -200,11 +212,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningDungeonAccumulateReward_Take(List<object> _params)
 	{
 		AwakeningDungeonAccumulateReward_TakeRequestParameter rp = new AwakeningDungeonAccumulateReward_TakeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.choose = (RewardValueDesc)_params[0];
 
@@ -223,11 +231,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningEquip_EnterShop()
 	{
 		AwakeningEquip_EnterShopRequestParameter rp = new AwakeningEquip_EnterShopRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -240,11 +244,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningEquip_Pick(List<object> _params)
 	{
 		AwakeningEquip_PickRequestParameter rp = new AwakeningEquip_PickRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pickidx = (int)_params[0];
 
@@ -264,23 +264,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningHeroCashPackage_PreparePurchaes(List<object> _params)
 	{
 		AwakeningHeroCashPackage_PreparePurchaesRequestParameter rp = new AwakeningHeroCashPackage_PreparePurchaesRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.pidx = (int)_params[0];
 		rp.heroidx = (int)_params[1];
@@ -294,23 +278,7 @@ public partial class NetworkReceive
 	private string ReqAwakeningHeroCashPackage_ConfirmPurchaes(List<object> _params)
 	{
 		AwakeningHeroCashPackage_ConfirmPurchaesRequestParameter rp = new AwakeningHeroCashPackage_ConfirmPurchaesRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		// Slot 0 is the pseq the prepare reply gave; the receipt data follows from slot 1. On
 		// norritec the member id comes from ApplicationData.HiveUid, not from the list.
@@ -343,11 +311,7 @@ public partial class NetworkReceive
 	private string ReqBossRaid_JoinPet_BossRaidTeam(List<object> _params)
 	{
 		ServerCommon.BossRaid.BossRaid_JoinPet_BossRaidTeamRequestParameter rp = new ServerCommon.BossRaid.BossRaid_JoinPet_BossRaidTeamRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.tidx = (int)_params[0];
 		rp.slotno = (int)_params[1];
@@ -359,11 +323,7 @@ public partial class NetworkReceive
 	private string ReqBossRaid_DisjoinPet_BossRaidTeam(List<object> _params)
 	{
 		ServerCommon.BossRaid.BossRaid_DisjoinPet_BossRaidTeamRequestParameter rp = new ServerCommon.BossRaid.BossRaid_DisjoinPet_BossRaidTeamRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.tidx = (int)_params[0];
 		rp.slotno = (int)_params[1];
@@ -381,11 +341,7 @@ public partial class NetworkReceive
 	private string ReqBuyGoldByGem(List<object> _params)
 	{
 		BuyGoldByGemRequestParameter rp = new BuyGoldByGemRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.buyProductNo = (int)_params[0];
 		rp.bShopDailyBuyLimit = (bool)_params[1];
@@ -402,11 +358,7 @@ public partial class NetworkReceive
 	private string ReqBuySweepTicketByGem(List<object> _params)
 	{
 		BuySweepTicketByGemRequestParameter rp = new BuySweepTicketByGemRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.buyProductNo = (int)_params[0];
 		rp.bShopDailyBuyLimit = (bool)_params[1];
@@ -422,11 +374,7 @@ public partial class NetworkReceive
 	private string ReqBuyVIPPack(List<object> _params)
 	{
 		BuyVIPPackRequestParameter rp = new BuyVIPPackRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.buyProductNo = (int)_params[0];
 		rp.bShopDailyBuyLimit = (bool)_params[1];
@@ -447,11 +395,7 @@ public partial class NetworkReceive
 	private string ReqBuyRandomEquipByGem(List<object> _params)
 	{
 		BuyRandomEquipByGemRequestParameter rp = new BuyRandomEquipByGemRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.bFree = (bool)_params[1];
@@ -470,11 +414,7 @@ public partial class NetworkReceive
 	private string ReqBuyRandomEquipByGold(List<object> _params)
 	{
 		BuyRandomEquipByGoldRequestParameter rp = new BuyRandomEquipByGoldRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.bFree = (bool)_params[1];
@@ -496,11 +436,7 @@ public partial class NetworkReceive
 	private string ReqBuyPlayingKey(List<object> _params)
 	{
 		BuyPlayingKeyRequestParameter rp = new BuyPlayingKeyRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.buyProductNo = (int)_params[0];
 		if (_params.Count > 1)

@@ -152,11 +152,7 @@ public partial class NetworkReceive
 	private string ReqGetGuildNoticeBoard(List<object> _params)
 	{
 		ServerCommon.GuildConquest.GetGuildNoticeBoardRequestParameter rp = new ServerCommon.GuildConquest.GetGuildNoticeBoardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 
@@ -166,11 +162,7 @@ public partial class NetworkReceive
 	private string ReqGetGuildRaidRankings(List<object> _params)
 	{
 		ServerCommon.GuildConquest.GetGuildRaidRankingsRequestParameter rp = new ServerCommon.GuildConquest.GetGuildRaidRankingsRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 
@@ -180,11 +172,7 @@ public partial class NetworkReceive
 	private string ReqGetGuildRaidRewardInfo(List<object> _params)
 	{
 		ServerCommon.GuildConquest.GetGuildRaidRewardInfoRequestParameter rp = new ServerCommon.GuildConquest.GetGuildRaidRewardInfoRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 
@@ -198,11 +186,7 @@ public partial class NetworkReceive
 	private string ReqGetGuildVisibleInfo(List<object> _params)
 	{
 		ServerCommon.Guild.GetGuildVisibleInfoRequestParameter rp = new ServerCommon.Guild.GetGuildVisibleInfoRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildidx = (int)_params[0];
 
@@ -212,11 +196,7 @@ public partial class NetworkReceive
 	private string ReqGetGuildCoinShop()
 	{
 		ServerCommon.Guild.GetGuildCoinShopRequestParameter rp = new ServerCommon.Guild.GetGuildCoinShopRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -224,11 +204,7 @@ public partial class NetworkReceive
 	private string ReqGuildCoinShopBuyProduct(List<object> _params)
 	{
 		ServerCommon.Guild.GuildCoinShopBuyProductRequestParameter rp = new ServerCommon.Guild.GuildCoinShopBuyProductRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pidx = (int)_params[0];
 
@@ -238,11 +214,7 @@ public partial class NetworkReceive
 	private string ReqGuildCoinShopChargeProduct(List<object> _params)
 	{
 		ServerCommon.Guild.GuildCoinShopChargeProductRequestParameter rp = new ServerCommon.Guild.GuildCoinShopChargeProductRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.chargelist = (List<ServerCommon.Guild.GuildCoinShopChargeInfo>)_params[0];
 
@@ -255,11 +227,7 @@ public partial class NetworkReceive
 	private string ReqGuildWarPushConfig_Set(List<object> _params)
 	{
 		ServerCommon.GuildConquest.GuildWar.GuildWarPushConfig_SetRequestParameter rp = new ServerCommon.GuildConquest.GuildWar.GuildWarPushConfig_SetRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildidx = (int)_params[0];
 		rp.benable = (int)_params[1];
@@ -274,11 +242,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_EnterMode()
 	{
 		ServerCommon.Guild.GuildTreasureHunter_EnterModeRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_EnterModeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -286,11 +250,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_Find(List<object> _params)
 	{
 		ServerCommon.Guild.GuildTreasureHunter_FindRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_FindRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.bUseFree = (bool)_params[0];
 
@@ -305,11 +265,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_Reg(List<object> _params)
 	{
 		ServerCommon.Guild.GuildTreasureHunter_RegRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_RegRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.tidx = (int)_params[0];
 		rp.bUseFree = (bool)_params[1];
@@ -326,11 +282,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_Help(List<object> _params)
 	{
 		ServerCommon.Guild.GuildTreasureHunter_HelpRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_HelpRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.manidx = (long)_params[0];
 
@@ -345,11 +297,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_TakeReward(List<object> _params)
 	{
 		ServerCommon.Guild.GuildTreasureHunter_TakeRewardRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_TakeRewardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.manidx = (long)_params[0];
 
@@ -359,11 +307,7 @@ public partial class NetworkReceive
 	private string ReqGuildTreasureHunter_UesGuildChat(List<object> _params)
 	{
 		ServerCommon.Guild.GuildTreasureHunter_UesGuildChatRequestParameter rp = new ServerCommon.Guild.GuildTreasureHunter_UesGuildChatRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.manidx = (long)_params[0];
 		rp.chatmsg = (string)_params[1];
@@ -378,11 +322,7 @@ public partial class NetworkReceive
 	private string ReqGetHeroEvaluationList()
 	{
 		GetHeroEvaluationListRequestParameter rp = new GetHeroEvaluationListRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -394,11 +334,7 @@ public partial class NetworkReceive
 	private string ReqGetMissionList()
 	{
 		GetMissionListRequestParameter rp = new GetMissionListRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -406,11 +342,7 @@ public partial class NetworkReceive
 	private string ReqGetMissionListByCategory(List<object> _params)
 	{
 		GetMissionListByCategoryRequestParameter rp = new GetMissionListByCategoryRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.category = (MissionJournalCategory)_params[0];
 
@@ -424,11 +356,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_Enter()
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_EnterRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_EnterRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -441,11 +369,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_BuyTicket()
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_BuyTicketRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_BuyTicketRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -458,11 +382,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_Init(List<object> _params)
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_InitRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_InitRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.hero_manidx = (long)_params[0];
 
@@ -480,11 +400,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_Set(List<object> _params)
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_SetRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_SetRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.slotno = (int)_params[0];
 		rp.hero_manidx = (long)_params[1];
@@ -501,11 +417,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_Cancel(List<object> _params)
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_CancelRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_CancelRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.slotno = (int)_params[0];
 
@@ -515,11 +427,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_Done(List<object> _params)
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_DoneRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_DoneRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.slotno = (int)_params[0];
 
@@ -529,11 +437,7 @@ public partial class NetworkReceive
 	private string ReqGrowthRoom_ForceDone(List<object> _params)
 	{
 		ServerCommon.GrowthRoom.GrowthRoom_ForceDoneRequestParameter rp = new ServerCommon.GrowthRoom.GrowthRoom_ForceDoneRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.slotno = (int)_params[0];
 
@@ -556,11 +460,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackage_Take(List<object> _params)
 	{
 		ServerCommon.GrowthCashPackage.GrowthCashPackage_TakeRequestParameter rp = new ServerCommon.GrowthCashPackage.GrowthCashPackage_TakeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pmanidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -574,11 +474,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackage2_Take(List<object> _params)
 	{
 		ServerCommon.GrowthCashPackage.GrowthCashPackage2_TakeRequestParameter rp = new ServerCommon.GrowthCashPackage.GrowthCashPackage2_TakeRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.pmanidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -591,23 +487,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackages_PreparePurchase(List<object> _params)
 	{
 		GrowthCashPackages_PreparePurchaseRequestParameter rp = new GrowthCashPackages_PreparePurchaseRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.product_manidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -618,23 +498,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackages_ConfirmPurchase(List<object> _params)
 	{
 		GrowthCashPackages_ConfirmPurchaseRequestParameter rp = new GrowthCashPackages_ConfirmPurchaseRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		// Slot 0 is the pseq the prepare reply gave; the receipt data follows from slot 1. On
 		// norritec the member id comes from ApplicationData.HiveUid, not from the list.
@@ -659,23 +523,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackages2_PreparePurchase(List<object> _params)
 	{
 		GrowthCashPackages2_PreparePurchaseRequestParameter rp = new GrowthCashPackages2_PreparePurchaseRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.product_manidx = (int)_params[0];
 		rp.evtidx = (int)_params[1];
@@ -686,23 +534,7 @@ public partial class NetworkReceive
 	private string ReqGrowthCashPackages2_ConfirmPurchase(List<object> _params)
 	{
 		GrowthCashPackages2_ConfirmPurchaseRequestParameter rp = new GrowthCashPackages2_ConfirmPurchaseRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		// Slot 0 is the pseq the prepare reply gave; the receipt data follows from slot 1. On
 		// norritec the member id comes from ApplicationData.HiveUid, not from the list.
@@ -730,11 +562,7 @@ public partial class NetworkReceive
 	private string ReqGetShopCashProduct(List<object> _params)
 	{
 		ServerCommon.RenewShop.GetShopCashProductRequest rp = new ServerCommon.RenewShop.GetShopCashProductRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.mkt = (int)_params[0];
 

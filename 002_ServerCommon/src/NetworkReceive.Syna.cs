@@ -114,11 +114,7 @@ public partial class NetworkReceive
 	private string ReqHeroAscension_ExtensionPlanLife(List<object> _params)
 	{
 		ServerCommon.HeroAcensions.HeroAscension_ExtensionPlanLife_Request rp = new ServerCommon.HeroAcensions.HeroAscension_ExtensionPlanLife_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -135,11 +131,7 @@ public partial class NetworkReceive
 	private string ReqHeroAscension_GetPlanList(List<object> _params)
 	{
 		ServerCommon.HeroAcensions.HeroAscension_GetPlanList_Request rp = new ServerCommon.HeroAcensions.HeroAscension_GetPlanList_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -151,11 +143,7 @@ public partial class NetworkReceive
 	private string ReqHeroAscension_RefreshPlanList(List<object> _params)
 	{
 		ServerCommon.HeroAcensions.HeroAscension_RefreshPlanList_Request rp = new ServerCommon.HeroAcensions.HeroAscension_RefreshPlanList_Request();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -170,11 +158,7 @@ public partial class NetworkReceive
 	private string ReqHeroTeamBuff_Delete(List<object> _params)
 	{
 		ServerCommon.HeroTeamBuff.HeroTeamBuff_DeleteRequestParameter rp = new ServerCommon.HeroTeamBuff.HeroTeamBuff_DeleteRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.manidx = (long)_params[0];
 
@@ -185,11 +169,7 @@ public partial class NetworkReceive
 	private string ReqHeroTeamBuff_ExpandList(List<object> _params)
 	{
 		ServerCommon.HeroTeamBuff.HeroTeamBuff_ExpandListRequestParameter rp = new ServerCommon.HeroTeamBuff.HeroTeamBuff_ExpandListRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -205,11 +185,7 @@ public partial class NetworkReceive
 	private string ReqHeroTeamBuff_Save(List<object> _params)
 	{
 		ServerCommon.HeroTeamBuff.HeroTeamBuff_SaveRequestParameter rp = new ServerCommon.HeroTeamBuff.HeroTeamBuff_SaveRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.manidx = (long)_params[0];
 		rp.uidx = (long)_params[1];
@@ -222,11 +198,7 @@ public partial class NetworkReceive
 	private string ReqHeroTeamBuff_TakeReward(List<object> _params)
 	{
 		ServerCommon.HeroTeamBuff.HeroTeamBuff_TakeRewardRequestParameter rp = new ServerCommon.HeroTeamBuff.HeroTeamBuff_TakeRewardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.uidx = (long)_params[0];
 
@@ -237,11 +209,7 @@ public partial class NetworkReceive
 	private string ReqHero_LockSwitch(List<object> _params)
 	{
 		ServerCommon.Hero_LockSwitchRequestParameter rp = new ServerCommon.Hero_LockSwitchRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.heromanidx = (long)_params[0];
 		rp.tlock = (short)_params[1];
@@ -253,11 +221,7 @@ public partial class NetworkReceive
 	private string ReqJewel_Composition(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_CompositionRequestParameter rp = new ServerCommon.Jewels.Jewel_CompositionRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.consumejewellist = (List<Numeric64>)_params[0];
 
@@ -274,11 +238,7 @@ public partial class NetworkReceive
 	private string ReqJewel_Enchant(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_EnchantRequestParameter rp = new ServerCommon.Jewels.Jewel_EnchantRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.targetjewel = (long)_params[0];
 		List<long> materials = (List<long>)_params[1];
@@ -301,11 +261,7 @@ public partial class NetworkReceive
 	private string ReqJewel_Evolution(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_EvolutionRequestParameter rp = new ServerCommon.Jewels.Jewel_EvolutionRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.targetjewel = (long)_params[0];
 		rp.consumejewellist = (List<Numeric64>)_params[1];
@@ -324,11 +280,7 @@ public partial class NetworkReceive
 	private string ReqJewel_ExpandCabinet(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_ExpandCabinetRequestParameter rp = new ServerCommon.Jewels.Jewel_ExpandCabinetRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		return JsonConvert.SerializeObject(rp);
 	}
@@ -343,11 +295,7 @@ public partial class NetworkReceive
 	private string ReqJewel_RemoveFromSlot(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_RemoveFromSlotRequestParameter rp = new ServerCommon.Jewels.Jewel_RemoveFromSlotRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.eq_manidx = (long)_params[0];
 		rp.slotno = (int)_params[1];
@@ -366,11 +314,7 @@ public partial class NetworkReceive
 	private string ReqJewel_Sell(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_SellRequestParameter rp = new ServerCommon.Jewels.Jewel_SellRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		for (int i = 0; i < _params.Count; i++)
 		{
@@ -390,11 +334,7 @@ public partial class NetworkReceive
 	private string ReqJewel_SetInSlot(List<object> _params)
 	{
 		ServerCommon.Jewels.Jewel_SetInSlotRequestParameter rp = new ServerCommon.Jewels.Jewel_SetInSlotRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.jewel_manidx = (long)_params[0];
 		rp.eq_manidx = (long)_params[1];
@@ -407,11 +347,7 @@ public partial class NetworkReceive
 	private string ReqModifyGuildNoticeBoard(List<object> _params)
 	{
 		ServerCommon.GuildConquest.ModifyGuildNoticeBoardRequestParameter rp = new ServerCommon.GuildConquest.ModifyGuildNoticeBoardRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.guildIdx = (int)_params[0];
 		rp.cont.manIdx = (long)_params[1];
@@ -426,24 +362,7 @@ public partial class NetworkReceive
 	private string ReqMonthlyCashProductPackage_Confirm(List<object> _params)
 	{
 		ServerCommon.MonthlyCashProductPackage_ConfirmRequestParameter rp = new ServerCommon.MonthlyCashProductPackage_ConfirmRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.pseq = (string)_params[0];
 		if (ApplicationData.MarketType == MktType.googleplay_norritec)
@@ -473,24 +392,7 @@ public partial class NetworkReceive
 	private string ReqMonthlyCashProductPackage_Prepare(List<object> _params)
 	{
 		ServerCommon.MonthlyCashProductPackage_PrepareRequestParameter rp = new ServerCommon.MonthlyCashProductPackage_PrepareRequestParameter();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
-
-		rp.mkt = ApplicationData.MarketType;
-		rp.phoneModel = ApplicationData.phoneModel;
-		rp.device = ApplicationData.device;
-		rp.udid = ApplicationData.Hivedid;
-		rp.osversion = ApplicationData.osversion;
-		rp.country = ApplicationData.country;
-		rp.language = ApplicationData.language;
-		rp.mac = ApplicationData.macAddr;
-		rp.mdn = ApplicationData.phoneNum;
-		rp.androidid = ApplicationData.android_id;
-		rp.device_language = ApplicationData.Device_Language;
-		rp.game_language = ApplicationData.Game_Language;
+		FillCashDevice(rp);
 
 		rp.evtidx = (int)_params[0];
 
@@ -501,11 +403,7 @@ public partial class NetworkReceive
 	private string ReqMessageBuyShopHero(List<object> _params)
 	{
 		ServerCommon.RenewShop.MessageBuyShopHeroRequest rp = new ServerCommon.RenewShop.MessageBuyShopHeroRequest();
-		rp.ctoken = NetworkCS.UserAccount.ctoken;
-		rp.version = ApplicationData.GameVersion;
-		rp.langCode = ApplicationData.language;
-		rp.sessionKey = ApplicationData.Sessionkey;
-		rp.countryCode = ApplicationData.ClientLanguage;
+		FillSession(rp);
 
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
