@@ -123,6 +123,12 @@ public class HeroMixInfo : MonoBehaviour
         MaterialIdxs.Add(Second);
         MaterialIdxs.Add(Third);
 
+        ShowHero();
+    }
+
+    // The hero's picture, background colour and stars, from HeroBases.
+    void ShowHero()
+    {
         Texture2D tex = (Texture2D)(ManagerCS.instance.Asset_Datas[85].Load(HeroBases.g_index));
 
         Texture = tex;
@@ -163,14 +169,7 @@ public class HeroMixInfo : MonoBehaviour
         }
 
         HeroBases = TableManagerCS.instance.HeroTable.FindHeroBase(plan.heroid);
-        Texture2D tex = (Texture2D)(ManagerCS.instance.Asset_Datas[85].Load(HeroBases.g_index));
-
-        Texture = tex;
-        characterIcon.mainTexture = Texture;
-        heroBackgroundSprite.color = DefineClass.getHeroBackColor(HeroBases.grade);
-        heroStarSprite.spriteName = DefineClass.getStarSpriteName(DefineClass.ProductType.Hero, HeroBases.grade);
-        heroStarSprite.MakePixelPerfect();
-        heroStarSprite.transform.localScale = DefineClass.VECTOR_065;
+        ShowHero();
     }
 
     /// <summary>
