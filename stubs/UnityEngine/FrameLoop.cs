@@ -68,12 +68,37 @@ namespace UnityEngine
             return n;
         }
 
-        /// <summary>Destroys every object and clears the clock, coroutines and Invokes (a fresh scene).</summary>
+        // ================= the engine's assets (the run's host puts them) =================
+
+        /// <summary>Puts an asset where the engine would hold it under a Resources path: Resources.Load(path) gives it back.
+        /// A GameObject is kept as a prefab is, outside the scene (under an inactive holder: no Awake, not found by Find).</summary>
+        public static void PutResource(string path, Object asset) { Resources.s_Assets[path] = AsAsset(asset); }
+
+        /// <summary>Puts an asset into a bundle: bundle.Load(name) gives it back (a GameObject kept as PutResource keeps it).</summary>
+        public static void PutAsset(AssetBundle bundle, string name, Object asset) { bundle.m_Assets[name] = AsAsset(asset); }
+
+        static GameObject s_AssetHolder;
+        static Object AsAsset(Object asset)
+        {
+            GameObject go = asset as GameObject;
+            if (go == null) return asset;
+            if (!s_AssetHolder)
+            {
+                s_AssetHolder = new GameObject("(assets)");
+                s_AssetHolder.SetActive(false);
+            }
+            go.transform.parent = s_AssetHolder.transform;
+            return asset;
+        }
+
+        /// <summary>Destroys every object and clears the clock, coroutines and Invokes (a fresh scene); the assets put
+        /// under Resources paths are dropped with it.</summary>
         public static void Reset()
         {
             foreach (GameObject go in AllGameObjects())
                 if (go.transform.parent == null) DestroyNow(go);
             s_Objects.Clear();
+            Resources.s_Assets.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_DestroyQueue.Clear();

@@ -1,5 +1,6 @@
-// Stand-in for the engine's UnityEngine.Resources: no art or prefabs; a text file under FrameLoop.DataFolder/Resources loads as a TextAsset, a texture is blank, anything else is null.
+// Stand-in for the engine's UnityEngine.Resources: what the run's host put under a path (FrameLoop.PutResource) loads back; else a text file under FrameLoop.DataFolder/Resources loads as a TextAsset, a texture is blank, anything else is null.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -11,6 +12,8 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
+            Object put;
+            if (s_Assets.TryGetValue(path, out put) && put && systemTypeInstance.IsInstanceOfType(put)) return put;
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
             {
                 string file = FindFile(path);
@@ -20,6 +23,9 @@ namespace UnityEngine
                 return new Texture2D(2, 2) { name = Path.GetFileName(path) };
             return null;
         }
+
+        // the engine's Resources folders, as the run's host fills them (paths compare as the engine's do, case aside)
+        internal static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         static string FindFile(string path)
         {
