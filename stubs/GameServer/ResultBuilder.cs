@@ -1,6 +1,7 @@
 // Stands in for the game server's request handlers: each request gets its ServerCommon result class, values only from the request.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -123,9 +124,22 @@ namespace GameServer
 		/// </summary>
 		public static string Build(PacketType requestType, string requestJson, Cryption global)
 		{
+			return Build(requestType, requestJson, global, null);
+		}
+
+		/// <summary>
+		/// As Build, and the members of repliesFolder's file for this request type
+		/// (&lt;PacketType&gt;.json), when there is one, laid over the reply last (the file whole when
+		/// ServerCommon has no result class for the request).
+		/// </summary>
+		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder)
+		{
+			string replyFile = string.IsNullOrEmpty(repliesFolder) ? null : Path.Combine(repliesFolder, requestType + ".json");
+			if (replyFile != null && !File.Exists(replyFile))
+				replyFile = null;
 			Type resultClass = FindResultClass(requestType);
 			if (resultClass == null || resultClass.GetConstructor(Type.EmptyTypes) == null)
-				return "{}";
+				return replyFile != null ? File.ReadAllText(replyFile) : "{}";
 
 			object result = Activator.CreateInstance(resultClass);
 			JObject request = ParseObject(requestJson);
@@ -134,6 +148,8 @@ namespace GameServer
 			DRATADEXHive_LogInResultParameter login = result as DRATADEXHive_LogInResultParameter;
 			if (login != null && global != null)
 				login.mainTime = global.Encrypt(DateTime.Now.ToString());
+			if (replyFile != null)
+				JsonConvert.PopulateObject(File.ReadAllText(replyFile), result, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
 			return JsonConvert.SerializeObject(result);
 		}
 

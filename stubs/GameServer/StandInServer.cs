@@ -32,6 +32,13 @@ namespace GameServer
 		public TextWriter Log;
 
 		/// <summary>
+		/// A folder of reply files (one JSON object per request type, named as the PacketType:
+		/// EnterLobbyRequestParameter.json), laid over each reply: the data a session needs is the
+		/// operator's input. The setting GAME_SERVER_REPLIES; null for none.
+		/// </summary>
+		public string RepliesFolder = Environment.GetEnvironmentVariable("GAME_SERVER_REPLIES");
+
+		/// <summary>
 		/// Port 0 takes a free port (Port tells which). The global key comes from the same
 		/// settings NetworkCS reads (LoadGlobalCryption).
 		/// </summary>
@@ -182,7 +189,7 @@ namespace GameServer
 			string requestJson = new Cryption(key, iv).Decrypt(Encoding.Default.GetString(request.ReadBytes()));
 
 			PacketType replyType = ResultBuilder.ReplyType(requestType);
-			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption);
+			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption, RepliesFolder);
 			WriteLog(requestType + " " + requestJson);
 			WriteLog(replyType + " " + replyJson);
 
