@@ -9,47 +9,10 @@ using Xunit;
 namespace Game.Tests
 {
     // The lobby's screen router (UIController.ChangeUI) and the hero power-up screen's cost, run
-    // through the program's own code: screens come from the resource cache Resmanager.Load asks
-    // first, tables are read from JSON as TableManagerCS reads them.
+    // through the program's own code: screens come from the static-resource bundle Resmanager.Load
+    // reads, tables are read from JSON as TableManagerCS reads them.
     public class ScreenTests
     {
-        // A screen prefab the way Resmanager.Load finds one: in NetworkStorageCS's preloaded
-        // resources. It sits under an inactive holder, as an asset outside the scene would.
-        static GameObject PutPrefab(string path, Action<GameObject> build)
-        {
-            GameObject holder = new GameObject("prefabs");
-            holder.SetActive(false);
-            GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-            prefab.transform.parent = holder.transform;
-            build(prefab);
-            FieldInfo field = typeof(NetworkStorageCS).GetField("preLoadStorage", BindingFlags.NonPublic | BindingFlags.Static);
-            ((Dictionary<string, UnityEngine.Object>)field.GetValue(null))[path] = prefab;
-            return prefab;
-        }
-
-        // The lobby scene's parts ChangeUI uses: "UIStorage", and "UIObject" with its TopUI child.
-        static UIController MakeLobby(EnterLobbyContext lobby)
-        {
-            FrameLoop.Reset();
-            NetworkStorageCS.RemoveAllPreLoad();
-            // Title leaves every bundle loaded; these hold no assets (no sound, no art).
-            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
-            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
-                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
-            new GameObject("UIStorage").AddComponent<UIStorage>();
-            GameObject ui = new GameObject("UIObject");
-            GameObject top = new GameObject("TopUI");
-            top.transform.parent = ui.transform;
-            top.AddComponent<UIAnchor>();
-            top.AddComponent<UIFinaceController>();
-            UIController controller = ui.AddComponent<UIController>();
-            controller.TopUIObject = new GameObject("TopUIObject");
-            controller.GetEnterLobby = lobby;
-            controller.State = UIState.MainLobby;
-            Assert.Empty(FrameLoop.Exceptions);
-            return controller;
-        }
-
         static HeroCompanion Hero(long manidx, int idx, int entStep, int entExp, int c_state = 0)
         {
             HeroCompanion hero = new HeroCompanion();
@@ -64,8 +27,8 @@ namespace Game.Tests
         [Fact]
         public void ChangeUIOpensTheScreenFromItsPrefabAndLeavesTheLobbyOnTheBackHistory()
         {
-            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            GameObject prefab = PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            GameObject prefab = Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
 
             controller.ChangeUI(UIState.PostBox);
 
@@ -89,9 +52,9 @@ namespace Game.Tests
             EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
             lobby.heroes.Add(Hero(1, 1001, 0, 0, 8));
             lobby.heroes.Add(Hero(2, 1002, 0, 0, 5));
-            UIController controller = MakeLobby(lobby);
-            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
-            PutPrefab("UI/Lobby/New_GuildWarMap", p => { });
+            UIController controller = Scene.MakeLobby(lobby);
+            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_GuildWarMap", p => { });
             controller.ChangeUI(UIState.PostBox);
             int called = 0;
             controller.changedlg = () => called++;
@@ -113,12 +76,12 @@ namespace Game.Tests
         [Fact]
         public void LeavingAScreenDestroysItButOnlyHidesTheStoredTeamPanel()
         {
-            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
             // The lobby has entered already (its Start sent the lobby request); frames run its coroutines.
             controller.enabled = false;
-            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
-            PutPrefab("UI/Lobby/New_EquipEX", p => { });
-            PutPrefab("UI/Lobby/New_TeamManagement", p => p.AddComponent<NewTeamManagement>());
+            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_EquipEX", p => { });
+            Scene.PutPrefab("UI/Lobby/New_TeamManagement", p => p.AddComponent<NewTeamManagement>());
             controller.ChangeUI(UIState.PostBox);
             GameObject postBox = controller.CurStateObject;
 
@@ -149,15 +112,15 @@ namespace Game.Tests
         [Fact]
         public void BackWaitsForTheSwitchToSettleThenReturnsWithoutPushing()
         {
-            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
             controller.enabled = false;
             UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
             topBar.BackBtnObj = new GameObject("BackBtn");
             topBar.BackBtnObj.AddComponent<UIButton>();
-            PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
-            PutPrefab("UI/Lobby/New_EquipEX", p => { });
-            PutPrefab("UI/Lobby/New_CharacterDetailRenewal", p => { });
-            PutPrefab("UI/Lobby/PetDetailRenewal", p => { });
+            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_EquipEX", p => { });
+            Scene.PutPrefab("UI/Lobby/New_CharacterDetailRenewal", p => { });
+            Scene.PutPrefab("UI/Lobby/PetDetailRenewal", p => { });
             controller.ChangeUI(UIState.PostBox);
             controller.ChangeUI(UIState.EquipEX, new List<object> { 7, 70L });
 
@@ -214,7 +177,7 @@ namespace Game.Tests
         [Fact]
         public void PowerUpCostIsTheNextStepsGoldPerCardTimesTheCardsLessTheDiscount()
         {
-            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
             NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 1, 10), 3);
             ManagerCS.instance.CurDiscountContent = null;
 
@@ -236,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void PowerUpOfAHeroAtItsLastStepCostsNothingAndShowsTheMaxMark()
         {
-            UIController controller = MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
             NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 3, 0), 1);
             ManagerCS.instance.CurDiscountContent = null;
 

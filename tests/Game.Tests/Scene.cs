@@ -1,0 +1,50 @@
+using System;
+using ServerCommon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The engine's part of a test: prefabs where the engine holds them, and the lobby scene's objects.
+    internal static class Scene
+    {
+        // A prefab in the static-resource bundle, where Resmanager.Load finds it by its path's last part
+        // (kept outside the scene by the engine's asset store: build runs on a sleeping prefab).
+        public static GameObject PutPrefab(string path, Action<GameObject> build)
+        {
+            if (ManagerCS.instance.Asset_Datas == null)
+                ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+            int slot = (int)ASSET_TYPE.STATICRESOURCE_ASSET;
+            if (ManagerCS.instance.Asset_Datas[slot] == null)
+                ManagerCS.instance.Asset_Datas[slot] = new AssetBundle();
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            GameObject prefab = new GameObject(name);
+            FrameLoop.PutAsset(ManagerCS.instance.Asset_Datas[slot], name, prefab);
+            build(prefab);
+            return prefab;
+        }
+
+        // The lobby scene's parts ChangeUI uses: "UIStorage", and "UIObject" with its TopUI child.
+        public static UIController MakeLobby(EnterLobbyContext lobby)
+        {
+            FrameLoop.Reset();
+            NetworkStorageCS.RemoveAllPreLoad();
+            // Title leaves every bundle loaded; these hold no assets (no sound, no art).
+            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+            new GameObject("UIStorage").AddComponent<UIStorage>();
+            GameObject ui = new GameObject("UIObject");
+            GameObject top = new GameObject("TopUI");
+            top.transform.parent = ui.transform;
+            top.AddComponent<UIAnchor>();
+            top.AddComponent<UIFinaceController>();
+            UIController controller = ui.AddComponent<UIController>();
+            controller.TopUIObject = new GameObject("TopUIObject");
+            controller.GetEnterLobby = lobby;
+            controller.State = UIState.MainLobby;
+            Assert.Empty(FrameLoop.Exceptions);
+            return controller;
+        }
+    }
+}
