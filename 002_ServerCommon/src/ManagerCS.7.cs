@@ -600,7 +600,7 @@ public partial class ManagerCS : MonoBehaviour
     /// <summary>Reads a saved bundle at once (no download).</summary>
     public AssetBundle LoadAssetFileImmediate(string _assetName)
     {
-        WWW www = new WWW(GetFileAssetDataPathLocation(_assetName));
+        WWW www = new WWW("file://" + _assetName);
         return www.assetBundle;
     }
 

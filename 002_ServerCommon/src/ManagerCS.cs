@@ -390,10 +390,10 @@ public partial class ManagerCS : MonoBehaviour
         return GetPath() + "/" + (string.IsNullOrEmpty(_keystring) ? Path.GetFileName(_assetname) : _keystring);
     }
 
-    /// <summary>The address a bundle is read from with WWW, as a local file address.</summary>
+    /// <summary>The address a bundle is downloaded from with WWW: its asset-list name (the CDN address).</summary>
     public string GetFileAssetDataPathLocation(string _assetname)
     {
-        return "file://" + GetPath() + "/" + Path.GetFileName(_assetname.Trim());
+        return _assetname.Trim();
     }
 
     /// <summary>Keeps a button (or trigger) from being pressed again until the next second.</summary>

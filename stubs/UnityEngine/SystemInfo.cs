@@ -1,6 +1,5 @@
 // Stand-in for the engine's device facts (SystemInfo, Handheld, Network, QualitySettings, Caching): read from this machine or kept as values.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 
@@ -65,15 +64,12 @@ namespace UnityEngine
         TwoBones = 2
     }
 
-    // Asset bundles kept by name and version for this run.
+    // Asset bundles kept by address and version in the cache WWW.LoadFromCacheOrDownload fills (on disk).
     public static class Caching
     {
-        static readonly HashSet<string> s_Cached = new HashSet<string>();
-
         public static bool ready { get { return true; } }
         public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-        public static bool IsVersionCached(string url, int version) { return s_Cached.Contains(url + "#" + version); }
+        public static bool IsVersionCached(string url, int version) { return System.IO.File.Exists(WWW.CacheFile(url, version)); }
         public static bool MarkAsUsed(string url, int version) { return IsVersionCached(url, version); }
-        internal static void Add(string url, int version) { s_Cached.Add(url + "#" + version); }
     }
 }

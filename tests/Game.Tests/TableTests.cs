@@ -126,7 +126,7 @@ namespace Game.Tests
             foreach (string f in Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Data", "manager")))
                 File.Copy(f, Path.Combine(bundle, Path.GetFileName(f)), true);
             ManagerCS.instance.Asset_Datas = new AssetBundle[89];
-            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("tables"), 1))
+            using (WWW dn = WWW.LoadFromCacheOrDownload("file://" + bundle, 1))
                 ManagerCS.instance.Asset_Datas[88] = dn.assetBundle;
             // read as JSON unless a test asks for the text tables (a start before may have set them)
             ApplicationData.bBinaryTableLoad = false;
