@@ -1,4 +1,4 @@
-// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT).
+// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT), and the CDN's CdnServer when GAME_CDN_DIR names a folder.
 using System;
 using System.Threading;
 
@@ -26,6 +26,17 @@ namespace GameServer
 				Console.Error.WriteLine(e.Message);
 				return 1;
 			}
+			string cdnFolder = Environment.GetEnvironmentVariable("GAME_CDN_DIR");
+			CdnServer cdn = null;
+			if (!string.IsNullOrEmpty(cdnFolder))
+			{
+				int cdnPort;
+				int.TryParse(Environment.GetEnvironmentVariable("GAME_CDN_PORT"), out cdnPort);
+				cdn = new CdnServer(cdnFolder, cdnPort) { Log = Console.Out };
+				cdn.Start();
+				server.CdnUrl = cdn.Address;
+				Console.WriteLine("CDN stand-in on " + cdn.Address + " serving " + cdnFolder);
+			}
 			server.Log = Console.Out;
 			server.Start();
 			Console.WriteLine("game server stand-in on 127.0.0.1:" + server.Port + " (Ctrl+C stops it)");
@@ -38,6 +49,8 @@ namespace GameServer
 			};
 			stop.WaitOne();
 			server.Stop();
+			if (cdn != null)
+				cdn.Stop();
 			return 0;
 		}
 	}

@@ -130,9 +130,10 @@ namespace GameServer
 		/// <summary>
 		/// As Build, and the members of repliesFolder's file for this request type
 		/// (&lt;PacketType&gt;.json), when there is one, laid over the reply last (the file whole when
-		/// ServerCommon has no result class for the request).
+		/// ServerCommon has no result class for the request); with cdnUrl given, the reply's cdnurl
+		/// (the CDN the server names) is it.
 		/// </summary>
-		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder)
+		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder, string cdnUrl = null)
 		{
 			string replyFile = string.IsNullOrEmpty(repliesFolder) ? null : Path.Combine(repliesFolder, requestType + ".json");
 			if (replyFile != null && !File.Exists(replyFile))
@@ -148,6 +149,9 @@ namespace GameServer
 			DRATADEXHive_LogInResultParameter login = result as DRATADEXHive_LogInResultParameter;
 			if (login != null && global != null)
 				login.mainTime = global.Encrypt(DateTime.Now.ToString());
+			FieldInfo cdn = resultClass.GetField("cdnurl");
+			if (cdn != null && cdnUrl != null)
+				cdn.SetValue(result, cdnUrl);
 			if (replyFile != null)
 				JsonConvert.PopulateObject(File.ReadAllText(replyFile), result, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
 			return JsonConvert.SerializeObject(result);

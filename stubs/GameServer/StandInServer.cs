@@ -39,6 +39,11 @@ namespace GameServer
 		public string RepliesFolder = Environment.GetEnvironmentVariable("GAME_SERVER_REPLIES");
 
 		/// <summary>
+		/// The CDN's address (CdnServer.Address), which the replies name as cdnurl; null for none.
+		/// </summary>
+		public string CdnUrl;
+
+		/// <summary>
 		/// Port 0 takes a free port (Port tells which). The global key comes from the same
 		/// settings NetworkCS reads (LoadGlobalCryption).
 		/// </summary>
@@ -189,7 +194,7 @@ namespace GameServer
 			string requestJson = new Cryption(key, iv).Decrypt(Encoding.Default.GetString(request.ReadBytes()));
 
 			PacketType replyType = ResultBuilder.ReplyType(requestType);
-			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption, RepliesFolder);
+			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption, RepliesFolder, CdnUrl);
 			WriteLog(requestType + " " + requestJson);
 			WriteLog(replyType + " " + replyJson);
 

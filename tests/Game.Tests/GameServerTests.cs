@@ -1,9 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.IO.Compression;
 using GameServer;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ServerCommon;
 using UnityEngine;
@@ -11,9 +11,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The game-server stand-in (stubs/GameServer) started in the process, the server setting
-    // (GAME_SERVER_PORT) pointing the program at it; the title screen's own code sends the login
-    // requests and the lobby's request goes over the game connection Title's login set.
+    // The game-server and CDN stand-ins (stubs/GameServer) started in the process, the server setting
+    // (GAME_SERVER_PORT) pointing the program at them; the title screen's own code downloads its data
+    // and sends the login requests, and the lobby's request goes over the game connection Title's login set.
     public class GameServerTests
     {
         static GameServerTests()
@@ -29,7 +29,8 @@ namespace Game.Tests
         }
 
         // The title screen's object as the scene holds it: the labels, bars, popups, logos and the
-        // button its code reaches on the way through the login.
+        // button its code reaches from its start to the lobby's scene (the state label in a panel
+        // beside the title art, the main logo's sprite).
         static Title MakeTitle()
         {
             GameObject root = new GameObject("Title");
@@ -37,7 +38,8 @@ namespace Game.Tests
             Title title = root.AddComponent<Title>();
             title.GameVer = Child(root).AddComponent<UILabel>();
             title.CopyVer = Child(root).AddComponent<UILabel>();
-            title.StateLabel = Child(root).AddComponent<UILabel>();
+            Child(root).AddComponent<UITexture>().name = "Title";
+            title.StateLabel = Child(Child(root)).AddComponent<UILabel>();
             title.StateLabel.gameObject.AddComponent<TweenAlpha>();
             GameObject shadow = Child(title.StateLabel.gameObject);
             shadow.AddComponent<UILabel>();
@@ -50,12 +52,60 @@ namespace Game.Tests
             Child(title.ErrorPopup).AddComponent<UIButton>().name = "btn";
             title.NoticePopup = Child(root);
             title.GlobalLogo = Child(root);
+            GameObject logo = Child(title.GlobalLogo);
+            logo.name = "e_Logo";
+            Child(logo).AddComponent<UISprite>().name = "Logo_Main";
             title.ChinaLogo = Child(root);
             title.TaiwanLogo = Child(root);
             title.ChinaApproval = Child(root);
             title.ChinaApproval2 = Child(root);
             root.SetActive(true);
             return title;
+        }
+
+        // The server choice Title opens from Resources: three server buttons and the done button,
+        // each with its "un" (not chosen) and "info" marks.
+        static void PutServerChoice()
+        {
+            GameObject prefab = new GameObject("New_SelectServer");
+            FrameLoop.PutResource("Prefab/New_SelectServer", prefab);
+            SelectServerUI choice = prefab.AddComponent<SelectServerUI>();
+            choice.ServerToggleButton = new UIButton[3];
+            for (int i = 0; i < 3; i++)
+            {
+                choice.ServerToggleButton[i] = Child(prefab).AddComponent<UIButton>();
+                Child(choice.ServerToggleButton[i].gameObject).name = "un";
+                Child(choice.ServerToggleButton[i].gameObject).name = "info";
+            }
+            choice.ServerSelectCompleteButton = Child(prefab).AddComponent<UIButton>();
+            Child(choice.ServerSelectCompleteButton.gameObject).name = "un";
+        }
+
+        // A bundle file (a zip archive whose entries are the assets) of the files of a folder.
+        static void WriteBundle(string file, string folder)
+        {
+            using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+                if (folder != null)
+                    foreach (string f in Directory.GetFiles(folder))
+                        zip.CreateEntryFromFile(f, Path.GetFileName(f));
+        }
+
+        // A CDN folder as README lays it out: the asset list and its bundles. Slot 88 is the table
+        // bundle, 129 the localization; every other slot names one empty bundle.
+        static AssetListTable WriteCdn(string cdnFolder, string cdnAddress)
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "Data", "cdn");
+            WriteBundle(Path.Combine(cdnFolder, "tables.unity3d"), Path.Combine(data, "tables"));
+            WriteBundle(Path.Combine(cdnFolder, "localize.unity3d"), Path.Combine(data, "localize"));
+            WriteBundle(Path.Combine(cdnFolder, "other.unity3d"), null);
+            AssetListTable list = new AssetListTable();
+            for (int i = 0; i < 130; i++)
+            {
+                string file = i == 88 ? "tables.unity3d" : i == 129 ? "localize.unity3d" : "other.unity3d";
+                list.list.Add(new AssetListTable.Node { assetname = "http://" + cdnAddress + "/" + file, version = 1, keystring = "asset" + i });
+            }
+            File.WriteAllText(Path.Combine(cdnFolder, "AssetList.xlsx.json"), JsonConvert.SerializeObject(list));
+            return list;
         }
 
         // The request bodies the stand-in got, in order (its log: "<type> <json>" per request and reply).
@@ -74,33 +124,43 @@ namespace Game.Tests
             return requests;
         }
 
-        static IEnumerator TitleNetworkRev(Title title, PacketType type)
-        {
-            return (IEnumerator)typeof(Title).GetMethod("NetworkRev", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(title, new object[] { type });
-        }
-
         [Fact]
-        public void TitlesLoginRequestsAndEnterLobbyComeBackToTheirHandlers()
+        public void TitleDownloadsItsDataFromTheCdnLogsInAndLoadsTheLobbyScene()
         {
             string folder = FrameLoop.DataFolder;
-            string runFolder = Path.Combine(Path.GetTempPath(), "t-title-gameserver-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(runFolder);
+            string runFolder = Path.Combine(Path.GetTempPath(), "t-title-cdn-" + Guid.NewGuid().ToString("N"));
+            string cdnFolder = Path.Combine(runFolder, "cdn");
+            Directory.CreateDirectory(cdnFolder);
             string oldPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+            int maxLv = GameConstraints.LimitHeroMaxLv, gpgs = GameConstraints.bUseGPGS;
+            bool binary = ApplicationData.bBinaryTableLoad;
             FrameLoop.Reset();
-            FrameLoop.DataFolder = runFolder;
+            FrameLoop.DataFolder = Path.Combine(runFolder, "device");
             NetworkConnection.packetList.Clear();
+            CdnServer cdn = new CdnServer(cdnFolder, 0);
+            StringWriter cdnLog = new StringWriter();
+            cdn.Log = cdnLog;
+            cdn.Start();
             StandInServer server = new StandInServer(0);
             StringWriter log = new StringWriter();
             server.Log = log;
+            server.CdnUrl = cdn.Address;
             server.Start();
+            List<string> scenes = new List<string>();
+            Action<string> onLoaded = scenes.Add;
+            FrameLoop.SceneLoaded += onLoaded;
             try
             {
+                AssetListTable assets = WriteCdn(cdnFolder, cdn.Address);
                 // The server setting turns the code's server list and check server into the stand-in.
                 Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
-                ApplicationData.SetLoginServerList(new string[] { "dev-server.example", "dev-server.example" }, new int[] { 13001, 13002 });
+                string[] names = { "kr.example", "global.example", "asia.example", "cn.example", "world.example", "armes.example" };
+                ApplicationData.SetLoginServerList(names, new int[] { 13001, 13002, 13003, 13004, 13005, 13006 });
                 ApplicationData.bC2SModuleInitialize = false;
+                ApplicationData.bBinaryTableLoad = false;
                 NetworkCS.instance.serverip = string.Empty;
                 NetworkCS.instance.severport = 0;
+                PutServerChoice();
 
                 // Title.Start: after the logo, the SDK starts; its answer sends CheckServiceStatus to the
                 // check server, whose reply (no maintenance) sends CheckChinaIP to the global login
@@ -109,36 +169,49 @@ namespace Game.Tests
                 Loopback.RunFramesUntil(() => title.EnterTitleBtn.onClick.Count == 1);
                 Assert.Equal("PressFirstServerSelect", title.EnterTitleBtn.onClick[0].methodName);
 
-                // The end of TitleRoutine (after the data download, which needs the CDN): Title sends
-                // LimitGuestUser_Get to the login server its service reply chose, as its lines do.
-                NetworkCS.instance.serverip = ApplicationData.GetLoginServerIP(ApplicationData.loginIndex);
-                NetworkCS.instance.severport = ApplicationData.GetLoginServerPort(ApplicationData.loginIndex);
-                NetworkCS.instance.Connect2(PacketType.LimitGuestUser_GetRequestParameter, null,
-                    (delegateReceiveMessage)Delegate.CreateDelegate(typeof(delegateReceiveMessage), title, "RevDelegate"), false);
-                title.StartCoroutine(TitleNetworkRev(title, PacketType.LimitGuestUser_GetRequestParameter));
-
-                // Guests allowed: a guest sign-in, whose answer sends C2SHive_LogIn; the login reply
-                // leaves the game server, the account and the first lobby entry for the lobby, and the
-                // title's promotion, restore and press-any-key steps follow.
+                // The player opens the choice and confirms the server it marks: GetServiceInfo, whose
+                // reply names the CDN. Title downloads the asset list and its bundles (saving the slots
+                // below 85, keeping 85-88 and 120+ in the engine's cache), reads the constants from the
+                // table bundle and its strings from the localization bundle, loads the tables, and asks
+                // LimitGuestUser_Get; guests allowed: a guest sign-in, whose answer sends C2SHive_LogIn;
+                // the promotion and restore steps follow, then press any key.
+                EventDelegate.Execute(title.EnterTitleBtn.onClick);
+                GameObject.Find("New_SelectServer(Clone)").GetComponent<SelectServerUI>().ServerSelectComplete();
                 Loopback.RunFramesUntil(() => title.EnterTitleBtn.onClick.Count == 1 && title.EnterTitleBtn.onClick[0].methodName == "PressAnyKeyBtn");
                 Assert.Equal("PressAnyKeyBtn", title.EnterTitleBtn.onClick[0].methodName);
+                Assert.Equal("Touch to start", title.StateLabel.text);
+                Assert.Equal(70, GameConstraints.LimitHeroMaxLv);
+                Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
+                string served;
+                lock (cdnLog) served = cdnLog.ToString();
+                Assert.Contains("200 GET /AssetList.xlsx.json?nocache=", served);
+                Assert.Contains("200 GET /tables.unity3d", served);
+                Assert.Contains("200 GET /localize.unity3d", served);
+                AssetListTable.Node saved = assets.list[0];
+                Assert.NotNull(ManagerCS.instance.LoadAssetFileImmediate(ManagerCS.instance.GetAssetDataPathLocation(saved.assetname, saved.keystring)));
+                Assert.True(Caching.IsVersionCached(assets.list[88].assetname, 1));
+
+                List<KeyValuePair<PacketType, JObject>> sent = Requests(log);
+                Assert.Equal(new[] { PacketType.CheckServiceStatusRequestParameter, PacketType.CheckChinaIPRequestParameter,
+                    PacketType.GetServiceInfoRequestParameter, PacketType.LimitGuestUser_GetRequestParameter, PacketType.C2SHive_LogInRequestParameter },
+                    sent.ConvertAll(r => r.Key).ToArray());
+                JObject login = sent[4].Value;
+                Assert.True((bool)login["bGuest"]);
+                Assert.Equal(ApplicationData.Hivedid, (string)login["did"]);
+                Assert.Equal(ApplicationData.Sessionkey, (string)login["sessionkey"]);
                 Assert.Equal(0, ManagerCS.instance.LimitGuestUser_ResultData.LimitGuestUserState);
                 Assert.True(ApplicationData.bHiveLogin);
-                Assert.True(ManagerCS.instance.firstEnterLobby);
                 Assert.Equal("127.0.0.1", NetworkCS.instance.serverip);
                 Assert.Equal(server.Port, NetworkCS.instance.severport);
                 Assert.Equal("True", PlayerPrefs.GetString("bC2sGuestLogin", "False"));
 
-                List<KeyValuePair<PacketType, JObject>> sent = Requests(log);
-                Assert.Equal(new[] { PacketType.CheckServiceStatusRequestParameter, PacketType.CheckChinaIPRequestParameter,
-                    PacketType.LimitGuestUser_GetRequestParameter, PacketType.C2SHive_LogInRequestParameter },
-                    sent.ConvertAll(r => r.Key).ToArray());
-                JObject login = sent[3].Value;
-                Assert.True((bool)login["bGuest"]);
-                Assert.Equal(ApplicationData.Hivedid, (string)login["did"]);
-                Assert.Equal(ApplicationData.Sessionkey, (string)login["sessionkey"]);
+                // The player touches the title: the lobby's scene loads.
+                EventDelegate.Execute(title.EnterTitleBtn.onClick);
+                Loopback.RunFramesUntil(() => scenes.Count > 0);
+                Assert.Equal(new[] { "Storage" }, scenes.ToArray());
 
-                // The lobby (UIController.MakeNick_GetUserInfo for a guest) enters on the game connection.
+                // The lobby (UIController.MakeNick_GetUserInfo for a guest) enters on the game connection;
+                // the first entry after the login carries the login's maintenance flag and is spent.
                 NetworkCS.bEnterLobby = true;
                 NetworkCS.FinaceData = null;
                 string lobby = null;
@@ -147,9 +220,7 @@ namespace Game.Tests
                 Loopback.RunFramesUntil(() => lobby != null);
                 Assert.Equal(0, NetworkCS.ResultValue);
                 Assert.NotNull(NetworkCS.FinaceData);
-
-                // The first entry after the login carries the login's maintenance flag and is spent.
-                JObject enter = Requests(log)[4].Value;
+                JObject enter = Requests(log)[5].Value;
                 Assert.True((bool)enter["bFirst"]);
                 Assert.True((bool)enter["bMainTain"]);
                 Assert.Equal(ApplicationData.Sessionkey, (string)enter["sessionKey"]);
@@ -158,8 +229,14 @@ namespace Game.Tests
             }
             finally
             {
+                FrameLoop.SceneLoaded -= onLoaded;
                 Environment.SetEnvironmentVariable("GAME_SERVER_PORT", oldPort);
                 server.Stop();
+                cdn.Stop();
+                GameConstraints.LimitHeroMaxLv = maxLv;
+                GameConstraints.bUseGPGS = gpgs;
+                ApplicationData.bBinaryTableLoad = binary;
+                SSLocalization.SetAssetLocalizeFile(null);
                 FrameLoop.Reset();
                 FrameLoop.DataFolder = folder;
                 try { Directory.Delete(runFolder, true); } catch (IOException) { }
