@@ -1,7 +1,12 @@
 using UnityEngine;
+using System.Collections;
+using Newtonsoft.Json;
+using ServerCommon;
+using ServerCommon.Guild;
 
 /// <summary>
-/// The guild lobby screen: its popups close one at a time on the back key (UIController), and friend visits.
+/// The guild lobby screen: its popups close one at a time on the back key (UIController), friend visits, and
+/// the worship panel (where the guide quest's Worship navigation leads).
 /// </summary>
 public class GuildUILobby : MonoBehaviour
 {
@@ -10,11 +15,15 @@ public class GuildUILobby : MonoBehaviour
 	public GameObject GuildWarRewardPopup;
 	public GameObject GuildSmallPopup;
 	public GameObject GuildPopup;
+	public GuildWorshipUI GuildWorship;
 
 	public bool bGuildFlagSelectPopupOpen = false;
 	public bool bGuildWarRewardPopupOpen = false;
 	public bool bGuildSmallPopupOpen = false;
 	public bool bGuildPopupOpen = false;
+
+	// The reply to the worship journal request, kept until OpenWorship reads it.
+	string worshipJournal = null;
 
 	static void Show(GameObject _obj, bool _b)
 	{
@@ -25,6 +34,27 @@ public class GuildUILobby : MonoBehaviour
 	public void VisitFriend()
 	{
 		Show(GuildVisitPopup, true);
+	}
+
+	/// <summary>
+	/// The worship panel, over the journal of the guildmates worshipped already.
+	/// </summary>
+	public void SelectWorshipBtn()
+	{
+		worshipJournal = null;
+		NetworkCS.instance.Connect(PacketType.GuildAdmiration_GetJournalListRequestParameter, null, delegate (ref string p) { worshipJournal = p; });
+		StartCoroutine(OpenWorship());
+	}
+
+	IEnumerator OpenWorship()
+	{
+		while (worshipJournal == null)
+			yield return null;
+		if (NetworkCS.CheckNetworkError())
+		{
+			Show(GuildWorship.gameObject, true);
+			GuildWorship.Init(JsonConvert.DeserializeObject<GuildAdmiration_GetJournalListResultParameter>(worshipJournal));
+		}
 	}
 
 	public void CloseGuildVisitPopup()

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ServerCommon;
+using Newtonsoft.Json;
 
 /// <summary>
 /// The main lobby screen (MainLobbyObj): its function buttons lead to the other screens through the UIController,
@@ -33,6 +34,9 @@ public class LobbyUI : MonoBehaviour
 	public float IconCabinetToolTipTime = 3f;
 
 	private UIController _uiController;
+
+	// The reply to the lobby's own request (the popups its buttons open): one at a time, as the screens send theirs.
+	private string revParam = null;
 
 	private UIController Controller
 	{
@@ -135,16 +139,88 @@ public class LobbyUI : MonoBehaviour
 			GoblinStoreMark.SetActive(GetEnterLobby != null);
 	}
 
+	/// <summary>
+	/// The exploration popup, with the explorations the server has now.
+	/// </summary>
 	public void SelectExploreArmesBtn()
 	{
 		if (Hubpopup != null)
 			Hubpopup.SetActive(false);
+		SendLobbyRequest(PacketType.Exploration_EnterModeRequestParameter, null);
 	}
 
+	/// <summary>
+	/// The goblin store, with the product list the server has now (the store also asks again here when its list expires).
+	/// </summary>
 	public void SelectGoblinStoreBtn()
 	{
 		if (GoblinStoreMark != null)
 			GoblinStoreMark.SetActive(false);
+		SendLobbyRequest(PacketType.PersonalVendor_GetProductListRequestParameter, null);
+	}
+
+	/// <summary>
+	/// The package shop (its growth package mark is this lobby's), with the market's package list fetched first,
+	/// as the shop's own refresh fetches it.
+	/// </summary>
+	public void SelectPackageShopBtn()
+	{
+		List<object> packet = new List<object>();
+		packet.Add((int)ApplicationData.MarketType);
+		SendLobbyRequest(PacketType.ReformCashShop_GetRequestParameter, packet);
+	}
+
+	/// <summary>
+	/// The lucky dice board as the server has it now, in its popup.
+	/// </summary>
+	public void OpenLuckyDicePopup()
+	{
+		SendLobbyRequest(PacketType.LuckyDice_GetBoardRequestParameter, null);
+	}
+
+	void SendLobbyRequest(PacketType _type, List<object> _param)
+	{
+		revParam = null;
+		NetworkCS.instance.Connect(_type, _param, RevDelegate);
+		StartCoroutine(NetworkRev(_type));
+	}
+
+	void RevDelegate(ref string param)
+	{
+		revParam = param;
+	}
+
+	/// <summary>
+	/// Waits for the reply RevDelegate keeps, then opens the popup with it.
+	/// </summary>
+	IEnumerator NetworkRev(PacketType pType)
+	{
+		while (revParam == null)
+			yield return null;
+
+		if (NetworkCS.CheckNetworkError())
+		{
+			switch (pType)
+			{
+				case PacketType.Exploration_EnterModeRequestParameter:
+					{
+						ServerCommon.Exploration.Exploration_EnterModeResultParameter res = JsonConvert.DeserializeObject<ServerCommon.Exploration.Exploration_EnterModeResultParameter>(revParam);
+						PopupManager.instance.MakeExploreArmesPopup().GetComponent<ExplorationArmes>().SetExplorationArmesData(res.explorations);
+					}
+					break;
+				case PacketType.PersonalVendor_GetProductListRequestParameter:
+					PopupManager.instance.MakeGoblinStorePopup(JsonConvert.DeserializeObject<ServerCommon.PersonalVendor.PersonalVendor_GetProductListResultParameter>(revParam));
+					break;
+				case PacketType.ReformCashShop_GetRequestParameter:
+					ManagerCS.instance.PackageShopProduct = JsonConvert.DeserializeObject<ServerCommon.RenewShop.ReformCashShop_GetResultParameter>(revParam);
+					PopupManager.instance.MakePackageShopPopup(false, null);
+					break;
+				case PacketType.LuckyDice_GetBoardRequestParameter:
+					PopupManager.instance.MakeLuckyDicePopup(JsonConvert.DeserializeObject<ServerCommon.LuckyDice.LuckyDice_GetBoardResultParameter>(revParam));
+					break;
+			}
+		}
+		revParam = null;
 	}
 
 	public void SelectFusionEventBtn()

@@ -453,6 +453,15 @@ public partial class PopupManager
 		return popup;
 	}
 
+	// The goblin store with the product list the server sent.
+	public Popup MakeGoblinStorePopup(ServerCommon.PersonalVendor.PersonalVendor_GetProductListResultParameter info)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupGoblinStore");
+		if (popup != null)
+			popup.SetGoblinStorePopup(PopupType.GOBLINSTORE, info);
+		return popup;
+	}
+
 	public Popup MakeGrowthRoomEnterPopup(int roomidx, long selectidx = 0, delegatePopupMessage selectdlg = null)
 	{
 		Popup popup = CreatePopup("UI/Popup/New_PopupGrowthRoomHeroSelect");
@@ -699,6 +708,15 @@ public partial class PopupManager
 
 	// L ----------------------------------------------------------------------------------------
 
+	// The lucky dice board the server sent.
+	public Popup MakeLuckyDicePopup(ServerCommon.LuckyDice.LuckyDice_GetBoardResultParameter res)
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupLuckyDice");
+		if (popup != null)
+			popup.SetLuckyDicePopup(res);
+		return popup;
+	}
+
 	public Popup MakeLuckyDiceRewardPopup(RewardValueDesc reward, bool bShowChat, delegatePopupMessage dlg)
 	{
 		Popup popup = CreatePopup("UI/Popup/New_PopupLuckyDiceReward");
@@ -812,6 +830,15 @@ public partial class PopupManager
 	}
 
 	// Exploration: the caller fills the popup (its Camera/Panel) ---------------------------------
+
+	public GameObject MakeExploreArmesPopup()
+	{
+		Popup popup = CreatePopup("UI/Popup/New_PopupExploreArmes");
+		if (popup == null)
+			return null;
+		popup.SetExploreArmesPopup();
+		return popup.gameObject;
+	}
 
 	public GameObject MakeExploreArmesJoinPopup()
 	{

@@ -900,6 +900,18 @@ public partial class PopupManager
 		return popup;
 	}
 
+	/// <summary>
+	/// The package shop over ManagerCS.PackageShopProduct (fetched before); _setCallBackDlg runs when the back key
+	/// closes it.
+	/// </summary>
+	public Popup MakePackageShopPopup(bool _bRecommended, delegatePopupMessage _setCallBackDlg)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPackageShop");
+		if (popup != null)
+			popup.SetPackageShopPopup(_bRecommended, _setCallBackDlg);
+		return popup;
+	}
+
 	public Popup MakeShopAwakenHeroPickingPopup(ReformCashShopOrderInfo _info, ServerCommon.CashProduct.AwakeningHeroCashProduct _product)
 	{
 		Popup popup = CreatePopup(PopupDir + "New_PopupShopAwakenHeroPicking");

@@ -502,6 +502,12 @@ public partial class UIController : MonoBehaviour
             {
                 CurStateObject = Instantiate(Resmanager.Load("UI/Lobby/New_DimensionDungeonReady", "prefab")) as GameObject;
             } break;
+        case UIState.ExStageReady:
+            {
+                // param: the dungeon group and the stage's HeroDungonRecord, as the special dungeon hands them over.
+                CurStateObject = Instantiate(Resmanager.Load("UI/Lobby/New_ExHeroDungeonReady", "prefab")) as GameObject;
+                CurStateObject.GetComponent<ExHeroDungeonReadyUI>().SetStageData(param);
+            } break;
         case UIState.Awaken:
 			{
 				CurStateObject = Instantiate(Resmanager.Load ("UI/Lobby/New_Awaken", "prefab")) as GameObject;

@@ -24,6 +24,28 @@ namespace Game.Tests
             return prefab;
         }
 
+        // The object at path ("a/b/c") under parent, made with the objects on the way as a prefab's children are.
+        public static GameObject Child(GameObject parent, string path)
+        {
+            Transform at = parent.transform;
+            foreach (string name in path.Split('/'))
+            {
+                Transform next = at.FindChild(name);
+                if (next == null)
+                {
+                    next = new GameObject(name).transform;
+                    next.parent = at;
+                }
+                at = next;
+            }
+            return at.gameObject;
+        }
+
+        public static T Child<T>(GameObject parent, string path) where T : Component
+        {
+            return Child(parent, path).AddComponent<T>();
+        }
+
         // The lobby scene's parts ChangeUI uses: "UIStorage", and "UIObject" with its TopUI child.
         public static UIController MakeLobby(EnterLobbyContext lobby)
         {

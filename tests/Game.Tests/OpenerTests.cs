@@ -1,0 +1,373 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GameServer;
+using ServerCommon;
+using ServerCommon.Exploration;
+using ServerCommon.SpecialDungeon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The popups and screens that open after a request of their own: each is opened from its place (a lobby or
+    // guild-lobby button, the screen router), its first request reaches the game-server stand-in, and the popup
+    // shows the reply its file in Data/openers/replies gives. Tables and text sheets come from Data/openers.
+    public class OpenerTests
+    {
+        static readonly string Data = Path.Combine(AppContext.BaseDirectory, "Data", "openers");
+
+        static OpenerTests()
+        {
+            Loopback.UseTestGlobalKey();
+        }
+
+        // The entered lobby (its controller's Start has run), its tables and sheets, the stand-in it talks to.
+        sealed class Session : IDisposable
+        {
+            public readonly UIController Controller;
+            readonly StandInServer server;
+            readonly StringWriter log = new StringWriter();
+
+            public Session() : this(new EnterLobbyContext(new EnterLobbyResultParameter()))
+            {
+            }
+
+            public Session(EnterLobbyContext lobby)
+            {
+                Controller = Scene.MakeLobby(lobby);
+                Controller.enabled = false;
+                // what ChangeUI leaves for the lobby's screens: the TopUI money bar
+                Controller._FinaceObject = Controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+                AssetBundle data = new WWW("file://" + Data).assetBundle;
+                ManagerCS.instance.Asset_Datas[88] = data;
+                ApplicationData.bBinaryTableLoad = false;
+                TableManagerCS.instance.DestroyInstance();
+                SSLocalization.SetAssetLocalizeFile(data);
+                PopupManager.CurrentPops.Clear();
+
+                NetworkConnection.packetList.Clear();
+                server = new StandInServer(0) { RepliesFolder = Path.Combine(Data, "replies"), Log = log };
+                server.Start();
+                NetworkCS.instance.serverip = "127.0.0.1";
+                NetworkCS.instance.severport = server.Port;
+            }
+
+            // The main lobby's object as ChangeUI(MainLobby) keeps it.
+            public LobbyUI MainLobby()
+            {
+                Controller.MainLobbyObj = new GameObject("New_MainLobby(Clone)");
+                return Controller.MainLobbyObj.AddComponent<LobbyUI>();
+            }
+
+            // Frames until the stand-in has answered the request and the program has matched the answer, and a few
+            // after; the request's body as sent.
+            public string Answered(PacketType request)
+            {
+                string reply = (request + 1) + " ";
+                Loopback.RunFramesUntil(() => Text().Contains(reply) && NetworkConnection.packetList.Count == 0);
+                FrameLoop.RunFrames(3);
+                foreach (string line in Text().Split('\n'))
+                    if (line.StartsWith(request + " "))
+                        return line.Substring(line.IndexOf(' ') + 1);
+                return null;
+            }
+
+            string Text()
+            {
+                lock (log)
+                    return log.ToString();
+            }
+
+            public void Dispose()
+            {
+                server.Stop();
+                SSLocalization.SetAssetLocalizeFile(null);
+                TableManagerCS.instance.DestroyInstance();
+                PopupManager.CurrentPops.Clear();
+                ManagerCS.instance.Asset_Datas = null;
+                NetworkStorageCS.RemoveAllPreLoad();
+            }
+        }
+
+        // A popup's prefab where the maker loads it: the Popup, the popup's own component, and what build adds.
+        static void PutPopup<T>(string path, Action<GameObject, T> build) where T : Component
+        {
+            Scene.PutPrefab(path, p =>
+            {
+                p.AddComponent<Popup>();
+                build(p, p.AddComponent<T>());
+            });
+        }
+
+        static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        // The one popup open, of that type.
+        static Popup OpenPopup(PopupType type)
+        {
+            Popup popup = Assert.Single(PopupManager.CurrentPops);
+            Assert.Equal(type, popup._PType);
+            return popup;
+        }
+
+        static bool Shown(Popup popup, string path)
+        {
+            return popup.transform.FindChild(path).gameObject.activeSelf;
+        }
+
+        static string Text(Popup popup, string path)
+        {
+            return popup.transform.FindChild(path).GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void TheGoblinStoreButtonOpensTheStoreOnTheProductListTheServerSent()
+        {
+            using (Session session = new Session())
+            {
+                LobbyUI lobby = session.MainLobby();
+                PutPopup<PopupGoblinStore>("UI/Popup/New_PopupGoblinStore", (p, store) =>
+                {
+                    store.TimeLabel = Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Time");
+                    store.GoldValue = Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Gold");
+                    store.DiaValue = Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Dia");
+                    store.RubyValue = Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Ruby");
+                    Scene.Child<UIGrid>(p, "Camera/Anchor/Panel/Sprite/DraggablePanel/Grid");
+                    Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Change/cost");
+                    Scene.Child(p, "Camera/Anchor/Panel/board/Change/Label");
+                    Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Change/Label2/limit");
+                });
+
+                lobby.SelectGoblinStoreBtn();
+                session.Answered(PacketType.PersonalVendor_GetProductListRequestParameter);
+
+                Popup popup = OpenPopup(PopupType.GOBLINSTORE);
+                // the refresh's price and its daily limit, and the time to the next list, as the reply has them
+                Assert.Equal("[b]150", Text(popup, "Camera/Anchor/Panel/board/Change/cost"));
+                Assert.True(Shown(popup, "Camera/Anchor/Panel/board/Change/Label2"));
+                Assert.False(Shown(popup, "Camera/Anchor/Panel/board/Change/Label"));
+                Assert.InRange(ManagerCS.instance.GoblinStoreCoolTime, 3590f, 3600f);
+                Assert.True(ManagerCS.instance.bGoblinStoreTimer);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheExploreButtonOpensTheExplorationsTheServerHas()
+        {
+            using (Session session = new Session())
+            {
+                LobbyUI lobby = session.MainLobby();
+                PutPopup<ExplorationArmes>("UI/Popup/New_PopupExploreArmes", (p, explore) =>
+                {
+                    Scene.Child<UIButton>(p, "Camera/panel/help");
+                    Scene.Child<UIButton>(p, "Camera/panel/1");
+                    Scene.Child<UILabel>(p, "Camera/panel/1/nameback/title");
+                    for (int i = 1; i <= 4; i++)
+                        Scene.Child(p, "Camera/panel/1/text" + i);
+                    Scene.Child<UILabel>(p, "Camera/panel/1/time");
+                    Scene.Child<UIButton>(p, "Camera/panel/1/rewardbox");
+                });
+
+                lobby.SelectExploreArmesBtn();
+                session.Answered(PacketType.Exploration_EnterModeRequestParameter);
+
+                // the lobby's explorations are now the server's
+                ExplorationProgress exploring = Assert.Single(ManagerCS.instance.ArmesExplorations);
+                Assert.Equal(3725, exploring.remainTimes);
+                Assert.Same(ManagerCS.instance.ArmesExplorations, session.Controller.GetEnterLobby.explorations);
+                // destination 1 (the table's Misty Woods) is out exploring, with its time left showing
+                Popup popup = OpenPopup(PopupType.EXPLOREARMES);
+                Assert.Equal("[b]Misty Woods", Text(popup, "Camera/panel/1/nameback/title"));
+                Assert.True(Shown(popup, "Camera/panel/1/text2") && Shown(popup, "Camera/panel/1/time"));
+                Assert.False(Shown(popup, "Camera/panel/1/text1"));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+        // The dice: the lobby's dice button (DiceBtn, which the guide quests' LuckyDice navigation presses) is to open it
+        // through OpenLuckyDicePopup.
+        [Fact]
+        public void TheLuckyDiceOpensOnTheBoardTheServerSent()
+        {
+            EnterLobbyContext entered = new EnterLobbyContext(new EnterLobbyResultParameter());
+            TeamSquadParameter team = new TeamSquadParameter();
+            team.teamidx = 1;
+            team.herolist.Add(new TeamSquadParameter.TeamNode());
+            entered.teams.Add(team);
+            entered.usingTeamIdx = 1;
+            using (Session session = new Session(entered))
+            {
+                LobbyUI lobby = session.MainLobby();
+                PutPopup<PopupLuckyDice>("UI/Popup/New_PopupLuckyDice", (p, dice) =>
+                {
+                    dice.UICamera = Scene.Child<Camera>(p, "Camera");
+                    dice.DiceCamera = Scene.Child<Camera>(p, "DiceCamera");
+                    dice.ObjectCamera = Scene.Child<Camera>(p, "ObjectCamera");
+                    dice.BoardTrans = Scene.Child(p, "Camera/Board").transform;
+                    for (int i = 0; i <= 2; i++)
+                    {
+                        Scene.Child<UISprite>(p, "Camera/Board/" + i + "/item");
+                        Scene.Child<UIEventTrigger>(p, "Camera/Board/" + i + "/bottom");
+                    }
+                    dice.SpendTrans = Scene.Child(p, "Camera/Spend").transform;
+                    Scene.Child<UISprite>(p, "Camera/Spend/icon");
+                    Scene.Child<UILabel>(p, "Camera/Spend/value");
+                    dice.TimeBoxTrans = Scene.Child(p, "Camera/TimeBox").transform;
+                    Scene.Child<UILabel>(p, "Camera/TimeBox/time");
+                    dice.LimitCountLabel = Scene.Child<UILabel>(p, "Camera/Limit");
+                    dice.DiceObj = new List<GameObject>();
+                    dice.DiceTrans = new List<Transform>();
+                    dice.ResultEffect = Scene.Child(p, "Camera/ResultEffect");
+                    dice.LeaderObject = Scene.Child(p, "Leader");
+                });
+
+                lobby.OpenLuckyDicePopup();
+                session.Answered(PacketType.LuckyDice_GetBoardRequestParameter);
+
+                Popup popup = OpenPopup(PopupType.LUCKYDICE);
+                // a roll costs gold; square 1 holds the gold the board gives; the free roll is an hour away
+                Assert.Equal("top_gold", popup.transform.FindChild("Camera/Spend/icon").GetComponent<UISprite>().spriteName);
+                Assert.Equal("Gold1", popup.transform.FindChild("Camera/Board/1/item").GetComponent<UISprite>().spriteName);
+                Assert.Null(popup.transform.FindChild("Camera/Board/2/item").GetComponent<UISprite>().spriteName);
+                Assert.StartsWith("01:02:0", Text(popup, "Camera/TimeBox/time"));
+                Assert.False(Shown(popup, "Camera/Limit"));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void ThePackageShopButtonFetchesTheMarketsPackagesAndOpensTheShopOnThem()
+        {
+            using (Session session = new Session())
+            {
+                ApplicationData.MarketType = MktType.GooglePlay;
+                LobbyUI lobby = session.MainLobby();
+                PutPopup<PopupPackageShop>("UI/Popup/New_PopupPackageShop", (p, shop) =>
+                {
+                    shop.OpenPage = Scene.Child(p, "Camera/Open");
+                    shop.ClosePage = Scene.Child(p, "Camera/Close");
+                    shop.PackageListScrollView = Scene.Child<UIScrollView>(p, "Camera/Open/List");
+                    shop.PackageListGrid = Scene.Child<UIGrid>(p, "Camera/Open/List/Grid");
+                    shop.AutoOpenCheckBoxObj = Scene.Child(p, "Camera/AutoOpen");
+                });
+
+                lobby.SelectPackageShopBtn();
+                string sent = session.Answered(PacketType.ReformCashShop_GetRequestParameter);
+
+                Assert.Contains("\"mkt\":" + (int)MktType.GooglePlay, sent);
+                Popup popup = OpenPopup(PopupType.PackageShop);
+                // a product without a buying limit keeps the shop open
+                Assert.Equal(0, Assert.Single(ManagerCS.instance.PackageShopProduct.commoncashlist).buymax);
+                Assert.True(popup.GetComponent<PopupPackageShop>().OpenPage.activeSelf);
+                Assert.False(popup.GetComponent<PopupPackageShop>().ClosePage.activeSelf);
+                Assert.False(popup.GetComponent<PopupPackageShop>().AutoOpenCheckBoxObj.activeSelf);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheGuildLobbysWorshipButtonOpensWorshipOnTheJournalTheServerSent()
+        {
+            using (Session session = new Session())
+            {
+                UIController controller = session.Controller;
+                // the guild as GetMyGuildInfo (the guild lobby's entry request) left it
+                controller.GetMyGuildInfoResult = new ServerCommon.Guild.GetMyGuildInfoResultParameter();
+                Scene.PutPrefab("UI/Lobby/New_GuildUILobby", p =>
+                {
+                    GuildUILobby guildLobby = p.AddComponent<GuildUILobby>();
+                    GameObject panel = Scene.Child(p, "Worship");
+                    panel.SetActive(false);
+                    guildLobby.GuildWorship = panel.AddComponent<GuildWorshipUI>();
+                    Scene.Child<UIScrollView>(panel, "List");
+                    SetField(guildLobby.GuildWorship, "gGridParent", Scene.Child<UIGrid>(panel, "List/Grid").gameObject);
+                    SetField(guildLobby.GuildWorship, "gState", Scene.Child(panel, "State"));
+                    SetField(guildLobby.GuildWorship, "lbWorshipCount", Scene.Child<UILabel>(panel, "Count"));
+                    SetField(guildLobby.GuildWorship, "txFreeWorshipValue", Scene.Child<UILabel>(panel, "Free"));
+                    SetField(guildLobby.GuildWorship, "txPayWorshipValue", Scene.Child<UILabel>(panel, "Pay"));
+                    SetField(guildLobby.GuildWorship, "lbCompensation", Scene.Child<UILabel>(panel, "Compensation"));
+                    SetField(guildLobby.GuildWorship, "txFreeWorshipValueType", Scene.Child<UITexture>(panel, "FreeType"));
+                    Scene.Child<UISprite>(panel, "FreeType/back");
+                    SetField(guildLobby.GuildWorship, "txPayWorshipValueType", Scene.Child<UITexture>(panel, "PayType"));
+                    Scene.Child<UISprite>(panel, "PayType/back");
+                });
+                controller.ChangeUI(UIState.GuildLobby);
+                GuildUILobby guild = controller.CurStateObject.GetComponent<GuildUILobby>();
+
+                guild.SelectWorshipBtn();
+                session.Answered(PacketType.GuildAdmiration_GetJournalListRequestParameter);
+
+                Assert.True(guild.GuildWorship.gameObject.activeInHierarchy);
+                Assert.Equal("Worships left today: 3", guild.GuildWorship.transform.FindChild("Count").GetComponent<UILabel>().text);
+                Assert.Equal("x1000", guild.GuildWorship.transform.FindChild("Free").GetComponent<UILabel>().text);
+                // no guildmate to worship: the panel says so
+                Assert.True(guild.GuildWorship.transform.FindChild("State").gameObject.activeSelf);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+
+        [Fact]
+        public void TheHeroDungeonsReadyScreenOpensOnTheStageAndItsStartLoadsTheMapTheServerSent()
+        {
+            using (Session session = new Session())
+            {
+                UIController controller = session.Controller;
+                ManagerCS.instance.UserData = new PlayerPrimeDesc();
+                UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+                topBar.BackBtnObj = Scene.Child<UIButton>(controller.gameObject, "TopUI/BackBtn").gameObject;
+                Scene.PutPrefab("UI/Lobby/New_ExHeroDungeonReady", p =>
+                {
+                    ExHeroDungeonReadyUI ready = p.AddComponent<ExHeroDungeonReadyUI>();
+                    ready.TeamList = new GameObject[0];
+                    ready.petIcon = Scene.Child<UIButton>(p, "Pet").gameObject;
+                    Scene.Child(p, "Pet/off");
+                    ready.RightHeroGrid = Scene.Child<UIGrid>(p, "Available");
+                    ready.BottomHeroGrid = Scene.Child<UIGrid>(p, "Heroes");
+                    ready.BottomPetGrid = Scene.Child<UIGrid>(p, "Pets");
+                    ready.NoHeroLabel = Scene.Child(p, "NoHero");
+                    ready.NoPetLabel = Scene.Child(p, "NoPet");
+                    ready.HeroBtnOn = Scene.Child(p, "HeroOn");
+                    ready.HeroBtnOff = Scene.Child(p, "HeroOff");
+                    ready.PetBtnOn = Scene.Child(p, "PetOn");
+                    ready.PetBtnOff = Scene.Child(p, "PetOff");
+                    ready.AutoTeamSettingBtn = Scene.Child<UIButton>(p, "Auto");
+                    ready.EnterCountLabel = Scene.Child<UILabel>(p, "EnterCount");
+                });
+                HeroDungonRecord stage = new HeroDungonRecord();
+                stage.didx = 7001;
+                stage.maxentercnt = 3;
+                stage.entercnt = 1;
+
+                // as the special dungeon's stage button hands the stage over
+                controller.ChangeUI(UIState.ExStageReady, new List<object> { 2, stage });
+                FrameLoop.RunFrames(2);
+                ExHeroDungeonReadyUI screen = controller.CurStateObject.GetComponent<ExHeroDungeonReadyUI>();
+                Assert.True(screen.NoHeroLabel.activeSelf);
+
+                string loaded = null;
+                Action<string> onLoaded = name => loaded = name;
+                FrameLoop.SceneLoaded += onLoaded;
+                try
+                {
+                    screen.EXDungeonStart();
+                    string sent = session.Answered(PacketType.StartExHeroDungeonRequestParameter);
+                    Loopback.RunFramesUntil(() => loaded != null);
+
+                    Assert.Contains("\"didx\":7001", sent);
+                    Assert.Equal("Map_ExCave01", loaded);
+                    Assert.Equal(GAME_TYPE.EXHERODUNGEON_GAME_TYPE, ManagerCS.instance.GameType);
+                }
+                finally
+                {
+                    FrameLoop.SceneLoaded -= onLoaded;
+                }
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+        }
+    }
+}
+
