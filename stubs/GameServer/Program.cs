@@ -1,4 +1,4 @@
-// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT).
+// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT), with the chat and room stand-ins beside it.
 using System;
 using System.Threading;
 
@@ -29,6 +29,8 @@ namespace GameServer
 			server.Log = Console.Out;
 			server.Start();
 			Console.WriteLine("game server stand-in on 127.0.0.1:" + server.Port + " (Ctrl+C stops it)");
+			server.StartBeside();
+			Console.WriteLine("chat stand-in on " + server.Addresses.Chat + ", boss raid room on " + server.Addresses.RaidRoom + ", arena room on " + server.Addresses.ArenaRoom);
 
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += delegate (object sender, ConsoleCancelEventArgs e)

@@ -134,6 +134,15 @@ namespace GameServer
 		/// </summary>
 		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder)
 		{
+			return Build(requestType, requestJson, global, repliesFolder, null);
+		}
+
+		/// <summary>
+		/// As Build, and the chat and room stand-ins beside the server named where the reply names
+		/// such a server (ServerAddresses.Fill), after the reply file.
+		/// </summary>
+		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder, ServerAddresses addresses)
+		{
 			string replyFile = string.IsNullOrEmpty(repliesFolder) ? null : Path.Combine(repliesFolder, requestType + ".json");
 			if (replyFile != null && !File.Exists(replyFile))
 				replyFile = null;
@@ -150,6 +159,8 @@ namespace GameServer
 				login.mainTime = global.Encrypt(DateTime.Now.ToString());
 			if (replyFile != null)
 				JsonConvert.PopulateObject(File.ReadAllText(replyFile), result, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+			if (addresses != null)
+				addresses.Fill(result);
 			return JsonConvert.SerializeObject(result);
 		}
 

@@ -1,35 +1,21 @@
 // Stands in for the game, check and login servers: answers NetworkConnection's frames on 127.0.0.1 (the result class of each request, result 0).
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using MyServerLibCP4;
 using ServerCommon;
-using SC_LogicLeaderServer;
 
 namespace GameServer
 {
 	/// <summary>
-	/// Listens on 127.0.0.1:port. Every connection's bytes are cut into frames by the project's
-	/// own LLCSocket; each request frame (NetworkConnection.MakeSendPacket: length, type, key and
-	/// IV wrapped by the global key, body, checksum) gets one reply frame in the layout
-	/// NetworkConnection.DisamField reads: type + 1, result 0, ResultBuilder's body.
+	/// Listens on 127.0.0.1:port (FrameServer). Each request frame (NetworkConnection.MakeSendPacket:
+	/// length, type, key and IV wrapped by the global key, body, checksum) gets one reply frame in
+	/// the layout NetworkConnection.DisamField reads: type + 1, result 0, ResultBuilder's body.
 	/// </summary>
-	public class StandInServer
+	public class StandInServer : FrameServer
 	{
-		readonly TcpListener listener;
 		readonly Cryption globalCryption;
-		readonly List<Connection> connections = new List<Connection>();
-		Thread acceptThread;
-		volatile bool stopping;
-
-		/// <summary>
-		/// Writes what the server does (requests and replies); null for silence.
-		/// </summary>
-		public TextWriter Log;
+		FrameServer[] beside = new FrameServer[0];
 
 		/// <summary>
 		/// A folder of reply files (one JSON object per request type, named as the PacketType:
@@ -39,6 +25,12 @@ namespace GameServer
 		public string RepliesFolder = Environment.GetEnvironmentVariable("GAME_SERVER_REPLIES");
 
 		/// <summary>
+		/// The chat and room stand-ins beside this server (StartBeside), which its replies name
+		/// (ServerAddresses.Fill).
+		/// </summary>
+		public readonly ServerAddresses Addresses = new ServerAddresses();
+
+		/// <summary>
 		/// Port 0 takes a free port (Port tells which). The global key comes from the same
 		/// settings NetworkCS reads (LoadGlobalCryption).
 		/// </summary>
@@ -46,15 +38,9 @@ namespace GameServer
 		{
 		}
 
-		public StandInServer(int port, Cryption global)
+		public StandInServer(int port, Cryption global) : base(port, "GameServer")
 		{
 			globalCryption = global;
-			listener = new TcpListener(IPAddress.Loopback, port);
-		}
-
-		public int Port
-		{
-			get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
 		}
 
 		/// <summary>
@@ -95,235 +81,61 @@ namespace GameServer
 			}
 		}
 
-		public void Start()
-		{
-			listener.Start();
-			acceptThread = new Thread(AcceptLoop);
-			acceptThread.IsBackground = true;
-			acceptThread.Name = "GameServer accept";
-			acceptThread.Start();
-		}
-
-		public void Stop()
-		{
-			stopping = true;
-			listener.Stop();
-			lock (connections)
-			{
-				foreach (Connection connection in connections)
-					connection.Close();
-				connections.Clear();
-			}
-		}
-
-		void AcceptLoop()
-		{
-			while (!stopping)
-			{
-				TcpClient client;
-				try
-				{
-					client = listener.AcceptTcpClient();
-				}
-				catch (SocketException)
-				{
-					break;
-				}
-				catch (ObjectDisposedException)
-				{
-					break;
-				}
-
-				Connection connection = new Connection(this, client);
-				lock (connections)
-				{
-					connections.Add(connection);
-				}
-				Thread reader = new Thread(connection.ReadLoop);
-				reader.IsBackground = true;
-				reader.Name = "GameServer connection";
-				reader.Start();
-			}
-		}
-
-		void Forget(Connection connection)
-		{
-			lock (connections)
-			{
-				connections.Remove(connection);
-			}
-		}
-
-		void WriteLog(string line)
-		{
-			TextWriter log = Log;
-			if (log != null)
-			{
-				lock (log)
-				{
-					log.WriteLine(line);
-				}
-			}
-		}
-
 		/// <summary>
 		/// The reply frame to one whole request frame (length bytes of data, checksum last), or
 		/// null when its checksum is wrong.
 		/// </summary>
 		public byte[] Answer(int length, byte[] data)
 		{
-			uint sum = 0;
-			for (int i = 0; i < length - 4; i++)
-				sum += data[i];
-			if (sum != BitConverter.ToUInt32(data, length - 4))
+			PacketType requestType;
+			string requestJson;
+			if (!CryptedFrame.Read(globalCryption, Encoding.Default, length, data, out requestType, out requestJson))
 			{
 				WriteLog("request with a bad checksum dropped");
 				return null;
 			}
 
-			ReadOnlyPacket request = new ReadOnlyPacket(data, 0, length - 4);
-			request.ReadInt();
-			PacketType requestType = (PacketType)request.ReadInt();
-			string key = globalCryption.Decrypt(Encoding.Default.GetString(request.ReadBytes()));
-			string iv = globalCryption.Decrypt(Encoding.Default.GetString(request.ReadBytes()));
-			string requestJson = new Cryption(key, iv).Decrypt(Encoding.Default.GetString(request.ReadBytes()));
-
 			PacketType replyType = ResultBuilder.ReplyType(requestType);
-			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption, RepliesFolder);
+			string replyJson = ResultBuilder.Build(requestType, requestJson, globalCryption, RepliesFolder, Addresses);
 			WriteLog(requestType + " " + requestJson);
 			WriteLog(replyType + " " + replyJson);
-
-			Cryption replyCryption = new Cryption();
-			byte[] body = Encoding.Default.GetBytes(replyCryption.Encrypt(replyJson));
-			Packet reply = new Packet(body.Length + 4096);
-			reply.WriteInt(0);
-			reply.WriteInt((int)replyType);
-			reply.WriteBytes(Encoding.Default.GetBytes(globalCryption.Encrypt(replyCryption.KeyBase64String)));
-			reply.WriteBytes(Encoding.Default.GetBytes(globalCryption.Encrypt(replyCryption.IVBase64String)));
-			reply.WriteInt(0);
-			reply.WriteBytes(body);
-			// The length counts the checksum that follows, as MakeSendPacket's does.
-			reply.SetInt(reply.PacketLen + 4, 0);
-			uint replySum = 0;
-			reply.SumBytes(ref replySum);
-			reply.WriteUint(replySum);
-
-			byte[] frame = new byte[reply.PacketLen];
-			Array.Copy(reply.Buffer, frame, reply.PacketLen);
-			return frame;
+			return CryptedFrame.Write(globalCryption, Encoding.Default, replyType, replyJson);
 		}
 
 		/// <summary>
-		/// One client: its bytes go through an LLCSocket, which hands whole frames to
-		/// notifyMessage; the replies go back on the same stream.
+		/// Starts the chat, boss raid room and real-time arena room stand-ins on free ports of
+		/// 127.0.0.1 (their log this server's, the chat server's reply files this server's) and
+		/// names them in this server's replies; Stop stops them with it.
 		/// </summary>
-		class Connection : INetworkReceiver, INetworkSender
+		public void StartBeside()
 		{
-			readonly StandInServer server;
-			readonly TcpClient client;
-			readonly LLCSocket socket;
-			readonly NetworkStream stream;
-
-			public Connection(StandInServer server, TcpClient client)
+			ChatStandIn chat = new ChatStandIn(0, globalCryption);
+			chat.RepliesFolder = RepliesFolder;
+			RoomStandIn raidRoom = RoomStandIn.ForBossRaid(0);
+			RoomStandIn arenaRoom = RoomStandIn.ForRealTimeArena(0);
+			beside = new FrameServer[] { chat, raidRoom, arenaRoom };
+			foreach (FrameServer other in beside)
 			{
-				this.server = server;
-				this.client = client;
-				stream = client.GetStream();
-				socket = (LLCSocket)LLCSocket.GetLLCPrototype().Clone();
-				socket.tcpclient.Close();
-				socket.SetTcpClient(client);
-				socket.theDESC.theSender = this;
+				other.Log = Log;
+				other.Start();
 			}
+			Addresses.Chat = chat.EndPoint;
+			Addresses.RaidRoom = raidRoom.EndPoint;
+			Addresses.ArenaRoom = arenaRoom.EndPoint;
+		}
 
-			public void ReadLoop()
-			{
-				server.WriteLog("connected " + socket.remoteAddress);
-				byte[] buffer = new byte[65536];
-				try
-				{
-					while (true)
-					{
-						int read = stream.Read(buffer, 0, buffer.Length);
-						if (read <= 0)
-							break;
-						socket.handleReceived(read, buffer, 0, this);
-					}
-				}
-				catch (IOException)
-				{
-				}
-				catch (ObjectDisposedException)
-				{
-				}
-				catch (InvalidOperationException)
-				{
-				}
-				catch (Exception e)
-				{
-					// A frame that cannot be read (wrong global key, cut short) ends its connection,
-					// not the server.
-					server.WriteLog("frame not readable, connection closed: " + e.Message);
-				}
-				server.WriteLog("closed " + socket.remoteAddress);
-				Close();
-				server.Forget(this);
-				ASSocket.releaseUID(socket.theDESC.managedID);
-			}
+		public override void Stop()
+		{
+			foreach (FrameServer other in beside)
+				other.Stop();
+			base.Stop();
+		}
 
-			public void Close()
-			{
-				client.Close();
-			}
-
-			public void notifyMessage(ASSOCKDESC sockdesc, int length, byte[] data)
-			{
-				byte[] reply = server.Answer(length, data);
-				if (reply != null)
-					sockdesc.theSender.postingSend(sockdesc, reply.Length, reply);
-			}
-
-			public int postingSend(ASSOCKDESC sockdesc, int length, byte[] data)
-			{
-				try
-				{
-					lock (this)
-					{
-						stream.Write(data, 0, length);
-					}
-					return 0;
-				}
-				catch (IOException)
-				{
-					return 2;
-				}
-				catch (ObjectDisposedException)
-				{
-					return 2;
-				}
-			}
-
-			public int disconnectSocket(ASSOCKDESC sockdesc)
-			{
-				Close();
-				return 0;
-			}
-
-			public void notifyConnectingResult(int requestID, ASSOCKDESC sockdesc, bool bSuccess, Exception ex)
-			{
-			}
-
-			public void notifyReleaseSocket(ASSOCKDESC sockdesc, int errcode)
-			{
-			}
-
-			public void notifyRegisterSocket(ASSOCKDESC sockdesc, string addressinfo)
-			{
-			}
-
-			public void writeString(string msg)
-			{
-				server.WriteLog(msg);
-			}
+		protected override void OnFrame(Connection connection, int length, byte[] data)
+		{
+			byte[] reply = Answer(length, data);
+			if (reply != null)
+				connection.Send(reply, reply.Length);
 		}
 	}
 }

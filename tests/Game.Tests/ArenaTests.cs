@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using GameServer;
+using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.RealTimeArena;
 using UnityEngine;
@@ -15,6 +18,11 @@ namespace Game.Tests
     public class ArenaTests
     {
         static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+        static ArenaTests()
+        {
+            Loopback.UseTestGlobalKey();
+        }
 
         static byte[] ReadExactly(NetworkStream stream, int count)
         {
@@ -50,66 +58,73 @@ namespace Game.Tests
             }
         }
 
+        // The check-matching reply (its room from the reply file) names the room stand-in; the
+        // connection enters the room as the arena screen does on a match, and the other player's
+        // message comes back to it.
         [Fact]
-        public void RoomConnectionEntersTheRoomAndReadsTheAnswerAndTheNotification()
+        public void ACheckedMatchEntersTheRoomTheReplyNamesAndTheOtherPlayersMessageComesBack()
         {
             FrameLoop.Reset();
-            using (RoomServer server = new RoomServer())
+            StandIns servers = new StandIns("RealTimeArena_CheckMatchingRequestParameter.json", "{\"bMatching\": true, \"room\": {\"roomno\": 5120, \"bMaster\": true}}");
+            RealTimeArenaConnection rival = null;
+            try
             {
                 NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
                 NetworkCS.UserNickName = "arena-tester";
-                // As the arena screen does on a match: the room's address, then connect, then (once in) enter.
-                RealTimeArenaRoomDesc room = new RealTimeArenaRoomDesc();
-                room.roomno = 5120;
-                room.ip = "127.0.0.1";
-                room.port = server.Port;
-                room.bMaster = true;
-                ManagerCS.instance.SetRealTimeArenaRoomDesc(room);
-                NetworkCS.RTAStorage.Values.bEnterRoomResponse = true;   // an earlier room's: connecting clears it
+                RealTimeArena_CheckMatchingResultParameter match = null;
+                NetworkConnection.instance.NetCommand(PacketType.RealTimeArena_CheckMatchingRequestParameter, null,
+                    delegate (ref string data) { match = JsonConvert.DeserializeObject<RealTimeArena_CheckMatchingResultParameter>(data); }, false);
+                RunFramesUntil(() => match != null);
+                Assert.NotNull(match);
+                Assert.True(match.bMatching);
+                Assert.Equal("127.0.0.1", match.room.ip);
+                Assert.Equal(servers.Server.Addresses.ArenaRoom.Port, match.room.port);
+
+                // As the arena screen does on a match: the room kept, connected, then (once in) entered.
+                ManagerCS.instance.SetRealTimeArenaRoomDesc(match.room);
                 bool failed = false;
-                RealTimeArenaConnection.bHideProgress = false;   // as at start (a closed room's request to hide outlives it)
+                RealTimeArenaConnection.bHideProgress = false;
                 RealTimeArenaConnection connection = RealTimeArenaConnection.instance;
-                connection.StartCoroutine(connection.ConnectRTAServer(room, () => NetworkCS.RTAServer.EnterRealTimeArenaRoom(), () => failed = true));
-                Assert.True(NetworkCS.instance.LoadProgress.activeSelf);
-                Assert.False(NetworkCS.RTAStorage.Values.bEnterRoomResponse);
-                byte[] message = null;
-                RunFramesUntil(() => server.Received.TryTake(out message));
-                Assert.NotNull(message);
+                connection.StartCoroutine(connection.ConnectRTAServer(match.room, () => NetworkCS.RTAServer.EnterRealTimeArenaRoom(), () => failed = true));
+                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse);
+                Assert.False(failed);
                 Assert.Same(connection, NetworkCS.RTAServer);
                 Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
-                Assert.False(failed);
-                EnterRoomRequest sent = new EnterRoomRequest();
-                sent.DeserializeFromBytes(message, 0, message.Length);
-                Assert.Equal(100, sent.pn);
-                Assert.Equal(5120, sent.roomNo);
-                Assert.Equal(NetworkCS.UserAccount.ctoken, sent.ctoken);
-                Assert.Equal("arena-tester", sent.nickname);
-                Assert.True(sent.bRoomMaster);
-
-                // The answer and who is in the room, in one write: the socket splits them by their lengths.
-                byte[] buffer = new byte[1024];
-                int n = new EnterRoomResponse().SerializeToBytes(buffer, 0, buffer.Length);
-                EnterRoomNotification notification = new EnterRoomNotification();
-                notification.roomNo = sent.roomNo;
-                notification.playerA.nickname = sent.nickname;
-                notification.playerB.userInfo.accidx = 9;
-                notification.playerB.userInfo.serverID = 2;
-                notification.playerB.nickname = "rival";
-                n += notification.SerializeToBytes(buffer, n, buffer.Length - n);
-                server.Write(buffer, n);
-                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse && connection.GetNotificationBufCount() > 0);
-                connection.Close();
-
-                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
                 Assert.Equal(0, RealTimeArenaConnection.RTAConnectionResultValue);
                 Assert.NotNull(NetworkCS.RTAStorage.Values.EnterRoomResponse);
-                RealTimeArenaProtocolData data = connection.GetUseUINotificationBuf();
-                Assert.Equal(RTArenaPacketType.EnterRoomNotification, data.type);
-                EnterRoomNotification received = new EnterRoomNotification();
-                received.DeserializeFromBytes(data.GetData(), 0, data.GetLength());
-                Assert.Equal(5120, received.roomNo);
-                Assert.Equal("rival", received.playerB.nickname);
-                Assert.Equal(9, received.playerB.userInfo.accidx);
+                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
+                Assert.Equal(RTArenaPacketType.EnterRoomResponse, connection.GetUseUINotificationBuf().type);
+
+                // The other player enters the same room; once in combat, its move reaches this player.
+                rival = new GameObject("Rival").AddComponent<RealTimeArenaConnection>();
+                rival.Init(new RealTimeArenaReceiver(), 1);
+                Assert.True(rival.LogIn(match.room.roomno, match.room.ip, match.room.port));
+                RunFramesUntil(() => rival.STATE == RealTimeArenaConnection.RTAState.Logined);
+                rival.EnterRealTimeArenaRoom();
+                RunFramesUntil(() => connection.GetNotificationBufCount() > 0);
+                Assert.Equal(RTArenaPacketType.EnterRoomResponse, connection.GetUseUINotificationBuf().type);
+                // the combat's room, as the hero select screen keeps the server's StartCombatNotification
+                NetworkCS.RTAStorage.Values.StartCombatNotification = new StartCombatNotification();
+                NetworkCS.RTAStorage.Values.StartCombatNotification.roomNo = 5120;
+                rival.MoveForward(3, new Vector3(1f, 0f, 2f), new Vector3(4f, 0f, 6f), 1.5f);
+                RunFramesUntil(() => connection.GetNotificationBufCount() > 0);
+
+                RealTimeArenaProtocolData data = connection.GetUseInGameNotificationBuf();
+                Assert.Equal(RTArenaPacketType.MoveForward, data.type);
+                MoveForward move = new MoveForward();
+                move.DeserializeFromBytes(data.GetData(), 0, data.GetLength());
+                Assert.Equal(5120L, move.roomNo);
+                Assert.Equal(3, move.cu_id);
+                Assert.Equal(1.5f, move.speedScalar);
+                Assert.Equal(6f, move.destPos.z);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                if (rival != null) rival.Close();
+                RealTimeArenaConnection.instance.Close();
+                servers.Dispose();
+                FrameLoop.Reset();
             }
         }
 

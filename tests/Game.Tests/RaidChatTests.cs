@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using GameServer;
 using MyServerLibCP4;
 using Newtonsoft.Json;
 using ServerCommon;
@@ -15,6 +18,33 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // The game-server stand-in, the chat and room servers beside it, and a replies folder of the
+    // test's own (one reply file, or none); the program pointed at the game server.
+    internal sealed class StandIns : IDisposable
+    {
+        public readonly StandInServer Server;
+        readonly string replies = Path.Combine(Path.GetTempPath(), "t-replies-" + Guid.NewGuid().ToString("N"));
+
+        public StandIns(string replyFile, string replyJson)
+        {
+            Directory.CreateDirectory(replies);
+            if (replyFile != null)
+                File.WriteAllText(Path.Combine(replies, replyFile), replyJson);
+            NetworkConnection.packetList.Clear();
+            Server = new StandInServer(0) { RepliesFolder = replies, Log = new StringWriter() };
+            Server.Start();
+            Server.StartBeside();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = Server.Port;
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            Directory.Delete(replies, true);
+        }
+    }
+
     // The chat connection and the boss raid room connection against a listener in the test that
     // speaks their frames; the connections run on the engine's frame loop as in the program.
     public class RaidChatTests
@@ -141,57 +171,73 @@ namespace Game.Tests
             return listener;
         }
 
+        // Two lobby clients on the chat stand-in the lobby's entry names (as UIController keeps its
+        // address and logs in): one's chat and guild-chat lines reach both ChatServerReceivers.
         [Fact]
-        public void ChatLogsInSendsAMessageAndTheRepliesReachChatServerReceiver()
+        public void TwoLobbyClientsMeetOnTheChatServerTheLobbyReplyNames()
         {
-            TcpListener listener = Listen();
-            TcpClient server = null;
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            controller.enabled = false;
+            StandIns servers = new StandIns(null, null);
+            ChattingConnection other = null;
             try
             {
-                ChattingConnection chat = StartChat(listener, out server);
+                EnterLobbyResultParameter lobby = null;
+                NetworkConnection.instance.NetCommand(PacketType.EnterLobbyRequestParameter, new List<object> { true },
+                    delegate (ref string obj) { lobby = JsonConvert.DeserializeObject<EnterLobbyResultParameter>(obj); }, false);
+                RunFramesUntil(() => lobby != null);
+                Assert.Equal("127.0.0.1", lobby.chatserver_ip);
+                Assert.Equal(servers.Server.Addresses.Chat.Port, lobby.chatserver_port);
 
-                LoginChattingsResultParameter result = new LoginChattingsResultParameter();
-                result.channelidx = 7;
-                result.channeltype = 2;
-                result.noticeMessage.Add("maintenance at noon");
-                SendChatAnswer(server, PacketType.LoginChattingsResultParameter, 0, result);
-                RunFramesUntil(() => chat.STATE == ChattingConnection.State.Logined);
+                // The lobby's chat (UIController: the reply's address, the connection, then LoginChat).
+                NetworkCS.chatserver_ip = lobby.chatserver_ip;
+                NetworkCS.chatserver_port = lobby.chatserver_port;
+                NetworkCS.ChatServer = ChattingConnection.instance;
+                NetworkCS.ChatServer.ChatInstance();
+                NetworkCS.UserAccount.ctoken = "4242";
+                NetworkCS.UserNickName = "raider";
+                NetworkCS.iGuildIdx = 77;
+                controller.LoginChat();
+                RunFramesUntil(() => NetworkCS.ChatServer.STATE == ChattingConnection.State.Logined);
 
-                // ChatServerReceiver.LoginChattingsResult ran: the channel line, the notice, the world.
-                ChatMessage moved = NetworkCS.ReceiveChatMessage.Dequeue();
-                Assert.Equal(ChatMessage.ChatType.ChatSystemChannelMove, moved.Type);
-                Assert.Equal(7, moved.channelidx);
-                Assert.Contains(NetworkCS.ReceiveNoticeMessage, m => m.Type == ChatMessage.ChatType.ChatNotice && m.Text == "maintenance at noon");
-                Assert.Equal(2, NetworkCS.Receiveworldidx);
+                // Another lobby client in the same guild.
+                other = new GameObject("OtherChat").AddComponent<ChattingConnection>();
+                other.Init(new ChatServerReceiver(), lobby.chatserver_ip, lobby.chatserver_port, 1);
+                Assert.True(other.LogIn("7", "healer", "en", 0, 0, 77, false));
+                RunFramesUntil(() => other.STATE == ChattingConnection.State.Logined);
+                NetworkCS.ReceiveChatMessage.Clear();
 
-                Assert.True(chat.SendChatMsg("hello"));
-                SendChatMsgRequestParameter sent = ReadChatRequest<SendChatMsgRequestParameter>(server, PacketType.SendChatMsgRequestParameter);
-                Assert.Equal("hello", sent.chatmsg);
-                Assert.False(sent.bSpam);
-
-                ChatMsgNotificationParameter note = new ChatMsgNotificationParameter();
-                note.sender = "raider";
-                note.chatmsg = "hello";
-                note.accidx = 4242;
-                note.countrycode = "KR";
-                note.channelidx = 7;
-                SendChatAnswer(server, PacketType.ChatMsgNotificationParameter, 0, note);
-                RunFramesUntil(() => NetworkCS.ReceiveChatMessage.Count > 0);
-
-                ChatMessage got = NetworkCS.ReceiveChatMessage.Dequeue();
-                Assert.Equal(ChatMessage.ChatType.ChatNormal, got.Type);
-                Assert.Equal("raider", got.Name);
-                Assert.Equal("hello", got.Text);
-                Assert.Equal(4242L, got.accidx);
-                Assert.Equal("KR", got.contrycode);
-                Assert.Equal(7, got.channelidx);
+                // Each connection hands the line to its receiver once: two lines, the sender's and the other's.
+                Assert.True(NetworkCS.ChatServer.SendChatMsg("hello"));
+                RunFramesUntil(() => NetworkCS.ReceiveChatMessage.Count == 2);
+                foreach (ChatMessage got in NetworkCS.ReceiveChatMessage)
+                {
+                    Assert.Equal(ChatMessage.ChatType.ChatNormal, got.Type);
+                    Assert.Equal("raider", got.Name);
+                    Assert.Equal("hello", got.Text);
+                    Assert.Equal(4242L, got.accidx);
+                    Assert.False(got.bGuild);
+                }
                 Assert.Equal("[FF111A]raider[-] : hello", NetworkCS.ReceiveRecentMessage);
-                Assert.False(NetworkCS.bRecentGuild);
+                NetworkCS.ReceiveChatMessage.Clear();
+
+                Assert.True(NetworkCS.ChatServer.SendGuildChatMsg("guild up"));
+                RunFramesUntil(() => NetworkCS.ReceiveChatMessage.Count == 2);
+                foreach (ChatMessage got in NetworkCS.ReceiveChatMessage)
+                {
+                    Assert.Equal("guild up", got.Text);
+                    Assert.Equal(77, got.channelidx);
+                    Assert.True(got.bGuild);
+                }
+                Assert.True(NetworkCS.bRecentGuild);
+                Assert.Empty(FrameLoop.Exceptions);
             }
             finally
             {
-                if (server != null) server.Close();
-                listener.Stop();
+                if (other != null) other.Close();
+                if (NetworkCS.ChatServer != null) NetworkCS.ChatServer.Close();
+                NetworkCS.iGuildIdx = 0;
+                servers.Dispose();
                 FrameLoop.Reset();
             }
         }
@@ -276,63 +322,61 @@ namespace Game.Tests
             return server;
         }
 
+        // The ready screen joins the room a chat shout names: the join reply (its room from the
+        // reply file) names the room stand-in, the room is entered, and a second member's room chat
+        // line comes back to the first.
         [Fact]
-        public void RoomIsEnteredAndARoomChatMessageReadsBackFieldForField()
+        public void ARaidJoinEntersTheRoomTheReplyNamesAndAnotherMembersChatComesBack()
         {
-            TcpListener listener = Listen();
-            TcpClient server = null;
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            controller.enabled = false;
+            PopupManager.CurrentPops.Clear();
+            MOConnection.InitMoConnectionData();
+            MOConnection.MoConnectionResultValue = 0;
+            StandIns servers = new StandIns("BossRaid_DirectJoinPartyRequestParameter.json", "{\"roomInfo\": {\"roomidx\": 90210}}");
+            MOConnection other = null;
             try
             {
-                bool ok = false, error = false;
-                BossRaidRoomDesc desc = new BossRaidRoomDesc();
-                desc.roomidx = 90210L;
-                server = ConnectRoom(listener, desc, () => ok = true, () => error = true);
+                NetworkCS.UserAccount.ctoken = "room-token";
+                BossRaidReady ready = new GameObject("BossRaidReady").AddComponent<BossRaidReady>();
+                BroadCastBossRaidRoomShoutNotificationParameter shout = new BroadCastBossRaidRoomShoutNotificationParameter();
+                shout.roomno = 90210L;
+                ready.SelectJoinRaidOnChat(shout);
+                // Entered, the ready screen moves on to the party screen (which asks for the raid's finance).
+                StringWriter log = (StringWriter)servers.Server.Log;
+                RunFramesUntil(() => { lock (log) return log.ToString().Contains("BossRaid_GetBossRaidFinanceRequestParameter"); });
 
-                EnterRoomResponse entered = new EnterRoomResponse();
-                entered.prtver = ServerCommon.RoomContents.ProtocolHeader.StartPRTVER;
-                entered.roomNo = 90210L;
-                entered.memberNo = 2;
-                entered.bMaster = true;
-                SendRoomAnswer(server, entered);
-                RunFramesUntil(() => ok);
-
-                Assert.False(error);
+                BossRaidRoomDesc desc = ManagerCS.instance.GetBossRaidRoom().RoomDesc;
+                Assert.Same(controller.BossRaid_DirectJoinPartyResult.roomInfo, desc);
+                Assert.Equal(90210L, desc.roomidx);
+                Assert.Equal("127.0.0.1", desc.roomServerIp);
+                Assert.Equal(servers.Server.Addresses.RaidRoom.Port, desc.roomServerPort);
                 Assert.Equal(MOConnection.State.Logined, MOConnection.instance.STATE);
-                Assert.Equal(2, NetworkCS.MOStorage.Values.EnterRoomResponse.memberNo);
+                Assert.Equal(90210L, NetworkCS.MOStorage.Values.EnterRoomResponse.roomNo);
+                Assert.Equal(1, NetworkCS.MOStorage.Values.EnterRoomResponse.memberNo);
                 Assert.True(NetworkCS.MOStorage.Values.EnterRoomResponse.bMaster);
-                Assert.Same(desc, ManagerCS.instance.GetBossRaidRoom().RoomDesc);
 
-                MOConnection.instance.ChatSpeakingRequest(4242L, "raider", "pull the boss");
-                byte[] frame = ReadFrame(server);
-                ChatSpeaking said = new ChatSpeaking();
-                said.DeserializeFromBytes(frame, 0, frame.Length);
-                Assert.Equal(frame.Length, said.size);
-                Assert.Equal((int)RCPacketType.ChatSpeaking, said.pn);
-                Assert.Equal(ServerCommon.RoomContents.ProtocolHeader.StartPRTVER, said.prtver);
-                Assert.Equal(90210L, said.roomNo);
-                Assert.Equal(4242L, said.pid);
-                Assert.Equal("raider", said.nickname);
-                Assert.Equal("pull the boss", said.msg);
-
-                // Another member's line comes back into the room chat queue.
-                ChatSpeaking other = new ChatSpeaking();
-                other.roomNo = 90210L;
-                other.pid = 7L;
-                other.nickname = "healer";
-                other.msg = "ready";
-                byte[] buffer = new byte[1024];
-                int size = other.SerializeToBytes(buffer, 0, buffer.Length);
-                server.GetStream().Write(buffer, 0, size);
+                // A second member enters the same room and speaks; the line reaches the first.
+                other = new GameObject("OtherMember").AddComponent<MOConnection>();
+                other.Init(new MOServerReceiver(), 1);
+                Assert.True(other.LogIn(90210L, "1", desc.roomServerIp, desc.roomServerPort));
+                RunFramesUntil(() => other.STATE == MOConnection.State.Logined);
+                Assert.Equal(2, NetworkCS.MOStorage.Values.EnterRoomResponse.memberNo);
+                Assert.False(NetworkCS.MOStorage.Values.EnterRoomResponse.bMaster);
+                other.ChatSpeakingRequest(7L, "healer", "ready");
                 RunFramesUntil(() => NetworkCS.MOStorage.CheatingBuf.Count > 0);
                 ChatSpeaking heard = NetworkCS.MOStorage.CheatingBuf.Dequeue();
+                Assert.Equal(90210L, heard.roomNo);
                 Assert.Equal(7L, heard.pid);
                 Assert.Equal("healer", heard.nickname);
                 Assert.Equal("ready", heard.msg);
+                Assert.Empty(FrameLoop.Exceptions);
             }
             finally
             {
-                if (server != null) server.Close();
-                listener.Stop();
+                if (other != null) other.Close();
+                MOConnection.instance.Close();
+                servers.Dispose();
                 FrameLoop.Reset();
             }
         }
