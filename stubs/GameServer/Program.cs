@@ -1,4 +1,4 @@
-// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT), and the CDN's CdnServer when GAME_CDN_DIR names a folder.
+// Stands in for the game, check and login servers: starts StandInServer on 127.0.0.1 (port from the command line or GAME_SERVER_PORT), with the chat and room stand-ins beside it, and the CDN's CdnServer when GAME_CDN_DIR names a folder.
 using System;
 using System.Threading;
 
@@ -34,12 +34,14 @@ namespace GameServer
 				int.TryParse(Environment.GetEnvironmentVariable("GAME_CDN_PORT"), out cdnPort);
 				cdn = new CdnServer(cdnFolder, cdnPort) { Log = Console.Out };
 				cdn.Start();
-				server.CdnUrl = cdn.Address;
+				server.Addresses.Cdn = cdn.Address;
 				Console.WriteLine("CDN stand-in on " + cdn.Address + " serving " + cdnFolder);
 			}
 			server.Log = Console.Out;
 			server.Start();
 			Console.WriteLine("game server stand-in on 127.0.0.1:" + server.Port + " (Ctrl+C stops it)");
+			server.StartBeside();
+			Console.WriteLine("chat stand-in on " + server.Addresses.Chat + ", boss raid room on " + server.Addresses.RaidRoom + ", arena room on " + server.Addresses.ArenaRoom);
 
 			ManualResetEvent stop = new ManualResetEvent(false);
 			Console.CancelKeyPress += delegate (object sender, ConsoleCancelEventArgs e)

@@ -124,16 +124,16 @@ namespace GameServer
 		/// </summary>
 		public static string Build(PacketType requestType, string requestJson, Cryption global)
 		{
-			return Build(requestType, requestJson, global, null);
+			return Build(requestType, requestJson, global, null, null);
 		}
 
 		/// <summary>
 		/// As Build, and the members of repliesFolder's file for this request type
-		/// (&lt;PacketType&gt;.json), when there is one, laid over the reply last (the file whole when
-		/// ServerCommon has no result class for the request); with cdnUrl given, the reply's cdnurl
-		/// (the CDN the server names) is it.
+		/// (&lt;PacketType&gt;.json), when there is one, laid over the reply (the file whole when
+		/// ServerCommon has no result class for the request); then the CDN, chat and room stand-ins
+		/// beside the server named where the reply names such a server (ServerAddresses.Fill).
 		/// </summary>
-		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder, string cdnUrl = null)
+		public static string Build(PacketType requestType, string requestJson, Cryption global, string repliesFolder, ServerAddresses addresses)
 		{
 			string replyFile = string.IsNullOrEmpty(repliesFolder) ? null : Path.Combine(repliesFolder, requestType + ".json");
 			if (replyFile != null && !File.Exists(replyFile))
@@ -149,11 +149,10 @@ namespace GameServer
 			DRATADEXHive_LogInResultParameter login = result as DRATADEXHive_LogInResultParameter;
 			if (login != null && global != null)
 				login.mainTime = global.Encrypt(DateTime.Now.ToString());
-			FieldInfo cdn = resultClass.GetField("cdnurl");
-			if (cdn != null && cdnUrl != null)
-				cdn.SetValue(result, cdnUrl);
 			if (replyFile != null)
 				JsonConvert.PopulateObject(File.ReadAllText(replyFile), result, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+			if (addresses != null)
+				addresses.Fill(result);
 			return JsonConvert.SerializeObject(result);
 		}
 

@@ -144,7 +144,7 @@ namespace Game.Tests
             StandInServer server = new StandInServer(0);
             StringWriter log = new StringWriter();
             server.Log = log;
-            server.CdnUrl = cdn.Address;
+            server.Addresses.Cdn = cdn.Address;
             server.Start();
             List<string> scenes = new List<string>();
             Action<string> onLoaded = scenes.Add;
