@@ -4,21 +4,38 @@ using System.Collections.Generic;
 using ServerCommon;
 using ServerCommon.BossRaid;
 using ServerCommon.Chattings;
+using ServerCommon.Enums;
+using Newtonsoft.Json;
 
 /// <summary>
-/// The boss raid's waiting screen (UIState.BossRaidReady). From here the player joins a room
-/// announced in chat: the game server is asked to join that room, then the room server is
-/// connected and the party screen opens. While that runs the screen is searching.
+/// The boss raid's waiting screen (UIState.BossRaidReady). From here the player creates a party
+/// room, joins one the server picks (quick join) or joins a room announced in chat: the game
+/// server is asked for the room, then the room server named in the reply's roomInfo is connected
+/// and the party screen opens. While that runs the screen is searching.
 /// </summary>
 public class BossRaidReady : MonoBehaviour
 {
     private UIController _uiController;
     private bool bSearching = false;
     private string RevParam = default(string);
+    /// <summary>
+    /// Reads the pending request's reply: keeps it on the UIController and gives its roomInfo.
+    /// </summary>
+    private System.Func<string, BossRaidRoomDesc> RevRoomInfo;
 
     private void RevDelegate(ref string param)
     {
         RevParam = param;
+    }
+
+    private UIController Controller
+    {
+        get
+        {
+            if (_uiController == null)
+                _uiController = GameObject.Find("UIObject").GetComponent<UIController>();
+            return _uiController;
+        }
     }
 
     /// <summary>
@@ -27,25 +44,73 @@ public class BossRaidReady : MonoBehaviour
     /// </summary>
     public void SelectJoinRaidOnChat(BroadCastBossRaidRoomShoutNotificationParameter notification)
     {
+        List<object> packet = new List<object>();
+        packet.Add(notification.roomno);
+        packet.Add((int)Controller.BossRaidUIUserData.roleType);
+        packet.Add(string.Empty);
+
+        searchRoom(PacketType.BossRaid_DirectJoinPartyRequestParameter, packet, delegate (string param)
+        {
+            Controller.BossRaid_DirectJoinPartyResult = JsonConvert.DeserializeObject<BossRaid_DirectJoinPartyResultParameter>(param);
+            return Controller.BossRaid_DirectJoinPartyResult.roomInfo;
+        });
+    }
+
+    /// <summary>
+    /// Creates a party room of the room type and difficulty chosen, open or kept by a password,
+    /// with the role the player plays.
+    /// </summary>
+    public void SelectCreateRaidParty(BossRaidRoomType roomType, BossRaidDifficult difficult, bool bPrivateRoom, string password)
+    {
+        List<object> packet = new List<object>();
+        packet.Add((int)roomType);
+        packet.Add((int)Controller.BossRaidUIUserData.roleType);
+        packet.Add(bPrivateRoom);
+        packet.Add((int)difficult);
+        packet.Add(password);
+
+        searchRoom(PacketType.BossRaid_CreateRaidPartyRequestParameter, packet, delegate (string param)
+        {
+            Controller.BossRaid_CreateRaidPartyResult = JsonConvert.DeserializeObject<BossRaid_CreateRaidPartyResultParameter>(param);
+            return Controller.BossRaid_CreateRaidPartyResult.roomInfo;
+        });
+    }
+
+    /// <summary>
+    /// Joins a room of the room type and difficulty chosen that the server picks, with the role
+    /// the player plays.
+    /// </summary>
+    public void SelectQuickJoinParty(BossRaidRoomType roomType, BossRaidDifficult difficult)
+    {
+        List<object> packet = new List<object>();
+        packet.Add((int)roomType);
+        packet.Add((int)Controller.BossRaidUIUserData.roleType);
+        packet.Add((int)difficult);
+
+        searchRoom(PacketType.BossRaid_QuickJoinPartyRequestParameter, packet, delegate (string param)
+        {
+            Controller.BossRaid_QuickJoinPartyResult = JsonConvert.DeserializeObject<BossRaid_QuickJoinPartyResultParameter>(param);
+            return Controller.BossRaid_QuickJoinPartyResult.roomInfo;
+        });
+    }
+
+    /// <summary>
+    /// Sends a room request unless one is still searching; revRoomInfo reads its reply.
+    /// </summary>
+    private void searchRoom(PacketType type, List<object> packet, System.Func<string, BossRaidRoomDesc> revRoomInfo)
+    {
         if (bSearching)
             return;
         bSearching = true;
 
-        if (_uiController == null)
-            _uiController = GameObject.Find("UIObject").GetComponent<UIController>();
-
-        List<object> packet = new List<object>();
-        packet.Add(notification.roomno);
-        packet.Add((int)_uiController.BossRaidUIUserData.roleType);
-        packet.Add(string.Empty);
-
         RevParam = default(string);
-        NetworkCS.instance.Connect(PacketType.BossRaid_DirectJoinPartyRequestParameter, packet, RevDelegate);
+        RevRoomInfo = revRoomInfo;
+        NetworkCS.instance.Connect(type, packet, RevDelegate);
         StartCoroutine(networkRev());
     }
 
     /// <summary>
-    /// Waits for the join reply; a joined room is then connected on the room server.
+    /// Waits for the room's reply; its room is then connected on the room server.
     /// </summary>
     IEnumerator networkRev()
     {
@@ -59,10 +124,9 @@ public class BossRaidReady : MonoBehaviour
 
         if (NetworkCS.ResultValue == (int)PacketResult.Success)
         {
-            BossRaid_DirectJoinPartyResultParameter res = Newtonsoft.Json.JsonConvert.DeserializeObject<BossRaid_DirectJoinPartyResultParameter>(RevParam);
-            _uiController.BossRaid_DirectJoinPartyResult = res;
+            BossRaidRoomDesc roomInfo = RevRoomInfo(RevParam);
             RevParam = default(string);
-            StartCoroutine(MOConnection.instance.ConnectMOServer(res.roomInfo, EnterParty, exitSearchingPopup));
+            StartCoroutine(MOConnection.instance.ConnectMOServer(roomInfo, EnterParty, exitSearchingPopup));
         }
         else
         {

@@ -68,10 +68,14 @@ public class LobbyUI : MonoBehaviour
 			Debug.Log("LobbyUI HiveCallBack " + api + " : " + error.ToString());
 	}
 
+	/// <summary>
+	/// Goes to a screen through ChangeUI2, which first fetches what the screen shows (the shop's
+	/// products, the friend lists, the dice board) and opens it on the reply.
+	/// </summary>
 	void ChangeTo(UIState _state)
 	{
 		if (Controller != null)
-			Controller.ChangeUI(_state);
+			Controller.ChangeUI2(_state);
 	}
 
 	public void ShopBtn()

@@ -296,6 +296,15 @@ public partial class NetworkReceive
 		SetReceiveFinaceDataToUI(t.finance);
 	}
 
+	/// <summary>
+	/// The heartbeat NetworkConnection sends while the game connection is idle: the session fields
+	/// only.
+	/// </summary>
+	private string ReqKeepAlive()
+	{
+		return JsonConvert.SerializeObject(MakeRequest<KeepAlive_Request>());
+	}
+
 	private string ReqEnterShop()
 	{
 		EnterShopRequestParameter ep = new EnterShopRequestParameter();

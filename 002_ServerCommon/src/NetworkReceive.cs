@@ -905,10 +905,13 @@ public partial class NetworkReceive
                 result = ReqWorldArena_SetAttackTeam(data);
                 break;
             // This second lobby entry shares ReqEnterLobby with EnterLobbyRequestParameter, so the
-            // handler gets whatever data layout this packet carries and must handle both. It is
-            // also the only packet type here without the RequestParameter suffix.
+            // handler gets whatever data layout this packet carries and must handle both. It and
+            // the heartbeat below are the packet types here without the RequestParameter suffix.
             case PacketType.FBP_Flow_EnterLobbyFastRequest:
                 result = ReqEnterLobby(data);
+                break;
+            case PacketType.KeepAlive_Request:
+                result = ReqKeepAlive();
                 break;
             case PacketType.Equip_LockSwitchRequestParameter:
                 result = ReqEquip_LockSwitch(data);

@@ -55,6 +55,19 @@ public class PostBoxListItem : MonoBehaviour {
 		}
 	}
 
+    /// <summary>
+    /// A taken message's row leaves the post box once the reply has come without an error.
+    /// </summary>
+    void Update()
+    {
+        if (bTakeItemFromMessageBox)
+        {
+            bTakeItemFromMessageBox = false;
+            if (NetworkCS.CheckNetworkError())
+                _PostBox.RemovePost(_MessageIdx);
+        }
+    }
+
     public void ReceiveMessage()
     {
         // Send To Server

@@ -79,12 +79,14 @@ public partial class UIController : MonoBehaviour
                 {
                     NetworkCS.bEnterLobbyForBossRaidNoKick = false;
                 }
-                // When this flag is set, the current lobby object is kept as it is and only the
-                // flag is cleared. Otherwise the object is rebuilt from the pending copy further
-                // down.
+                // When this flag is set (the session's first entry), the current lobby object is
+                // kept as it is, the flag is cleared and the server is asked whether a daily
+                // connection reward is due. Otherwise the object is rebuilt from the pending copy
+                // further down.
                 if (NetworkCS.bEnterLobby)
                 {
                     NetworkCS.bEnterLobby = false;
+                    NetworkCS.instance.Connect(PacketType.CheckDailyConnectRequestParameter, null, CheckDailyConnectDlg);
                 }
                 else
                 {
@@ -198,6 +200,9 @@ public partial class UIController : MonoBehaviour
                 {
                     ManagerCS.instance.guideQuestList = new List<PerformGuideQuestTask>(GetEnterLobby.guideQuestList);
                 }
+                // The collections cache that recruits and rewards update is loaded once.
+                if (NetworkStorageCS.GetGetHeroCollections() == null)
+                    NetworkCS.instance.Connect(PacketType.GetHeroCollectionsRequestParameter, new List<object> { false }, LoadHeroCollectionsDlg);
                 // Hero and pet data are initialised from the lobby object assigned above, so this
                 // must come after the swap and after GetHeroList is filled.
                 InitHeroData();
@@ -505,6 +510,7 @@ public partial class UIController : MonoBehaviour
         EnterHeroPopularity();
         GetMissionDailyListUpdate();
         GetMissionAchieveListUpdate();
+        CheckDailyConnectReceive();
         GetGuildCoinShopUpdate();
         Receive_RealTimeArenaEnter();
         Receive_RealTimeArenaEnterStore();
@@ -1559,5 +1565,44 @@ public partial class UIController : MonoBehaviour
         // elapsed time on a later frame.
         HeroPotionTimer.CounterUpdate();
         PlayerPotionTimer.CounterUpdate();
+    }
+
+    void LoadHeroCollectionsDlg(ref string obj)
+    {
+        if (NetworkStorageCS.GetGetHeroCollections() == null)
+            NetworkStorageCS.SetGetHeroCollections(JsonConvert.DeserializeObject<GetHeroCollectionsResultParameter>(obj));
+    }
+
+    void CheckDailyConnectDlg(ref string obj)
+    {
+        CheckDailyConnectResult = JsonConvert.DeserializeObject<CheckDailyConnectResultParameter>(obj);
+        bCheckDailyConnect = true;
+    }
+
+    /// <summary>
+    /// Opens the attendance board (the object the back key closes by the name "Attendance") when
+    /// a reward is due: the returning or new player's board first, whose closing shows the daily
+    /// board when that one has a reward too.
+    /// </summary>
+    void CheckDailyConnectReceive()
+    {
+        if (bCheckDailyConnect)
+        {
+            bCheckDailyConnect = false;
+            CheckDailyConnectResultParameter data = CheckDailyConnectResult;
+            if (NetworkCS.CheckNetworkError() && (data.ComeBackInfo.bTake || data.NewUserInfo.bTake || data.DailyInfo.bOkReward))
+            {
+                GameObject obj = Instantiate(Resmanager.Load("UI/Popup/Attendance", "prefab")) as GameObject;
+                obj.name = "Attendance";
+                AttendanceUI attendance = obj.GetComponent<AttendanceUI>();
+                attendance.Init(data);
+                if (data.ComeBackInfo.bTake)
+                    attendance.SetComeBackUser();
+                else if (data.NewUserInfo.bTake)
+                    attendance.SetNewUser();
+                else
+                    attendance.SetAttendance();
+            }
+        }
     }
 }

@@ -318,7 +318,7 @@ public partial class UIController : MonoBehaviour
     public long DetailmanIdx = 0; // 오마주에서 사용하기 위해 Detail화면 호출될때 마다 메인덱스를 넣어줌
     public long DetailPetManIdx = 0; // 펫 오마주에서 사용하기 위해 Detail화면 호출될때 마다 메인덱스를 넣어줌
 
-    public CountRef HeroAwakenSkillSaleTimer = new CountRef();
+    public CountRef HeroAwakenSkillSaleTimer = null;
 
     #region 첫 플레이 이벤트
     public CountRef specialMonthHeroTimer = new CountRef();
@@ -411,6 +411,9 @@ public partial class UIController : MonoBehaviour
     #region 우편함 관련 선언
     bool bPostBoxReceive = false;
     #endregion
+
+    bool bCheckDailyConnect = false;
+    CheckDailyConnectResultParameter CheckDailyConnectResult = null;
 
     #region 룬창 처리 변수
     public UIState RuneChangeState = UIState.RuneFusion;
@@ -834,6 +837,8 @@ public partial class UIController : MonoBehaviour
             bBossRaid_EnterBossRaidResult = false;
             if (NetworkCS.CheckNetworkError() == true)
             {
+                // The player's own room entry (BossRaidParty) is looked up by the account index.
+                BossRaidUIUserData.accidx = NetworkCS.UserAccount.pid;
                 if(BossRaid_GetBossRaidSeasonInfoResult == null)
                 {
                     bBossRaidReadyUI = true;

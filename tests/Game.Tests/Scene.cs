@@ -46,5 +46,28 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
             return controller;
         }
+
+        public static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go.AddComponent<T>();
+        }
+
+        // The post box screen's prefab: PostBoxUI with its list grid and the row prefab it refers to
+        // (an asset of its own: PostBoxListItem and its labels).
+        public static void PostBox(GameObject prefab)
+        {
+            PostBoxUI ui = prefab.AddComponent<PostBoxUI>();
+            ui.Grid = Child<UIGrid>(prefab, "Grid");
+            ui.PostItem = PutPrefab("UI/ListItem/PostItem", row =>
+            {
+                PostBoxListItem item = row.AddComponent<PostBoxListItem>();
+                item._SendName = Child<UILabel>(row, "name");
+                item._SendMessage = Child<UILabel>(row, "message");
+                item._SendTime = Child<UILabel>(row, "time");
+                item.ut = Child<UITexture>(row, "photo");
+            });
+        }
     }
 }

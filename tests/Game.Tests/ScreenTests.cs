@@ -28,7 +28,8 @@ namespace Game.Tests
         public void ChangeUIOpensTheScreenFromItsPrefabAndLeavesTheLobbyOnTheBackHistory()
         {
             UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            GameObject prefab = Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            GameObject prefab = Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+            controller.PostBoxMessage = new GetMessageBoxContentsResultParameter();
 
             controller.ChangeUI(UIState.PostBox);
 
@@ -53,7 +54,8 @@ namespace Game.Tests
             lobby.heroes.Add(Hero(1, 1001, 0, 0, 8));
             lobby.heroes.Add(Hero(2, 1002, 0, 0, 5));
             UIController controller = Scene.MakeLobby(lobby);
-            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+            controller.PostBoxMessage = new GetMessageBoxContentsResultParameter();
             Scene.PutPrefab("UI/Lobby/New_GuildWarMap", p => { });
             controller.ChangeUI(UIState.PostBox);
             int called = 0;
@@ -79,7 +81,8 @@ namespace Game.Tests
             UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
             // The lobby has entered already (its Start sent the lobby request); frames run its coroutines.
             controller.enabled = false;
-            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+            controller.PostBoxMessage = new GetMessageBoxContentsResultParameter();
             Scene.PutPrefab("UI/Lobby/New_EquipEX", p => { });
             Scene.PutPrefab("UI/Lobby/New_TeamManagement", p => p.AddComponent<NewTeamManagement>());
             controller.ChangeUI(UIState.PostBox);
@@ -117,7 +120,8 @@ namespace Game.Tests
             UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
             topBar.BackBtnObj = new GameObject("BackBtn");
             topBar.BackBtnObj.AddComponent<UIButton>();
-            Scene.PutPrefab("UI/Lobby/New_PostBox", p => p.AddComponent<PostBoxUI>());
+            Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+            controller.PostBoxMessage = new GetMessageBoxContentsResultParameter();
             Scene.PutPrefab("UI/Lobby/New_EquipEX", p => { });
             Scene.PutPrefab("UI/Lobby/New_CharacterDetailRenewal", p => { });
             Scene.PutPrefab("UI/Lobby/PetDetailRenewal", p => { });

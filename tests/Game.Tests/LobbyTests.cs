@@ -1,0 +1,345 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using GameServer;
+using ServerCommon;
+using ServerCommon.Enums;
+using ServerCommon.RoomContents.BossRaid;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The lobby's screens as the Storage scene's UIController enters the lobby and opens them, on
+    // the game-server stand-in, whose reply files give the game data.
+    public class LobbyTests
+    {
+        static LobbyTests()
+        {
+            Loopback.UseTestGlobalKey();
+        }
+
+        // The lobby the player enters: one team led by hero 7 (idx 1001), account 4242.
+        const string Lobby = "{\"usingTeamIdx\":1,\"teams\":[{\"teamidx\":1,\"herolist\":[{\"hsidx\":7}]}]," +
+            "\"heroes\":[{\"m\":7,\"i\":1001}],\"primeInfo\":{\"accidx\":4242,\"nickname\":\"lobbyist\"}";
+
+        readonly string replies = Path.Combine(Path.GetTempPath(), "t-lobby-" + Guid.NewGuid().ToString("N"));
+        readonly StringWriter log = new StringWriter();
+        StandInServer server;
+
+        // A reply file of the stand-in: laid over its reply to requests of this type.
+        void Reply(PacketType type, string json)
+        {
+            Directory.CreateDirectory(replies);
+            File.WriteAllText(Path.Combine(replies, type + ".json"), json);
+        }
+
+        string Sent()
+        {
+            lock (log)
+                return log.ToString();
+        }
+
+        // The Storage scene entered after the title (the session's first entry, the chat already
+        // made): UIController.Start sends the lobby request and its reply opens the main lobby. The
+        // engine's part: the scene, the tables, the main lobby's prefab and the top bar's widgets.
+        UIController EnterLobby(string lobbyMore = "")
+        {
+            Reply(PacketType.EnterLobbyRequestParameter, Lobby + lobbyMore + "}");
+            server = new StandInServer(0) { RepliesFolder = replies, Log = log };
+            server.Start();
+            UIController controller = Scene.MakeLobby(null);
+            NetworkConnection.packetList.Clear();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = server.Port;
+            NetworkCS.UserAccount.pid = 4242;
+            NetworkCS.bEnterLobby = true;
+            ManagerCS.instance.eLoginState = Login_State.Login;
+            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "lobby")).assetBundle;
+            ApplicationData.bBinaryTableLoad = false;
+            TableManagerCS.instance.DestroyInstance();
+            controller.ChatModule = new GameObject("Chat");
+            UIFinaceController bar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+            UIWidget[] widgets = new UIWidget[Enum.GetValues(typeof(TopUIType)).Length];
+            for (int i = 0; i < widgets.Length; i++)
+                widgets[i] = Scene.Child<UIWidget>(bar.gameObject, ((TopUIType)i).ToString());
+            typeof(UIFinaceController).GetField("widgets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bar, widgets);
+            Scene.PutPrefab("UI/Lobby/New_MainLobby", p =>
+            {
+                p.AddComponent<TopUI>();
+                p.AddComponent<LobbyUI>().FuncBtnIconGrid = Scene.Child<UIGrid>(p, "FuncBtnIconGrid");
+            });
+
+            Loopback.RunFramesUntil(() => controller.MainLobbyObj != null);
+            Assert.NotNull(controller.MainLobbyObj);
+            return controller;
+        }
+
+        void Leave()
+        {
+            if (server != null)
+                server.Stop();
+            FrameLoop.Reset();
+            NetworkStorageCS.RemoveAllPreLoad();
+            ManagerCS.instance.Asset_Datas = null;
+            ManagerCS.instance.UserData = null;
+            ManagerCS.instance.eLoginState = Login_State.None;
+            NetworkCS.bEnterLobby = true;
+            NetworkCS.UserAccount.pid = 0;
+            TableManagerCS.instance.DestroyInstance();
+            try { Directory.Delete(replies, true); } catch (IOException) { }
+        }
+
+        [Fact]
+        public void ThePostBoxListsTheMessagesATakenOneLeavesWithItsRewardAndTakeAllTakesTheRest()
+        {
+            Reply(PacketType.GetMessageBoxContentsRequestParameter, "{\"list\":[" +
+                "{\"manidx\":501,\"sender\":\"GM\",\"rewardtype\":3,\"rewardv1\":1000}," +
+                "{\"manidx\":502,\"sender\":\"GM\",\"rewardtype\":3,\"rewardv1\":2000}," +
+                "{\"manidx\":503,\"sender\":\"GM\",\"rewardtype\":3,\"rewardv1\":3000}]}");
+            Reply(PacketType.TakeItemFromMessageBoxRequestParameter, "{\"finance\":{\"gold\":6000}}");
+            Reply(PacketType.TakeAllItemFromMessageBoxRequestParameter, "{\"finance\":{\"gold\":11000},\"remmanidxlist\":[{\"value\":502},{\"value\":503}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+                controller.GoPostBox();
+                Loopback.RunFramesUntil(() => controller.State == UIState.PostBox);
+                PostBoxUI postBox = controller.CurStateObject.GetComponent<PostBoxUI>();
+                PostBoxListItem[] rows = postBox.Grid.GetComponentsInChildren<PostBoxListItem>();
+                Assert.Equal(3, rows.Length);
+                Assert.Equal("GM: 1000 gold", rows[0]._SendMessage.text);
+
+                rows[0].ReceiveMessage();
+                Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 2);
+                Assert.Contains("TakeItemFromMessageBoxRequestParameter {\"manidx\":501,", Sent());
+                Assert.Equal(2, postBox.Grid.transform.childCount);
+                Assert.Equal(6000L, NetworkCS.FinaceData.gold);
+
+                postBox.SelectTakeAllBtn();
+                Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 0);
+                Assert.Contains("TakeAllItemFromMessageBoxRequestParameter {", Sent());
+                Assert.Empty(controller.PostBoxMessage.list);
+                Assert.Equal(11000L, NetworkCS.FinaceData.gold);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        static void MissionRow(GameObject row)
+        {
+            Scene.Child<UILabel>(row, "title");
+            Scene.Child<UILabel>(row, "explain");
+            Scene.Child<UISprite>(row, "icon");
+            Scene.Child<UIButton>(row, "receive");
+            Scene.Child<UILabel>(row, "rate");
+            Scene.Child<UIWidget>(row, "trophy");
+            Scene.Child<UIProgressBar>(row, "gauge");
+        }
+
+        static void MissionAchieve(GameObject screen)
+        {
+            MissionAchieveUI ui = screen.AddComponent<MissionAchieveUI>();
+            ui.OnTabObjs = new GameObject[4];
+            ui.OffTabObjs = new GameObject[4];
+            ui.NewMarkObjs = new GameObject[4];
+            ui.ScrollViews = new UIScrollView[4];
+            ui.Grids = new UIGrid[4];
+            for (int i = 0; i < 4; i++)
+            {
+                ui.OnTabObjs[i] = Scene.Child<UIWidget>(screen, "On" + i).gameObject;
+                ui.OffTabObjs[i] = Scene.Child<UIWidget>(screen, "Off" + i).gameObject;
+                ui.NewMarkObjs[i] = Scene.Child<UIWidget>(screen, "New" + i).gameObject;
+                ui.ScrollViews[i] = Scene.Child<UIScrollView>(screen, "List" + i);
+                ui.Grids[i] = Scene.Child<UIGrid>(ui.ScrollViews[i].gameObject, "Grid");
+            }
+        }
+
+        [Fact]
+        public void TheAchievementsAreListedByTabAndADoneOnesRewardIsTakenFromItsRow()
+        {
+            // 301 done, 302 under way (battle tab); 311 done (hero tab)
+            Reply(PacketType.GetMissionListByCategoryRequestParameter, "{\"list\":[" +
+                "{\"uidx\":301,\"progress\":10,\"bdone\":1},{\"uidx\":302,\"progress\":4},{\"uidx\":311,\"progress\":1,\"bdone\":1}]}");
+            Reply(PacketType.TakeMissionRewardRequestParameter, "{\"successlisit\":[{\"value\":301}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.PutPrefab("UI/Lobby/New_MissionAchieve", MissionAchieve);
+                Scene.PutPrefab("UI/ListItem/MissionList", MissionRow);
+                controller.MissionAchieveChangeState = eMissionAchieveTab.Battle;
+                controller.ChangeUI2(UIState.MissionAchieve);
+                Loopback.RunFramesUntil(() => controller.State == UIState.MissionAchieve);
+                MissionAchieveUI ui = controller.CurStateObject.GetComponent<MissionAchieveUI>();
+                Assert.Equal(new[] { "0_3_001_001_301", "1_3_001_002_302" }, Names(ui.Grids[0].transform));
+                Assert.Equal(new[] { "0_3_002_001_311" }, Names(ui.Grids[1].transform));
+                Assert.Equal(2, controller.GetEnterLobby.newAcheiveReward);
+                Assert.True(ui.NewMarkObjs[0].activeSelf);
+
+                Transform row = ui.Grids[0].transform.GetChild(0);
+                row.FindChild("receive").SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => row.name.StartsWith("3_"));
+
+                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":3,\"midxlist\":[301],", Sent());
+                Assert.Equal("3_3_001_001_301", row.name);
+                Assert.True(row.FindChild("trophy").gameObject.activeSelf);
+                Assert.False(row.FindChild("receive").gameObject.activeSelf);
+                Assert.Equal(1, controller.GetEnterLobby.newAcheiveReward);
+                Assert.False(ui.NewMarkObjs[0].activeSelf);
+                Assert.True(ui.NewMarkObjs[1].activeSelf);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        static string[] Names(Transform grid)
+        {
+            string[] names = new string[grid.childCount];
+            for (int i = 0; i < names.Length; i++)
+                names[i] = grid.GetChild(i).name;
+            Array.Sort(names, StringComparer.Ordinal);
+            return names;
+        }
+
+        // The attendance board's prefab: the daily board (with its time label), the returning and
+        // new players' boards of 7 and 14 days, and the daily board's grids (no reward rows here).
+        static void Attendance(GameObject prefab)
+        {
+            AttendanceUI ui = prefab.AddComponent<AttendanceUI>();
+            ui.Attendance = Scene.Child<UIWidget>(prefab, "Daily").gameObject;
+            GameObject bg = Scene.Child<UIWidget>(ui.Attendance, "bg").gameObject;
+            Scene.Child<UILabel>(Scene.Child<UIWidget>(bg, "time").gameObject, "Label");
+            ui.ComeBackUser = new[] { Scene.Child<UIWidget>(prefab, "ComeBack7").gameObject, Scene.Child<UIWidget>(prefab, "ComeBack14").gameObject };
+            ui.NewUser = new[] { Scene.Child<UIWidget>(prefab, "New7").gameObject, Scene.Child<UIWidget>(prefab, "New14").gameObject };
+            ui.gridNormal = Scene.Child<UIGrid>(ui.Attendance, "Normal").gameObject;
+            ui.gridWeekend = Scene.Child<UIGrid>(ui.Attendance, "Weekend").gameObject;
+        }
+
+        [Fact]
+        public void TheFirstLobbyEntryAsksForTheDailyRewardAndOpensTheAttendanceBoardWhenOneIsDue()
+        {
+            Reply(PacketType.CheckDailyConnectRequestParameter, "{\"bCheckDaily\":true,\"DailyInfo\":{\"bOkReward\":true,\"count\":3,\"remainsec\":200000}}");
+            try
+            {
+                EnterLobby();
+                Scene.PutPrefab("UI/Popup/Attendance", Attendance);
+                Loopback.RunFramesUntil(() => GameObject.Find("Attendance") != null);
+
+                Assert.Contains("CheckDailyConnectRequestParameter {", Sent());
+                AttendanceUI board = GameObject.Find("Attendance").GetComponent<AttendanceUI>();
+                Assert.True(board.Attendance.activeSelf);
+                Assert.False(board.ComeBackUser[0].activeSelf);
+                Assert.False(board.NewUser[0].activeSelf);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TheLobbysFriendButtonFetchesTheFriendListsBeforeItOpensTheFriendScreen()
+        {
+            Reply(PacketType.EnterFriendManagerRequestParameter, "{\"gamefriendlist\":[{\"accidx\":77}]}");
+            try
+            {
+                UIController controller = EnterLobby(",\"newFriends\":2");
+                Scene.PutPrefab("UI/Lobby/New_FriendManagement", p => { });
+
+                controller.MainLobbyObj.GetComponent<LobbyUI>().FriendBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.FriendManagement);
+
+                Assert.Contains("EnterFriendManagerRequestParameter {", Sent());
+                Assert.Contains("GetGameFriendDominionRequestParameter {", Sent());
+                Assert.Equal(77L, controller.EnterFriendManagerResult.gamefriendlist[0].accidx);
+                Assert.Equal(0, controller.GetEnterLobby.newFriends);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TheRaidReadyScreenCreatesAPartyAndEntersTheRoomServerTheReplyNames()
+        {
+            TcpListener roomServer = new TcpListener(IPAddress.Loopback, 0);
+            roomServer.Start();
+            TcpClient room = null;
+            Reply(PacketType.BossRaid_CreateRaidPartyRequestParameter, "{\"roomInfo\":{\"roomidx\":8080,\"roomServerIp\":\"127.0.0.1\",\"roomServerPort\":" +
+                ((IPEndPoint)roomServer.LocalEndpoint).Port + ",\"roomType\":1,\"difficult\":2}}");
+            try
+            {
+                MOConnection.InitMoConnectionData();
+                MOConnection.MoConnectionResultValue = 0;
+                UIController controller = EnterLobby();
+                Scene.PutPrefab("UI/Lobby/New_BossRaidReady", p => p.AddComponent<BossRaidReady>());
+                controller.ChangeUI2(UIState.BossRaidReady);
+                Loopback.RunFramesUntil(() => controller.State == UIState.BossRaidReady);
+                // the player's own entry in a party room is found by the account
+                Assert.Equal(4242L, controller.BossRaidUIUserData.accidx);
+
+                controller.CurStateObject.GetComponent<BossRaidReady>().SelectCreateRaidParty(BossRaidRoomType.FreeRoleType, BossRaidDifficult.Normal, false, string.Empty);
+                Loopback.RunFramesUntil(() => roomServer.Pending());
+                room = roomServer.AcceptTcpClient();
+                room.ReceiveTimeout = (int)Loopback.Wait.TotalMilliseconds;
+                Loopback.RunFramesUntil(() => room.Available >= 4);
+                byte[] size = new byte[4];
+                Assert.Equal(4, room.GetStream().Read(size, 0, 4));
+                byte[] frame = new byte[BitConverter.ToInt32(size, 0)];
+                Array.Copy(size, frame, 4);
+                for (int read = 4; read < frame.Length; )
+                    read += room.GetStream().Read(frame, read, frame.Length - read);
+                EnterRoomRequest enter = new EnterRoomRequest();
+                enter.DeserializeFromBytes(frame, 0, frame.Length);
+
+                Assert.Contains("BossRaid_CreateRaidPartyRequestParameter {\"roomType\":1,\"myRoleType\":0,\"difficult\":2,\"bPrivateRoom\":false,\"password\":\"\",", Sent());
+                Assert.Equal(8080L, enter.roomNo);
+                Assert.Equal(8080L, controller.BossRaid_CreateRaidPartyResult.roomInfo.roomidx);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                if (room != null)
+                    room.Close();
+                roomServer.Stop();
+                Leave();
+            }
+        }
+
+        [Fact]
+        public void TheLobbyEntryKeepsThePlayerAndLoadsTheCollectionsARecruitReads()
+        {
+            Reply(PacketType.GetHeroCollectionsRequestParameter, "{\"collectedHerolist\":[{\"idx\":1001,\"maxlv\":1}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                Loopback.RunFramesUntil(() => NetworkStorageCS.GetGetHeroCollections() != null);
+
+                Assert.Contains("GetHeroCollectionsRequestParameter {\"bSetNoRead\":false,", Sent());
+                Assert.Equal(4242L, ManagerCS.instance.UserData.accidx);
+                // a hero recruited with gems comes in marked from the collections
+                HeroCompanion recruit = new HeroCompanion();
+                recruit.manidx = 8;
+                recruit.idx = 1001;
+                controller.GetHero(recruit);
+                Assert.Same(recruit, controller.GetHeroList.heroes.Find(h => h.manidx == 8));
+                Assert.Equal(1, recruit.c_max);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+    }
+}
