@@ -74,7 +74,7 @@ public class LobbyUI : MonoBehaviour
 
 	/// <summary>
 	/// Goes to a screen through ChangeUI2, which first fetches what the screen shows (the shop's
-	/// products, the friend lists, the dice board) and opens it on the reply.
+	/// products, the friend lists) and opens it on the reply.
 	/// </summary>
 	void ChangeTo(UIState _state)
 	{
@@ -92,9 +92,13 @@ public class LobbyUI : MonoBehaviour
 		ChangeTo(UIState.FriendManagement);
 	}
 
+	/// <summary>
+	/// The lucky dice board as the server has it now, in its popup (a lobby button opens its own popup, as the
+	/// guide quests' LuckyDice navigation expects).
+	/// </summary>
 	public void DiceBtn()
 	{
-		ChangeTo(UIState.DICE);
+		SendLobbyRequest(PacketType.LuckyDice_GetBoardRequestParameter, null);
 	}
 
 	public void SelectLoginBtn2()
@@ -172,14 +176,6 @@ public class LobbyUI : MonoBehaviour
 		List<object> packet = new List<object>();
 		packet.Add((int)ApplicationData.MarketType);
 		SendLobbyRequest(PacketType.ReformCashShop_GetRequestParameter, packet);
-	}
-
-	/// <summary>
-	/// The lucky dice board as the server has it now, in its popup.
-	/// </summary>
-	public void OpenLuckyDicePopup()
-	{
-		SendLobbyRequest(PacketType.LuckyDice_GetBoardRequestParameter, null);
 	}
 
 	void SendLobbyRequest(PacketType _type, List<object> _param)

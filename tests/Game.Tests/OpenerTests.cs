@@ -188,8 +188,7 @@ namespace Game.Tests
                 Assert.Empty(FrameLoop.Exceptions);
             }
         }
-        // The dice: the lobby's dice button (DiceBtn, which the guide quests' LuckyDice navigation presses) is to open it
-        // through OpenLuckyDicePopup.
+        // The dice: the lobby's dice button (DiceBtn, which the guide quests' LuckyDice navigation presses) opens it.
         [Fact]
         public void TheLuckyDiceOpensOnTheBoardTheServerSent()
         {
@@ -225,7 +224,7 @@ namespace Game.Tests
                     dice.LeaderObject = Scene.Child(p, "Leader");
                 });
 
-                lobby.OpenLuckyDicePopup();
+                lobby.DiceBtn();
                 session.Answered(PacketType.LuckyDice_GetBoardRequestParameter);
 
                 Popup popup = OpenPopup(PopupType.LUCKYDICE);

@@ -69,13 +69,6 @@ namespace Game.Tests
             return controller;
         }
 
-        public static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
-        }
-
         // The post box screen's prefab: PostBoxUI with its list grid and the row prefab it refers to
         // (an asset of its own: PostBoxListItem and its labels).
         public static void PostBox(GameObject prefab)
