@@ -1,6 +1,5 @@
 using System.IO;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,32 +10,27 @@ namespace Game.Tests
         const string CommonPopupPath = "UI/Popup/PopupCommon1";
 
         // The common popup prefab as MakePopup uses it (no art ships): a Popup with its message label, the small
-        // bubble, the three buttons and the "Camera" child SortCamera orders, put in the program's resource cache
-        // (NetworkStorageCS's preloaded resources, which Resmanager.Load asks first; nothing public puts one there).
+        // bubble, the three buttons and the "Camera" child SortCamera orders, put in the static-resource bundle
+        // where Resmanager.Load finds it.
         static void PutCommonPopupPrefab()
         {
             FrameLoop.Reset();
             PopupManager.CurrentPops.Clear();
             SSLocalization.SetAssetLocalizeFile(null);
-
-            GameObject root = new GameObject("PopupCommon1");
-            Popup popup = root.AddComponent<Popup>();
-            popup.PopupText = Child(root, "Label").AddComponent<UILabel>();
-            popup.SmallPop = Child(root, "SmallPop");
-            popup.CenterBtn = Child(root, "CenterBtn");
-            popup.LeftBtn = Child(root, "LeftBtn");
-            popup.RightBtn = Child(root, "RightBtn");
-            popup.CenterBtn.AddComponent<UIButton>();
-            popup.LeftBtn.AddComponent<UIButton>();
-            popup.RightBtn.AddComponent<UIButton>();
-            Child(root, "Camera").AddComponent<Camera>();
-            Cache()[CommonPopupPath] = root;
-        }
-
-        static Dictionary<string, Object> Cache()
-        {
-            FieldInfo field = typeof(NetworkStorageCS).GetField("preLoadStorage", BindingFlags.NonPublic | BindingFlags.Static);
-            return (Dictionary<string, Object>)field.GetValue(null);
+            ManagerCS.instance.Asset_Datas = null;
+            Scene.PutPrefab(CommonPopupPath, root =>
+            {
+                Popup popup = root.AddComponent<Popup>();
+                popup.PopupText = Child(root, "Label").AddComponent<UILabel>();
+                popup.SmallPop = Child(root, "SmallPop");
+                popup.CenterBtn = Child(root, "CenterBtn");
+                popup.LeftBtn = Child(root, "LeftBtn");
+                popup.RightBtn = Child(root, "RightBtn");
+                popup.CenterBtn.AddComponent<UIButton>();
+                popup.LeftBtn.AddComponent<UIButton>();
+                popup.RightBtn.AddComponent<UIButton>();
+                Child(root, "Camera").AddComponent<Camera>();
+            });
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -67,7 +61,6 @@ namespace Game.Tests
             {
                 // The lobby's controller as the screen finds it: its Awake plays the lobby music from the sound bundle
                 // (an empty one here) and finds UIStorage; it does not run further (its Start opens the chat).
-                ManagerCS.instance.Asset_Datas = new AssetBundle[130];
                 ManagerCS.instance.Asset_Datas[(int)ASSET_TYPE.SOUND_BGM] = new AssetBundle();
                 new GameObject("UIStorage").AddComponent<UIStorage>();
                 UIController ui = new GameObject("UIObject").AddComponent<UIController>();
@@ -98,7 +91,6 @@ namespace Game.Tests
             }
             finally
             {
-                Cache().Remove(CommonPopupPath);
                 ManagerCS.instance.Asset_Datas = null;
             }
         }
@@ -157,7 +149,7 @@ namespace Game.Tests
             }
             finally
             {
-                Cache().Remove(CommonPopupPath);
+                ManagerCS.instance.Asset_Datas = null;
             }
         }
 
@@ -191,7 +183,7 @@ namespace Game.Tests
             }
             finally
             {
-                Cache().Remove(CommonPopupPath);
+                ManagerCS.instance.Asset_Datas = null;
             }
         }
 
@@ -219,7 +211,7 @@ namespace Game.Tests
             }
             finally
             {
-                Cache().Remove(CommonPopupPath);
+                ManagerCS.instance.Asset_Datas = null;
             }
         }
     }

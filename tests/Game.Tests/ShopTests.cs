@@ -54,13 +54,6 @@ namespace Game.Tests
             f.SetValue(target, value);
         }
 
-        // A prefab put in the program's resource cache, where Resmanager.Load looks first.
-        static void PutResource(string path, GameObject prefab)
-        {
-            FieldInfo f = typeof(NetworkStorageCS).GetField("preLoadStorage", BindingFlags.Static | BindingFlags.NonPublic);
-            ((Dictionary<string, UnityEngine.Object>)f.GetValue(null))[path] = prefab;
-        }
-
         static GameObject Child(GameObject parent, string name)
         {
             GameObject go = new GameObject(name);
@@ -171,16 +164,13 @@ namespace Game.Tests
         }
 
         // A diamond product's list item (UI/StoreItem/<prefabName>): the children setStoreDiaItemObj finds.
-        static GameObject MakeDiaItemPrefab()
+        static void BuildDiaItem(GameObject item)
         {
-            GameObject item = new GameObject("DiaItem");
-            item.SetActive(false);
             Child<UILabel>(item, "title");
             Child<UISprite>(item, "icon");
             GameObject btn = Child(item, "btn");
             btn.AddComponent<UIButton>();
             Child<UILabel>(btn, "value");
-            return item;
         }
 
         // The store as UIController opens it (UIState.Shop, on the diamond tab), with the shop's
@@ -193,7 +183,7 @@ namespace Game.Tests
             ManagerCS.instance.GetShopCashProductUTC = DateTime.UtcNow;
 
             controller = MakeLobby();
-            PutResource("UI/StoreItem/ShopDiaItem", MakeDiaItemPrefab());
+            Scene.PutPrefab("UI/StoreItem/ShopDiaItem", BuildDiaItem);
             GameObject store = UnityEngine.Object.Instantiate(MakeStorePrefab()) as GameObject;
             store.SetActive(true);
             FrameLoop.RunFrames(2);
@@ -254,7 +244,6 @@ namespace Game.Tests
                 server.Stop();
                 ManagerCS.instance.Asset_Datas = null;
                 ManagerCS.instance.GetShopCashProduct = null;
-                NetworkStorageCS.RemoveAllPreLoad();
                 ApplicationData.bInappPrepare = false;
             }
         }
@@ -299,7 +288,6 @@ namespace Game.Tests
                 server.Stop();
                 ManagerCS.instance.Asset_Datas = null;
                 ManagerCS.instance.GetShopCashProduct = null;
-                NetworkStorageCS.RemoveAllPreLoad();
             }
         }
         static GameObject[] Objects(GameObject parent, string name)
