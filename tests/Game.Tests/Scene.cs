@@ -46,5 +46,13 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
             return controller;
         }
+
+        // The back button of the lobby's top bar, which each screen binds to its own back (no art: a plain button).
+        public static UIButton BackButton(UIController lobby)
+        {
+            UIFinaceController topBar = lobby.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+            topBar.BackBtnObj = new GameObject("BackBtn");
+            return topBar.BackBtnObj.AddComponent<UIButton>();
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using ServerCommon;
 using UnityEngine;
 using Xunit;
@@ -139,71 +138,111 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
-        // The power-up screen's cost: the table's gold per card at the hero's next step, times the
-        // cards in the slots, less the running discount; and the step the cards' exp would reach.
-        static NewPowerUPUI PowerUpScreen(UIController controller, HeroCompanion target, int cards)
+        // A hero icon (the material grid's cell and the slots' icon): the state ribbon a pick shows, tapped as a button.
+        static void BuildHeroIcon(GameObject icon)
         {
+            NewIconManage manage = icon.AddComponent<NewIconManage>();
+            icon.AddComponent<UIButton>();
+            manage.StateSprite = Child<UISprite>(icon, "State");
+            manage.StateLabel = Child<UILabel>(manage.StateSprite.gameObject, "Label");
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child.AddComponent<T>();
+        }
+
+        // The power-up screen's prefab: the material grid, the six slots ("1".."6"), the labels the cost and
+        // the exp go on, and the model view.
+        static void BuildPowerUp(GameObject screen, GameObject icon)
+        {
+            NewPowerUPUI ui = screen.AddComponent<NewPowerUPUI>();
+            ui.HeroIconLoad = icon;
+            ui.HeroGrid = Child<UIReuseGrid>(screen, "HeroGrid");
+            ui.HeroGrid.CellPrefab = icon;
+            ui.HeroSortUnObj = new[] { Child<Transform>(screen, "SortAll").gameObject };
+            ui.PowerUPIcons = new List<GameObject>();
+            for (int i = 1; i <= 6; i++)
+                ui.PowerUPIcons.Add(Child<Transform>(screen, i.ToString()).gameObject);
+            ui.ModelView = Child<CharModelViewUI>(screen, "ModelView");
+            ui.ModelView.CharPosition = Child<Transform>(ui.ModelView.gameObject, "CharPosition").gameObject;
+            ui.Star = Child<UISprite>(screen, "Star");
+            ui.MoneyLabel = Child<UILabel>(screen, "Money");
+            ui.PowerExpLabel = Child<UILabel>(screen, "Exp");
+            ui.PowerLevelLabel = Child<UILabel>(screen, "Level");
+            ui.ExpectLabel = Child<UILabel>(screen, "Expect");
+            ui.ExpectArrow = Child<Transform>(screen, "ExpectArrow").gameObject;
+            ui.ExpBar = Child<UISlider>(screen, "ExpBar");
+        }
+
+        // The power-up screen opened as the hero screen opens it (ChangeUI(PowerUP) with the hero's index and
+        // manidx), its model a blank one where the engine holds hero models (no art ships), then the first
+        // `cards` heroes of the material grid tapped; a discount rate above 0 runs a festival discounting power-ups.
+        static NewPowerUPUI OpenPowerUp(HeroCompanion target, int cards, int discountRate = 0)
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.heroes.Add(target);
+            for (int i = 0; i < cards; i++)
+                lobby.heroes.Add(Hero(100 + i, 1002, 0, 0));
+            UIController controller = Scene.MakeLobby(lobby);
+            // The lobby has entered already (its Start sent the lobby request), and its entry shares its hero list with the hero-list result.
+            controller.enabled = false;
+            controller.GetHeroList.heroes = lobby.heroes;
+            Scene.BackButton(controller);
+            if (discountRate > 0)
+            {
+                DiscountFestival festival = new DiscountFestival();
+                festival.startDate = DateTime.Now.AddHours(-1);
+                festival.endDate = DateTime.Now.AddHours(1);
+                DiscountContent discount = new DiscountContent();
+                discount.category = DiscountCategory.HERO;
+                discount.protocol_id = PacketType.EnchantingHeroRequestParameter;
+                discount.discountrate = discountRate;
+                festival.contents.Add(discount);
+                ManagerCS.instance.DiscountFestivalList.Add(festival);
+            }
             // the table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON
             ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "screens")).assetBundle;
             ApplicationData.bBinaryTableLoad = false;
             TableManagerCS.instance.DestroyInstance();
-            controller.GetHeroList.heroes.Add(target);
+            // a hero model: an animated object, no clips (no art)
+            GameObject model = new GameObject("Target");
+            model.AddComponent<Animation>();
+            FrameLoop.PutResource("Character/Resource/Target", model);
+            GameObject icon = Scene.PutPrefab("UI/Icon/HeroIcon", BuildHeroIcon);
+            Scene.PutPrefab("UI/Lobby/New_PowerUP", p => BuildPowerUp(p, icon));
 
-            NewPowerUPUI screen = new GameObject("New_PowerUP").AddComponent<NewPowerUPUI>();
-            screen.companionData = target;
-            screen.MoneyLabel = new GameObject("Money").AddComponent<UILabel>();
-            screen.PowerExpLabel = new GameObject("Exp").AddComponent<UILabel>();
-            screen.PowerLevelLabel = new GameObject("Level").AddComponent<UILabel>();
-            screen.ExpectLabel = new GameObject("Expect").AddComponent<UILabel>();
-            screen.ExpectArrow = new GameObject("ExpectArrow");
-            screen.ExpBar = new GameObject("ExpBar").AddComponent<UISlider>();
-            screen.PowerUPIcons = new List<GameObject>();
-            for (int i = 0; i < 6; i++)
-            {
-                GameObject slot = new GameObject((i + 1).ToString());
-                NewIconManage icon = slot.AddComponent<NewIconManage>();
-                slot.SetActive(i < cards);
-                if (i < cards)
-                {
-                    HeroCompanion card = Hero(100 + i, 1002, 0, 0);
-                    controller.GetHeroList.heroes.Add(card);
-                    icon.heroManidx = card.manidx;
-                }
-                screen.PowerUPIcons.Add(slot);
-            }
+            controller.ChangeUI(UIState.PowerUP, new List<object> { target.idx, target.manidx });
+            FrameLoop.RunFrames(2);
+
+            NewPowerUPUI screen = controller.CurStateObject.GetComponent<NewPowerUPUI>();
+            for (int i = 0; i < cards; i++)
+                screen.HeroGrid.CellListData[i].SendMessage("OnClick");
+            Assert.Empty(FrameLoop.Exceptions);
             return screen;
         }
 
+        // The cost: the table's gold per card at the hero's next step, times the cards in the slots, less the
+        // running discount; and the step the cards' exp would reach.
         [Fact]
         public void PowerUpCostIsTheNextStepsGoldPerCardTimesTheCardsLessTheDiscount()
         {
-            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 1, 10), 3);
-            ManagerCS.instance.CurDiscountContent = null;
+            NewPowerUPUI screen = OpenPowerUp(Hero(1, 1001, 1, 10), 3, 20);
 
-            screen.CalcExp();
-
-            // Step 1 going to 2 costs 500 a card; three cards of (40 * 100 / 100) exp bring
-            // 10 + 120 = 130: step 2 (100) with 30 over, against 150 for step 3.
-            Assert.Equal("1500", screen.MoneyLabel.text);
+            // Step 1 going to 2 costs 500 a card, 1500 for three, 1200 less 20 %; three cards of
+            // (40 * 100 / 100) exp bring 10 + 120 = 130: step 2 (100) with 30 over, against 150 for step 3.
+            Assert.Equal("1200", screen.MoneyLabel.text);
             Assert.True(screen.ExpectLabel.gameObject.activeSelf);
             Assert.Equal("30/150", screen.PowerExpLabel.text);
-
-            DiscountContent discount = new DiscountContent();
-            discount.discountrate = 20;
-            ManagerCS.instance.CurDiscountContent = discount;
-            screen.CalcExp();
-            Assert.Equal("1200", screen.MoneyLabel.text);
+            Assert.Equal("Target", screen.ModelView.CharPosition.transform.GetChild(0).name);
         }
 
         [Fact]
         public void PowerUpOfAHeroAtItsLastStepCostsNothingAndShowsTheMaxMark()
         {
-            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 3, 0), 1);
-            ManagerCS.instance.CurDiscountContent = null;
-
-            screen.CalcExp();
+            NewPowerUPUI screen = OpenPowerUp(Hero(1, 1001, 3, 0), 1);
 
             // Three NORMAL steps in the table: no fourth to buy (the SUPER row does not count).
             Assert.Equal("0", screen.MoneyLabel.text);
