@@ -200,7 +200,7 @@ public partial class UIController : MonoBehaviour
     bool IsPop = false;
 
     #region 영웅 조합 관련
-    public UIController.HeroMixMainInfo HeroMix_MainHeroInfo = new HeroMixMainInfo();
+    public UIController.HeroMixMainInfo HeroMix_MainHeroInfo;
     #endregion
 
     #region 영혼(던전) 관련 - 마지막 모드

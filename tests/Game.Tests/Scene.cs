@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using GameServer;
 using ServerCommon;
 using UnityEngine;
 using Xunit;
@@ -53,6 +56,41 @@ namespace Game.Tests
             UIFinaceController topBar = lobby.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
             topBar.BackBtnObj = new GameObject("BackBtn");
             return topBar.BackBtnObj.AddComponent<UIButton>();
+        }
+
+        // The game-server stand-in in-process, the program pointed at it; its replies laid over with the files of
+        // Data/<replies> (one JSON object per request type), its log one line per request and reply.
+        public static StandInServer StartServer(string replies, StringWriter log)
+        {
+            Loopback.UseTestGlobalKey();
+            NetworkConnection.packetList.Clear();
+            StandInServer server = new StandInServer(0);
+            server.RepliesFolder = Path.Combine(AppContext.BaseDirectory, "Data", replies);
+            server.Log = log;
+            server.Start();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = server.Port;
+            NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
+            return server;
+        }
+
+        // The server's log as far as written (it writes from its connection threads, under a lock on it).
+        public static string Text(StringWriter log)
+        {
+            lock (log)
+                return log.ToString();
+        }
+
+        // Frames until the reply of the given type is in the log and handled (nothing left waiting), at most 10 s.
+        public static void RunFramesUntilReplied(StringWriter log, string replyType)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!(Text(log).Contains(replyType) && NetworkConnection.packetList.Count == 0) && clock.Elapsed.TotalSeconds < 10)
+            {
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(2);
+            }
+            FrameLoop.RunFrames(3);
         }
     }
 }

@@ -138,6 +138,14 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
+        // The table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON.
+        static void ScreenTables()
+        {
+            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "screens")).assetBundle;
+            ApplicationData.bBinaryTableLoad = false;
+            TableManagerCS.instance.DestroyInstance();
+        }
+
         // A hero icon (the material grid's cell and the slots' icon): the state ribbon a pick shows, tapped as a button.
         static void BuildHeroIcon(GameObject icon)
         {
@@ -203,10 +211,7 @@ namespace Game.Tests
                 festival.contents.Add(discount);
                 ManagerCS.instance.DiscountFestivalList.Add(festival);
             }
-            // the table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON
-            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "screens")).assetBundle;
-            ApplicationData.bBinaryTableLoad = false;
-            TableManagerCS.instance.DestroyInstance();
+            ScreenTables();
             // a hero model: an animated object, no clips (no art)
             GameObject model = new GameObject("Target");
             model.AddComponent<Animation>();
@@ -249,6 +254,71 @@ namespace Game.Tests
             Assert.False(screen.ExpectLabel.gameObject.activeSelf);
             Assert.Equal(SSLocalization.Format("heroInfo", 4), screen.PowerExpLabel.text);
             Assert.Equal(1f, screen.ExpBar.value);
+        }
+
+        // The hero-mix screen's prefab: a grid per recipe plan, the main slot (a plan's icon), the grade tabs, the material button.
+        static void BuildHeroMix(GameObject screen)
+        {
+            HeroMixRenewalUI ui = screen.AddComponent<HeroMixRenewalUI>();
+            ui.HeroGroupGrid.Add(Child<UIGrid>(screen, "Grid"));
+            GameObject main = Child<Transform>(screen, "MainIcon").gameObject;
+            BuildHeroMixIcon(main);
+            ui.MainIcon = main.GetComponent<HeroMixInfo>();
+            for (int i = 0; i < 3; i++)
+                ui.TabToggle.Add(Child<UIToggle>(screen, "Tab" + i));
+            ui.MaterialAddBtn = Child<Transform>(screen, "MaterialAddBtn").gameObject;
+            Child<Transform>(ui.MaterialAddBtn, "black");
+        }
+
+        // A plan's icon (UI/Icon/IconHeroMix): the hero's picture, background and stars, the complete marks.
+        static void BuildHeroMixIcon(GameObject icon)
+        {
+            HeroMixInfo info = icon.AddComponent<HeroMixInfo>();
+            icon.AddComponent<UIButton>();
+            info.characterIcon = Child<UITexture>(icon, "Picture");
+            info.heroBackgroundSprite = Child<UISprite>(icon, "Back");
+            info.heroStarSprite = Child<UISprite>(icon, "Star");
+            info.completeObj = Child<Transform>(icon, "Complete").gameObject;
+            info.deSelectObj = Child<Transform>(icon, "DeSelect").gameObject;
+        }
+
+        // The lobby's hero-mix button (ChangeUI2(HeroMix)) asks the server for the plans; the reply opens the screen,
+        // on the first open with no main hero chosen yet, and the screen binds the top bar's back button to its back.
+        [Fact]
+        public void HeroMixOpensFromThePlanListReplyWithNoMainHeroAndBindsTheBackButton()
+        {
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            StringWriter log = new StringWriter();
+            GameServer.StandInServer server = Scene.StartServer("replies", log);
+            try
+            {
+                // The lobby's own Start enters the lobby (its chat prefab first: none here), not what is tested.
+                FrameLoop.RunFrame();
+                FrameLoop.Exceptions.Clear();
+                UIButton back = Scene.BackButton(controller);
+                ScreenTables();
+                Scene.PutPrefab("UI/Icon/IconHeroMix", BuildHeroMixIcon);
+                Scene.PutPrefab("UI/Lobby/New_HeroMixRenewal", BuildHeroMix);
+
+                controller.ChangeUI2(UIState.HeroMix);
+                Scene.RunFramesUntilReplied(log, "HeroAscension_GetPlanList_Result");
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Equal(UIState.HeroMix, controller.State);
+                HeroMixRenewalUI screen = controller.CurStateObject.GetComponent<HeroMixRenewalUI>();
+                HeroMixInfo plan = screen.HeroGroupGrid[0].GetComponentInChildren<HeroMixInfo>();
+                Assert.Equal(1001, plan.HeroBases.uidx);
+                Assert.Equal(3, plan.MaxCount);
+                Assert.True(screen.MaterialAddBtn.transform.FindChild("black").gameObject.activeSelf);
+
+                EventDelegate bound = Assert.Single(back.onClick);
+                Assert.Same(screen, bound.target);
+                Assert.Equal("SelectBackBtn", bound.methodName);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
     }
 }
