@@ -21,8 +21,14 @@ public partial class NetworkReceive
 			case PacketType.Pet_Enchant_Request:
 				result = ReqPet_Enchant(data);
 				break;
+			case PacketType.Pet_Evolution_Request:
+				result = ReqPet_Evolution(data);
+				break;
 			case PacketType.Pet_ExpandCabinet_Request:
 				result = ReqPet_ExpandCabinet(data);
+				break;
+			case PacketType.Pet_Fusion_Request:
+				result = ReqPet_Fusion(data);
 				break;
 			case PacketType.Pet_HeroExpPotion_Use_Request:
 				result = ReqPet_HeroExpPotion_Use(data);
@@ -93,8 +99,14 @@ public partial class NetworkReceive
 			case PacketType.Pet_Enchant_Request:
 				RevPet_Enchant(parse);
 				break;
+			case PacketType.Pet_Evolution_Request:
+				RevPet_Evolution(parse);
+				break;
 			case PacketType.Pet_ExpandCabinet_Request:
 				RevPet_ExpandCabinet(parse);
+				break;
+			case PacketType.Pet_Fusion_Request:
+				RevPet_Fusion(parse);
 				break;
 			case PacketType.Pet_HeroExpPotion_Use_Request:
 				RevPet_HeroExpPotion_Use(parse);
@@ -170,6 +182,52 @@ public partial class NetworkReceive
 		ServerCommon.Pets.Pet_Enchant_Result jp = JsonConvert.DeserializeObject<ServerCommon.Pets.Pet_Enchant_Result>(p);
 
 		SetReceiveFinaceDataToUI(jp.finance);
+		SetReceiveMissionDataToUI(jp.successMissionList);
+	}
+
+	// PetFusionUI: the base pet manidx (long), the material pets (List<long>), bSetTeam (bool), the
+	// active team idx (int), then the teams or null.
+	private string ReqPet_Evolution(List<object> _params)
+	{
+		ServerCommon.Pets.Pet_Evolution_Request rp = new ServerCommon.Pets.Pet_Evolution_Request();
+		FillSession(rp);
+
+		rp.dfevtidx = ManagerCS.Getdfevtidx();
+		rp.bProgressDF = ManagerCS.GetbProgressDF();
+		rp.basePetManidx = (long)_params[0];
+		rp.materialPetManidxList = (List<long>)_params[1];
+		rp.bSetTeam = (bool)_params[2];
+		rp.lastteamidx = (int)_params[3];
+		rp.settings = (List<TeamSquadParameter>)_params[4];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevPet_Evolution(string p)
+	{
+		ServerCommon.Pets.Pet_Evolution_Result jp = JsonConvert.DeserializeObject<ServerCommon.Pets.Pet_Evolution_Result>(p);
+
+		SetReceiveFinaceDataToUI(jp.finance);
+		SetReceiveMissionDataToUI(jp.successMissionList);
+	}
+
+	// PetFusionUI: the pets fused (List<long>: the chosen pet, then the material), bSetTeam (bool),
+	// the active team idx (int), then the teams or null.
+	private string ReqPet_Fusion(List<object> _params)
+	{
+		ServerCommon.Pets.Pet_Fusion_Request rp = new ServerCommon.Pets.Pet_Fusion_Request();
+		FillSession(rp);
+
+		rp.petmanidxlist = (List<long>)_params[0];
+		rp.bSetTeam = (bool)_params[1];
+		rp.lastteamidx = (int)_params[2];
+		rp.settings = (List<TeamSquadParameter>)_params[3];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+	private void RevPet_Fusion(string p)
+	{
+		ServerCommon.Pets.Pet_Fusion_Result jp = JsonConvert.DeserializeObject<ServerCommon.Pets.Pet_Fusion_Result>(p);
+
 		SetReceiveMissionDataToUI(jp.successMissionList);
 	}
 

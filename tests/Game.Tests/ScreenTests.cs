@@ -146,6 +146,22 @@ namespace Game.Tests
             TableManagerCS.instance.DestroyInstance();
         }
 
+        // A model where the engine holds it (Resources): a blank one, an animated object with no clips (no art ships).
+        static void PutModel(string path)
+        {
+            GameObject model = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            model.AddComponent<Animation>();
+            FrameLoop.PutResource(path, model);
+        }
+
+        // A screen's model view: the place its model stands.
+        static CharModelViewUI ModelView(GameObject screen)
+        {
+            CharModelViewUI view = Child<CharModelViewUI>(screen, "ModelView");
+            view.CharPosition = Child<Transform>(view.gameObject, "CharPosition").gameObject;
+            return view;
+        }
+
         // A hero icon (the material grid's cell and the slots' icon): the state ribbon a pick shows, tapped as a button.
         static void BuildHeroIcon(GameObject icon)
         {
@@ -174,8 +190,7 @@ namespace Game.Tests
             ui.PowerUPIcons = new List<GameObject>();
             for (int i = 1; i <= 6; i++)
                 ui.PowerUPIcons.Add(Child<Transform>(screen, i.ToString()).gameObject);
-            ui.ModelView = Child<CharModelViewUI>(screen, "ModelView");
-            ui.ModelView.CharPosition = Child<Transform>(ui.ModelView.gameObject, "CharPosition").gameObject;
+            ui.ModelView = ModelView(screen);
             ui.Star = Child<UISprite>(screen, "Star");
             ui.MoneyLabel = Child<UILabel>(screen, "Money");
             ui.PowerExpLabel = Child<UILabel>(screen, "Exp");
@@ -212,10 +227,7 @@ namespace Game.Tests
                 ManagerCS.instance.DiscountFestivalList.Add(festival);
             }
             ScreenTables();
-            // a hero model: an animated object, no clips (no art)
-            GameObject model = new GameObject("Target");
-            model.AddComponent<Animation>();
-            FrameLoop.PutResource("Character/Resource/Target", model);
+            PutModel("Character/Resource/Target");
             GameObject icon = Scene.PutPrefab("UI/Icon/HeroIcon", BuildHeroIcon);
             Scene.PutPrefab("UI/Lobby/New_PowerUP", p => BuildPowerUp(p, icon));
 
@@ -318,6 +330,98 @@ namespace Game.Tests
             finally
             {
                 server.Stop();
+            }
+        }
+
+        static ServerCommon.Pets.PetCompanion Pet(long manidx, int idx, int lv)
+        {
+            ServerCommon.Pets.PetCompanion pet = new ServerCommon.Pets.PetCompanion();
+            pet.manidx = manidx;
+            pet.idx = idx;
+            pet.lv = lv;
+            return pet;
+        }
+
+        // A pet icon (the grid's cell and the material's slot): every widget SetPet fills, the state ribbon.
+        static void BuildPetIcon(GameObject icon)
+        {
+            BuildHeroIcon(icon);
+            NewIconManage manage = icon.GetComponent<NewIconManage>();
+            manage.Name = Child<UILabel>(icon, "Name");
+            manage.Grade = Child<UISprite>(icon, "Grade");
+            manage.Power = Child<UILabel>(icon, "Power");
+            manage.Level = Child<UILabel>(icon, "Level");
+            manage.MaxLevel = Child<Transform>(icon, "MaxLevel").gameObject;
+            manage.IconPicture = Child<IconLoad>(icon, "Picture");
+            manage.IconPicture.ut = manage.IconPicture.gameObject.AddComponent<UITexture>();
+            manage.IconBack = Child<UISprite>(icon, "Back");
+            manage.heroType = Child<UISprite>(icon, "Type");
+        }
+
+        // The pet fusion screen's prefab: the material grid, the material's slot, the model view, the input hold.
+        static void BuildPetFusion(GameObject screen, GameObject icon)
+        {
+            PetFusionUI ui = screen.AddComponent<PetFusionUI>();
+            ui.PetGrid = Child<UIReuseGrid>(screen, "PetGrid");
+            ui.PetGrid.CellPrefab = icon;
+            ui.FusionIcon = Child<Transform>(screen, "FusionIcon").gameObject;
+            BuildPetIcon(ui.FusionIcon);
+            ui.ModelView = ModelView(screen);
+            ui.HoldCollider = Child<Transform>(screen, "HoldCollider").gameObject;
+            ui.HoldCollider.SetActive(false);
+        }
+
+        // The pet detail's fusion (PetFusionState.Fusion, then ChangeUI(PetFusion) with the pet): the grid offers the
+        // pets of the grade at their top level, the player taps one and fuses; the server's reply (a new pet for
+        // both) goes into the lobby's pet list and the screen goes on with the new pet.
+        [Fact]
+        public void PetFusionFusesThePetWithTheMaterialPickedAndTakesTheNewPetIntoThePetList()
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.petList.Add(Pet(11, 501, 30));
+            lobby.petList.Add(Pet(12, 502, 30));
+            lobby.petList.Add(Pet(13, 502, 10));
+            UIController controller = Scene.MakeLobby(lobby);
+            controller.enabled = false;
+            StringWriter log = new StringWriter();
+            GameServer.StandInServer server = Scene.StartServer("replies", log);
+            // the pet collection as the lobby fetched it (none collected)
+            NetworkStorageCS.SetGetHeroCollections(new GetHeroCollectionsResultParameter());
+            try
+            {
+                Scene.BackButton(controller);
+                ScreenTables();
+                PutModel("Pet/Resource/Cat");
+                PutModel("Pet/Resource/Lion");
+                GameObject icon = Scene.PutPrefab("UI/Icon/PetIcon", BuildPetIcon);
+                Scene.PutPrefab("UI/Lobby/New_PetFusion", p => BuildPetFusion(p, icon));
+                controller.PetFusionState = PetFusionState.Fusion;
+                controller.ChangeUI(UIState.PetFusion, new List<object> { 501, 11L });
+                FrameLoop.RunFrames(2);
+                PetFusionUI screen = controller.CurStateObject.GetComponent<PetFusionUI>();
+
+                // Only pet 12 is of the grade at its top level (13 is below it).
+                Assert.Equal(new[] { 12L }, screen.PetGrid.DataList.ConvertAll(row => row.petCompanionData.manidx));
+                screen.PetGrid.CellListData[0].SendMessage("OnClick");
+                Assert.True(screen.FusionIcon.activeSelf);
+                screen.FusionBtn();
+                Scene.RunFramesUntilReplied(log, "Pet_Fusion_Result");
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Contains("Pet_Fusion_Request {\"petmanidxlist\":[11,12],\"bSetTeam\":false,", Scene.Text(log));
+                List<long> pets = lobby.petList.ConvertAll(row => row.manidx);
+                pets.Sort();
+                Assert.Equal(new[] { 13L, 21L }, pets);
+                ServerCommon.Pets.PetCompanion fused = lobby.petList.Find(row => row.manidx == 21);
+                Assert.Equal(601, fused.idx);
+                Assert.Same(fused, screen.SelectedPet);
+                Assert.Equal(21L, controller.DetailPetManIdx);
+                Assert.False(screen.HoldCollider.activeSelf);
+            }
+            finally
+            {
+                server.Stop();
+                NetworkStorageCS.SetGetHeroCollections(null);
             }
         }
     }
