@@ -7,9 +7,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The lobby's screen router (UIController.ChangeUI) and the hero power-up screen's cost, run
-    // through the program's own code: screens come from the static-resource bundle Resmanager.Load
-    // reads, tables are read from JSON as TableManagerCS reads them.
+    // The lobby's screen router (UIController.ChangeUI) and the screens it opens (the hero power-up's
+    // cost, the hero mix, the pet fusion), run through the program's own code: screens come from the
+    // static-resource bundle Resmanager.Load reads, models from Resources, tables are read from JSON
+    // as TableManagerCS reads them, replies from the game-server stand-in.
     public class ScreenTests
     {
         static HeroCompanion Hero(long manidx, int idx, int entStep, int entExp, int c_state = 0)
@@ -304,7 +305,8 @@ namespace Game.Tests
             GameServer.StandInServer server = Scene.StartServer("replies", log);
             try
             {
-                // The lobby's own Start enters the lobby (its chat prefab first: none here), not what is tested.
+                // The lobby's Start (entering the lobby) stops at the chat prefab, not put here: not what is tested;
+                // its Update, which opens the screen once the server's plans are in, runs from then on.
                 FrameLoop.RunFrame();
                 FrameLoop.Exceptions.Clear();
                 UIButton back = Scene.BackButton(controller);
