@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using ServerCommon;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The lobby's screen router (UIController.ChangeUI) and the hero power-up screen's cost, run
-    // through the program's own code: screens come from the static-resource bundle Resmanager.Load
-    // reads, tables are read from JSON as TableManagerCS reads them.
+    // The lobby's screen router (UIController.ChangeUI) and the screens it opens (the hero power-up's
+    // cost, the hero mix, the pet fusion), run through the program's own code: screens come from the
+    // static-resource bundle Resmanager.Load reads, models from Resources, tables are read from JSON
+    // as TableManagerCS reads them, replies from the game-server stand-in.
     public class ScreenTests
     {
         static HeroCompanion Hero(long manidx, int idx, int entStep, int entExp, int c_state = 0)
@@ -143,77 +143,292 @@ namespace Game.Tests
             Assert.Empty(FrameLoop.Exceptions);
         }
 
-        // The power-up screen's cost: the table's gold per card at the hero's next step, times the
-        // cards in the slots, less the running discount; and the step the cards' exp would reach.
-        static NewPowerUPUI PowerUpScreen(UIController controller, HeroCompanion target, int cards)
+        // The table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON.
+        static void ScreenTables()
         {
-            // the table bundle (slot 88) that TableManagerCS reads its tables from, a folder here, as JSON
             ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + Path.Combine(AppContext.BaseDirectory, "Data", "screens")).assetBundle;
             ApplicationData.bBinaryTableLoad = false;
             TableManagerCS.instance.DestroyInstance();
-            controller.GetHeroList.heroes.Add(target);
+        }
 
-            NewPowerUPUI screen = new GameObject("New_PowerUP").AddComponent<NewPowerUPUI>();
-            screen.companionData = target;
-            screen.MoneyLabel = new GameObject("Money").AddComponent<UILabel>();
-            screen.PowerExpLabel = new GameObject("Exp").AddComponent<UILabel>();
-            screen.PowerLevelLabel = new GameObject("Level").AddComponent<UILabel>();
-            screen.ExpectLabel = new GameObject("Expect").AddComponent<UILabel>();
-            screen.ExpectArrow = new GameObject("ExpectArrow");
-            screen.ExpBar = new GameObject("ExpBar").AddComponent<UISlider>();
-            screen.PowerUPIcons = new List<GameObject>();
-            for (int i = 0; i < 6; i++)
+        // A model where the engine holds it (Resources): a blank one, an animated object with no clips (no art ships).
+        static void PutModel(string path)
+        {
+            GameObject model = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            model.AddComponent<Animation>();
+            FrameLoop.PutResource(path, model);
+        }
+
+        // A screen's model view: the place its model stands.
+        static CharModelViewUI ModelView(GameObject screen)
+        {
+            CharModelViewUI view = Child<CharModelViewUI>(screen, "ModelView");
+            view.CharPosition = Child<Transform>(view.gameObject, "CharPosition").gameObject;
+            return view;
+        }
+
+        // A hero icon (the material grid's cell and the slots' icon): the state ribbon a pick shows, tapped as a button.
+        static void BuildHeroIcon(GameObject icon)
+        {
+            NewIconManage manage = icon.AddComponent<NewIconManage>();
+            icon.AddComponent<UIButton>();
+            manage.StateSprite = Child<UISprite>(icon, "State");
+            manage.StateLabel = Child<UILabel>(manage.StateSprite.gameObject, "Label");
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child.AddComponent<T>();
+        }
+
+        // The power-up screen's prefab: the material grid, the six slots ("1".."6"), the labels the cost and
+        // the exp go on, and the model view.
+        static void BuildPowerUp(GameObject screen, GameObject icon)
+        {
+            NewPowerUPUI ui = screen.AddComponent<NewPowerUPUI>();
+            ui.HeroIconLoad = icon;
+            ui.HeroGrid = Child<UIReuseGrid>(screen, "HeroGrid");
+            ui.HeroGrid.CellPrefab = icon;
+            ui.HeroSortUnObj = new[] { Child<Transform>(screen, "SortAll").gameObject };
+            ui.PowerUPIcons = new List<GameObject>();
+            for (int i = 1; i <= 6; i++)
+                ui.PowerUPIcons.Add(Child<Transform>(screen, i.ToString()).gameObject);
+            ui.ModelView = ModelView(screen);
+            ui.Star = Child<UISprite>(screen, "Star");
+            ui.MoneyLabel = Child<UILabel>(screen, "Money");
+            ui.PowerExpLabel = Child<UILabel>(screen, "Exp");
+            ui.PowerLevelLabel = Child<UILabel>(screen, "Level");
+            ui.ExpectLabel = Child<UILabel>(screen, "Expect");
+            ui.ExpectArrow = Child<Transform>(screen, "ExpectArrow").gameObject;
+            ui.ExpBar = Child<UISlider>(screen, "ExpBar");
+        }
+
+        // The power-up screen opened as the hero screen opens it (ChangeUI(PowerUP) with the hero's index and
+        // manidx), its model a blank one where the engine holds hero models (no art ships), then the first
+        // `cards` heroes of the material grid tapped; a discount rate above 0 runs a festival discounting power-ups.
+        static NewPowerUPUI OpenPowerUp(HeroCompanion target, int cards, int discountRate = 0)
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.heroes.Add(target);
+            for (int i = 0; i < cards; i++)
+                lobby.heroes.Add(Hero(100 + i, 1002, 0, 0));
+            UIController controller = Scene.MakeLobby(lobby);
+            // The lobby has entered already (its Start sent the lobby request), and its entry shares its hero list with the hero-list result.
+            controller.enabled = false;
+            controller.GetHeroList.heroes = lobby.heroes;
+            Scene.BackButton(controller);
+            if (discountRate > 0)
             {
-                GameObject slot = new GameObject((i + 1).ToString());
-                NewIconManage icon = slot.AddComponent<NewIconManage>();
-                slot.SetActive(i < cards);
-                if (i < cards)
-                {
-                    HeroCompanion card = Hero(100 + i, 1002, 0, 0);
-                    controller.GetHeroList.heroes.Add(card);
-                    icon.heroManidx = card.manidx;
-                }
-                screen.PowerUPIcons.Add(slot);
+                DiscountFestival festival = new DiscountFestival();
+                festival.startDate = DateTime.Now.AddHours(-1);
+                festival.endDate = DateTime.Now.AddHours(1);
+                DiscountContent discount = new DiscountContent();
+                discount.category = DiscountCategory.HERO;
+                discount.protocol_id = PacketType.EnchantingHeroRequestParameter;
+                discount.discountrate = discountRate;
+                festival.contents.Add(discount);
+                ManagerCS.instance.DiscountFestivalList.Add(festival);
             }
+            ScreenTables();
+            PutModel("Character/Resource/Target");
+            GameObject icon = Scene.PutPrefab("UI/Icon/HeroIcon", BuildHeroIcon);
+            Scene.PutPrefab("UI/Lobby/New_PowerUP", p => BuildPowerUp(p, icon));
+
+            controller.ChangeUI(UIState.PowerUP, new List<object> { target.idx, target.manidx });
+            FrameLoop.RunFrames(2);
+
+            NewPowerUPUI screen = controller.CurStateObject.GetComponent<NewPowerUPUI>();
+            for (int i = 0; i < cards; i++)
+                screen.HeroGrid.CellListData[i].SendMessage("OnClick");
+            Assert.Empty(FrameLoop.Exceptions);
             return screen;
         }
 
+        // The cost: the table's gold per card at the hero's next step, times the cards in the slots, less the
+        // running discount; and the step the cards' exp would reach.
         [Fact]
         public void PowerUpCostIsTheNextStepsGoldPerCardTimesTheCardsLessTheDiscount()
         {
-            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 1, 10), 3);
-            ManagerCS.instance.CurDiscountContent = null;
+            NewPowerUPUI screen = OpenPowerUp(Hero(1, 1001, 1, 10), 3, 20);
 
-            screen.CalcExp();
-
-            // Step 1 going to 2 costs 500 a card; three cards of (40 * 100 / 100) exp bring
-            // 10 + 120 = 130: step 2 (100) with 30 over, against 150 for step 3.
-            Assert.Equal("1500", screen.MoneyLabel.text);
+            // Step 1 going to 2 costs 500 a card, 1500 for three, 1200 less 20 %; three cards of
+            // (40 * 100 / 100) exp bring 10 + 120 = 130: step 2 (100) with 30 over, against 150 for step 3.
+            Assert.Equal("1200", screen.MoneyLabel.text);
             Assert.True(screen.ExpectLabel.gameObject.activeSelf);
             Assert.Equal("30/150", screen.PowerExpLabel.text);
-
-            DiscountContent discount = new DiscountContent();
-            discount.discountrate = 20;
-            ManagerCS.instance.CurDiscountContent = discount;
-            screen.CalcExp();
-            Assert.Equal("1200", screen.MoneyLabel.text);
+            Assert.Equal("Target", screen.ModelView.CharPosition.transform.GetChild(0).name);
         }
 
         [Fact]
         public void PowerUpOfAHeroAtItsLastStepCostsNothingAndShowsTheMaxMark()
         {
-            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
-            NewPowerUPUI screen = PowerUpScreen(controller, Hero(1, 1001, 3, 0), 1);
-            ManagerCS.instance.CurDiscountContent = null;
-
-            screen.CalcExp();
+            NewPowerUPUI screen = OpenPowerUp(Hero(1, 1001, 3, 0), 1);
 
             // Three NORMAL steps in the table: no fourth to buy (the SUPER row does not count).
             Assert.Equal("0", screen.MoneyLabel.text);
             Assert.False(screen.ExpectLabel.gameObject.activeSelf);
             Assert.Equal(SSLocalization.Format("heroInfo", 4), screen.PowerExpLabel.text);
             Assert.Equal(1f, screen.ExpBar.value);
+        }
+
+        // The hero-mix screen's prefab: a grid per recipe plan, the main slot (a plan's icon), the grade tabs, the material button.
+        static void BuildHeroMix(GameObject screen)
+        {
+            HeroMixRenewalUI ui = screen.AddComponent<HeroMixRenewalUI>();
+            ui.HeroGroupGrid.Add(Child<UIGrid>(screen, "Grid"));
+            GameObject main = Child<Transform>(screen, "MainIcon").gameObject;
+            BuildHeroMixIcon(main);
+            ui.MainIcon = main.GetComponent<HeroMixInfo>();
+            for (int i = 0; i < 3; i++)
+                ui.TabToggle.Add(Child<UIToggle>(screen, "Tab" + i));
+            ui.MaterialAddBtn = Child<Transform>(screen, "MaterialAddBtn").gameObject;
+            Child<Transform>(ui.MaterialAddBtn, "black");
+        }
+
+        // A plan's icon (UI/Icon/IconHeroMix): the hero's picture, background and stars, the complete marks.
+        static void BuildHeroMixIcon(GameObject icon)
+        {
+            HeroMixInfo info = icon.AddComponent<HeroMixInfo>();
+            icon.AddComponent<UIButton>();
+            info.characterIcon = Child<UITexture>(icon, "Picture");
+            info.heroBackgroundSprite = Child<UISprite>(icon, "Back");
+            info.heroStarSprite = Child<UISprite>(icon, "Star");
+            info.completeObj = Child<Transform>(icon, "Complete").gameObject;
+            info.deSelectObj = Child<Transform>(icon, "DeSelect").gameObject;
+        }
+
+        // The lobby's hero-mix button (ChangeUI2(HeroMix)) asks the server for the plans; the reply opens the screen,
+        // on the first open with no main hero chosen yet, and the screen binds the top bar's back button to its back.
+        [Fact]
+        public void HeroMixOpensFromThePlanListReplyWithNoMainHeroAndBindsTheBackButton()
+        {
+            UIController controller = Scene.MakeLobby(new EnterLobbyContext(new EnterLobbyResultParameter()));
+            StringWriter log = new StringWriter();
+            GameServer.StandInServer server = Scene.StartServer("replies", log);
+            try
+            {
+                // The lobby's Start (entering the lobby) stops at the chat prefab, not put here: not what is tested;
+                // its Update, which opens the screen once the server's plans are in, runs from then on.
+                FrameLoop.RunFrame();
+                FrameLoop.Exceptions.Clear();
+                UIButton back = Scene.BackButton(controller);
+                ScreenTables();
+                Scene.PutPrefab("UI/Icon/IconHeroMix", BuildHeroMixIcon);
+                Scene.PutPrefab("UI/Lobby/New_HeroMixRenewal", BuildHeroMix);
+
+                controller.ChangeUI2(UIState.HeroMix);
+                Scene.RunFramesUntilReplied(log, "HeroAscension_GetPlanList_Result");
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Equal(UIState.HeroMix, controller.State);
+                HeroMixRenewalUI screen = controller.CurStateObject.GetComponent<HeroMixRenewalUI>();
+                HeroMixInfo plan = screen.HeroGroupGrid[0].GetComponentInChildren<HeroMixInfo>();
+                Assert.Equal(1001, plan.HeroBases.uidx);
+                Assert.Equal(3, plan.MaxCount);
+                Assert.True(screen.MaterialAddBtn.transform.FindChild("black").gameObject.activeSelf);
+
+                EventDelegate bound = Assert.Single(back.onClick);
+                Assert.Same(screen, bound.target);
+                Assert.Equal("SelectBackBtn", bound.methodName);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        static ServerCommon.Pets.PetCompanion Pet(long manidx, int idx, int lv)
+        {
+            ServerCommon.Pets.PetCompanion pet = new ServerCommon.Pets.PetCompanion();
+            pet.manidx = manidx;
+            pet.idx = idx;
+            pet.lv = lv;
+            return pet;
+        }
+
+        // A pet icon (the grid's cell and the material's slot): every widget SetPet fills, the state ribbon.
+        static void BuildPetIcon(GameObject icon)
+        {
+            BuildHeroIcon(icon);
+            NewIconManage manage = icon.GetComponent<NewIconManage>();
+            manage.Name = Child<UILabel>(icon, "Name");
+            manage.Grade = Child<UISprite>(icon, "Grade");
+            manage.Power = Child<UILabel>(icon, "Power");
+            manage.Level = Child<UILabel>(icon, "Level");
+            manage.MaxLevel = Child<Transform>(icon, "MaxLevel").gameObject;
+            manage.IconPicture = Child<IconLoad>(icon, "Picture");
+            manage.IconPicture.ut = manage.IconPicture.gameObject.AddComponent<UITexture>();
+            manage.IconBack = Child<UISprite>(icon, "Back");
+            manage.heroType = Child<UISprite>(icon, "Type");
+        }
+
+        // The pet fusion screen's prefab: the material grid, the material's slot, the model view, the input hold.
+        static void BuildPetFusion(GameObject screen, GameObject icon)
+        {
+            PetFusionUI ui = screen.AddComponent<PetFusionUI>();
+            ui.PetGrid = Child<UIReuseGrid>(screen, "PetGrid");
+            ui.PetGrid.CellPrefab = icon;
+            ui.FusionIcon = Child<Transform>(screen, "FusionIcon").gameObject;
+            BuildPetIcon(ui.FusionIcon);
+            ui.ModelView = ModelView(screen);
+            ui.HoldCollider = Child<Transform>(screen, "HoldCollider").gameObject;
+            ui.HoldCollider.SetActive(false);
+        }
+
+        // The pet detail's fusion (PetFusionState.Fusion, then ChangeUI(PetFusion) with the pet): the grid offers the
+        // pets of the grade at their top level, the player taps one and fuses; the server's reply (a new pet for
+        // both) goes into the lobby's pet list and the screen goes on with the new pet.
+        [Fact]
+        public void PetFusionFusesThePetWithTheMaterialPickedAndTakesTheNewPetIntoThePetList()
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.petList.Add(Pet(11, 501, 30));
+            lobby.petList.Add(Pet(12, 502, 30));
+            lobby.petList.Add(Pet(13, 502, 10));
+            UIController controller = Scene.MakeLobby(lobby);
+            controller.enabled = false;
+            StringWriter log = new StringWriter();
+            GameServer.StandInServer server = Scene.StartServer("replies", log);
+            // the pet collection as the lobby fetched it (none collected)
+            NetworkStorageCS.SetGetHeroCollections(new GetHeroCollectionsResultParameter());
+            try
+            {
+                Scene.BackButton(controller);
+                ScreenTables();
+                PutModel("Pet/Resource/Cat");
+                PutModel("Pet/Resource/Lion");
+                GameObject icon = Scene.PutPrefab("UI/Icon/PetIcon", BuildPetIcon);
+                Scene.PutPrefab("UI/Lobby/New_PetFusion", p => BuildPetFusion(p, icon));
+                controller.PetFusionState = PetFusionState.Fusion;
+                controller.ChangeUI(UIState.PetFusion, new List<object> { 501, 11L });
+                FrameLoop.RunFrames(2);
+                PetFusionUI screen = controller.CurStateObject.GetComponent<PetFusionUI>();
+
+                // Only pet 12 is of the grade at its top level (13 is below it).
+                Assert.Equal(new[] { 12L }, screen.PetGrid.DataList.ConvertAll(row => row.petCompanionData.manidx));
+                screen.PetGrid.CellListData[0].SendMessage("OnClick");
+                Assert.True(screen.FusionIcon.activeSelf);
+                screen.FusionBtn();
+                Scene.RunFramesUntilReplied(log, "Pet_Fusion_Result");
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Contains("Pet_Fusion_Request {\"petmanidxlist\":[11,12],\"bSetTeam\":false,", Scene.Text(log));
+                List<long> pets = lobby.petList.ConvertAll(row => row.manidx);
+                pets.Sort();
+                Assert.Equal(new[] { 13L, 21L }, pets);
+                ServerCommon.Pets.PetCompanion fused = lobby.petList.Find(row => row.manidx == 21);
+                Assert.Equal(601, fused.idx);
+                Assert.Same(fused, screen.SelectedPet);
+                Assert.Equal(21L, controller.DetailPetManIdx);
+                Assert.False(screen.HoldCollider.activeSelf);
+            }
+            finally
+            {
+                server.Stop();
+                NetworkStorageCS.SetGetHeroCollections(null);
+            }
         }
     }
 }
