@@ -35,24 +35,14 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(replies, type + ".json"), json);
         }
 
-        string Sent()
-        {
-            lock (log)
-                return log.ToString();
-        }
-
         // The Storage scene entered after the title (the session's first entry, the chat already
         // made): UIController.Start sends the lobby request and its reply opens the main lobby. The
         // engine's part: the scene, the tables, the main lobby's prefab and the top bar's widgets.
         UIController EnterLobby(string lobbyMore = "")
         {
             Reply(PacketType.EnterLobbyRequestParameter, Lobby + lobbyMore + "}");
-            server = new StandInServer(0) { RepliesFolder = replies, Log = log };
-            server.Start();
             UIController controller = Scene.MakeLobby(null);
-            NetworkConnection.packetList.Clear();
-            NetworkCS.instance.serverip = "127.0.0.1";
-            NetworkCS.instance.severport = server.Port;
+            server = Scene.StartServer(replies, log);
             NetworkCS.UserAccount.pid = 4242;
             NetworkCS.bEnterLobby = true;
             ManagerCS.instance.eLoginState = Login_State.Login;
@@ -113,13 +103,13 @@ namespace Game.Tests
 
                 rows[0].ReceiveMessage();
                 Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 2);
-                Assert.Contains("TakeItemFromMessageBoxRequestParameter {\"manidx\":501,", Sent());
+                Assert.Contains("TakeItemFromMessageBoxRequestParameter {\"manidx\":501,", Scene.Text(log));
                 Assert.Equal(2, postBox.Grid.transform.childCount);
                 Assert.Equal(6000L, NetworkCS.FinaceData.gold);
 
                 postBox.SelectTakeAllBtn();
                 Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 0);
-                Assert.Contains("TakeAllItemFromMessageBoxRequestParameter {", Sent());
+                Assert.Contains("TakeAllItemFromMessageBoxRequestParameter {", Scene.Text(log));
                 Assert.Empty(controller.PostBoxMessage.list);
                 Assert.Equal(11000L, NetworkCS.FinaceData.gold);
                 Assert.Empty(FrameLoop.Exceptions);
@@ -184,7 +174,7 @@ namespace Game.Tests
                 row.FindChild("receive").SendMessage("OnClick");
                 Loopback.RunFramesUntil(() => row.name.StartsWith("3_"));
 
-                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":3,\"midxlist\":[301],", Sent());
+                Assert.Contains("TakeMissionRewardRequestParameter {\"category\":3,\"midxlist\":[301],", Scene.Text(log));
                 Assert.Equal("3_3_001_001_301", row.name);
                 Assert.True(row.FindChild("trophy").gameObject.activeSelf);
                 Assert.False(row.FindChild("receive").gameObject.activeSelf);
@@ -232,7 +222,7 @@ namespace Game.Tests
                 Scene.PutPrefab("UI/Popup/Attendance", Attendance);
                 Loopback.RunFramesUntil(() => GameObject.Find("Attendance") != null);
 
-                Assert.Contains("CheckDailyConnectRequestParameter {", Sent());
+                Assert.Contains("CheckDailyConnectRequestParameter {", Scene.Text(log));
                 AttendanceUI board = GameObject.Find("Attendance").GetComponent<AttendanceUI>();
                 Assert.True(board.Attendance.activeSelf);
                 Assert.False(board.ComeBackUser[0].activeSelf);
@@ -257,8 +247,8 @@ namespace Game.Tests
                 controller.MainLobbyObj.GetComponent<LobbyUI>().FriendBtn();
                 Loopback.RunFramesUntil(() => controller.State == UIState.FriendManagement);
 
-                Assert.Contains("EnterFriendManagerRequestParameter {", Sent());
-                Assert.Contains("GetGameFriendDominionRequestParameter {", Sent());
+                Assert.Contains("EnterFriendManagerRequestParameter {", Scene.Text(log));
+                Assert.Contains("GetGameFriendDominionRequestParameter {", Scene.Text(log));
                 Assert.Equal(77L, controller.EnterFriendManagerResult.gamefriendlist[0].accidx);
                 Assert.Equal(0, controller.GetEnterLobby.newFriends);
                 Assert.Empty(FrameLoop.Exceptions);
@@ -302,7 +292,7 @@ namespace Game.Tests
                 EnterRoomRequest enter = new EnterRoomRequest();
                 enter.DeserializeFromBytes(frame, 0, frame.Length);
 
-                Assert.Contains("BossRaid_CreateRaidPartyRequestParameter {\"roomType\":1,\"myRoleType\":0,\"difficult\":2,\"bPrivateRoom\":false,\"password\":\"\",", Sent());
+                Assert.Contains("BossRaid_CreateRaidPartyRequestParameter {\"roomType\":1,\"myRoleType\":0,\"difficult\":2,\"bPrivateRoom\":false,\"password\":\"\",", Scene.Text(log));
                 Assert.Equal(8080L, enter.roomNo);
                 Assert.Equal(8080L, controller.BossRaid_CreateRaidPartyResult.roomInfo.roomidx);
                 Assert.Empty(FrameLoop.Exceptions);
@@ -325,7 +315,7 @@ namespace Game.Tests
                 UIController controller = EnterLobby();
                 Loopback.RunFramesUntil(() => NetworkStorageCS.GetGetHeroCollections() != null);
 
-                Assert.Contains("GetHeroCollectionsRequestParameter {\"bSetNoRead\":false,", Sent());
+                Assert.Contains("GetHeroCollectionsRequestParameter {\"bSetNoRead\":false,", Scene.Text(log));
                 Assert.Equal(4242L, ManagerCS.instance.UserData.accidx);
                 // a hero recruited with gems comes in marked from the collections
                 HeroCompanion recruit = new HeroCompanion();

@@ -47,11 +47,7 @@ namespace Game.Tests
                 SSLocalization.SetAssetLocalizeFile(data);
                 PopupManager.CurrentPops.Clear();
 
-                NetworkConnection.packetList.Clear();
-                server = new StandInServer(0) { RepliesFolder = Path.Combine(Data, "replies"), Log = log };
-                server.Start();
-                NetworkCS.instance.serverip = "127.0.0.1";
-                NetworkCS.instance.severport = server.Port;
+                server = Scene.StartServer(Path.Combine(Data, "replies"), log);
             }
 
             // The main lobby's object as ChangeUI(MainLobby) keeps it.
@@ -65,9 +61,7 @@ namespace Game.Tests
             // after; the request's body as sent.
             public string Answered(PacketType request)
             {
-                string reply = (request + 1) + " ";
-                Loopback.RunFramesUntil(() => Text().Contains(reply) && NetworkConnection.packetList.Count == 0);
-                FrameLoop.RunFrames(3);
+                Scene.RunFramesUntilReplied(log, (request + 1) + " ");
                 foreach (string line in Text().Split('\n'))
                     if (line.StartsWith(request + " "))
                         return line.Substring(line.IndexOf(' ') + 1);
@@ -76,8 +70,7 @@ namespace Game.Tests
 
             string Text()
             {
-                lock (log)
-                    return log.ToString();
+                return Scene.Text(log);
             }
 
             public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using GameServer;
 using ServerCommon;
@@ -97,18 +96,18 @@ namespace Game.Tests
         }
 
         // The game-server stand-in in-process, the program pointed at it; its replies laid over with the files of
-        // Data/<replies> (one JSON object per request type), its log one line per request and reply.
+        // the folder replies, under Data unless a full path (one JSON object per request type; null for none), its
+        // log one line per request and reply.
         public static StandInServer StartServer(string replies, StringWriter log)
         {
             Loopback.UseTestGlobalKey();
             NetworkConnection.packetList.Clear();
             StandInServer server = new StandInServer(0);
-            server.RepliesFolder = Path.Combine(AppContext.BaseDirectory, "Data", replies);
+            server.RepliesFolder = replies == null ? null : Path.Combine(AppContext.BaseDirectory, "Data", replies);
             server.Log = log;
             server.Start();
             NetworkCS.instance.serverip = "127.0.0.1";
             NetworkCS.instance.severport = server.Port;
-            NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
             return server;
         }
 
@@ -119,15 +118,10 @@ namespace Game.Tests
                 return log.ToString();
         }
 
-        // Frames until the reply of the given type is in the log and handled (nothing left waiting), at most 10 s.
+        // Frames until the reply of the given type is in the log and handled (nothing left waiting), and a few after.
         public static void RunFramesUntilReplied(StringWriter log, string replyType)
         {
-            Stopwatch clock = Stopwatch.StartNew();
-            while (!(Text(log).Contains(replyType) && NetworkConnection.packetList.Count == 0) && clock.Elapsed.TotalSeconds < 10)
-            {
-                FrameLoop.RunFrame();
-                System.Threading.Thread.Sleep(2);
-            }
+            Loopback.RunFramesUntil(() => Text(log).Contains(replyType) && NetworkConnection.packetList.Count == 0);
             FrameLoop.RunFrames(3);
         }
     }

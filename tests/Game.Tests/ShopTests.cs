@@ -88,12 +88,7 @@ namespace Game.Tests
         static StandInServer StartServer(StringWriter log)
         {
             FrameLoop.Reset();
-            NetworkConnection.packetList.Clear();
-            StandInServer server = new StandInServer(0);
-            server.Log = log;
-            server.Start();
-            NetworkCS.instance.serverip = "127.0.0.1";
-            NetworkCS.instance.severport = server.Port;
+            StandInServer server = Scene.StartServer(null, log);
             NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
             ManagerCS.instance.Asset_Datas = new AssetBundle[131];
             for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
