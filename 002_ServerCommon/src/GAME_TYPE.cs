@@ -3,7 +3,7 @@ public enum GAME_TYPE
     NORMAL_GAME_TYPE = 0,
     SINGLE_GAME_TYPE = 1,
     MAIN_GAME_TYPE = 2,
-    STAGE_GAME_TYPE = 3,
+    STAGE_GAME_TYPE = ADVENTURE_GAME_TYPE, // the adventure stage, as the battle end names it (EndDungeon)
     SCENARIO_GAME_TYPE = 4,
     ADVENTURE_GAME_TYPE = 5,
     DUNGEON_GAME_TYPE = 6,

@@ -481,11 +481,11 @@ public partial class ManagerCS : MonoBehaviour
     {
         switch (_tag)
         {
-            case "Leader": return CREATURE_TYPE.LEADER_TYPE;
-            case "Hero": return CREATURE_TYPE.HERO_TYPE;
-            case "Supporter": return CREATURE_TYPE.SUPPORTER_TYPE;
-            case "Pet": return CREATURE_TYPE.PET_TYPE;
-            case "Monster": return CREATURE_TYPE.MONSTER_TYPE;
+            case "LEADER": return CREATURE_TYPE.LEADER_TYPE;
+            case "HERO": return CREATURE_TYPE.HERO_TYPE;
+            case "SUPPORTER": return CREATURE_TYPE.SUPPORTER_TYPE;
+            case "PET": return CREATURE_TYPE.PET_TYPE;
+            case "MONSTER": return CREATURE_TYPE.MONSTER_TYPE;
         }
         return CREATURE_TYPE.NONE;
     }

@@ -5,6 +5,7 @@ using UnityEngine;
 /// One hero, pet or supporter in a battle: its prefabs, stats, skills and the buffs, troubles
 /// and heals running on it.
 /// </summary>
+[System.Serializable]
 public class PlayersData
 {
     public int Index;

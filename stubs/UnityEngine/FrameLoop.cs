@@ -86,6 +86,7 @@ namespace UnityEngine
             {
                 s_AssetHolder = new GameObject("(assets)");
                 s_AssetHolder.SetActive(false);
+                s_AssetHolder.m_DontDestroyOnLoad = true;
             }
             go.transform.parent = s_AssetHolder.transform;
             return asset;
@@ -133,6 +134,7 @@ namespace UnityEngine
                     mb.m_Started = true;
                     Call(mb, "Start");
                 }
+            Physics.StepTriggers();
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb && mb.m_Started && mb.isActiveAndEnabled) Call(mb, "Update");
 

@@ -76,6 +76,7 @@ namespace UnityEngine
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            if (componentType.Assembly != typeof(Object).Assembly) ObjectCopier.FillSerialized(c, componentType, 0);
             c.AttachTo(this);
             m_Components.Add(c);
             FrameLoop.ComponentAdded(c);

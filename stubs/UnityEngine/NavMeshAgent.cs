@@ -33,6 +33,7 @@ namespace UnityEngine
             if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent."); return false; }
             m_Destination = target;
             m_HasPath = true;
+            m_Stopped = false; // Stop halts the current path only (the engine of this program's time); a new one is walked
             return true;
         }
         public void ResetPath() { m_HasPath = false; }

@@ -38,6 +38,26 @@ namespace UnityEngine
             return dst;
         }
 
+        // A new script (AddComponent) as the engine's serializer leaves it: a serialized field of a [Serializable] class,
+        // an array or a List<T> that its constructor left null holds a new instance (its own such fields filled too) or an empty one.
+        internal static void FillSerialized(object o, Type type, int depth)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) break;
+                foreach (FieldInfo f in t.GetFields(Fields))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                    object value = f.GetValue(o), made;
+                    if (value != null && !(f.FieldType.IsClass && IsNestedData(value.GetType()))) continue;
+                    if (value == null && !f.FieldType.IsValueType && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string) && TryCopy(f.FieldType, null, depth, out made))
+                        f.SetValue(o, value = made);
+                    if (value != null && depth < 10 && IsNestedData(value.GetType())) FillSerialized(value, value.GetType(), depth + 1);
+                }
+            }
+        }
+
         static void CopySerialized(object src, object dst, Type type, int depth)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)

@@ -1,4 +1,4 @@
-// Stand-in for the engine's physics queries and bodies (Physics, Ray, RaycastHit, LayerMask, CharacterController, Rigidbody): rays test the colliders' shapes; no simulation step.
+// Stand-in for the engine's physics queries and bodies (Physics, Ray, RaycastHit, LayerMask, CharacterController, Rigidbody): rays test the colliders' shapes; the frame's physics step sends the trigger messages, no forces.
 using System;
 using System.Collections.Generic;
 
@@ -48,6 +48,51 @@ namespace UnityEngine
                     hits.Add(new RaycastHit { collider = c, distance = d, point = origin + dir * d });
             }
             return hits.ToArray();
+        }
+
+        // ---- the physics step: triggers ----
+        // A trigger collider overlapping another collider, one of the two on a body (a Rigidbody on it or a parent, or a
+        // CharacterController), sends OnTriggerEnter(other) to both objects' scripts on the first step they touch,
+        // OnTriggerStay while they do, OnTriggerExit when they part; colliders of one body never trigger each other.
+        static List<KeyValuePair<Collider, Collider>> s_Touching = new List<KeyValuePair<Collider, Collider>>();
+
+        internal static void StepTriggers()
+        {
+            List<Collider> all = new List<Collider>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled) all.Add(c);
+            List<KeyValuePair<Collider, Collider>> now = new List<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    GameObject ba = Body(a), bb = Body(b);
+                    if ((!a.isTrigger && !b.isTrigger) || (ba == null && bb == null) || ba == bb) continue;
+                    Vector3 amin, amax, bmin, bmax;
+                    a.WorldBox(out amin, out amax);
+                    b.WorldBox(out bmin, out bmax);
+                    if (amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z)
+                        now.Add(new KeyValuePair<Collider, Collider>(a, b));
+                }
+            foreach (KeyValuePair<Collider, Collider> p in now)
+                Touch(p, s_Touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (KeyValuePair<Collider, Collider> p in s_Touching)
+                if (!now.Contains(p) && p.Key && p.Value) Touch(p, "OnTriggerExit");
+            s_Touching = now;
+        }
+
+        static GameObject Body(Collider c)
+        {
+            if (c is CharacterController) return c.gameObject;
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.GetComponent<Rigidbody>() != null) return t.gameObject;
+            return null;
+        }
+
+        static void Touch(KeyValuePair<Collider, Collider> p, string message)
+        {
+            if (p.Key && p.Value) p.Key.gameObject.SendMessage(message, p.Value, SendMessageOptions.DontRequireReceiver);
+            if (p.Key && p.Value) p.Value.gameObject.SendMessage(message, p.Key, SendMessageOptions.DontRequireReceiver);
         }
 
         // ---- shapes (world space) ----
@@ -155,6 +200,8 @@ namespace UnityEngine
             Vector3 up = transform.up * (h * 0.5f - r);
             return Physics.RayCapsule(origin, dir, c - up, c + up, r, out dist);
         }
+
+        internal override void WorldBox(out Vector3 min, out Vector3 max) { BoxAround(center, new Vector3(radius, Math.Max(height * 0.5f, radius), radius), out min, out max); }
     }
 
     public sealed class Rigidbody : Component

@@ -415,5 +415,98 @@ namespace Game.Tests
                 FrameLoop.Reset();
             }
         }
+    
+        // ---- a whole battle: the battle scene as the engine loads it ----
+
+        static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
+
+        static void FeedBattleTables()
+        {
+            string bundle = System.IO.Path.Combine(Application.persistentDataPath, "battle-tables");
+            System.IO.Directory.CreateDirectory(bundle);
+            foreach (string f in System.IO.Directory.GetFiles(BattleData("")))
+                if (f.Contains("DataTable_")) System.IO.File.Copy(f, System.IO.Path.Combine(bundle, System.IO.Path.GetFileName(f)), true);
+            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("battle-tables"), 1))
+                ManagerCS.instance.Asset_Datas[88] = dn.assetBundle;
+            ApplicationData.bBinaryTableLoad = false;
+            TableManagerCS.instance.DestroyInstance();
+        }
+
+        static string LogText(System.IO.StringWriter log) { lock (log) return log.ToString(); }
+
+        // Frames until done (a reply from the server's thread comes in real time), at most 30 s of waiting.
+        static void RunUntil(System.Func<bool> done)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 30)
+            {
+                FrameLoop.RunFrame();
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
+        [Fact]
+        public void PveBattleRunsFromItsStartToTheLobby()
+        {
+            FrameLoop.Reset();
+            PlayerPrefs.DeleteKey("AutoCombatList");
+            PlayerPrefs.DeleteKey("AutoSkillList");
+            SceneFile.LoadScene(BattleData("Battle.scene"), "Title");
+            Object.DontDestroyOnLoad(ManagerCS.instance.gameObject);
+            FeedBattleTables();
+            SceneFile.PutAssets(BattleData("Battle.scene"));
+            Loopback.UseTestGlobalKey();
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            GameServer.StandInServer server = new GameServer.StandInServer(0) { RepliesFolder = BattleData(""), Log = log };
+            server.Start();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = server.Port;
+            System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("Battle.scene"), name);
+            FrameLoop.SceneLoaded += onLoaded;
+            try
+            {
+                ManagerCS.instance.SelectStageIdx = 1;
+                ServerCommon.StartDungeonResultParameter start = null;
+                NetworkCS.instance.Connect(ServerCommon.PacketType.StartDungeonRequestParameter, new List<object> { 0, 1, 0L, 1, false }, (ref string r) => start = Newtonsoft.Json.JsonConvert.DeserializeObject<ServerCommon.StartDungeonResultParameter>(r));
+                RunUntil(() => start != null);
+                ManagerCS.instance.Recv_DungeonInfo(start);
+                ManagerCS.instance.Recv_PlayerDataInfo(start);
+                ManagerCS.instance.Recv_RewardDataInfo(start);
+                ManagerCS.instance.Recv_PetDataInfo(start);
+                ManagerCS.instance.InitInGameSetting(GAME_TYPE.ADVENTURE_GAME_TYPE);
+                ManagerCS.instance.StartCoroutine(ManagerCS.instance.CorutineLoadLevel(ManagerCS.instance.SceneInfo_List[0].SceneName));
+                RunUntil(() => GameObject.Find("BattleManager") != null);
+                Assert.Equal("Stage_Forest_01", Application.loadedLevelName);
+                FrameLoop.RunFrames(30);
+                GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
+                RunUntil(() => LogText(log).Contains("EndDungeonRequestParameter") || FrameLoop.Exceptions.Count > 0);
+                GameObject result = null;
+                RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy || FrameLoop.Exceptions.Count > 0);
+                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
+                int ends = 0; foreach (string l in LogText(log).Split('\n')) if (l.Contains("EndDungeon")) { ends++; System.Console.WriteLine("DBG L " + l.Substring(0, System.Math.Min(120, l.Length))); }
+                int clones = 0; foreach (Transform t in GameObject.Find("UI Root (2D)").transform) if (t.name.Contains("Result")) clones++;
+                System.Console.WriteLine("DBG ends=" + ends + " clones=" + clones);
+                System.Console.WriteLine("DBG touch at " + Time.time + " " + result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeSelf);
+                result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
+                FrameLoop.RunFrames(60);
+                System.Console.WriteLine("DBG after back " + result.transform.FindChild("RewardPopup").gameObject.activeSelf + " ex=" + FrameLoop.Exceptions.Count + " state=" + result.GetComponent<ResultUI>().State + " btns=" + result.transform.FindChild("Btns/restart").gameObject.activeSelf);
+                RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf || FrameLoop.Exceptions.Count > 0);
+                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
+                System.Console.WriteLine("DBG lobby at " + Time.time + " " + result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
+                result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
+                RunUntil(() => Application.loadedLevelName == "Lobby" || FrameLoop.Exceptions.Count > 0);
+                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
+                Assert.Equal("Lobby", Application.loadedLevelName);
+            }
+            finally
+            {
+                FrameLoop.SceneLoaded -= onLoaded;
+                server.Stop();
+                FrameLoop.Reset();
+            }
+        }
     }
 }
