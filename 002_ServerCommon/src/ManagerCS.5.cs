@@ -49,7 +49,7 @@ public partial class ManagerCS : MonoBehaviour
     public int VortexRemainEnterCount = 0;
     public eMissionDailyTab MissionDailyState = eMissionDailyTab.None;
     public eMissionAchieveTab MissionAchieveState = eMissionAchieveTab.None;
-    public int RenewalGuideQuestMidx = 0;
+    public int RenewalGuideQuestMidx = -1;
     public string[] TitleIntroNameArray = new string[0];
     public string[] LobbyIntroNameArray = new string[0];
 

@@ -638,11 +638,33 @@ public partial class ManagerCS : MonoBehaviour
 
     // --- automated play (macro) ---
 
+    /// <summary>
+    /// A run of the macro starts (from the stage screen's macro button, and again by that screen
+    /// when it opens after a battle of the run): its ready timer starts the stage after ReadyCoolTime
+    /// seconds through the screen's own start, unless the macro is stopped first.
+    /// </summary>
     public void MacroStart()
     {
         MacroSystem.isRunning = true;
         MacroSystem.isFailed = false;
         MacroSystem.MacroStartCount++;
+        if (MacroSystem.ReadyTimer != null)
+            StopCoroutine(MacroSystem.ReadyTimer);
+        MacroSystem.ReadyTimer = MacroReadyTimer();
+        StartCoroutine(MacroSystem.ReadyTimer);
+    }
+
+
+    IEnumerator MacroReadyTimer()
+    {
+        MacroSystem.bReadyTimer = true;
+        yield return new WaitForSeconds(MacroSystem.ReadyCoolTime);
+        if (!MacroSystem.bReadyTimer || !MacroSystem.isRunning)
+            yield break;
+        MacroSystem.bReadyTimer = false;
+        AdventureUI screen = FindObjectOfType(typeof(AdventureUI)) as AdventureUI;
+        if (screen != null)
+            screen.AdventureStart();
     }
 
 

@@ -38,8 +38,8 @@ namespace UnityEngine
             return dst;
         }
 
-        // A new script (AddComponent) as the engine's serializer leaves it: a serialized field of a [Serializable] class,
-        // an array or a List<T> that its constructor left null holds a new instance (its own such fields filled too) or an empty one.
+        // A new script (AddComponent) as the engine's serializer leaves it: a serialized field of a [Serializable] class that
+        // its constructor left null holds a new instance (whose own such fields are filled too).
         internal static void FillSerialized(object o, Type type, int depth)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
@@ -51,7 +51,7 @@ namespace UnityEngine
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     object value = f.GetValue(o), made;
                     if (value != null && !(f.FieldType.IsClass && IsNestedData(value.GetType()))) continue;
-                    if (value == null && !f.FieldType.IsValueType && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string) && TryCopy(f.FieldType, null, depth, out made))
+                    if (value == null && IsNestedData(f.FieldType) && TryCopy(f.FieldType, null, depth, out made))
                         f.SetValue(o, value = made);
                     if (value != null && depth < 10 && IsNestedData(value.GetType())) FillSerialized(value, value.GetType(), depth + 1);
                 }

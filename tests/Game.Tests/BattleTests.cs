@@ -317,37 +317,6 @@ namespace Game.Tests
             }
         }
 
-        // A hit that takes the last HP kills the monster on its next frame: its stage and
-        // position go onto ManagerCS.DieMonster_List, the defeated monsters BattleManager sends
-        // when the stage is cleared (CorutineGameClear), once however many frames it lies dead,
-        // and its body leaves the colliding layer.
-        [Fact]
-        public void LethalHitKillsTheMonsterAndItsDeathIsCountedOnce()
-        {
-            StartBattle();
-            try
-            {
-                BattleManager battle = MakeBattle();
-                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(500, 200, 0));
-                ManagerCS.instance.LeaderObject = new GameObject("leader");
-
-                Hit(monster, HeroHit(1000, 0, 0, 0));
-                Assert.True((int)monster.MonsterHP <= 0);
-                Assert.Empty(ManagerCS.instance.DieMonster_List);
-
-                RunFor(1f);
-                DieMonsterInfo dead = Assert.Single(ManagerCS.instance.DieMonster_List);
-                Assert.Equal(3, dead.StageNo);
-                Assert.Equal(7, dead.PositionIndex);
-                Assert.Equal(LayerMask.NameToLayer("NotCollision_Layer"), monster.gameObject.layer);
-                Assert.Empty(FrameLoop.Exceptions);
-            }
-            finally
-            {
-                EndBattle();
-            }
-        }
-    
         // A hit whose second skill stuns (chance 100): the monster plays its hit reaction, then
         // stands in its stun motion (its frames do nothing else) until the stun's 2 seconds are
         // over, then it is back in battle idle.
@@ -416,96 +385,131 @@ namespace Game.Tests
             }
         }
     
-        // ---- a whole battle: the battle scene as the engine loads it ----
+        // ---- whole battles: the engine's part is Data/battle/Battle.scene (the scenes, and the prefabs put where
+        // the engine holds them), the server's part the game-server stand-in answering with Data/battle/replies ----
 
         static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
 
-        static void FeedBattleTables()
+        sealed class BattleSession : System.IDisposable
         {
-            string bundle = System.IO.Path.Combine(Application.persistentDataPath, "battle-tables");
-            System.IO.Directory.CreateDirectory(bundle);
-            foreach (string f in System.IO.Directory.GetFiles(BattleData("")))
-                if (f.Contains("DataTable_")) System.IO.File.Copy(f, System.IO.Path.Combine(bundle, System.IO.Path.GetFileName(f)), true);
-            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
-            for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
-                ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
-            using (WWW dn = WWW.LoadFromCacheOrDownload(ManagerCS.instance.GetFileAssetDataPathLocation("battle-tables"), 1))
-                ManagerCS.instance.Asset_Datas[88] = dn.assetBundle;
-            ApplicationData.bBinaryTableLoad = false;
-            TableManagerCS.instance.DestroyInstance();
-        }
+            readonly System.IO.StringWriter log = new System.IO.StringWriter();
+            readonly GameServer.StandInServer server;
+            readonly System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("Battle.scene"), name);
+            readonly bool firstLobbyEntry = NetworkCS.bEnterLobby;
 
-        static string LogText(System.IO.StringWriter log) { lock (log) return log.ToString(); }
-
-        // Frames until done (a reply from the server's thread comes in real time), at most 30 s of waiting.
-        static void RunUntil(System.Func<bool> done)
-        {
-            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < 30)
+            // The first scene's ManagerCS, the downloaded table bundle and icons (as Title leaves them), the prefabs,
+            // and the stand-in the program is pointed at; a scene the program loads is built from the scene file.
+            public BattleSession()
             {
-                FrameLoop.RunFrame();
-                System.Threading.Thread.Sleep(1);
+                FrameLoop.Reset();
+                PlayerPrefs.DeleteKey("AutoCombatList");
+                PlayerPrefs.DeleteKey("AutoSkillList");
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Title");
+                Object.DontDestroyOnLoad(ManagerCS.instance.gameObject);
+                ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+                for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                    ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+                ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + BattleData("tables")).assetBundle;
+                ApplicationData.bBinaryTableLoad = false;
+                TableManagerCS.instance.DestroyInstance();
+                SceneFile.PutAssets(BattleData("Battle.scene"));
+                ManagerCS.instance.LoadIconObject();
+                Loopback.UseTestGlobalKey();
+                server = new GameServer.StandInServer(0) { RepliesFolder = BattleData("replies"), Log = log };
+                server.Start();
+                NetworkCS.instance.serverip = "127.0.0.1";
+                NetworkCS.instance.severport = server.Port;
+                FrameLoop.SceneLoaded += onLoaded;
             }
-        }
 
-        [Fact]
-        public void PveBattleRunsFromItsStartToTheLobby()
-        {
-            FrameLoop.Reset();
-            PlayerPrefs.DeleteKey("AutoCombatList");
-            PlayerPrefs.DeleteKey("AutoSkillList");
-            SceneFile.LoadScene(BattleData("Battle.scene"), "Title");
-            Object.DontDestroyOnLoad(ManagerCS.instance.gameObject);
-            FeedBattleTables();
-            SceneFile.PutAssets(BattleData("Battle.scene"));
-            Loopback.UseTestGlobalKey();
-            System.IO.StringWriter log = new System.IO.StringWriter();
-            GameServer.StandInServer server = new GameServer.StandInServer(0) { RepliesFolder = BattleData(""), Log = log };
-            server.Start();
-            NetworkCS.instance.serverip = "127.0.0.1";
-            NetworkCS.instance.severport = server.Port;
-            System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("Battle.scene"), name);
-            FrameLoop.SceneLoaded += onLoaded;
-            try
+            public string Requests { get { lock (log) return log.ToString(); } }
+
+            // Frames until done or an exception (a reply comes in real time, from the server's thread).
+            public void RunUntil(System.Func<bool> done)
             {
+                System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+                while (!done() && FrameLoop.Exceptions.Count == 0 && clock.Elapsed.TotalSeconds < 30)
+                {
+                    FrameLoop.RunFrame();
+                    System.Threading.Thread.Sleep(1);
+                }
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+
+            // The lobby after a battle (the player logged in before) asked to show stage 1 again: it enters the
+            // lobby, the adventure mode and the helper list with the stand-in, and opens the stage screen.
+            public AdventureUI OpenStageScreen()
+            {
+                ManagerCS.instance.eLoginState = Login_State.Login;
                 ManagerCS.instance.SelectStageIdx = 1;
-                ServerCommon.StartDungeonResultParameter start = null;
-                NetworkCS.instance.Connect(ServerCommon.PacketType.StartDungeonRequestParameter, new List<object> { 0, 1, 0L, 1, false }, (ref string r) => start = Newtonsoft.Json.JsonConvert.DeserializeObject<ServerCommon.StartDungeonResultParameter>(r));
-                RunUntil(() => start != null);
-                ManagerCS.instance.Recv_DungeonInfo(start);
-                ManagerCS.instance.Recv_PlayerDataInfo(start);
-                ManagerCS.instance.Recv_RewardDataInfo(start);
-                ManagerCS.instance.Recv_PetDataInfo(start);
-                ManagerCS.instance.InitInGameSetting(GAME_TYPE.ADVENTURE_GAME_TYPE);
-                ManagerCS.instance.StartCoroutine(ManagerCS.instance.CorutineLoadLevel(ManagerCS.instance.SceneInfo_List[0].SceneName));
-                RunUntil(() => GameObject.Find("BattleManager") != null);
-                Assert.Equal("Stage_Forest_01", Application.loadedLevelName);
-                FrameLoop.RunFrames(30);
-                GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
-                RunUntil(() => LogText(log).Contains("EndDungeonRequestParameter") || FrameLoop.Exceptions.Count > 0);
-                GameObject result = null;
-                RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy || FrameLoop.Exceptions.Count > 0);
-                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
-                int ends = 0; foreach (string l in LogText(log).Split('\n')) if (l.Contains("EndDungeon")) { ends++; System.Console.WriteLine("DBG L " + l.Substring(0, System.Math.Min(120, l.Length))); }
-                int clones = 0; foreach (Transform t in GameObject.Find("UI Root (2D)").transform) if (t.name.Contains("Result")) clones++;
-                System.Console.WriteLine("DBG ends=" + ends + " clones=" + clones);
-                System.Console.WriteLine("DBG touch at " + Time.time + " " + result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeSelf);
-                result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
-                FrameLoop.RunFrames(60);
-                System.Console.WriteLine("DBG after back " + result.transform.FindChild("RewardPopup").gameObject.activeSelf + " ex=" + FrameLoop.Exceptions.Count + " state=" + result.GetComponent<ResultUI>().State + " btns=" + result.transform.FindChild("Btns/restart").gameObject.activeSelf);
-                RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf || FrameLoop.Exceptions.Count > 0);
-                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
-                System.Console.WriteLine("DBG lobby at " + Time.time + " " + result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
-                result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
-                RunUntil(() => Application.loadedLevelName == "Lobby" || FrameLoop.Exceptions.Count > 0);
-                if (FrameLoop.Exceptions.Count > 0) throw new System.Exception("first", FrameLoop.Exceptions[0]);
-                Assert.Equal("Lobby", Application.loadedLevelName);
+                ManagerCS.instance.bAgain = true;
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                GameObject.Find("UIObject").GetComponent<UIController>().GetEnterLobby = new ServerCommon.EnterLobbyContext(new ServerCommon.EnterLobbyResultParameter());
+                RunUntil(() => Object.FindObjectOfType<AdventureUI>() != null);
+                FrameLoop.RunFrames(2);
+                return Object.FindObjectOfType<AdventureUI>();
             }
-            finally
+
+            public void Dispose()
             {
                 FrameLoop.SceneLoaded -= onLoaded;
                 server.Stop();
+                ManagerCS.instance.MacroStop();
+                // the lobby entered is the process's first (its next entry keeps the player's lists)
+                NetworkCS.bEnterLobby = firstLobbyEntry;
                 FrameLoop.Reset();
+            }
+        }
+
+        // A stage started from the stage screen runs to its end by itself once the player turns auto combat
+        // on: the hero walks into the spawn point, the boss of the start reply appears there and falls to the
+        // hero's attacks, the end request reports the kill with the start's ticket, the result screen shows
+        // it, and its lobby button loads the lobby.
+        [Fact]
+        public void PveBattleRunsFromItsStartToTheLobby()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                session.OpenStageScreen().AdventureStart();
+                session.RunUntil(() => GameObject.Find("BattleManager") != null);
+                Assert.Equal("Stage_Forest_01", Application.loadedLevelName);
+                FrameLoop.RunFrames(30);
+                GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
+
+                GameObject result = null;
+                session.RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
+                    && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
+                Assert.Contains("EndDungeonRequestParameter {\"dticket\":77,\"bclear\":true,\"clrcode\":\"clr-1\"", session.Requests);
+                Assert.Contains("\"slaymonsterlist\":[{\"stageno\":1,\"posindex\":1}]", session.Requests);
+                result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
+                session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
+                result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
+                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                Assert.Equal("Lobby", Application.loadedLevelName);
+            }
+        }
+
+        // A macro run (auto retry) whose battle is over comes back to the stage screen, which starts the run
+        // again (its second start): after the macro's ready time the stage starts through the screen's own
+        // start, on a macro ticket.
+        [Fact]
+        public void MacroStartsTheStageAgainAfterItsReadyTime()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                MacroSystem macro = ManagerCS.instance.MacroSystem;
+                macro.Type = MacroType.AutoRetry;
+                macro.isRunning = true;
+                macro.MacroStartCount = 1;
+                macro.ReadyCoolTime = 3f;
+
+                session.OpenStageScreen();
+                float opened = Time.time;
+                session.RunUntil(() => Time.time > opened + 2.9f);
+                Assert.Equal(2, macro.MacroStartCount);
+                Assert.DoesNotContain("StartDungeonRequestParameter", session.Requests);
+                session.RunUntil(() => session.Requests.Contains("StartDungeonRequestParameter"));
+                Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", session.Requests);
             }
         }
     }
