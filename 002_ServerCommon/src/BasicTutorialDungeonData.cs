@@ -6,7 +6,7 @@ using ServerCommon;
 /// (StartInGameBasicPlayTutorialResultParameter.combatdata): Init makes the answer and the boss's
 /// stats, GetDungeonData and GetBossData hand them to ManagerCS's Recv_Tutorial* calls.
 /// The dungeon is played locally, so its ticket is 0 and its clear code empty. Its stages,
-/// monsters and boss carry only what is added to them here; none are shipped with the code.
+/// monsters, team and boss come from the tutorial table (TableManagerCS.NewTutorial).
 /// </summary>
 public class BasicTutorialDungeonData
 {
@@ -15,14 +15,14 @@ public class BasicTutorialDungeonData
 
 	public void Init()
 	{
-		m_DungeonData = new StartDungeonResultParameter();
+		m_DungeonData = TableManagerCS.instance.NewTutorial.combatdata;
 		m_DungeonData.dticket = 0;
 		m_DungeonData.clrcode = string.Empty;
 		m_DungeonData.friendpid = 0;
 		m_DungeonData.bAppearGoblin = false;
 		m_DungeonData.goblin = null;
 
-		m_BossData = new CombatUnitAbilities();
+		m_BossData = TableManagerCS.instance.NewTutorial.boss;
 	}
 
 	public StartDungeonResultParameter GetDungeonData()

@@ -512,5 +512,27 @@ namespace Game.Tests
                 Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", session.Requests);
             }
         }
+
+        // A new player's first game (Title leaves the basic-play tutorial not done): the tutorial's
+        // dungeon is built from the tutorial table (its stage, the lent hero, the devil boss with its
+        // stats) and its battle scene loads.
+        [Fact]
+        public void FirstGameTutorialLoadsItsBattleScene()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                TutorialManager.instance.tutoriallist = new List<ServerCommon.Tutorials.TutorialStatusDesc>
+                    { new ServerCommon.Tutorials.TutorialStatusDesc { idx = (int)ServerCommon.Tutorials.TutorialID.InGameBasicPlay } };
+
+                TutorialManager.instance.StartTutorial(ServerCommon.Tutorials.TutorialID.InGameBasicPlay);
+                session.RunUntil(() => Application.loadedLevelName == "Tutorial_Forest");
+
+                Assert.Equal("Tutorial_Forest", Application.loadedLevelName);
+                Assert.Equal(1002, ManagerCS.instance.LFData[0].Index);
+                MonsterSpawnInfo boss = Assert.Single(ManagerCS.instance.SceneInfo_List[0].MobSpawnInfo_List);
+                Assert.Equal(30000, boss.MonsterStatData.maxHp);
+                Assert.Equal(0L, ManagerCS.instance.dticket);
+            }
+        }
     }
 }
