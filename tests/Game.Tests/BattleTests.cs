@@ -534,5 +534,53 @@ namespace Game.Tests
                 Assert.Equal(0L, ManagerCS.instance.dticket);
             }
         }
+
+        static T Reply<T>(string file)
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(System.IO.File.ReadAllText(BattleData(System.IO.Path.Combine("replies", file))));
+        }
+
+        // A world-arena challenge from the ready screen (the lobby logged in, the arena menu entered and an
+        // opponent picked): the server's start reply gives both teams, the battle is fought on the scene's
+        // arena map, its end goes to the server and the result's lobby button loads the lobby.
+        [Fact]
+        public void ArenaChallengeRunsFromTheReadyScreenToItsResult()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
+                lobby.enabled = false;
+                lobby.GetEnterLobby = new ServerCommon.EnterLobbyContext(Reply<ServerCommon.EnterLobbyResultParameter>("EnterLobbyRequestParameter.json"));
+                lobby.GetHeroList.heroes = lobby.GetEnterLobby.heroes;
+                lobby.GetHeroList.teams = lobby.GetEnterLobby.teams;
+                lobby._FinaceObject.SetArenaTimer(lobby.GetEnterLobby.arena_finance);
+                ManagerCS.instance.UserData = lobby.GetEnterLobby.primeInfo;
+                lobby.WorldArena_EnterResult = Reply<ServerCommon.WorldArena.WorldArena_EnterResultParameter>("WorldArena_EnterRequestParameter.json");
+                for (int i = 0; i < lobby.ArenaAttackSetHeroCompanions.Length; i++)
+                    lobby.ArenaAttackSetHeroCompanions[i] = new ServerCommon.HeroCompanion();
+                for (int i = 0; i < lobby.ArenaAttackSetPetCompanions.Length; i++)
+                    lobby.ArenaAttackSetPetCompanions[i] = new ServerCommon.Pets.PetCompanion();
+                lobby.bArenaChallengeBattle = true;
+                lobby.ArenaReadyBattleEnemyData.CopyFromData(99, 12, "US", 1, "Rival", 1200, null);
+                lobby.ChangeUI2(UIState.ArenaReady);
+                session.RunUntil(() => Object.FindObjectOfType<ArenaReadyUI>() != null);
+                FrameLoop.RunFrames(2);
+                Assert.Empty(FrameLoop.Exceptions);
+
+                // a team of one hero of five: the player confirms
+                Object.FindObjectOfType<ArenaReadyUI>().SelectGameStartBtn();
+                Assert.Single(PopupManager.CurrentPops).LeftBtn.SendMessage("OnClick");
+                session.RunUntil(() => GameObject.Find("PVPManager") != null);
+                Assert.Equal("Arena_Colosseum", Application.loadedLevelName);
+
+                PvpManager arena = GameObject.Find("PVPManager").GetComponent<PvpManager>();
+                session.RunUntil(() => arena.ResultPanel.activeSelf);
+                Assert.Contains("WorldArena_EndChallengeRequestParameter {\"wincode\":\"win-7\",\"target_manidx\":99,\"bWin\":true", session.Requests);
+                arena.SelectLobbyBtn();
+                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                Assert.Equal("Lobby", Application.loadedLevelName);
+            }
+        }
     }
 }
