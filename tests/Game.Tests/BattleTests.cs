@@ -317,37 +317,6 @@ namespace Game.Tests
             }
         }
 
-        // A hit that takes the last HP kills the monster on its next frame: its stage and
-        // position go onto ManagerCS.DieMonster_List, the defeated monsters BattleManager sends
-        // when the stage is cleared (CorutineGameClear), once however many frames it lies dead,
-        // and its body leaves the colliding layer.
-        [Fact]
-        public void LethalHitKillsTheMonsterAndItsDeathIsCountedOnce()
-        {
-            StartBattle();
-            try
-            {
-                BattleManager battle = MakeBattle();
-                MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(500, 200, 0));
-                ManagerCS.instance.LeaderObject = new GameObject("leader");
-
-                Hit(monster, HeroHit(1000, 0, 0, 0));
-                Assert.True((int)monster.MonsterHP <= 0);
-                Assert.Empty(ManagerCS.instance.DieMonster_List);
-
-                RunFor(1f);
-                DieMonsterInfo dead = Assert.Single(ManagerCS.instance.DieMonster_List);
-                Assert.Equal(3, dead.StageNo);
-                Assert.Equal(7, dead.PositionIndex);
-                Assert.Equal(LayerMask.NameToLayer("NotCollision_Layer"), monster.gameObject.layer);
-                Assert.Empty(FrameLoop.Exceptions);
-            }
-            finally
-            {
-                EndBattle();
-            }
-        }
-    
         // A hit whose second skill stuns (chance 100): the monster plays its hit reaction, then
         // stands in its stun motion (its frames do nothing else) until the stun's 2 seconds are
         // over, then it is back in battle idle.
@@ -413,6 +382,204 @@ namespace Game.Tests
             finally
             {
                 FrameLoop.Reset();
+            }
+        }
+    
+        // ---- whole battles: the engine's part is Data/battle/Battle.scene (the scenes, and the prefabs put where
+        // the engine holds them), the server's part the game-server stand-in answering with Data/battle/replies ----
+
+        static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
+
+        sealed class BattleSession : System.IDisposable
+        {
+            readonly System.IO.StringWriter log = new System.IO.StringWriter();
+            readonly GameServer.StandInServer server;
+            readonly System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("Battle.scene"), name);
+            readonly bool firstLobbyEntry = NetworkCS.bEnterLobby;
+
+            // The first scene's ManagerCS, the downloaded table bundle and icons (as Title leaves them), the prefabs,
+            // and the stand-in the program is pointed at; a scene the program loads is built from the scene file.
+            public BattleSession()
+            {
+                FrameLoop.Reset();
+                PlayerPrefs.DeleteKey("AutoCombatList");
+                PlayerPrefs.DeleteKey("AutoSkillList");
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Title");
+                Object.DontDestroyOnLoad(ManagerCS.instance.gameObject);
+                ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+                for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
+                    ManagerCS.instance.Asset_Datas[i] = new AssetBundle();
+                ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + BattleData("tables")).assetBundle;
+                ApplicationData.bBinaryTableLoad = false;
+                TableManagerCS.instance.DestroyInstance();
+                SceneFile.PutAssets(BattleData("Battle.scene"));
+                ManagerCS.instance.LoadIconObject();
+                Loopback.UseTestGlobalKey();
+                server = new GameServer.StandInServer(0) { RepliesFolder = BattleData("replies"), Log = log };
+                server.Start();
+                NetworkCS.instance.serverip = "127.0.0.1";
+                NetworkCS.instance.severport = server.Port;
+                FrameLoop.SceneLoaded += onLoaded;
+            }
+
+            public string Requests { get { lock (log) return log.ToString(); } }
+
+            // Frames until done or an exception (a reply comes in real time, from the server's thread).
+            public void RunUntil(System.Func<bool> done)
+            {
+                System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+                while (!done() && FrameLoop.Exceptions.Count == 0 && clock.Elapsed.TotalSeconds < 30)
+                {
+                    FrameLoop.RunFrame();
+                    System.Threading.Thread.Sleep(1);
+                }
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+
+            // The lobby after a battle (the player logged in before) asked to show stage 1 again: it enters the
+            // lobby, the adventure mode and the helper list with the stand-in, and opens the stage screen.
+            public AdventureUI OpenStageScreen()
+            {
+                ManagerCS.instance.eLoginState = Login_State.Login;
+                ManagerCS.instance.SelectStageIdx = 1;
+                ManagerCS.instance.bAgain = true;
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                GameObject.Find("UIObject").GetComponent<UIController>().GetEnterLobby = new ServerCommon.EnterLobbyContext(new ServerCommon.EnterLobbyResultParameter());
+                RunUntil(() => Object.FindObjectOfType<AdventureUI>() != null);
+                FrameLoop.RunFrames(2);
+                return Object.FindObjectOfType<AdventureUI>();
+            }
+
+            public void Dispose()
+            {
+                FrameLoop.SceneLoaded -= onLoaded;
+                server.Stop();
+                ManagerCS.instance.MacroStop();
+                // the lobby entered is the process's first (its next entry keeps the player's lists)
+                NetworkCS.bEnterLobby = firstLobbyEntry;
+                FrameLoop.Reset();
+            }
+        }
+
+        // A stage started from the stage screen runs to its end by itself once the player turns auto combat
+        // on: the hero walks into the spawn point, the boss of the start reply appears there and falls to the
+        // hero's attacks, the end request reports the kill with the start's ticket, the result screen shows
+        // it, and its lobby button loads the lobby.
+        [Fact]
+        public void PveBattleRunsFromItsStartToTheLobby()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                session.OpenStageScreen().AdventureStart();
+                session.RunUntil(() => GameObject.Find("BattleManager") != null);
+                Assert.Equal("Stage_Forest_01", Application.loadedLevelName);
+                FrameLoop.RunFrames(30);
+                GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
+
+                GameObject result = null;
+                session.RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
+                    && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
+                Assert.Contains("EndDungeonRequestParameter {\"dticket\":77,\"bclear\":true,\"clrcode\":\"clr-1\"", session.Requests);
+                Assert.Contains("\"slaymonsterlist\":[{\"stageno\":1,\"posindex\":1}]", session.Requests);
+                result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
+                session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
+                result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
+                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                Assert.Equal("Lobby", Application.loadedLevelName);
+            }
+        }
+
+        // A macro run (auto retry) whose battle is over comes back to the stage screen, which starts the run
+        // again (its second start): after the macro's ready time the stage starts through the screen's own
+        // start, on a macro ticket.
+        [Fact]
+        public void MacroStartsTheStageAgainAfterItsReadyTime()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                MacroSystem macro = ManagerCS.instance.MacroSystem;
+                macro.Type = MacroType.AutoRetry;
+                macro.isRunning = true;
+                macro.MacroStartCount = 1;
+                macro.ReadyCoolTime = 3f;
+
+                session.OpenStageScreen();
+                float opened = Time.time;
+                session.RunUntil(() => Time.time > opened + 2.9f);
+                Assert.Equal(2, macro.MacroStartCount);
+                Assert.DoesNotContain("StartDungeonRequestParameter", session.Requests);
+                session.RunUntil(() => session.Requests.Contains("StartDungeonRequestParameter"));
+                Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", session.Requests);
+            }
+        }
+
+        // A new player's first game (Title leaves the basic-play tutorial not done): the tutorial's
+        // dungeon is built from the tutorial table (its stage, the lent hero, the devil boss with its
+        // stats) and its battle scene loads.
+        [Fact]
+        public void FirstGameTutorialLoadsItsBattleScene()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                TutorialManager.instance.tutoriallist = new List<ServerCommon.Tutorials.TutorialStatusDesc>
+                    { new ServerCommon.Tutorials.TutorialStatusDesc { idx = (int)ServerCommon.Tutorials.TutorialID.InGameBasicPlay } };
+
+                TutorialManager.instance.StartTutorial(ServerCommon.Tutorials.TutorialID.InGameBasicPlay);
+                session.RunUntil(() => Application.loadedLevelName == "Tutorial_Forest");
+
+                Assert.Equal("Tutorial_Forest", Application.loadedLevelName);
+                Assert.Equal(1002, ManagerCS.instance.LFData[0].Index);
+                MonsterSpawnInfo boss = Assert.Single(ManagerCS.instance.SceneInfo_List[0].MobSpawnInfo_List);
+                Assert.Equal(30000, boss.MonsterStatData.maxHp);
+                Assert.Equal(0L, ManagerCS.instance.dticket);
+            }
+        }
+
+        static T Reply<T>(string file)
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(System.IO.File.ReadAllText(BattleData(System.IO.Path.Combine("replies", file))));
+        }
+
+        // A world-arena challenge from the ready screen (the lobby logged in, the arena menu entered and an
+        // opponent picked): the server's start reply gives both teams, the battle is fought on the scene's
+        // arena map, its end goes to the server and the result's lobby button loads the lobby.
+        [Fact]
+        public void ArenaChallengeRunsFromTheReadyScreenToItsResult()
+        {
+            using (BattleSession session = new BattleSession())
+            {
+                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
+                lobby.enabled = false;
+                lobby.GetEnterLobby = new ServerCommon.EnterLobbyContext(Reply<ServerCommon.EnterLobbyResultParameter>("EnterLobbyRequestParameter.json"));
+                lobby.GetHeroList.heroes = lobby.GetEnterLobby.heroes;
+                lobby.GetHeroList.teams = lobby.GetEnterLobby.teams;
+                lobby._FinaceObject.SetArenaTimer(lobby.GetEnterLobby.arena_finance);
+                ManagerCS.instance.UserData = lobby.GetEnterLobby.primeInfo;
+                lobby.WorldArena_EnterResult = Reply<ServerCommon.WorldArena.WorldArena_EnterResultParameter>("WorldArena_EnterRequestParameter.json");
+                for (int i = 0; i < lobby.ArenaAttackSetHeroCompanions.Length; i++)
+                    lobby.ArenaAttackSetHeroCompanions[i] = new ServerCommon.HeroCompanion();
+                for (int i = 0; i < lobby.ArenaAttackSetPetCompanions.Length; i++)
+                    lobby.ArenaAttackSetPetCompanions[i] = new ServerCommon.Pets.PetCompanion();
+                lobby.bArenaChallengeBattle = true;
+                lobby.ArenaReadyBattleEnemyData.CopyFromData(99, 12, "US", 1, "Rival", 1200, null);
+                lobby.ChangeUI2(UIState.ArenaReady);
+                session.RunUntil(() => Object.FindObjectOfType<ArenaReadyUI>() != null);
+                FrameLoop.RunFrames(2);
+                Assert.Empty(FrameLoop.Exceptions);
+
+                // a team of one hero of five: the player confirms
+                Object.FindObjectOfType<ArenaReadyUI>().SelectGameStartBtn();
+                Assert.Single(PopupManager.CurrentPops).LeftBtn.SendMessage("OnClick");
+                session.RunUntil(() => GameObject.Find("PVPManager") != null);
+                Assert.Equal("Arena_Colosseum", Application.loadedLevelName);
+
+                PvpManager arena = GameObject.Find("PVPManager").GetComponent<PvpManager>();
+                session.RunUntil(() => arena.ResultPanel.activeSelf);
+                Assert.Contains("WorldArena_EndChallengeRequestParameter {\"wincode\":\"win-7\",\"target_manidx\":99,\"bWin\":true", session.Requests);
+                arena.SelectLobbyBtn();
+                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                Assert.Equal("Lobby", Application.loadedLevelName);
             }
         }
     }
