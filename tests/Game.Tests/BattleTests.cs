@@ -385,7 +385,7 @@ namespace Game.Tests
             }
         }
     
-        // ---- whole battles: the engine's part is Data/battle/Battle.scene (the scenes, and the prefabs put where
+        // ---- whole battles: the engine's part is Data/battle/BattleObjects.txt (the scenes, and the prefabs put where
         // the engine holds them), the server's part the game-server stand-in answering with Data/battle/replies ----
 
         static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
@@ -394,7 +394,7 @@ namespace Game.Tests
         {
             readonly System.IO.StringWriter log = new System.IO.StringWriter();
             readonly GameServer.StandInServer server;
-            readonly System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("Battle.scene"), name);
+            readonly System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("BattleObjects.txt"), name);
             readonly bool firstLobbyEntry = NetworkCS.bEnterLobby;
 
             // The first scene's ManagerCS, the downloaded table bundle and icons (as Title leaves them), the prefabs,
@@ -404,7 +404,7 @@ namespace Game.Tests
                 FrameLoop.Reset();
                 PlayerPrefs.DeleteKey("AutoCombatList");
                 PlayerPrefs.DeleteKey("AutoSkillList");
-                SceneFile.LoadScene(BattleData("Battle.scene"), "Title");
+                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Title");
                 Object.DontDestroyOnLoad(ManagerCS.instance.gameObject);
                 ManagerCS.instance.Asset_Datas = new AssetBundle[200];
                 for (int i = 0; i < ManagerCS.instance.Asset_Datas.Length; i++)
@@ -412,7 +412,7 @@ namespace Game.Tests
                 ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + BattleData("tables")).assetBundle;
                 ApplicationData.bBinaryTableLoad = false;
                 TableManagerCS.instance.DestroyInstance();
-                SceneFile.PutAssets(BattleData("Battle.scene"));
+                SceneFile.PutAssets(BattleData("BattleObjects.txt"));
                 ManagerCS.instance.LoadIconObject();
                 Loopback.UseTestGlobalKey();
                 server = new GameServer.StandInServer(0) { RepliesFolder = BattleData("replies"), Log = log };
@@ -443,7 +443,7 @@ namespace Game.Tests
                 ManagerCS.instance.eLoginState = Login_State.Login;
                 ManagerCS.instance.SelectStageIdx = 1;
                 ManagerCS.instance.bAgain = true;
-                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
                 GameObject.Find("UIObject").GetComponent<UIController>().GetEnterLobby = new ServerCommon.EnterLobbyContext(new ServerCommon.EnterLobbyResultParameter());
                 RunUntil(() => Object.FindObjectOfType<AdventureUI>() != null);
                 FrameLoop.RunFrames(2);
@@ -548,7 +548,7 @@ namespace Game.Tests
         {
             using (BattleSession session = new BattleSession())
             {
-                SceneFile.LoadScene(BattleData("Battle.scene"), "Lobby");
+                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
                 UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
                 lobby.enabled = false;
                 lobby.GetEnterLobby = new ServerCommon.EnterLobbyContext(Reply<ServerCommon.EnterLobbyResultParameter>("EnterLobbyRequestParameter.json"));

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Game.Tests
 {
-    // The engine's part of a battle written as text (tests/Game.Tests/Data/battle/*.scene), as a scene file and the
+    // The engine's part of a battle written as text (tests/Game.Tests/Data/battle/BattleObjects.txt), as a scene file and the
     // prefabs it uses would hold it. A section starts with "@scene <name>" (built when the engine loads that scene),
     // "@resource <path>" (what Resources.Load(path) gives), "@prefab <path>" (the static-resource bundle Resmanager.Load
     // reads) or "@resource+prefab <path>" (both). Each line of a section is "<path from a root>" (the object and its parents), or "<path>: <Component> ..."
