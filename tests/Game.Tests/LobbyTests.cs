@@ -51,10 +51,7 @@ namespace Game.Tests
             TableManagerCS.instance.DestroyInstance();
             controller.ChatModule = new GameObject("Chat");
             UIFinaceController bar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
-            UIWidget[] widgets = new UIWidget[Enum.GetValues(typeof(TopUIType)).Length];
-            for (int i = 0; i < widgets.Length; i++)
-                widgets[i] = Scene.Child<UIWidget>(bar.gameObject, ((TopUIType)i).ToString());
-            typeof(UIFinaceController).GetField("widgets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bar, widgets);
+            Scene.TopBarWidgets(bar);
             Scene.PutPrefab("UI/Lobby/New_MainLobby", p =>
             {
                 p.AddComponent<TopUI>();

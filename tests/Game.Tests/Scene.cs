@@ -87,6 +87,15 @@ namespace Game.Tests
             });
         }
 
+        // The top bar's money widgets, one per TopUIType, in its serialized field (the prefab's part; no public way in).
+        public static void TopBarWidgets(UIFinaceController bar)
+        {
+            UIWidget[] widgets = new UIWidget[Enum.GetValues(typeof(TopUIType)).Length];
+            for (int i = 0; i < widgets.Length; i++)
+                widgets[i] = Child<UIWidget>(bar.gameObject, ((TopUIType)i).ToString());
+            typeof(UIFinaceController).GetField("widgets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(bar, widgets);
+        }
+
         // The back button of the lobby's top bar, which each screen binds to its own back (no art: a plain button).
         public static UIButton BackButton(UIController lobby)
         {

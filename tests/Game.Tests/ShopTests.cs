@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using GameServer;
 using MyServerLibCP4;
 using Newtonsoft.Json;
@@ -46,12 +44,6 @@ namespace Game.Tests
         static string Data(string name)
         {
             return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "shop", name));
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            f.SetValue(target, value);
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -108,10 +100,7 @@ namespace Game.Tests
             GameObject top = Child(ui, "TopUI");
             UIFinaceController finance = top.AddComponent<UIFinaceController>();
             finance.enabled = false;
-            UIWidget[] widgets = new UIWidget[Enum.GetValues(typeof(TopUIType)).Length];
-            for (int i = 0; i < widgets.Length; i++)
-                widgets[i] = Child<UIWidget>(top, ((TopUIType)i).ToString());
-            Set(finance, "widgets", widgets);
+            Scene.TopBarWidgets(finance);
             finance.BackBtnObj = Child(top, "BackBtn");
             finance.BackBtnObj.AddComponent<UIButton>();
             ui.SetActive(true);
