@@ -1571,6 +1571,8 @@ public partial class UIController : MonoBehaviour
     {
         if (NetworkStorageCS.GetGetHeroCollections() == null)
             NetworkStorageCS.SetGetHeroCollections(JsonConvert.DeserializeObject<GetHeroCollectionsResultParameter>(obj));
+        InitHeroData();
+        InitPetData();
     }
 
     void CheckDailyConnectDlg(ref string obj)

@@ -13,7 +13,7 @@ namespace Game.Tests
 {
     // The lobby's screens as the Storage scene's UIController enters the lobby and opens them, on
     // the game-server stand-in, whose reply files give the game data.
-    public class LobbyTests
+    public partial class LobbyTests
     {
         static LobbyTests()
         {
@@ -314,6 +314,8 @@ namespace Game.Tests
 
                 Assert.Contains("GetHeroCollectionsRequestParameter {\"bSetNoRead\":false,", Scene.Text(log));
                 Assert.Equal(4242L, ManagerCS.instance.UserData.accidx);
+                // the lobby's hero the collections hold at its top level is marked once they are in
+                Assert.Equal(1, controller.GetEnterLobby.heroes[0].c_max);
                 // a hero recruited with gems comes in marked from the collections
                 HeroCompanion recruit = new HeroCompanion();
                 recruit.manidx = 8;
