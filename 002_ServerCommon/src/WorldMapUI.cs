@@ -289,6 +289,9 @@ public partial class WorldMapUI : MonoBehaviour
 		packet = new List<object>();
 		revParam = null;
 
+		// The set-item popup's rows are made once here; each opening of the popup refreshes them.
+		CreateSetItemList();
+
 		// Checked once on Start. The value is not refreshed while the screen stays open.
 		bSpecialDungeonOpen = CheckSpecialDungeonOpen();
 
