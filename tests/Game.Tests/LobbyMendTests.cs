@@ -58,5 +58,56 @@ namespace Game.Tests
                 Leave();
             }
         }
+
+        // The awakening equip shop lists the equips and fragments its entry reply sells, each against its shop
+        // table row; an equip's buy opens the pick popup on that row, whose draw spends the shards held.
+        [Fact]
+        public void TheAwakeningEquipShopListsTheReplysEquipsAndAnEquipIsDrawnThroughThePickPopup()
+        {
+            Reply(PacketType.AwakeningEquip_EnterShopRequestParameter, "{\"equips\":[" +
+                "{\"pickidx\":31,\"slot\":1,\"order_id\":2,\"price\":{\"type\":25,\"v1\":5000301,\"v2\":40}}," +
+                "{\"pickidx\":32,\"slot\":2,\"order_id\":1,\"price\":{\"type\":25,\"v1\":5000302,\"v2\":20}}]," +
+                "\"fragements\":[{\"itemidx\":5000302,\"buycnt\":10,\"buymax\":100,\"price\":{\"type\":22,\"v1\":600}}]}");
+            Reply(PacketType.AwakeningEquip_PickRequestParameter, "{\"additem\":{\"manidx\":7001,\"idx\":9001}," +
+                "\"ConsumeItemCabinetList\":[{\"manidx\":21,\"idx\":5000301,\"cnt\":10}]}");
+            try
+            {
+                UIController controller = EnterLobby(",\"itemMaxCapacity\":100,\"ConsumeItemCabinetList\":[{\"m\":21,\"i\":5000301,\"c\":50}]");
+                PutScreens(controller);
+                UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+                topBar.Shard1Text = Scene.Child<UILabel>(topBar.gameObject, "Shard1");
+                topBar.Shard2Text = Scene.Child<UILabel>(topBar.gameObject, "Shard2");
+                topBar.Shard3Text = Scene.Child<UILabel>(topBar.gameObject, "Shard3");
+                controller.ChangeUI2(UIState.AwakeningEquipShop);
+                Loopback.RunFramesUntil(() => controller.State == UIState.AwakeningEquipShop);
+                AwakeningEquipShopUI shop = controller.CurStateObject.GetComponent<AwakeningEquipShopUI>();
+
+                Assert.Equal(new[] { "31", "32" }, Rows(shop.EquipGrid));
+                Transform weapon = shop.EquipGrid.transform.FindChild("31");
+                Assert.Equal("A high awakened weapon", weapon.FindChild("explain").GetComponent<UILabel>().text);
+                Assert.Equal("[b]40", weapon.FindChild("btn/value").GetComponent<UILabel>().text);
+                Assert.Equal(new[] { "5000302" }, Rows(shop.FragmentGrid));
+                Assert.Equal("Time Shard", shop.FragmentGrid.transform.FindChild("5000302/name").GetComponent<UILabel>().text);
+
+                weapon.FindChild("btn").SendMessage("OnClick");
+                Popup pick = Assert.Single(PopupManager.CurrentPops);
+                Assert.Equal(PopupType.AwakenFragmentEquipPick, pick._PType);
+                // the high tier's panel, its price in the weapon's shards
+                Assert.True(pick.transform.FindChild("2").gameObject.activeSelf);
+                Assert.Equal("40", pick.transform.FindChild("2/piece_box/text").GetComponent<UILabel>().text);
+
+                pick.GetComponent<PopupAwakenFragmentEquipPick>().SelectDrawBtn();
+                Loopback.RunFramesUntil(() => controller.GetEnterLobby.items.Exists(item => item.manidx == 7001));
+
+                Assert.Contains("AwakeningEquip_PickRequestParameter {\"pickidx\":31,", Scene.Text(log));
+                Assert.Equal("[b]10[-]", topBar.Shard1Text.text);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
     }
 }
