@@ -18,7 +18,7 @@ public partial class NetworkCS
     public static bool isFinaceChange;
     public static DateTime ReceivedFinaceTimer = DateTime.Now;
     public static int ReceivedFinaceMAX;
-    public static SpecialFinanceParameter SpecialFinaceData;
+    public static SpecialFinanceParameter SpecialFinaceData = new SpecialFinanceParameter();
     public static ServerCommon.WorldArena.WorldArenaFinanceParameter ArenaFinaceData;
     public static ServerCommon.RealTimeArena.RealTimeArenaFinanceParameter RealTimeArenaFinanceData;
 

@@ -21,7 +21,8 @@ public partial class NetworkReceive
     }
 
     /// <summary>
-    /// The world-arena honor point a reply carries goes into NetworkCS.ArenaFinaceData.
+    /// The world-arena honor point a reply carries goes into NetworkCS.ArenaFinaceData and
+    /// NetworkCS.SpecialFinaceData, where the arena screens and the top bar read it.
     /// </summary>
     private void SetReceiveFinaceHonorPointToUI(int _honorPoint)
     {
@@ -30,6 +31,7 @@ public partial class NetworkReceive
             NetworkCS.ArenaFinaceData = new ServerCommon.WorldArena.WorldArenaFinanceParameter();
         }
         NetworkCS.ArenaFinaceData.worldArenaHonorPoint = _honorPoint;
+        NetworkCS.SpecialFinaceData.HonorPoint = _honorPoint;
         NetworkCS.isFinaceChange = true;
     }
 

@@ -109,5 +109,46 @@ namespace Game.Tests
                 Leave();
             }
         }
+
+        // The world arena's reward store checks a product's cost against the honor points the arena's replies
+        // bring: a product costing more is refused, one within them is bought and the store shows what is left.
+        [Fact]
+        public void TheArenaRewardStoreBuysWithTheHonorPointsTheArenaRepliesBring()
+        {
+            Reply(PacketType.WorldArena_EnterRequestParameter, "{\"remainTimeSec\":86400,\"arena_finance\":{\"worldArenaHonorPoint\":400}}");
+            Reply(PacketType.WorldArena_BuyShopProductRequestParameter, "{\"products\":[{\"type\":3,\"v1\":1000}],\"arena_finance\":{\"worldArenaHonorPoint\":100}}");
+            try
+            {
+                UIController controller = EnterLobby();
+                PutScreens(controller);
+                // the lobby's chat window and the common popup, as the battle tests' prefabs have them
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
+                controller.ChatModule = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Lobby/New_Chat", "prefab")) as GameObject;
+                controller.ChangeUI2(UIState.ArenaMenu);
+                Loopback.RunFramesUntil(() => controller.State == UIState.ArenaMenu);
+                ArenaMenuUI menu = controller.CurStateObject.GetComponent<ArenaMenuUI>();
+
+                menu.SelectOpenPopupRewardStoreBtn();
+                Assert.Equal("[b]400", menu.RewardHonorPointLabel.text);
+                menu.RewardStoreGrid.transform.FindChild("2/button").SendMessage("OnClick");
+                Assert.Equal(PopupType.OK, Assert.Single(PopupManager.CurrentPops)._PType);
+                PopupManager.instance.RemoveAllPops();
+
+                menu.RewardStoreGrid.transform.FindChild("1/button").SendMessage("OnClick");
+                Popup confirm = Assert.Single(PopupManager.CurrentPops);
+                Assert.Equal(PopupType.OKCLR, confirm._PType);
+                confirm.LeftBtn.SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => menu.RewardHonorPointLabel.text == "[b]100");
+
+                Assert.Contains("WorldArena_BuyShopProductRequestParameter {\"idx\":1,", Scene.Text(log));
+                Assert.Equal("[b]100", menu.RewardHonorPointLabel.text);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
     }
 }
