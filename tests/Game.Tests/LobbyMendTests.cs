@@ -20,6 +20,14 @@ namespace Game.Tests
             topBar.GetComponent<UIFinaceController>().TitleText = Scene.Child<UILabel>(topBar, "Title");
         }
 
+        // The screen as ChangeUI2 opens it once its request is answered.
+        static T Open<T>(UIController controller, UIState state) where T : Component
+        {
+            controller.ChangeUI2(state);
+            Loopback.RunFramesUntil(() => controller.State == state);
+            return controller.CurStateObject.GetComponent<T>();
+        }
+
         static string[] Rows(UIGrid grid)
         {
             return grid.GetChildList().ConvertAll(row => row.name).ToArray();
@@ -36,10 +44,8 @@ namespace Game.Tests
             {
                 UIController controller = EnterLobby();
                 PutScreens(controller);
-                controller.ChangeUI2(UIState.WorldMap);
-                Loopback.RunFramesUntil(() => controller.State == UIState.WorldMap);
+                WorldMapUI map = Open<WorldMapUI>(controller, UIState.WorldMap);
                 FrameLoop.RunFrames(2);
-                WorldMapUI map = controller.CurStateObject.GetComponent<WorldMapUI>();
 
                 map.transform.FindChild("SetItemBtn").SendMessage("OnClick");
                 Loopback.RunFramesUntil(() => map.setItemPopup.activeSelf);
@@ -78,9 +84,7 @@ namespace Game.Tests
                 topBar.Shard1Text = Scene.Child<UILabel>(topBar.gameObject, "Shard1");
                 topBar.Shard2Text = Scene.Child<UILabel>(topBar.gameObject, "Shard2");
                 topBar.Shard3Text = Scene.Child<UILabel>(topBar.gameObject, "Shard3");
-                controller.ChangeUI2(UIState.AwakeningEquipShop);
-                Loopback.RunFramesUntil(() => controller.State == UIState.AwakeningEquipShop);
-                AwakeningEquipShopUI shop = controller.CurStateObject.GetComponent<AwakeningEquipShopUI>();
+                AwakeningEquipShopUI shop = Open<AwakeningEquipShopUI>(controller, UIState.AwakeningEquipShop);
 
                 Assert.Equal(new[] { "31", "32" }, Rows(shop.EquipGrid));
                 Transform weapon = shop.EquipGrid.transform.FindChild("31");
@@ -124,9 +128,7 @@ namespace Game.Tests
                 // the lobby's chat window and the common popup, as the battle tests' prefabs have them
                 SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
                 controller.ChatModule = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Lobby/New_Chat", "prefab")) as GameObject;
-                controller.ChangeUI2(UIState.ArenaMenu);
-                Loopback.RunFramesUntil(() => controller.State == UIState.ArenaMenu);
-                ArenaMenuUI menu = controller.CurStateObject.GetComponent<ArenaMenuUI>();
+                ArenaMenuUI menu = Open<ArenaMenuUI>(controller, UIState.ArenaMenu);
 
                 menu.SelectOpenPopupRewardStoreBtn();
                 Assert.Equal("[b]400", menu.RewardHonorPointLabel.text);
