@@ -173,6 +173,8 @@ public partial class ManagerCS : MonoBehaviour
     public bool firstEnterLobby = false;
     public DateTime AttendanceSwitch = DateTime.MinValue;
     public DateTime GetEnterLobbyTime = DateTime.Now;
+    /// <summary>The lobby context of the last lobby entry, which the next lobby scene's UIController goes on from.</summary>
+    public EnterLobbyContext GetEnterLobby = null;
 
     // --- return flags: which screen the lobby opens after a battle ---
     public bool bAgain = false;

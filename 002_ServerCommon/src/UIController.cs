@@ -109,7 +109,7 @@ public partial class UIController : MonoBehaviour
     public bool bSortHero = false;
 
 
-    public EnterLobbyContext GetEnterLobby = null;
+    public EnterLobbyContext GetEnterLobby { get { return ManagerCS.instance.GetEnterLobby; } set { ManagerCS.instance.GetEnterLobby = value; } }
     public EnterFriendManagerResultParameter EnterFriendManagerResult = null;
     public GetPlayerLobbyInfoResultParameter GetPlayerLobbyInfo = null;
     public GetGameFriendDominionResultParameter GetGameFriendDominionResult = null;

@@ -436,15 +436,29 @@ namespace Game.Tests
                 Assert.Empty(FrameLoop.Exceptions);
             }
 
-            // The lobby after a battle (the player logged in before) asked to show stage 1 again: it enters the
-            // lobby, the adventure mode and the helper list with the stand-in, and opens the stage screen.
+            // The session's first lobby entry (the player logged in at the title): the lobby scene's UIController
+            // asks the stand-in for the lobby, whose reply sets it up and opens the main lobby.
+            public UIController EnterLobby()
+            {
+                NetworkCS.bEnterLobby = true;
+                ManagerCS.instance.eLoginState = Login_State.Login;
+                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
+                return LobbySetUp();
+            }
+
+            // Frames until the lobby scene's UIController has the lobby set up (its main lobby open).
+            public UIController LobbySetUp()
+            {
+                UIController lobby = null;
+                RunUntil(() => (lobby = Object.FindObjectOfType<UIController>()) != null && lobby.MainLobbyObj != null);
+                return lobby;
+            }
+
+            // The lobby entered, stage 1 of the scenario opened from it directly: it enters the adventure mode
+            // and the helper list with the stand-in, and opens the stage screen.
             public AdventureUI OpenStageScreen()
             {
-                ManagerCS.instance.eLoginState = Login_State.Login;
-                ManagerCS.instance.SelectStageIdx = 1;
-                ManagerCS.instance.bAgain = true;
-                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
-                GameObject.Find("UIObject").GetComponent<UIController>().GetEnterLobby = new ServerCommon.EnterLobbyContext(new ServerCommon.EnterLobbyResultParameter());
+                EnterLobby().GoScenarioAdventureDirectUI(1);
                 RunUntil(() => Object.FindObjectOfType<AdventureUI>() != null);
                 FrameLoop.RunFrames(2);
                 return Object.FindObjectOfType<AdventureUI>();
@@ -455,7 +469,7 @@ namespace Game.Tests
                 FrameLoop.SceneLoaded -= onLoaded;
                 server.Stop();
                 ManagerCS.instance.MacroStop();
-                // the lobby entered is the process's first (its next entry keeps the player's lists)
+                // the lobby entry flag as before the session (a session enters the lobby first)
                 NetworkCS.bEnterLobby = firstLobbyEntry;
                 FrameLoop.Reset();
             }
@@ -484,8 +498,13 @@ namespace Game.Tests
                 result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
                 session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
                 result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
-                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                UIController lobby = session.LobbySetUp();
                 Assert.Equal("Lobby", Application.loadedLevelName);
+                // the new lobby's entry goes on from the first's lists, the rest from its own reply
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(session.Requests, "EnterLobbyRequestParameter \\{").Count);
+                Assert.Equal(11L, Assert.Single(lobby.GetHeroList.heroes).manidx);
+                Assert.Equal(50, lobby.GetHeroList.heroMaxCapacity);
+                Assert.Same(lobby.GetEnterLobby, lobby.MainLobbyObj.GetComponent<LobbyUI>().GetEnterLobby);
             }
         }
 
@@ -548,14 +567,7 @@ namespace Game.Tests
         {
             using (BattleSession session = new BattleSession())
             {
-                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
-                UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
-                lobby.enabled = false;
-                lobby.GetEnterLobby = new ServerCommon.EnterLobbyContext(Reply<ServerCommon.EnterLobbyResultParameter>("EnterLobbyRequestParameter.json"));
-                lobby.GetHeroList.heroes = lobby.GetEnterLobby.heroes;
-                lobby.GetHeroList.teams = lobby.GetEnterLobby.teams;
-                lobby._FinaceObject.SetArenaTimer(lobby.GetEnterLobby.arena_finance);
-                ManagerCS.instance.UserData = lobby.GetEnterLobby.primeInfo;
+                UIController lobby = session.EnterLobby();
                 lobby.WorldArena_EnterResult = Reply<ServerCommon.WorldArena.WorldArena_EnterResultParameter>("WorldArena_EnterRequestParameter.json");
                 for (int i = 0; i < lobby.ArenaAttackSetHeroCompanions.Length; i++)
                     lobby.ArenaAttackSetHeroCompanions[i] = new ServerCommon.HeroCompanion();
