@@ -130,7 +130,8 @@ public partial class ManagerCS : MonoBehaviour
     public bool IsCreateGoblin = false;
 
     // --- automated play ---
-    public MacroSystem MacroSystem = new MacroSystem();
+    // the stage screen starts a run's stage 3 s after it opens; the result's pick/confirm step, 5 s for a player, closes 2 s in
+    public MacroSystem MacroSystem = new MacroSystem { ReadyCoolTime = 3f, CardDecisionCount = 3f };
 
     // --- shared resources ---
     public GameObject IconC = null;

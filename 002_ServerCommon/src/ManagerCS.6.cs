@@ -648,6 +648,8 @@ public partial class ManagerCS : MonoBehaviour
         MacroSystem.isRunning = true;
         MacroSystem.isFailed = false;
         MacroSystem.MacroStartCount++;
+        // the card steps of this battle's result count from none (the result's card countdown)
+        MacroSystem.CardSelectCount = 0;
         if (MacroSystem.ReadyTimer != null)
             StopCoroutine(MacroSystem.ReadyTimer);
         MacroSystem.ReadyTimer = MacroReadyTimer();
@@ -681,12 +683,16 @@ public partial class ManagerCS : MonoBehaviour
     }
 
 
-    /// <summary>A dungeon of the run ended; a failed one marks the run failed.</summary>
+    /// <summary>
+    /// A dungeon of the run ended; a failed one marks the run failed. The run goes on through the battle's
+    /// again route: the lobby reopens the stage screen, which starts the run again (or ends a failed one).
+    /// </summary>
     public void MacroDungeonEnd(bool _isSuccess)
     {
         MacroSystem.MacroResultCount++;
         if (!_isSuccess)
             MacroSystem.isFailed = true;
+        (FindObjectOfType(typeof(BattleManager)) as BattleManager).SelectAgain();
     }
 
 

@@ -508,27 +508,27 @@ namespace Game.Tests
             }
         }
 
-        // A macro run (auto retry) whose battle is over comes back to the stage screen, which starts the run
-        // again (its second start): after the macro's ready time the stage starts through the screen's own
-        // start, on a macro ticket.
+        // The macro (auto retry) started from the stage screen's macro button: after its ready time the stage
+        // starts on a macro ticket and is fought in auto combat; its result goes back through the battle's again
+        // route to the lobby, which reopens the stage screen, and that starts the stage again after the ready time.
         [Fact]
-        public void MacroStartsTheStageAgainAfterItsReadyTime()
+        public void MacroRunStartsTheStageAgainAfterItsFirstBattle()
         {
             using (BattleSession session = new BattleSession())
             {
-                MacroSystem macro = ManagerCS.instance.MacroSystem;
-                macro.Type = MacroType.AutoRetry;
-                macro.isRunning = true;
-                macro.MacroStartCount = 1;
-                macro.ReadyCoolTime = 3f;
-
-                session.OpenStageScreen();
-                float opened = Time.time;
-                session.RunUntil(() => Time.time > opened + 2.9f);
-                Assert.Equal(2, macro.MacroStartCount);
-                Assert.DoesNotContain("StartDungeonRequestParameter", session.Requests);
+                session.OpenStageScreen().SelectMacroBtn();
+                float started = Time.time;
                 session.RunUntil(() => session.Requests.Contains("StartDungeonRequestParameter"));
+                Assert.True(Time.time >= started + 3f);
                 Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", session.Requests);
+
+                session.RunUntil(() => System.Text.RegularExpressions.Regex.Matches(session.Requests, "StartDungeonRequestParameter \\{").Count == 2);
+                string requests = session.Requests;
+                string afterEnd = requests.Substring(requests.IndexOf("EndDungeonRequestParameter {\"dticket\":77,\"bclear\":true"));
+                Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", afterEnd);
+                Assert.Equal(2, ManagerCS.instance.MacroSystem.MacroStartCount);
+                // the second battle's result counts its card steps (its card countdown) from none again
+                Assert.Equal(0, ManagerCS.instance.MacroSystem.CardSelectCount);
             }
         }
 
