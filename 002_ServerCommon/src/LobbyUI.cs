@@ -92,6 +92,21 @@ public class LobbyUI : MonoBehaviour
 		ChangeTo(UIState.FriendManagement);
 	}
 
+	public void SelectDefenseLobbyBtn()
+	{
+		ChangeTo(UIState.DefenseLobby);
+	}
+
+	public void SelectRealTimeArenaBtn()
+	{
+		ChangeTo(UIState.RealTimeArena);
+	}
+
+	public void SelectArenaTournamentBtn()
+	{
+		ChangeTo(UIState.ArenaTournament);
+	}
+
 	/// <summary>
 	/// The lucky dice board as the server has it now, in its popup (a lobby button opens its own popup, as the
 	/// guide quests' LuckyDice navigation expects).

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using GameServer;
 using ServerCommon;
+using ServerCommon.ArenaTournament;
 using ServerCommon.Enums;
 using ServerCommon.RoomContents.BossRaid;
 using UnityEngine;
@@ -253,6 +255,98 @@ namespace Game.Tests
             finally
             {
                 Leave();
+            }
+        }
+
+        // The lobby's buttons to the modes ChangeUI2 fetches first: each button's request reaches the stand-in and its
+        // reply opens the screen (the screen's prefab from the engine: what its start reads).
+        [Theory]
+        [InlineData(nameof(LobbyUI.SelectDefenseLobbyBtn), UIState.DefenseLobby, PacketType.EnterDefenseWorldRequestParameter)]
+        [InlineData(nameof(LobbyUI.SelectRealTimeArenaBtn), UIState.RealTimeArena, PacketType.RealTimeArena_EnterModeRequestParameter)]
+        [InlineData(nameof(LobbyUI.SelectArenaTournamentBtn), UIState.ArenaTournament, PacketType.ArenaTournamentEnterRequestParameter)]
+        public void TheLobbysModeButtonsFetchTheModeAndOpenItsScreen(string button, UIState screen, PacketType request)
+        {
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.BackButton(controller);
+                ModeScreen(screen);
+
+                typeof(LobbyUI).GetMethod(button).Invoke(controller.MainLobbyObj.GetComponent<LobbyUI>(), null);
+                Loopback.RunFramesUntil(() => controller.State == screen);
+                FrameLoop.RunFrames(3);
+
+                Assert.Contains(request + " {", Scene.Text(log));
+                Assert.Equal(screen, controller.State);
+                Assert.True(controller.CurStateObject.activeInHierarchy);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // The screen's prefab where ChangeUI loads it (what its start reads), and the reply it needs.
+        void ModeScreen(UIState screen)
+        {
+            switch (screen)
+            {
+                case UIState.DefenseLobby:
+                    Scene.PutPrefab("UI/Lobby/DefenceLobby", p =>
+                    {
+                        DefenseLobbyUI ui = p.AddComponent<DefenseLobbyUI>();
+                        ui.Pvpinfo = Scene.Child(p, "Panel/info");
+                        foreach (string label in new[] { "rank", "highrecord", "highscore", "joincnt", "honor", "time" })
+                            Scene.Child<UILabel>(ui.Pvpinfo, label);
+                        ui.AllScroll = Scene.Child<UIGrid>(p, "Panel/all/Grid").transform.parent.gameObject;
+                        ui.FriendScroll = Scene.Child(p, "Panel/friend");
+                        Scene.Child(p, "Panel/alltab/active");
+                        Scene.Child(p, "Panel/friendtab/active");
+                        ui.PvpPopups = new GameObject[4];
+                        for (int i = 0; i < ui.PvpPopups.Length; i++)
+                            ui.PvpPopups[i] = Scene.Child(p, "Popup" + i);
+                        foreach (string tab in new[] { "rank", "join" })
+                        {
+                            Scene.Child<UIGrid>(ui.PvpPopups[0], tab + "Scroll/Grid");
+                            Scene.Child<UISprite>(ui.PvpPopups[0], tab + "tab");
+                            Scene.Child<UILabel>(ui.PvpPopups[0], tab + "tab/Label");
+                        }
+                        Scene.Child<UIGrid>(ui.PvpPopups[1], "Scroll view/Grid");
+                    });
+                    break;
+                case UIState.RealTimeArena:
+                    Scene.PutPrefab("UI/Lobby/New_RealTimeArenaUI", p =>
+                    {
+                        RealTimeArenaUI ui = p.AddComponent<RealTimeArenaUI>();
+                        ui.Ranking = Scene.Child<UILabel>(p, "Ranking");
+                        ui.RankPoint = Scene.Child<UILabel>(p, "RankPoint");
+                        ui.SeasonRecord = Scene.Child<UILabel>(p, "SeasonRecord");
+                        ui.DailyRecord = Scene.Child<UILabel>(p, "DailyRecord");
+                        ui.JoinCount = Scene.Child<UILabel>(p, "JoinCount");
+                        ui.RankListNullLabel = Scene.Child(p, "NoRank");
+                    });
+                    break;
+                case UIState.ArenaTournament:
+                    Reply(PacketType.ArenaTournamentEnterRequestParameter, "{\"arenaState\":{\"seasonno\":3,\"round_category\":5,\"remaintimesec\":600}}");
+                    Scene.PutPrefab("UI/Lobby/New_ArenaTournament", p =>
+                    {
+                        ArenaChampionship ui = p.AddComponent<ArenaChampionship>();
+                        ui.LocalPushButton = Scene.Child<UIButton>(p, "Camera/Anchor_Top/Panel/alarm");
+                        Scene.Child(p, "Camera/Anchor_Top/Panel/alarm/check");
+                        Scene.Child<UIButton>(p, "Camera/Anchor_Top/Panel/back_btn");
+                        Scene.Child<UIWidget>(p, "Camera/Anchor/BG/Texture");
+                        ui.TournamentTimeLabel = Scene.Child<UILabel>(p, "Camera/Anchor/Time");
+                        ui.MatchListUI = new List<GameObject>();
+                        ui.RoundToggle = new List<UIToggle>();
+                        foreach (ArenaTournamentRound round in Enum.GetValues(typeof(ArenaTournamentRound)))
+                        {
+                            ui.MatchListUI.Add(Scene.Child(p, "Camera/Anchor/Matches/" + (int)round));
+                            ui.RoundToggle.Add(Scene.Child<UIToggle>(p, "Camera/Anchor/Rounds/" + (int)round));
+                            Scene.Child<UIToggledObjects>(p, "Camera/Anchor/Rounds/" + (int)round);
+                        }
+                    });
+                    break;
             }
         }
 
