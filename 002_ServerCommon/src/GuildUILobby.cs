@@ -57,6 +57,14 @@ public class GuildUILobby : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The guild tower: ChangeUI2 fetches the guild's tower season, then opens it.
+	/// </summary>
+	public void SelectGuildTowerBtn()
+	{
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildTower);
+	}
+
 	public void CloseGuildVisitPopup()
 	{
 		Show(GuildVisitPopup, false);

@@ -350,6 +350,132 @@ namespace Game.Tests
             }
         }
 
+        // The guild lobby's tower button: the guild's tower season opens the tower, the tower's battle button the floor
+        // the guild is on, and that screen's start asks the server to start the floor and loads the map it names.
+        [Fact]
+        public void TheGuildLobbysTowerButtonLeadsToTheBattleOfTheGuildsFloor()
+        {
+            Reply(PacketType.GetMyGuildInfoRequestParameter, "{\"guildPrimeInfo\":{\"guildIdx\":77}}");
+            Reply(PacketType.EnterGuildRaidWorldRequestParameter, "{\"difficulty\":1,\"seasonInfo\":{\"remainTimes\":7500,\"towerType\":1}}");
+            Reply(PacketType.ReadyGuildRaidCombatRequestParameter, "{\"floor\":3,\"difficulty\":1,\"seasonInfo\":{\"remainTimes\":7500,\"towerType\":1}," +
+                "\"grFinance\":{\"curTicket\":2},\"guildRaidFloorInfoList\":[{},{},{}]}");
+            Reply(PacketType.StartGuildRaidCombatRequestParameter, "{\"mapresname\":\"Map_GuildTower01_3\",\"towertype\":1,\"towerlv\":3,\"winCode\":\"w3\"}");
+            string loaded = null;
+            Action<string> onLoaded = name => loaded = name;
+            FrameLoop.SceneLoaded += onLoaded;
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.BackButton(controller);
+                Scene.PutPrefab("UI/Lobby/New_GuildUILobby", p => p.AddComponent<GuildUILobby>());
+                Scene.PutPrefab("UI/Lobby/New_GuildTowerUI", GuildTower);
+                Scene.PutPrefab("UI/Lobby/GuildTowerBattleUI", GuildTowerBattle);
+                controller.ChangeUI2(UIState.GuildLobby);
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildLobby);
+
+                controller.CurStateObject.GetComponent<GuildUILobby>().SelectGuildTowerBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildTower);
+                controller.CurStateObject.GetComponent<GuildTowerUI>().SelectTowerBattleUIBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildTowerBattle);
+                controller.CurStateObject.GetComponent<GuildTowerBattleUI>().SelectGuildTowerBattleStartBtn();
+                Loopback.RunFramesUntil(() => loaded != null);
+
+                Assert.Contains("EnterGuildRaidWorldRequestParameter {\"guildIdx\":77,", Scene.Text(log));
+                Assert.Contains("StartGuildRaidCombatRequestParameter {\"retry\":0,\"guildIdx\":77,\"floor\":3,\"usingTeamIdx\":1,", Scene.Text(log));
+                Assert.Equal("Map_GuildTower01_3", loaded);
+                Assert.Equal(GAME_TYPE.GUILDTOWER_GAME_TYPE, ManagerCS.instance.GameType);
+                Assert.Equal(3, ManagerCS.instance.GuildTowerInfo.twfloor);
+                Assert.Equal("w3", ManagerCS.instance.GuildTowerRushEndData.winCode);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                FrameLoop.SceneLoaded -= onLoaded;
+                Leave();
+            }
+        }
+
+        // The tower screen's prefab: the five towers (each its emblem, time and mark), the rankings and the difficulty
+        // lists, with the list rows they load (no guild holds a tower: no names).
+        static void GuildTower(GameObject p)
+        {
+            GuildTowerUI ui = p.AddComponent<GuildTowerUI>();
+            ui.TowerGuildEmblemImgs = new UISprite[5];
+            for (int i = 0; i < 5; i++)
+            {
+                ui.TowerGuildEmblemImgs[i] = Scene.Child<UISprite>(p, "Towers/" + i + "/emblem");
+                Scene.Child<UILabel>(p, "Towers/" + i + "/time/Label");
+                Scene.Child(p, "Towers/" + i + "/select");
+            }
+            ui.CurrRankDifficultLabel = Scene.Child<UILabel>(p, "Rank/Difficult");
+            ui.RankDifficultObj = Scene.Child(p, "Rank/Difficults");
+            ui.RankDifficultGrid = Scene.Child<UIGrid>(p, "Rank/Difficults/Grid");
+            ui.RankScrollView = Scene.Child<UIScrollView>(p, "Rank/List");
+            ui.RankGrid = Scene.Child<UIGrid>(p, "Rank/List/Grid");
+            ui.NoticeNewMarkObj = Scene.Child(p, "Notice/new");
+            ui.TowerDifficultBtnObj = Scene.Child(p, "Info/Difficults");
+            ui.TowerDifficultBtnGrid = Scene.Child<UIGrid>(p, "Info/Difficults/Grid");
+            ui.TowerDifficultBtnLabel = Scene.Child<UILabel>(p, "Info/Difficult");
+            Scene.PutPrefab("UI/ListItem/GuildTowerRankDifficultList", row =>
+            {
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UILabel>(row, "level");
+            });
+            Scene.PutPrefab("UI/ListItem/GuildTowerRankGuildInfoList", row => { });
+            Scene.PutPrefab("UI/ListItem/GuildTowerDifficultBtnList", row =>
+            {
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UILabel>(row, "level");
+                Scene.Child(row, "un");
+            });
+        }
+
+        // The floor screen's prefab: the floor's panels, the bar of floors with its rows (a floor, the boss's end, a
+        // member's icon), the boss buffs.
+        static void GuildTowerBattle(GameObject p)
+        {
+            GuildTowerBattleUI ui = p.AddComponent<GuildTowerBattleUI>();
+            ui.LeftInfo = new[] { Scene.Child(p, "Left/Floor"), Scene.Child(p, "Left/Boss") };
+            ui.RightInfo = new[] { Scene.Child(p, "Right/Floor"), Scene.Child(p, "Right/Boss") };
+            ui.TowerDifficultLabel = Scene.Child<UILabel>(p, "Left/Floor/Difficult");
+            ui.TowerNameLabel = Scene.Child<UILabel>(p, "Left/Floor/Name");
+            ui.TowerTimeLabel = Scene.Child<UILabel>(p, "Left/Floor/Time");
+            ui.TowerMonsterGrid = Scene.Child<UIGrid>(p, "Left/Floor/Monsters");
+            ui.TowerMonsterIcons = new IconLoad[6];
+            for (int i = 0; i < 6; i++)
+                ui.TowerMonsterIcons[i] = Scene.Child<IconLoad>(p, "Left/Floor/Monsters/" + i);
+            ui.TowerScoreTitleLabels = new UILabel[0];
+            ui.TowerScoreValueLabels = new UILabel[0];
+            ui.TowerBattleBarScrollView = Scene.Child<UIScrollView>(p, "Bar");
+            ui.TowerBattleBarGrid = Scene.Child<UIGrid>(p, "Bar/Grid");
+            ui.TowerBattleRecordTitleLabel = Scene.Child<UILabel>(p, "Right/Floor/Title");
+            ui.TowerBattleRecordScoreLabel = Scene.Child<UILabel>(p, "Right/Floor/Score");
+            ui.TowerBattleRecordMemberCountLabel = Scene.Child<UILabel>(p, "Right/Floor/Members");
+            ui.BossSpecialBuffGrid = Scene.Child<UIGrid>(p, "Buffs");
+            Scene.PutPrefab("UI/ListItem/GuildTowerEndFloorList", row =>
+            {
+                row.AddComponent<UISprite>();
+                Scene.Child<UISprite>(row, "bossImg");
+            });
+            Scene.PutPrefab("UI/ListItem/GuildTowerFloorList", row =>
+            {
+                row.AddComponent<UISprite>();
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UIGrid>(row, "guildGrid");
+                Scene.Child<UIGrid>(row, "myGrid");
+                Scene.Child<UILabel>(row, "floor").gameObject.AddComponent<TweenScale>();
+                Scene.Child<TweenColor>(row, "floor");
+                Scene.Child(row, "effect");
+            });
+            Scene.PutPrefab("UI/Icon/IconGuildTowerFloorMember", icon =>
+            {
+                icon.AddComponent<UIPanel>();
+                icon.AddComponent<IconLoad>();
+                Scene.Child(icon, "default");
+                Scene.Child(icon, "me");
+            });
+        }
+
         [Fact]
         public void TheRaidReadyScreenCreatesAPartyAndEntersTheRoomServerTheReplyNames()
         {
