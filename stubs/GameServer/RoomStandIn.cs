@@ -1,7 +1,9 @@
 // Stands in for the room servers: the boss raid room (MOConnection, ServerCommon.RoomContents messages) and the real-time arena room (RealTimeArenaConnection, ServerCommon.RealTimeArena messages) on 127.0.0.1.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Newtonsoft.Json;
 using ServerCommon.RoomContents;
 using RTArenaPacketType = ServerCommon.RealTimeArena.RTArenaPacketType;
 
@@ -16,24 +18,47 @@ namespace GameServer
 	/// type: the response class at its defaults, its members set from the request's same-named
 	/// ones, a normal frame (prtver StartPRTVER, errcode 0), and the raid's EnterRoomResponse
 	/// naming the member's number and whether it is the master; every other message is passed
-	/// on, as it came, to the other members of the sender's room.
+	/// on, as it came, to the other members of the sender's room. Then the room's own rules
+	/// (RoomStandIn.BossRaid.cs, RoomStandIn.Arena.cs) send the notifications the message gives.
+	/// A response or notification is composed from the request that caused it (Compose) and
+	/// laid over by the room's reply file for its type, if there is one.
 	/// </summary>
-	public class RoomStandIn : FrameServer
+	public partial class RoomStandIn : FrameServer
 	{
 		readonly string protocol;
 		readonly Type packetTypes;
 		readonly int pingType;
+		readonly Type messageBase;
 		readonly Type responseBase;
 		readonly int normalVersion;
 		readonly Dictionary<int, Type> messages;
 		readonly Dictionary<int, Type> responses;
 		readonly Dictionary<Connection, Member> members = new Dictionary<Connection, Member>();
+		Rules rules;
+
+		/// <summary>
+		/// A folder of reply files (StandInServer.RepliesFolder), the game data only the room server
+		/// has: a file named after the room and the message type (&lt;protocol&gt;.&lt;type&gt;.json:
+		/// BossRaidRoom.StartCombatNotification.json, ArenaRoom.StartCombatNotification.json) holds
+		/// one JSON object whose members replace those of every such message composed. Null for none.
+		/// </summary>
+		public string RepliesFolder;
 
 		class Member
 		{
 			public long Room;
 			public int Number;
+			// The message types the member has sent since its room last went on by them (EveryMemberSent).
+			public readonly HashSet<int> Sent = new HashSet<int>();
 		}
+
+		// A room's own rules: what the message (number, length bytes of data) from the member gives
+		// beyond its answer or pass, under the members lock.
+		delegate void Rules(Connection connection, Member member, int number, int length, byte[] data);
+
+		// The raid room's rules (RoomStandIn.BossRaid.cs) and the arena room's (RoomStandIn.Arena.cs).
+		partial void BossRaidRules(Connection connection, Member member, int number, int length, byte[] data);
+		partial void ArenaRules(Connection connection, Member member, int number, int length, byte[] data);
 
 		RoomStandIn(int port, string protocol, Type packetTypes, int pingType, Type messageBase, Type responseBase, string messageNamespace)
 			: base(port, protocol)
@@ -41,6 +66,7 @@ namespace GameServer
 			this.protocol = protocol;
 			this.packetTypes = packetTypes;
 			this.pingType = pingType;
+			this.messageBase = messageBase;
 			this.responseBase = responseBase;
 			normalVersion = (int)messageBase.GetField("StartPRTVER").GetValue(null);
 			messages = ClassesByNumber(messageBase, messageNamespace);
@@ -52,8 +78,10 @@ namespace GameServer
 		/// </summary>
 		public static RoomStandIn ForBossRaid(int port)
 		{
-			return new RoomStandIn(port, "BossRaidRoom", typeof(RCPacketType), (int)RCPacketType.KeepAlive,
+			RoomStandIn room = new RoomStandIn(port, "BossRaidRoom", typeof(RCPacketType), (int)RCPacketType.KeepAlive,
 				typeof(ProtocolHeader), typeof(ResponseHeader), "ServerCommon.RoomContents.BossRaid");
+			room.rules = (connection, member, number, length, data) => room.BossRaidRules(connection, member, number, length, data);
+			return room;
 		}
 
 		/// <summary>
@@ -62,8 +90,10 @@ namespace GameServer
 		/// </summary>
 		public static RoomStandIn ForRealTimeArena(int port)
 		{
-			return new RoomStandIn(port, "ArenaRoom", typeof(RTArenaPacketType), (int)RTArenaPacketType.CheckPing,
+			RoomStandIn room = new RoomStandIn(port, "ArenaRoom", typeof(RTArenaPacketType), (int)RTArenaPacketType.CheckPing,
 				typeof(ServerCommon.ProtocolHeader), typeof(ServerCommon.ResponseHeader), "ServerCommon.RealTimeArena");
+			room.rules = (connection, member, number, length, data) => room.ArenaRules(connection, member, number, length, data);
+			return room;
 		}
 
 		// The message classes below baseType in the namespace (and those under it), by the pn
@@ -123,7 +153,7 @@ namespace GameServer
 				else if (IsRequest(number))
 				{
 					byte[] answer = Answer(number, length, data, member);
-					connection.Send(answer, BitConverter.ToInt32(answer, 0));
+					connection.Send(answer, answer.Length);
 				}
 				else if (member.Room != 0)
 				{
@@ -133,6 +163,7 @@ namespace GameServer
 							other.Key.Send(data, length);
 					}
 				}
+				rules(connection, member, number, length, data);
 			}
 		}
 
@@ -149,42 +180,102 @@ namespace GameServer
 			member.Number = number;
 		}
 
-		// The response to a request: its class (or the bare header) with the request's
-		// same-named members, as a normal frame.
-		byte[] Answer(int number, int length, byte[] data, Member member)
+		// Under the members lock: the connections in the room.
+		List<Connection> MembersOf(long roomNo)
 		{
-			Type responseType;
-			object response = Activator.CreateInstance(responses.TryGetValue(number + 1, out responseType) ? responseType : responseBase);
-			responseBase.GetField("pn").SetValue(response, number + 1);
+			List<Connection> inRoom = new List<Connection>();
+			foreach (KeyValuePair<Connection, Member> pair in members)
+			{
+				if (pair.Value.Room == roomNo)
+					inRoom.Add(pair.Key);
+			}
+			return inRoom;
+		}
+
+		// Under the members lock: the message to every member of the room.
+		void SendToRoom(long roomNo, object message)
+		{
+			byte[] frame = Frame(message);
+			foreach (Connection to in MembersOf(roomNo))
+				to.Send(frame, frame.Length);
+		}
+
+		// Under the members lock: the member has sent a message of this type; true once every
+		// member of its room has (and their marks of it are cleared, for the next round).
+		bool EveryMemberSent(Member member, int number)
+		{
+			member.Sent.Add(number);
+			foreach (Member other in members.Values)
+			{
+				if (other.Room == member.Room && !other.Sent.Contains(number))
+					return false;
+			}
+			foreach (Member other in members.Values)
+			{
+				if (other.Room == member.Room)
+					other.Sent.Remove(number);
+			}
+			return true;
+		}
+
+		// The message of the given type (its class, else the bare response or message header)
+		// composed from the request that caused it (the message requestNumber, length bytes of
+		// data): the request's same-named members, a normal frame's version, then the members the
+		// room's reply file for the type names.
+		object Compose(int type, int requestNumber, int length, byte[] data)
+		{
+			Type messageType;
+			if (!responses.TryGetValue(type, out messageType) && !messages.TryGetValue(type, out messageType))
+				messageType = NameOf(type).EndsWith("Response", StringComparison.Ordinal) ? responseBase : messageBase;
+			object message = Activator.CreateInstance(messageType);
 			Type requestType;
-			if (messages.TryGetValue(number, out requestType))
+			if (messages.TryGetValue(requestNumber, out requestType))
 			{
 				object request = Activator.CreateInstance(requestType);
 				requestType.GetMethod("DeserializeFromBytes").Invoke(request, new object[] { data, 0, length });
-				foreach (FieldInfo field in response.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+				foreach (FieldInfo field in messageType.GetFields(BindingFlags.Public | BindingFlags.Instance))
 				{
 					FieldInfo same = requestType.GetField(field.Name, BindingFlags.Public | BindingFlags.Instance);
-					if (field.DeclaringType != responseBase && same != null && field.FieldType.IsAssignableFrom(same.FieldType))
-						field.SetValue(response, same.GetValue(request));
+					if (same != null && field.FieldType.IsAssignableFrom(same.FieldType))
+						field.SetValue(message, same.GetValue(request));
 				}
 			}
-			responseBase.GetField("prtver").SetValue(response, normalVersion);
+			messageType.GetField("pn").SetValue(message, type);
+			messageType.GetField("prtver").SetValue(message, normalVersion);
+			string replyFile = string.IsNullOrEmpty(RepliesFolder) ? null : Path.Combine(RepliesFolder, protocol + "." + NameOf(type) + ".json");
+			if (replyFile != null && File.Exists(replyFile))
+				JsonConvert.PopulateObject(File.ReadAllText(replyFile), message, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+			return message;
+		}
+
+		// The response to a request, composed from it; the raid's EnterRoomResponse names the
+		// member's number and whether it is the master.
+		byte[] Answer(int number, int length, byte[] data, Member member)
+		{
+			object response = Compose(number + 1, number, length, data);
 			ServerCommon.RoomContents.BossRaid.EnterRoomResponse entered = response as ServerCommon.RoomContents.BossRaid.EnterRoomResponse;
 			if (entered != null)
 			{
 				entered.memberNo = member.Number;
 				entered.bMaster = member.Number == 1;
 			}
+			return Frame(response);
+		}
 
-			byte[] buffer = new byte[length + 65536];
-			if ((int)response.GetType().GetMethod("SerializeToBytes").Invoke(response, new object[] { buffer, 0, buffer.Length }) == 0)
+		// A message's frame, as its class writes it.
+		byte[] Frame(object message)
+		{
+			Type type = message.GetType();
+			byte[] buffer = new byte[1 << 18];
+			if ((int)type.GetMethod("SerializeToBytes").Invoke(message, new object[] { buffer, 0, buffer.Length }) == 0)
 			{
-				// The raid's bare header writes nothing of itself: its header alone, size first.
+				// The raid's bare headers write nothing of themselves: the header alone, size first.
 				object[] at = { buffer, 0, buffer.Length };
-				responseBase.GetMethod("SerializeHeaderToBytes").Invoke(response, at);
+				type.GetMethod("SerializeHeaderToBytes").Invoke(message, at);
 				BitConverter.GetBytes((int)at[1]).CopyTo(buffer, 0);
 			}
-			WriteLog(protocol + " " + NameOf(number + 1) + " " + Newtonsoft.Json.JsonConvert.SerializeObject(response));
+			Array.Resize(ref buffer, BitConverter.ToInt32(buffer, 0));
+			WriteLog(protocol + " " + NameOf((int)type.GetField("pn").GetValue(message)) + " " + JsonConvert.SerializeObject(message));
 			return buffer;
 		}
 

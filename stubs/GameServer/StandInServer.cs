@@ -104,7 +104,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Starts the chat, boss raid room and real-time arena room stand-ins on free ports of
-		/// 127.0.0.1 (their log this server's, the chat server's reply files this server's) and
+		/// 127.0.0.1 (their log and reply files this server's) and
 		/// names them in this server's replies; Stop stops them with it.
 		/// </summary>
 		public void StartBeside()
@@ -112,7 +112,9 @@ namespace GameServer
 			ChatStandIn chat = new ChatStandIn(0, globalCryption);
 			chat.RepliesFolder = RepliesFolder;
 			RoomStandIn raidRoom = RoomStandIn.ForBossRaid(0);
+			raidRoom.RepliesFolder = RepliesFolder;
 			RoomStandIn arenaRoom = RoomStandIn.ForRealTimeArena(0);
+			arenaRoom.RepliesFolder = RepliesFolder;
 			beside = new FrameServer[] { chat, raidRoom, arenaRoom };
 			foreach (FrameServer other in beside)
 			{
