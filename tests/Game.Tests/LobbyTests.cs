@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using GameServer;
 using ServerCommon;
+using ServerCommon.ArenaTournament;
 using ServerCommon.Enums;
 using ServerCommon.RoomContents.BossRaid;
 using UnityEngine;
@@ -254,6 +256,224 @@ namespace Game.Tests
             {
                 Leave();
             }
+        }
+
+        // The lobby's buttons to the modes ChangeUI2 fetches first: each button's request reaches the stand-in and its
+        // reply opens the screen (the screen's prefab from the engine: what its start reads).
+        [Theory]
+        [InlineData(nameof(LobbyUI.SelectDefenseLobbyBtn), UIState.DefenseLobby, PacketType.EnterDefenseWorldRequestParameter)]
+        [InlineData(nameof(LobbyUI.SelectRealTimeArenaBtn), UIState.RealTimeArena, PacketType.RealTimeArena_EnterModeRequestParameter)]
+        [InlineData(nameof(LobbyUI.SelectArenaTournamentBtn), UIState.ArenaTournament, PacketType.ArenaTournamentEnterRequestParameter)]
+        public void TheLobbysModeButtonsFetchTheModeAndOpenItsScreen(string button, UIState screen, PacketType request)
+        {
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.BackButton(controller);
+                ModeScreen(screen);
+
+                typeof(LobbyUI).GetMethod(button).Invoke(controller.MainLobbyObj.GetComponent<LobbyUI>(), null);
+                Loopback.RunFramesUntil(() => controller.State == screen);
+                FrameLoop.RunFrames(3);
+
+                Assert.Contains(request + " {", Scene.Text(log));
+                Assert.Equal(screen, controller.State);
+                Assert.True(controller.CurStateObject.activeInHierarchy);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // The screen's prefab where ChangeUI loads it (what its start reads), and the reply it needs.
+        void ModeScreen(UIState screen)
+        {
+            switch (screen)
+            {
+                case UIState.DefenseLobby:
+                    Scene.PutPrefab("UI/Lobby/DefenceLobby", p =>
+                    {
+                        DefenseLobbyUI ui = p.AddComponent<DefenseLobbyUI>();
+                        ui.Pvpinfo = Scene.Child(p, "Panel/info");
+                        foreach (string label in new[] { "rank", "highrecord", "highscore", "joincnt", "honor", "time" })
+                            Scene.Child<UILabel>(ui.Pvpinfo, label);
+                        ui.AllScroll = Scene.Child<UIGrid>(p, "Panel/all/Grid").transform.parent.gameObject;
+                        ui.FriendScroll = Scene.Child(p, "Panel/friend");
+                        Scene.Child(p, "Panel/alltab/active");
+                        Scene.Child(p, "Panel/friendtab/active");
+                        ui.PvpPopups = new GameObject[4];
+                        for (int i = 0; i < ui.PvpPopups.Length; i++)
+                            ui.PvpPopups[i] = Scene.Child(p, "Popup" + i);
+                        foreach (string tab in new[] { "rank", "join" })
+                        {
+                            Scene.Child<UIGrid>(ui.PvpPopups[0], tab + "Scroll/Grid");
+                            Scene.Child<UISprite>(ui.PvpPopups[0], tab + "tab");
+                            Scene.Child<UILabel>(ui.PvpPopups[0], tab + "tab/Label");
+                        }
+                        Scene.Child<UIGrid>(ui.PvpPopups[1], "Scroll view/Grid");
+                    });
+                    break;
+                case UIState.RealTimeArena:
+                    Scene.PutPrefab("UI/Lobby/New_RealTimeArenaUI", p =>
+                    {
+                        RealTimeArenaUI ui = p.AddComponent<RealTimeArenaUI>();
+                        ui.Ranking = Scene.Child<UILabel>(p, "Ranking");
+                        ui.RankPoint = Scene.Child<UILabel>(p, "RankPoint");
+                        ui.SeasonRecord = Scene.Child<UILabel>(p, "SeasonRecord");
+                        ui.DailyRecord = Scene.Child<UILabel>(p, "DailyRecord");
+                        ui.JoinCount = Scene.Child<UILabel>(p, "JoinCount");
+                        ui.RankListNullLabel = Scene.Child(p, "NoRank");
+                    });
+                    break;
+                case UIState.ArenaTournament:
+                    Reply(PacketType.ArenaTournamentEnterRequestParameter, "{\"arenaState\":{\"seasonno\":3,\"round_category\":5,\"remaintimesec\":600}}");
+                    Scene.PutPrefab("UI/Lobby/New_ArenaTournament", p =>
+                    {
+                        ArenaChampionship ui = p.AddComponent<ArenaChampionship>();
+                        ui.LocalPushButton = Scene.Child<UIButton>(p, "Camera/Anchor_Top/Panel/alarm");
+                        Scene.Child(p, "Camera/Anchor_Top/Panel/alarm/check");
+                        Scene.Child<UIButton>(p, "Camera/Anchor_Top/Panel/back_btn");
+                        Scene.Child<UIWidget>(p, "Camera/Anchor/BG/Texture");
+                        ui.TournamentTimeLabel = Scene.Child<UILabel>(p, "Camera/Anchor/Time");
+                        ui.MatchListUI = new List<GameObject>();
+                        ui.RoundToggle = new List<UIToggle>();
+                        foreach (ArenaTournamentRound round in Enum.GetValues(typeof(ArenaTournamentRound)))
+                        {
+                            ui.MatchListUI.Add(Scene.Child(p, "Camera/Anchor/Matches/" + (int)round));
+                            ui.RoundToggle.Add(Scene.Child<UIToggle>(p, "Camera/Anchor/Rounds/" + (int)round));
+                            Scene.Child<UIToggledObjects>(p, "Camera/Anchor/Rounds/" + (int)round);
+                        }
+                    });
+                    break;
+            }
+        }
+
+        // The guild lobby's tower button: the guild's tower season opens the tower, the tower's battle button the floor
+        // the guild is on, and that screen's start asks the server to start the floor and loads the map it names.
+        [Fact]
+        public void TheGuildLobbysTowerButtonLeadsToTheBattleOfTheGuildsFloor()
+        {
+            Reply(PacketType.GetMyGuildInfoRequestParameter, "{\"guildPrimeInfo\":{\"guildIdx\":77}}");
+            Reply(PacketType.EnterGuildRaidWorldRequestParameter, "{\"difficulty\":1,\"seasonInfo\":{\"remainTimes\":7500,\"towerType\":1}}");
+            Reply(PacketType.ReadyGuildRaidCombatRequestParameter, "{\"floor\":3,\"difficulty\":1,\"seasonInfo\":{\"remainTimes\":7500,\"towerType\":1}," +
+                "\"grFinance\":{\"curTicket\":2},\"guildRaidFloorInfoList\":[{},{},{}]}");
+            Reply(PacketType.StartGuildRaidCombatRequestParameter, "{\"mapresname\":\"Map_GuildTower01_3\",\"towertype\":1,\"towerlv\":3,\"winCode\":\"w3\"}");
+            string loaded = null;
+            Action<string> onLoaded = name => loaded = name;
+            FrameLoop.SceneLoaded += onLoaded;
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.BackButton(controller);
+                Scene.PutPrefab("UI/Lobby/New_GuildUILobby", p => p.AddComponent<GuildUILobby>());
+                Scene.PutPrefab("UI/Lobby/New_GuildTowerUI", GuildTower);
+                Scene.PutPrefab("UI/Lobby/GuildTowerBattleUI", GuildTowerBattle);
+                controller.ChangeUI2(UIState.GuildLobby);
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildLobby);
+
+                controller.CurStateObject.GetComponent<GuildUILobby>().SelectGuildTowerBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildTower);
+                controller.CurStateObject.GetComponent<GuildTowerUI>().SelectTowerBattleUIBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.GuildTowerBattle);
+                controller.CurStateObject.GetComponent<GuildTowerBattleUI>().SelectGuildTowerBattleStartBtn();
+                Loopback.RunFramesUntil(() => loaded != null);
+
+                Assert.Contains("EnterGuildRaidWorldRequestParameter {\"guildIdx\":77,", Scene.Text(log));
+                Assert.Contains("StartGuildRaidCombatRequestParameter {\"retry\":0,\"guildIdx\":77,\"floor\":3,\"usingTeamIdx\":1,", Scene.Text(log));
+                Assert.Equal("Map_GuildTower01_3", loaded);
+                Assert.Equal(GAME_TYPE.GUILDTOWER_GAME_TYPE, ManagerCS.instance.GameType);
+                Assert.Equal(3, ManagerCS.instance.GuildTowerInfo.twfloor);
+                Assert.Equal("w3", ManagerCS.instance.GuildTowerRushEndData.winCode);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                FrameLoop.SceneLoaded -= onLoaded;
+                Leave();
+            }
+        }
+
+        // The tower screen's prefab: the five towers (each its emblem, time and mark), the rankings and the difficulty
+        // lists, with the list rows they load (no guild holds a tower: no names).
+        static void GuildTower(GameObject p)
+        {
+            GuildTowerUI ui = p.AddComponent<GuildTowerUI>();
+            ui.TowerGuildEmblemImgs = new UISprite[5];
+            for (int i = 0; i < 5; i++)
+            {
+                ui.TowerGuildEmblemImgs[i] = Scene.Child<UISprite>(p, "Towers/" + i + "/emblem");
+                Scene.Child<UILabel>(p, "Towers/" + i + "/time/Label");
+                Scene.Child(p, "Towers/" + i + "/select");
+            }
+            ui.CurrRankDifficultLabel = Scene.Child<UILabel>(p, "Rank/Difficult");
+            ui.RankDifficultObj = Scene.Child(p, "Rank/Difficults");
+            ui.RankDifficultGrid = Scene.Child<UIGrid>(p, "Rank/Difficults/Grid");
+            ui.RankScrollView = Scene.Child<UIScrollView>(p, "Rank/List");
+            ui.RankGrid = Scene.Child<UIGrid>(p, "Rank/List/Grid");
+            ui.NoticeNewMarkObj = Scene.Child(p, "Notice/new");
+            ui.TowerDifficultBtnObj = Scene.Child(p, "Info/Difficults");
+            ui.TowerDifficultBtnGrid = Scene.Child<UIGrid>(p, "Info/Difficults/Grid");
+            ui.TowerDifficultBtnLabel = Scene.Child<UILabel>(p, "Info/Difficult");
+            Scene.PutPrefab("UI/ListItem/GuildTowerRankDifficultList", row =>
+            {
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UILabel>(row, "level");
+            });
+            Scene.PutPrefab("UI/ListItem/GuildTowerRankGuildInfoList", row => { });
+            Scene.PutPrefab("UI/ListItem/GuildTowerDifficultBtnList", row =>
+            {
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UILabel>(row, "level");
+                Scene.Child(row, "un");
+            });
+        }
+
+        // The floor screen's prefab: the floor's panels, the bar of floors with its rows (a floor, the boss's end, a
+        // member's icon), the boss buffs.
+        static void GuildTowerBattle(GameObject p)
+        {
+            GuildTowerBattleUI ui = p.AddComponent<GuildTowerBattleUI>();
+            ui.LeftInfo = new[] { Scene.Child(p, "Left/Floor"), Scene.Child(p, "Left/Boss") };
+            ui.RightInfo = new[] { Scene.Child(p, "Right/Floor"), Scene.Child(p, "Right/Boss") };
+            ui.TowerDifficultLabel = Scene.Child<UILabel>(p, "Left/Floor/Difficult");
+            ui.TowerNameLabel = Scene.Child<UILabel>(p, "Left/Floor/Name");
+            ui.TowerTimeLabel = Scene.Child<UILabel>(p, "Left/Floor/Time");
+            ui.TowerMonsterGrid = Scene.Child<UIGrid>(p, "Left/Floor/Monsters");
+            ui.TowerMonsterIcons = new IconLoad[6];
+            for (int i = 0; i < 6; i++)
+                ui.TowerMonsterIcons[i] = Scene.Child<IconLoad>(p, "Left/Floor/Monsters/" + i);
+            ui.TowerScoreTitleLabels = new UILabel[0];
+            ui.TowerScoreValueLabels = new UILabel[0];
+            ui.TowerBattleBarScrollView = Scene.Child<UIScrollView>(p, "Bar");
+            ui.TowerBattleBarGrid = Scene.Child<UIGrid>(p, "Bar/Grid");
+            ui.TowerBattleRecordTitleLabel = Scene.Child<UILabel>(p, "Right/Floor/Title");
+            ui.TowerBattleRecordScoreLabel = Scene.Child<UILabel>(p, "Right/Floor/Score");
+            ui.TowerBattleRecordMemberCountLabel = Scene.Child<UILabel>(p, "Right/Floor/Members");
+            ui.BossSpecialBuffGrid = Scene.Child<UIGrid>(p, "Buffs");
+            Scene.PutPrefab("UI/ListItem/GuildTowerEndFloorList", row =>
+            {
+                row.AddComponent<UISprite>();
+                Scene.Child<UISprite>(row, "bossImg");
+            });
+            Scene.PutPrefab("UI/ListItem/GuildTowerFloorList", row =>
+            {
+                row.AddComponent<UISprite>();
+                row.AddComponent<UIEventTrigger>();
+                Scene.Child<UIGrid>(row, "guildGrid");
+                Scene.Child<UIGrid>(row, "myGrid");
+                Scene.Child<UILabel>(row, "floor").gameObject.AddComponent<TweenScale>();
+                Scene.Child<TweenColor>(row, "floor");
+                Scene.Child(row, "effect");
+            });
+            Scene.PutPrefab("UI/Icon/IconGuildTowerFloorMember", icon =>
+            {
+                icon.AddComponent<UIPanel>();
+                icon.AddComponent<IconLoad>();
+                Scene.Child(icon, "default");
+                Scene.Child(icon, "me");
+            });
         }
 
         [Fact]
