@@ -261,19 +261,25 @@ public class LobbyUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Keeps the guide quest the player follows, so the lobby shows its small popup.
+	/// Goes to the guide quest's screen through the banner's navigation (a quest's go button, or
+	/// the navigation left pending in a battle, which is taken here).
 	/// </summary>
 	public void SelectGuideQuestNavigationBtn(int _midx)
 	{
-		ManagerCS.instance.RenewalGuideQuestMidx = _midx;
+		ManagerCS.instance.RenewalGuideQuestMidx = -1;
 		CheckOpenGuideQuestSmallPopup();
+		RenewalGuideQuestUpdated.instance.SelectGuideQuestNavigationBtn();
 	}
 
+	/// <summary>
+	/// Takes the guide quest's reward through the banner's claim.
+	/// </summary>
 	public void SelectGuideQuestTakeRewardBtn(int _midx)
 	{
 		if (ManagerCS.instance.RenewalGuideQuestMidx == _midx)
-			ManagerCS.instance.RenewalGuideQuestMidx = 0;
+			ManagerCS.instance.RenewalGuideQuestMidx = -1;
 		CheckOpenGuideQuestSmallPopup();
+		RenewalGuideQuestUpdated.instance.SelectRenewalGuideQuestTakeRewardBtn();
 	}
 
 	public void SelectRenewalGuideQuestTakeRewardBtn(int _midx)

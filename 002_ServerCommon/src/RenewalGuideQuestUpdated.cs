@@ -748,6 +748,14 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
 
         bool bRemoveLobbyPopup = false;
 
+        // Looked up as CreateObject does, so a lobby that never showed the banner (one entered
+        // after a battle) is navigated from too.
+        GameObject UIObject = GameObject.Find("UIObject");
+        if (UIObject != null)
+        {
+            UiController = UIObject.GetComponent<UIController>();
+        }
+
         if (UiController != null)
         {
             UiController.bPetDetail = false;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class BattleTests
+    public partial class BattleTests
     {
         static void RunSeconds(SkillThird6 skill, float seconds)
         {
