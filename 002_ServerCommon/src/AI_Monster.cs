@@ -108,6 +108,7 @@ public class AI_Monster : MonoBehaviour {
 		
 		//대기, 스폰, 이동 중이 아닐 땐 실행하지 않는다.
 		if( pMonsterAction.CurrentActionState != ActionState.IDLE &&
+			pMonsterAction.CurrentActionState != ActionState.BATTLE_IDLE &&
 			pMonsterAction.CurrentActionState != ActionState.SPAWN &&
 			pMonsterAction.CurrentActionState != ActionState.WALK ) {
 			return;
@@ -118,8 +119,8 @@ public class AI_Monster : MonoBehaviour {
 			return;
 		}
 
-		// The timers advance only once an enemy is present and the monster is idle, spawning or
-		// walking. Time spent attacking, stunned or paused does not count toward cooldowns.
+		// The timers advance only once an enemy is present and the monster is idle (or battle idle),
+		// spawning or walking. Time spent attacking, stunned or paused does not count toward cooldowns.
 		AttackWaitStartTime += Time.deltaTime;
 		HealWaitStartTime += Time.deltaTime;
 

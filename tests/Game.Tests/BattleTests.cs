@@ -293,8 +293,10 @@ namespace Game.Tests
             {
                 BattleManager battle = MakeBattle();
                 MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(50000, 200, 0));
-                // a monster's frame runs its buffs only while it has a target: the leader
+                // a monster's frame runs its buffs only while it has a target: the leader, out of its sight (over 100
+                // away), so the monster stands and does not go for it
                 ManagerCS.instance.LeaderObject = new GameObject("leader");
+                ManagerCS.instance.LeaderObject.transform.position = new Vector3(0f, 0f, 200f);
 
                 BuffData buff = new BuffData();
                 buff.BuffIndex = BUFF_TYPE.DEF_POWER_UP_TYPE;
@@ -329,6 +331,7 @@ namespace Game.Tests
                 BattleManager battle = MakeBattle();
                 MonsterAction monster = SpawnMonster(battle, 3, 7, MonsterStat(50000, 200, 0));
                 ManagerCS.instance.LeaderObject = new GameObject("leader");
+                ManagerCS.instance.LeaderObject.transform.position = new Vector3(0f, 0f, 200f);
                 Assert.Equal(ActionState.BATTLE_IDLE, monster.CurrentActionState);
 
                 CombatData hit = HeroHit(1000, 0, 0, 0);
@@ -462,9 +465,9 @@ namespace Game.Tests
         }
 
         // A stage started from the stage screen runs to its end by itself once the player turns auto combat
-        // on: the hero walks into the spawn point, the boss of the start reply appears there and falls to the
-        // hero's attacks, the end request reports the kill with the start's ticket, the result screen shows
-        // it, and its lobby button loads the lobby.
+        // on: the hero walks into the spawn point, the boss of the start reply appears there, hits the hero and
+        // falls to the hero's attacks, the end request reports the kill with the start's ticket, the result screen
+        // shows it, and its lobby button loads the lobby.
         [Fact]
         public void PveBattleRunsFromItsStartToTheLobby()
         {
@@ -481,6 +484,8 @@ namespace Game.Tests
                     && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
                 Assert.Contains("EndDungeonRequestParameter {\"dticket\":77,\"bclear\":true,\"clrcode\":\"clr-1\"", session.Requests);
                 Assert.Contains("\"slaymonsterlist\":[{\"stageno\":1,\"posindex\":1}]", session.Requests);
+                PlayersData leader = ManagerCS.instance.LeaderObject.GetComponent<LeaderAction>().pLeaderData;
+                Assert.True((int)leader.CurrentHP < (int)leader.Datas.maxHp);
                 result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
                 session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
                 result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
