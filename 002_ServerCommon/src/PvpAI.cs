@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The AI of one arena fighter (PvpAction adds it to its AI_DATA/AI_LEADER child): it holds the
-/// target, finds the nearest opponent that can be hit, and gives the points to move to and attack.
-/// Without a target the fighter stays where it is.
+/// target, finds the nearest opponent that can be hit, gives the points to move to and attack, and
+/// in a live match closes to the attack range and presses the attack (as RTA_AI does for the
+/// real-time arena). Without a target the fighter stays where it is.
 /// </summary>
 public class PvpAI : MonoBehaviour
 {
@@ -18,11 +19,90 @@ public class PvpAI : MonoBehaviour
 	// Set by a taunt: the taunting opponent stays the target while it can be hit.
 	bool bEyeCatchingActive = false;
 
+	// Set once the attack cooldown is over: the fighter closes to NowTargetDistance, then attacks.
+	bool IsAttackReservationMode;
+
+	// Seconds since the last attack; it starts past the cooldown, so the first attack goes at once.
+	float PvpCoolStartTime = 1.0f;
+	float PvpCoolMaxTime = 0.5f;
+
 	PvpAction GetPvpAction()
 	{
 		if (pPvpAction == null)
 			pPvpAction = gameObject.GetComponentInParent<PvpAction>();
 		return pPvpAction;
+	}
+
+	// The range an attack is reserved at starts as the fighter's attack range.
+	void Start()
+	{
+		GetPvpAction().NowTargetDistance = GetPvpAction().AttackTargetDistance;
+	}
+
+	/// <summary>
+	/// Each frame of a live match: a held target that can no longer be hit is dropped and the
+	/// nearest opponent taken (standing still that frame); after the cooldown the next attack is
+	/// reserved. A movement lock (but for silence) drops the target; a fighter that cannot move
+	/// (hit, down, skill, dead) or is still pressing its attack waits.
+	/// </summary>
+	void Update()
+	{
+		PvpAction action = GetPvpAction();
+		if (action.IsActionStart == false || action.IsGameReady == true)
+			return;
+
+		if (action.GetTroubleMoveLock() && action.GetSilenceMode() == false)
+		{
+			EnemyObject = null;
+			return;
+		}
+
+		if (action.IsNowMove() == false)
+			return;
+
+		if (Get_TargetObject() == null)
+		{
+			EnemyObject = Find_TargetObject(100.0f);
+			IsNormalMoveMode = false;
+			IsAccelMoveMode = false;
+			return;
+		}
+
+		if (IsAttackReservationMode)
+		{
+			UpdateAttackReservationMode();
+			return;
+		}
+
+		if (action.GetPressAttack())
+			return;
+
+		PvpCoolStartTime += Time.deltaTime;
+		if (PvpCoolStartTime < PvpCoolMaxTime)
+			return;
+
+		IsNormalMoveMode = false;
+		IsAccelMoveMode = false;
+		IsAttackReservationMode = true;
+	}
+
+	// Walks on while the target is beyond NowTargetDistance; within it, attacks and restarts the
+	// cooldown.
+	void UpdateAttackReservationMode()
+	{
+		if (GetEnemyDistance(EnemyObject) > pPvpAction.NowTargetDistance)
+		{
+			IsNormalMoveMode = true;
+			return;
+		}
+
+		IsNormalMoveMode = false;
+		IsAccelMoveMode = false;
+		IsAttackReservationMode = false;
+		pPvpAction.StartAttack();
+
+		PvpCoolStartTime = 0.0f;
+		pPvpAction.NowTargetDistance = pPvpAction.AttackTargetDistance;
 	}
 
 	// An opponent can be targeted while it is active, alive, visible and not about to vanish.

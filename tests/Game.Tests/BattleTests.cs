@@ -547,7 +547,8 @@ namespace Game.Tests
 
         // A world-arena challenge from the ready screen (the lobby logged in, the arena menu entered and an
         // opponent picked): the server's start reply gives both teams, the battle is fought on the scene's
-        // arena map, its end goes to the server and the result's lobby button loads the lobby.
+        // arena map until the enemy team falls to the heroes' attacks, before the time runs out, its end goes
+        // to the server and the result's lobby button loads the lobby.
         [Fact]
         public void ArenaChallengeRunsFromTheReadyScreenToItsResult()
         {
@@ -582,6 +583,10 @@ namespace Game.Tests
                 PvpManager arena = GameObject.Find("PVPManager").GetComponent<PvpManager>();
                 session.RunUntil(() => arena.ResultPanel.activeSelf);
                 Assert.Contains("WorldArena_EndChallengeRequestParameter {\"wincode\":\"win-7\",\"target_manidx\":99,\"bWin\":true", session.Requests);
+                // the enemy team fell to the heroes' hits before the match's time ran out
+                Assert.All(arena.GetPvpObject(false), enemy => Assert.True((int)enemy.GetComponent<PvpAction>().pLeaderData.CurrentHP <= 0));
+                string played = System.Text.RegularExpressions.Regex.Match(session.Requests, "\"playtimesec\":(\\d+)").Groups[1].Value;
+                Assert.True(int.Parse(played) < ServerCommon.GameConstraints.NormalPVP);
                 arena.SelectLobbyBtn();
                 session.RunUntil(() => Application.loadedLevelName == "Lobby");
                 Assert.Equal("Lobby", Application.loadedLevelName);
