@@ -439,15 +439,29 @@ namespace Game.Tests
                 Assert.Empty(FrameLoop.Exceptions);
             }
 
-            // The lobby after a battle (the player logged in before) asked to show stage 1 again: it enters the
-            // lobby, the adventure mode and the helper list with the stand-in, and opens the stage screen.
+            // The session's first lobby entry (the player logged in at the title): the lobby scene's UIController
+            // asks the stand-in for the lobby, whose reply sets it up and opens the main lobby.
+            public UIController EnterLobby()
+            {
+                NetworkCS.bEnterLobby = true;
+                ManagerCS.instance.eLoginState = Login_State.Login;
+                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
+                return LobbySetUp();
+            }
+
+            // Frames until the lobby scene's UIController has the lobby set up (its main lobby open).
+            public UIController LobbySetUp()
+            {
+                UIController lobby = null;
+                RunUntil(() => (lobby = Object.FindObjectOfType<UIController>()) != null && lobby.MainLobbyObj != null);
+                return lobby;
+            }
+
+            // The lobby entered, stage 1 of the scenario opened from it directly: it enters the adventure mode
+            // and the helper list with the stand-in, and opens the stage screen.
             public AdventureUI OpenStageScreen()
             {
-                ManagerCS.instance.eLoginState = Login_State.Login;
-                ManagerCS.instance.SelectStageIdx = 1;
-                ManagerCS.instance.bAgain = true;
-                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
-                GameObject.Find("UIObject").GetComponent<UIController>().GetEnterLobby = new ServerCommon.EnterLobbyContext(new ServerCommon.EnterLobbyResultParameter());
+                EnterLobby().GoScenarioAdventureDirectUI(1);
                 RunUntil(() => Object.FindObjectOfType<AdventureUI>() != null);
                 FrameLoop.RunFrames(2);
                 return Object.FindObjectOfType<AdventureUI>();
@@ -458,7 +472,7 @@ namespace Game.Tests
                 FrameLoop.SceneLoaded -= onLoaded;
                 server.Stop();
                 ManagerCS.instance.MacroStop();
-                // the lobby entered is the process's first (its next entry keeps the player's lists)
+                // the lobby entry flag as before the session (a session enters the lobby first)
                 NetworkCS.bEnterLobby = firstLobbyEntry;
                 FrameLoop.Reset();
             }
@@ -489,32 +503,37 @@ namespace Game.Tests
                 result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
                 session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
                 result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
-                session.RunUntil(() => Application.loadedLevelName == "Lobby");
+                UIController lobby = session.LobbySetUp();
                 Assert.Equal("Lobby", Application.loadedLevelName);
+                // the new lobby's entry goes on from the first's lists, the rest from its own reply
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(session.Requests, "EnterLobbyRequestParameter \\{").Count);
+                Assert.Equal(11L, Assert.Single(lobby.GetHeroList.heroes).manidx);
+                Assert.Equal(50, lobby.GetHeroList.heroMaxCapacity);
+                Assert.Same(lobby.GetEnterLobby, lobby.MainLobbyObj.GetComponent<LobbyUI>().GetEnterLobby);
             }
         }
 
-        // A macro run (auto retry) whose battle is over comes back to the stage screen, which starts the run
-        // again (its second start): after the macro's ready time the stage starts through the screen's own
-        // start, on a macro ticket.
+        // The macro (auto retry) started from the stage screen's macro button: after its ready time the stage
+        // starts on a macro ticket and is fought in auto combat; its result goes back through the battle's again
+        // route to the lobby, which reopens the stage screen, and that starts the stage again after the ready time.
         [Fact]
-        public void MacroStartsTheStageAgainAfterItsReadyTime()
+        public void MacroRunStartsTheStageAgainAfterItsFirstBattle()
         {
             using (BattleSession session = new BattleSession())
             {
-                MacroSystem macro = ManagerCS.instance.MacroSystem;
-                macro.Type = MacroType.AutoRetry;
-                macro.isRunning = true;
-                macro.MacroStartCount = 1;
-                macro.ReadyCoolTime = 3f;
-
-                session.OpenStageScreen();
-                float opened = Time.time;
-                session.RunUntil(() => Time.time > opened + 2.9f);
-                Assert.Equal(2, macro.MacroStartCount);
-                Assert.DoesNotContain("StartDungeonRequestParameter", session.Requests);
+                session.OpenStageScreen().SelectMacroBtn();
+                float started = Time.time;
                 session.RunUntil(() => session.Requests.Contains("StartDungeonRequestParameter"));
+                Assert.True(Time.time >= started + 3f);
                 Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", session.Requests);
+
+                session.RunUntil(() => System.Text.RegularExpressions.Regex.Matches(session.Requests, "StartDungeonRequestParameter \\{").Count == 2);
+                string requests = session.Requests;
+                string afterEnd = requests.Substring(requests.IndexOf("EndDungeonRequestParameter {\"dticket\":77,\"bclear\":true"));
+                Assert.Contains("StartDungeonRequestParameter {\"didx\":1,\"retry\":0,\"reqno\":0,\"friendlyrefidx\":0,\"bUseScenarioMacroTicket\":true", afterEnd);
+                Assert.Equal(2, ManagerCS.instance.MacroSystem.MacroStartCount);
+                // the second battle's result counts its card steps (its card countdown) from none again
+                Assert.Equal(0, ManagerCS.instance.MacroSystem.CardSelectCount);
             }
         }
 
@@ -554,14 +573,7 @@ namespace Game.Tests
         {
             using (BattleSession session = new BattleSession())
             {
-                SceneFile.LoadScene(BattleData("BattleObjects.txt"), "Lobby");
-                UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
-                lobby.enabled = false;
-                lobby.GetEnterLobby = new ServerCommon.EnterLobbyContext(Reply<ServerCommon.EnterLobbyResultParameter>("EnterLobbyRequestParameter.json"));
-                lobby.GetHeroList.heroes = lobby.GetEnterLobby.heroes;
-                lobby.GetHeroList.teams = lobby.GetEnterLobby.teams;
-                lobby._FinaceObject.SetArenaTimer(lobby.GetEnterLobby.arena_finance);
-                ManagerCS.instance.UserData = lobby.GetEnterLobby.primeInfo;
+                UIController lobby = session.EnterLobby();
                 lobby.WorldArena_EnterResult = Reply<ServerCommon.WorldArena.WorldArena_EnterResultParameter>("WorldArena_EnterRequestParameter.json");
                 for (int i = 0; i < lobby.ArenaAttackSetHeroCompanions.Length; i++)
                     lobby.ArenaAttackSetHeroCompanions[i] = new ServerCommon.HeroCompanion();
