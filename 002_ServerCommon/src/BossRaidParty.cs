@@ -1309,8 +1309,8 @@ public class BossRaidParty : MonoBehaviour
     IEnumerator CoroutineMOStartCombat()
     {
         // The master needs both the StartCombat response and the start notification. This loop
-        // ends as soon as either flag is set, and then the game is entered once.
-        while (bMasterStartResponse == false && bMasterStartNofity == false)
+        // ends once both flags are set, and then the game is entered once.
+        while (bMasterStartResponse == false || bMasterStartNofity == false)
         {
             yield return null;
         }
