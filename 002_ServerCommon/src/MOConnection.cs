@@ -896,6 +896,10 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 		// whose int32 error code follows the header at offset 12.
 		if(PRTVER >= ProtocolHeader.StartPRTVER)
 		{
+			// A response ends the wait its request showed the progress indicator for.
+			if (((RCPacketType)PRTKIND).ToString().EndsWith("Response"))
+				bHideProgress = true;
+
 			if((int)RCPacketType.KeepAlive == PRTKIND)
 			{
 				// The keep-alive reply clears the pending flag so Update may send the next one.
