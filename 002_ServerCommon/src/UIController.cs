@@ -873,11 +873,12 @@ public partial class UIController : MonoBehaviour
 
     /// <summary>
     /// Season info is stored whether it was asked for from the raid menu or from the ready screen.
-    /// The caller is told apart only by bBossRaidReadyUI.
+    /// The caller is told apart only by bBossRaidReadyUI. The season's boss is the raid room's.
     /// </summary>
     void BossRaid_GetBossRaidSeasonInfoDlg(ref string obj)
     {
         BossRaid_GetBossRaidSeasonInfoResult = JsonConvert.DeserializeObject<BossRaid.BossRaid_GetBossRaidSeasonInfoResultParameter>(obj);
+        ManagerCS.instance.GetBossRaidRoom().nBossType = BossRaid_GetBossRaidSeasonInfoResult.bossType;
         bBossRaid_GetBossRaidSeasonInfoResult = true;
     }
 }
