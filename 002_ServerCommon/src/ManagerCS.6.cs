@@ -476,7 +476,8 @@ public partial class ManagerCS : MonoBehaviour
         SceneInfo_List = new List<SceneInfo>();
         SceneInfo_List.Add(scene);
         CurrentSceneNumber = 0;
-        MaxSceneNumber = 1;
+        // No cameras come with the raid: none is counted, so the scene's own (AreaInfo) stays.
+        MaxSceneNumber = 0;
 
         long myAccidx = UserData != null ? UserData.accidx : 0;
         CombatCharacterData mine = _characterList != null ? _characterList.Find(row => row.accidx == myAccidx && !row.bAIUnit) : null;
