@@ -1,12 +1,15 @@
-// Stand-in for the engine's UnityEngine.Vector3: a three-component vector with its math.
+// Stand-in for the engine's UnityEngine.Vector3: a three-component vector with its math. Json.NET writes and reads
+// its x, y, z only, as the engine's build of Json.NET (JSON .NET for Unity, its VectorConverter) did.
 using System;
+using Newtonsoft.Json;
 
 namespace UnityEngine
 {
+    [JsonObject(MemberSerialization.OptIn)]
     public struct Vector3 : IEquatable<Vector3>
     {
         public const float kEpsilon = 1E-05f;
-        public float x, y, z;
+        [JsonProperty] public float x, y, z;
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public Vector3(float x, float y) { this.x = x; this.y = y; this.z = 0f; }
