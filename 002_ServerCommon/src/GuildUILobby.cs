@@ -57,6 +57,14 @@ public class GuildUILobby : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The guild war's lobby, opened on its entry request's reply.
+	/// </summary>
+	public void SelectGuildWarBtn()
+	{
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildWarLobby);
+	}
+
 	public void CloseGuildVisitPopup()
 	{
 		Show(GuildVisitPopup, false);

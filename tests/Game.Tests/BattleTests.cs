@@ -388,9 +388,9 @@ namespace Game.Tests
         // ---- whole battles: the engine's part is Data/battle/BattleObjects.txt (the scenes, and the prefabs put where
         // the engine holds them), the server's part the game-server stand-in answering with Data/battle/replies ----
 
-        static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
+        internal static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
 
-        sealed class BattleSession : System.IDisposable
+        internal sealed class BattleSession : System.IDisposable
         {
             readonly System.IO.StringWriter log = new System.IO.StringWriter();
             readonly GameServer.StandInServer server;
