@@ -58,7 +58,15 @@ public class GuildUILobby : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The guild war's lobby, opened on its entry request's reply.
+	/// The guild tower: ChangeUI2 fetches the guild's tower season, then opens it.
+	/// </summary>
+	public void SelectGuildTowerBtn()
+	{
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildTower);
+	}
+
+	/// <summary>
+	/// The guild war: ChangeUI2 fetches the war's lobby state, then opens its map.
 	/// </summary>
 	public void SelectGuildWarBtn()
 	{
