@@ -502,7 +502,7 @@ namespace Game.Tests
                 Assert.Equal("Lobby", Application.loadedLevelName);
                 // the new lobby's entry goes on from the first's lists, the rest from its own reply
                 Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(session.Requests, "EnterLobbyRequestParameter \\{").Count);
-                Assert.Equal(11L, Assert.Single(lobby.GetHeroList.heroes).manidx);
+                Assert.Equal(new[] { 11L, 12L }, lobby.GetHeroList.heroes.ConvertAll(h => h.manidx));
                 Assert.Equal(50, lobby.GetHeroList.heroMaxCapacity);
                 Assert.Same(lobby.GetEnterLobby, lobby.MainLobbyObj.GetComponent<LobbyUI>().GetEnterLobby);
             }

@@ -6,8 +6,8 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // The guild war: its lobby opened from the guild lobby's button, and an attack on an enemy member fought on the
-    // scene's guild-war map to its result. The engine's part is
+    // The guild war: its lobby opened from the guild lobby's button, an attack on an enemy member fought on the
+    // scene's guild-war map to its result, and the way back to the war lobby. The engine's part is
     // Data/battle/BattleObjects.txt (the first scene, the lobby scene, the battle map) and
     // Data/guildwar/GuildWarObjects.txt (the screens' prefabs); the server's part the stand-in with Data/battle/replies
     // (a war going on against one enemy member, two rounds won).
@@ -19,7 +19,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheWarButtonOpensTheWarLobbyWhereAnAttackIsFoughtToItsResult()
+        public void TheWarButtonOpensTheWarLobbyWhereAnAttackIsFoughtToItsResultAndBack()
         {
             using (BattleTests.BattleSession session = new BattleTests.BattleSession())
             {
@@ -27,13 +27,7 @@ namespace Game.Tests
                 // the device keeps no war lobby state for the account (the login's server, the reply's account 0)
                 string saved = "_GuildWarLobby_" + ApplicationData.loginIndex + "_0";
                 PlayerPrefs.DeleteKey(saved);
-                // the session's first lobby entry, after the login
-                NetworkCS.bEnterLobby = true;
-                ManagerCS.instance.eLoginState = Login_State.Login;
-                SceneFile.LoadScene(BattleTests.BattleData("BattleObjects.txt"), "Lobby");
-                UIController lobby = GameObject.Find("UIObject").GetComponent<UIController>();
-                session.RunUntil(() => lobby.MainLobbyObj != null);
-                lobby.ChangeUI2(UIState.GuildLobby);
+                session.EnterLobby().ChangeUI2(UIState.GuildLobby);
                 session.RunUntil(() => Object.FindObjectOfType<GuildUILobby>() != null);
 
                 Object.FindObjectOfType<GuildUILobby>().SelectGuildWarBtn();
@@ -70,6 +64,18 @@ namespace Game.Tests
                 Transform won = battle.ResultPanel.transform.FindChild("Win");
                 Assert.True(won.gameObject.activeSelf && won.FindChild("star2").gameObject.activeSelf);
                 Assert.False(won.FindChild("star3").gameObject.activeSelf);
+
+                // the result's guild war button: the lobby scene, whose entry goes on to the war lobby again
+                battle.SelectGuildWarBtn();
+                session.RunUntil(() => Application.loadedLevelName == "Lobby" && Object.FindObjectOfType<GuildWarLobby>() != null);
+                FrameLoop.RunFrames(3);
+                Assert.Empty(FrameLoop.Exceptions);
+                string back = session.Requests.Substring(session.Requests.IndexOf("EnterLobbyRequestParameter {\"bFirst\":false"));
+                Assert.Contains("WGW_EnterGuildWarLobbyRequestParameter {", back);
+                war = Object.FindObjectOfType<GuildWarLobby>().transform;
+                // the same war: its castle on the map, its matching not shown again
+                Assert.NotNull(war.FindChild("Map/Panel/type1/1").GetChild(0).GetComponent<GuildWarCastle>());
+                Assert.Null(war.FindChild("New_Matching(Clone)"));
             }
         }
     }
