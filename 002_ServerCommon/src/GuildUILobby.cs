@@ -65,6 +65,14 @@ public class GuildUILobby : MonoBehaviour
 		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildTower);
 	}
 
+	/// <summary>
+	/// The guild war: ChangeUI2 fetches the war's lobby state, then opens its map.
+	/// </summary>
+	public void SelectGuildWarBtn()
+	{
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildWarLobby);
+	}
+
 	public void CloseGuildVisitPopup()
 	{
 		Show(GuildVisitPopup, false);
