@@ -572,7 +572,7 @@ public partial class ManagerCS : MonoBehaviour
     }
 
 
-    /// <summary>Unloads every loaded bundle and empties its slot.</summary>
+    /// <summary>Unloads every loaded bundle and drops the slots (Title loads them again).</summary>
     public void ResetAssetBundle()
     {
         if (Asset_Datas == null)
@@ -585,6 +585,7 @@ public partial class ManagerCS : MonoBehaviour
                 Asset_Datas[i] = null;
             }
         }
+        Asset_Datas = null;
     }
 
 

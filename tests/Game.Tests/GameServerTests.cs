@@ -226,6 +226,22 @@ namespace Game.Tests
                 Assert.Equal(ApplicationData.Sessionkey, (string)enter["sessionKey"]);
                 Assert.False(ManagerCS.instance.firstEnterLobby);
                 Assert.Empty(FrameLoop.Exceptions);
+
+                // A restart (an error popup's restart button) goes back to the first scene, whose title finds
+                // every bundle saved or cached: it downloads none, loads them again from the device, reads
+                // its tables and goes on to the sign-in (the SDK already started: the platform's login).
+                scenes.Clear();
+                ManagerCS.instance.RestartGame(false, false);
+                Loopback.RunFramesUntil(() => scenes.Count > 0);
+                Assert.Equal(new[] { "SceneStarter" }, scenes.ToArray());
+                title = MakeTitle();
+                Loopback.RunFramesUntil(() => FrameLoop.Exceptions.Count > 0 || ApplicationData.saveC2sApi == C2SModule.Api.SNS_LOGIN);
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Equal(C2SModule.Api.SNS_LOGIN, ApplicationData.saveC2sApi);
+                Assert.NotNull(ManagerCS.instance.Asset_Datas[88]);
+                Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
+                lock (cdnLog) served = cdnLog.ToString();
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(served, "GET /tables.unity3d"));
             }
             finally
             {
