@@ -69,6 +69,9 @@ public partial class NetworkReceive
 			case PacketType.FaceBook_AddInvitationLogRequestParameter:
 				result = ReqFaceBook_AddInvitationLog(data);
 				break;
+			case PacketType.DataTable_GetOptionalCouponDetailInfoRequestParameter:
+				result = ReqDataTable_GetOptionalCouponDetailInfo(data);
+				break;
 		}
 
 		return result;
@@ -270,6 +273,17 @@ public partial class NetworkReceive
 	}
 
 	#endregion
+
+	// PostBoxUI (an optional coupon mail): the coupon's uidx (int).
+	private string ReqDataTable_GetOptionalCouponDetailInfo(List<object> _params)
+	{
+		DataTable_GetOptionalCouponDetailInfoRequestParameter rp = new DataTable_GetOptionalCouponDetailInfoRequestParameter();
+		FillSession(rp);
+
+		rp.uidx = (int)_params[0];
+
+		return JsonConvert.SerializeObject(rp);
+	}
 
 	// PopupPackageShop: the common product's manidx and event idx (ints).
 	private string ReqCommonShopCashProduct_PreparePurchase(List<object> _params)

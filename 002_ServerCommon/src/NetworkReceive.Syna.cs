@@ -18,6 +18,9 @@ public partial class NetworkReceive
 			case PacketType.MessageBuyShopHeroRequest:
 				result = ReqMessageBuyShopHero(data);
 				break;
+			case PacketType.MessageBox_TakeRenameCouponRequestParameter:
+				result = ReqMessageBox_TakeRenameCoupon(data);
+				break;
 			case PacketType.HeroTeamBuff_DeleteRequestParameter:
 				result = ReqHeroTeamBuff_Delete(data);
 				break;
@@ -408,6 +411,18 @@ public partial class NetworkReceive
 		rp.trycnt = (int)_params[0];
 		rp.pidx = (int)_params[1];
 		rp.bShopDailyBuyLimit = (bool)_params[2];
+
+		return JsonConvert.SerializeObject(rp);
+	}
+
+	// PostBoxUI (the nickname popup of a rename coupon mail): the mail's manidx (long), then the new nickname.
+	private string ReqMessageBox_TakeRenameCoupon(List<object> _params)
+	{
+		ServerCommon.MessageBox_TakeRenameCouponRequestParameter rp = new ServerCommon.MessageBox_TakeRenameCouponRequestParameter();
+		FillSession(rp);
+
+		rp.manidx = (long)_params[0];
+		rp.newnickname = (string)_params[1];
 
 		return JsonConvert.SerializeObject(rp);
 	}

@@ -766,6 +766,32 @@ public partial class PopupManager
 
 	#endregion
 
+	#region post box
+
+	/// <summary>
+	/// An optional coupon mail's heroes to pick one from (its choices); the pick is taken through the post box.
+	/// </summary>
+	public Popup MakePickingHeroPopup(long midx, List<DataTable_GetOptionalCouponDetailInfoResultParameter.OptionalCouponRewardDesc> _conList)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPickingHero");
+		if (popup != null)
+			popup.SetPickingHeroPopup(PopupType.PICKINGHERO, midx, _conList);
+		return popup;
+	}
+
+	/// <summary>
+	/// An optional coupon mail's equipment to pick one from (its choices); the pick is taken through the post box.
+	/// </summary>
+	public Popup MakePickingEquipItemPopup(long midx, List<DataTable_GetOptionalCouponDetailInfoResultParameter.OptionalCouponRewardDesc> _conList)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPickingEquipItem");
+		if (popup != null)
+			popup.SetPickingEquipItemPopup(PopupType.PICKINGEQUIPITEM, midx, _conList);
+		return popup;
+	}
+
+	#endregion
+
 	#region real-time arena
 
 	public Popup MakeRealTimeArenaHelpPopup()

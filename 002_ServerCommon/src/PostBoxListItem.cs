@@ -70,6 +70,10 @@ public class PostBoxListItem : MonoBehaviour {
 
     public void ReceiveMessage()
     {
+        // A coupon mail opens its popup instead; the post box takes it with what is picked there.
+        if (_PostBox.OpenCouponPopup(_MessageIdx))
+            return;
+
         // Send To Server
         List<object> SendData = new List<object>();
         SendData.Add(_MessageIdx);

@@ -6,9 +6,10 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// The post box screen (UIState.PostBox): a row per message of UIController.PostBoxMessage, each
-/// row taking its own reward (PostBoxListItem), a button taking them all, and the coupons whose
-/// reward a pick popup chose. A taken message leaves the list; the replies' finance reaches the
-/// top bar through NetworkReceive.
+/// row taking its own reward (PostBoxListItem), a button taking them all, and the coupons: an
+/// optional coupon's row opens the pick popup of its choices, a rename coupon's the nickname popup,
+/// and the post box takes the coupon with what was picked. A taken message leaves the list; the
+/// replies' finance reaches the top bar through NetworkReceive.
 /// </summary>
 public class PostBoxUI : MonoBehaviour
 {
@@ -19,11 +20,6 @@ public class PostBoxUI : MonoBehaviour
 	public UIGrid Grid;
 	public GameObject PostItem;
 
-	/// <summary>
-	/// The last rename request handed in (message index, then the new nickname).
-	/// </summary>
-	public List<object> PickingRenameParams;
-
 	private UIController _uiController;
 
 	TakeAllItemFromMessageBoxResultParameter TakeAllResult;
@@ -31,6 +27,12 @@ public class PostBoxUI : MonoBehaviour
 
 	MessageBox_TakeOptionalCouponResultParameter PickingResult;
 	bool bPickingResult;
+
+	MessageBox_TakeRenameCouponResultParameter PickingRenameResult;
+	bool bPickingRenameResult;
+
+	DataTable_GetOptionalCouponDetailInfoResultParameter CouponDetail;
+	bool bCouponDetail;
 
 	/// <summary>
 	/// Builds the rows: the sender, the title the mail formats make of the message, and the time
@@ -70,6 +72,59 @@ public class PostBoxUI : MonoBehaviour
 			if (NetworkCS.CheckNetworkError())
 				RemovePost(PickingResult.manidx);
 		}
+
+		if (bPickingRenameResult)
+		{
+			bPickingRenameResult = false;
+			if (NetworkCS.CheckNetworkError())
+			{
+				RemovePost(PickingRenameResult.manidx);
+				ManagerCS.instance.UserData.nickname = PickingRenameResult.newnickname;
+				NetworkCS.UserNickName = PickingRenameResult.newnickname;
+			}
+		}
+
+		// The coupon's choices: equipment opens the equipment pick, anything else the hero pick.
+		if (bCouponDetail)
+		{
+			bCouponDetail = false;
+			if (NetworkCS.CheckNetworkError())
+			{
+				if (CouponDetail.contList.Exists(row => row.type == RewardType.Equip))
+					PopupManager.instance.MakePickingEquipItemPopup(_uiController.PrevPostBoxManidx, CouponDetail.contList);
+				else
+					PopupManager.instance.MakePickingHeroPopup(_uiController.PrevPostBoxManidx, CouponDetail.contList);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A coupon mail opens its popup (the message is kept in PrevPostBoxManidx while it is open):
+	/// an optional coupon asks the server for its choices, a rename coupon asks for the new
+	/// nickname. False for any other mail, which its row takes at once.
+	/// </summary>
+	public bool OpenCouponPopup(long _manidx)
+	{
+		MessageBoxItem item = _uiController.PostBoxMessage.list.Find(row => row.manidx == _manidx);
+		switch ((RewardType)item.rewardtype)
+		{
+			case RewardType.OptionalCoupon:
+			case RewardType.OptionalCouponGroup:
+				_uiController.PrevPostBoxManidx = _manidx;
+				NetworkCS.instance.Connect(PacketType.DataTable_GetOptionalCouponDetailInfoRequestParameter, new List<object> { item.rewardv1 }, CouponDetailReceive);
+				return true;
+			case RewardType.RenameCoupon:
+				_uiController.PrevPostBoxManidx = _manidx;
+				PopupManager.instance.MakeNickChangePopup(_manidx, null);
+				return true;
+		}
+		return false;
+	}
+
+	void CouponDetailReceive(ref string obj)
+	{
+		CouponDetail = JsonConvert.DeserializeObject<DataTable_GetOptionalCouponDetailInfoResultParameter>(obj);
+		bCouponDetail = true;
 	}
 
 	public void SelectTakeAllBtn()
@@ -98,9 +153,18 @@ public class PostBoxUI : MonoBehaviour
 		bPickingResult = true;
 	}
 
+	/// <summary>
+	/// Takes a rename coupon's message with the new nickname (message index, then the nickname).
+	/// </summary>
 	public void PickingRenameNetwork(List<object> _params)
 	{
-		PickingRenameParams = _params;
+		NetworkCS.instance.Connect(PacketType.MessageBox_TakeRenameCouponRequestParameter, _params, TakeRenameCouponReceive);
+	}
+
+	void TakeRenameCouponReceive(ref string obj)
+	{
+		PickingRenameResult = JsonConvert.DeserializeObject<MessageBox_TakeRenameCouponResultParameter>(obj);
+		bPickingRenameResult = true;
 	}
 
 	/// <summary>

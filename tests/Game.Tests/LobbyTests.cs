@@ -117,6 +117,39 @@ namespace Game.Tests
             }
         }
 
+        // A rename coupon's mail: its row opens the nickname popup; the name entered there takes the
+        // coupon (MessageBox_TakeRenameCoupon), whose reply drops the mail and gives the new nickname.
+        [Fact]
+        public void ARenameCouponInThePostBoxTakesTheNicknameEnteredAndTheReplysNewName()
+        {
+            Reply(PacketType.GetMessageBoxContentsRequestParameter, "{\"list\":[{\"manidx\":601,\"sender\":\"GM\",\"rewardtype\":43,\"rewardv1\":1}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+                Scene.PutPrefab("UI/Popup/New_PopupNickChange", p => p.AddComponent<Popup>().ItemName = Scene.Child<UILabel>(p, "name"));
+                controller.GoPostBox();
+                Loopback.RunFramesUntil(() => controller.State == UIState.PostBox);
+                PostBoxUI postBox = controller.CurStateObject.GetComponent<PostBoxUI>();
+
+                postBox.Grid.GetComponentInChildren<PostBoxListItem>().ReceiveMessage();
+                Popup nick = GameObject.Find("New_PopupNickChange(Clone)").GetComponent<Popup>();
+                nick.ItemName.text = "renamed";
+                nick.PressOKBtn();
+                Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 0);
+
+                Assert.Contains("MessageBox_TakeRenameCouponRequestParameter {\"manidx\":601,\"newnickname\":\"renamed\",", Scene.Text(log));
+                Assert.Empty(controller.PostBoxMessage.list);
+                Assert.Equal("renamed", NetworkCS.UserNickName);
+                Assert.Equal("renamed", controller.GetEnterLobby.primeInfo.nickname);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         static void MissionRow(GameObject row)
         {
             Scene.Child<UILabel>(row, "title");
