@@ -10,8 +10,9 @@ using ServerCommon.DataTables.Pets;
 /// The pet fusion screen, opened by UIController (UIState.PetFusion) with the pet PetDetail chose, for what
 /// UIController.PetFusionState names: the player picks one material pet of the same grade at its maximum level and
 /// enchant step (as PetDetail asks of the chosen pet); a fusion (Pet_Fusion_Request) consumes both pets for a new
-/// one, an evolution (Pet_Evolution_Request) consumes the material and evolves the chosen pet. The result goes into
-/// the lobby's pet list and the screen goes on with the resulting pet.
+/// one, an evolution (Pet_Evolution_Request) consumes the material and evolves the chosen pet, each sent from its
+/// ready popup's OK. The result goes into the lobby's pet list, its popup shows the resulting pet and the screen
+/// goes on with it.
 /// </summary>
 public class PetFusionUI : MonoBehaviour
 {
@@ -129,8 +130,7 @@ public class PetFusionUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends the fusion or the evolution of the chosen pet with the material, and the teams when they were
-	/// edited and not saved yet.
+	/// Opens the ready popup of the fusion or the evolution of the chosen pet with the material.
 	/// </summary>
 	public void FusionBtn()
 	{
@@ -141,6 +141,18 @@ public class PetFusionUI : MonoBehaviour
 			return;
 		}
 
+		if (bEvolution)
+			PopupManager.instance.MakePetEvolutionReadyPopup(SelectedPet, MaterialIcon.petCompanionData, FusionPopDlg);
+		else
+			PopupManager.instance.MakePetFusionReadyPopup(SelectedPet, MaterialIcon.petCompanionData, FusionPopDlg);
+	}
+
+	/// <summary>
+	/// The ready popup's OK: sends the fusion or the evolution, and the teams when they were edited and not saved yet.
+	/// </summary>
+	void FusionPopDlg()
+	{
+		bool bEvolution = _uiController.PetFusionState == PetFusionState.Evolution;
 		_uiController.bTeamManagementBackKeyNetworkCheck = TeamsChanged();
 
 		List<object> param = new List<object>();
@@ -220,8 +232,9 @@ public class PetFusionUI : MonoBehaviour
 		}
 	}
 
-	// The consumed pets leave the lobby's list and the result comes in (a new pet added, a kept one updated); the
-	// pet detail the player goes back to shows the result.
+	// The consumed pets leave the lobby's list and the result comes in (a new pet added, a kept one updated); its
+	// popup shows it (its OK updates the guide quest and the mission notice) and the screen goes on with it once the
+	// popup is closed, as the pet detail the player goes back to shows it.
 	void ApplyResult(PetCompanion _result, List<Numeric64> _erased)
 	{
 		for (int i = 0; i < _erased.Count; i++)
@@ -233,8 +246,6 @@ public class PetFusionUI : MonoBehaviour
 			_uiController.GetPet(_result);
 
 		_uiController.DetailPetManIdx = _result.manidx;
-		ManagerCS.instance.RenewalGuideQuestUpdate();
-		ManagerCS.instance.MissionNoticePopup();
-		Init(_result);
+		PopupManager.instance.MakePetFusionPopup(_result.idx, delegate { Init(_result); });
 	}
 }

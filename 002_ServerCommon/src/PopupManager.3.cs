@@ -158,6 +158,22 @@ public partial class PopupManager
 	}
 
 	/// <summary>
+	/// The pet evolution to confirm: the pet, its material, the evolved pet and the price; okdlg evolves.
+	/// </summary>
+	public Popup MakePetEvolutionReadyPopup(PetCompanion _left, PetCompanion _right, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetEvolutionReady");
+		if (popup == null)
+		{
+			return null;
+		}
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
+		popup.SetPetEvolutionReady(_left, _right);
+		return popup;
+	}
+
+	/// <summary>
 	/// A pet reached its max level for the first time: the bonus gems.
 	/// </summary>
 	public Popup MakePetFirstMaxLvRewardPopup(int petIdx)
@@ -168,6 +184,37 @@ public partial class PopupManager
 			WirePopupButtons(popup);
 			popup.SetPetFirstMaxLvRewardPopup(PopupType.OK, petIdx);
 		}
+		return popup;
+	}
+
+	/// <summary>
+	/// The pet a fusion or an evolution made (idx); okdlg runs on OK.
+	/// </summary>
+	public Popup MakePetFusionPopup(int idx, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetFusion");
+		if (popup == null)
+		{
+			return null;
+		}
+		StackPopup(popup, PopupType.FUSION, okdlg, null);
+		popup.SetPetFusionPopup(idx, null);
+		return popup;
+	}
+
+	/// <summary>
+	/// The pet fusion to confirm: the pet and its material; okdlg fuses.
+	/// </summary>
+	public Popup MakePetFusionReadyPopup(PetCompanion _left, PetCompanion _right, delegatePopupMessage okdlg)
+	{
+		Popup popup = CreatePopup(PopupDir + "New_PopupPetFusionReady");
+		if (popup == null)
+		{
+			return null;
+		}
+		WirePopupButtons(popup);
+		StackPopup(popup, PopupType.OKCLR, okdlg, null);
+		popup.SetPetFusionReady(_left, _right);
 		return popup;
 	}
 

@@ -377,9 +377,30 @@ namespace Game.Tests
             ui.HoldCollider.SetActive(false);
         }
 
+        // The pet fusion's popups: the ready popup (the two pets' icons, its OK button) and the result's (the new
+        // pet's model and name with its grade's stars, the trigger that closes it).
+        static void BuildPetFusionPopups()
+        {
+            Scene.PutPrefab("UI/Popup/New_PopupPetFusionReady", p =>
+            {
+                Popup popup = p.AddComponent<Popup>();
+                popup.SetItemPos = new[] { Child<Transform>(p, "Left").gameObject, Child<Transform>(p, "Right").gameObject };
+                popup.LeftBtn = Child<UIButton>(p, "OK").gameObject;
+            });
+            Scene.PutPrefab("UI/Popup/New_PopupPetFusion", p =>
+            {
+                Popup popup = p.AddComponent<Popup>();
+                popup.ModelView = ModelView(p);
+                popup.SubText = new[] { Child<UILabel>(p, "Name") };
+                Child<UISprite>(popup.SubText[0].gameObject, "4").gameObject.SetActive(false);
+                popup.SetItemPos = new[] { Child<Transform>(p, "Pet").gameObject, Child<UIEventTrigger>(p, "OK").gameObject };
+            });
+        }
+
         // The pet detail's fusion (PetFusionState.Fusion, then ChangeUI(PetFusion) with the pet): the grid offers the
-        // pets of the grade at their top level, the player taps one and fuses; the server's reply (a new pet for
-        // both) goes into the lobby's pet list and the screen goes on with the new pet.
+        // pets of the grade at their top level, the player taps one and fuses; the ready popup's OK sends it, the
+        // server's reply (a new pet for both) goes into the lobby's pet list, its popup shows the new pet and the
+        // screen goes on with it once that is closed.
         [Fact]
         public void PetFusionFusesThePetWithTheMaterialPickedAndTakesTheNewPetIntoThePetList()
         {
@@ -400,7 +421,11 @@ namespace Game.Tests
                 PutModel("Pet/Resource/Cat");
                 PutModel("Pet/Resource/Lion");
                 GameObject icon = Scene.PutPrefab("UI/Icon/PetIcon", BuildPetIcon);
+                Scene.PutPrefab("UI/Icon/IconHero", p => { BuildPetIcon(p); p.AddComponent<BoxCollider>(); });
+                // the title loaded the icon prefabs
+                ManagerCS.instance.LoadIconObject();
                 Scene.PutPrefab("UI/Lobby/New_PetFusion", p => BuildPetFusion(p, icon));
+                BuildPetFusionPopups();
                 controller.PetFusionState = PetFusionState.Fusion;
                 controller.ChangeUI(UIState.PetFusion, new List<object> { 501, 11L });
                 FrameLoop.RunFrames(2);
@@ -411,9 +436,19 @@ namespace Game.Tests
                 screen.PetGrid.CellListData[0].SendMessage("OnClick");
                 Assert.True(screen.FusionIcon.activeSelf);
                 screen.FusionBtn();
+                Popup ready = GameObject.Find("New_PopupPetFusionReady(Clone)").GetComponent<Popup>();
+                Assert.Equal(11L, ready.SetItemPos[0].GetComponentInChildren<NewIconManage>().petManidx);
+                Assert.Equal(12L, ready.SetItemPos[1].GetComponentInChildren<NewIconManage>().petManidx);
+                EventDelegate.Execute(ready.LeftBtn.GetComponent<UIButton>().onClick);
                 Scene.RunFramesUntilReplied(log, "Pet_Fusion_Result");
 
                 Assert.Empty(FrameLoop.Exceptions);
+                Popup result = GameObject.Find("New_PopupPetFusion(Clone)").GetComponent<Popup>();
+                Assert.Equal("Lion", result.SubText[0].text);
+                Assert.True(result.SubText[0].transform.FindChild("4").gameObject.activeSelf);
+                EventDelegate.Execute(result.SetItemPos[1].GetComponent<UIEventTrigger>().onClick);
+                FrameLoop.RunFrame();
+                Assert.True(result == null);
                 Assert.Contains("Pet_Fusion_Request {\"petmanidxlist\":[11,12],\"bSetTeam\":false,", Scene.Text(log));
                 List<long> pets = lobby.petList.ConvertAll(row => row.manidx);
                 pets.Sort();
