@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIAtlas: the named sprites of one texture. No art is loaded, so an atlas starts empty.
+// Stand-in for NGUI's UIAtlas: the named sprites of one texture, drawn with the atlas's material. No art is loaded,
+// so an atlas starts empty; its material is the prefab's (the host puts a blank one).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +8,9 @@ public class UIAtlas : MonoBehaviour
 	readonly List<UISpriteData> mSprites = new List<UISpriteData>();
 
 	internal Texture texture;
-	internal Material spriteMaterial;
+
+	// The material the atlas's sprites draw with, set on the atlas as NGUI's is.
+	public Material spriteMaterial { get; set; }
 
 	// The sprite of that name, or null.
 	public UISpriteData GetSprite(string name)

@@ -181,18 +181,25 @@ namespace Game.Tests
                 Assert.Empty(FrameLoop.Exceptions);
             }
         }
-        // The dice: the lobby's dice button (DiceBtn, which the guide quests' LuckyDice navigation presses) opens it.
+        // The dice: the lobby's dice button (DiceBtn, which the guide quests' LuckyDice navigation presses) opens it;
+        // once the free roll is back, a roll walks the team leader to the square the server drew and the reward
+        // popup shows what it holds.
         [Fact]
-        public void TheLuckyDiceOpensOnTheBoardTheServerSent()
+        public void TheLuckyDiceOpensOnTheBoardTheServerSentAndARollEndsOnItsRewardPopup()
         {
             EnterLobbyContext entered = new EnterLobbyContext(new EnterLobbyResultParameter());
             TeamSquadParameter team = new TeamSquadParameter();
             team.teamidx = 1;
-            team.herolist.Add(new TeamSquadParameter.TeamNode());
+            team.herolist.Add(new TeamSquadParameter.TeamNode { hsidx = 7 });
             entered.teams.Add(team);
             entered.usingTeamIdx = 1;
+            entered.heroes.Add(new HeroCompanion { manidx = 7, idx = 1001 });
             using (Session session = new Session(entered))
             {
+                // the leader's model (the table's Aria), a blank one with no clips
+                GameObject leader = new GameObject("Aria");
+                leader.AddComponent<Animation>();
+                FrameLoop.PutResource("Character/Resource/Aria", leader);
                 LobbyUI lobby = session.MainLobby();
                 PutPopup<PopupLuckyDice>("UI/Popup/New_PopupLuckyDice", (p, dice) =>
                 {
@@ -200,7 +207,7 @@ namespace Game.Tests
                     dice.DiceCamera = Scene.Child<Camera>(p, "DiceCamera");
                     dice.ObjectCamera = Scene.Child<Camera>(p, "ObjectCamera");
                     dice.BoardTrans = Scene.Child(p, "Camera/Board").transform;
-                    for (int i = 0; i <= 2; i++)
+                    for (int i = 0; i <= 10; i++)
                     {
                         Scene.Child<UISprite>(p, "Camera/Board/" + i + "/item");
                         Scene.Child<UIEventTrigger>(p, "Camera/Board/" + i + "/bottom");
@@ -213,8 +220,27 @@ namespace Game.Tests
                     dice.LimitCountLabel = Scene.Child<UILabel>(p, "Camera/Limit");
                     dice.DiceObj = new List<GameObject>();
                     dice.DiceTrans = new List<Transform>();
+                    for (int i = 0; i < 3; i++)
+                    {
+                        dice.DiceObj.Add(Scene.Child(p, "Dice/" + i));
+                        dice.DiceTrans.Add(dice.DiceObj[i].transform);
+                    }
                     dice.ResultEffect = Scene.Child(p, "Camera/ResultEffect");
+                    Scene.Child<UILabel>(dice.ResultEffect, "result/Label");
                     dice.LeaderObject = Scene.Child(p, "Leader");
+                    dice.LeaderObject.AddComponent<TweenPosition>();
+                    dice.LeaderObject.AddComponent<TweenRotation>();
+                    dice.EffectPlatform = Scene.PutPrefab("Effect/Platform", e => { });
+                    dice.EffectDestination = Scene.PutPrefab("Effect/Destination", e => { });
+                });
+                // the reward popup: the reward's icon (a sprite of an atlas, with the atlas's material) and its text
+                Scene.PutPrefab("UI/Popup/New_PopupLuckyDiceReward", p =>
+                {
+                    Popup reward = p.AddComponent<Popup>();
+                    UISprite icon = Scene.Child<UISprite>(p, "Camera/Anchor/ItemPopup/result/item");
+                    icon.atlas = Scene.Child<UIAtlas>(p, "Atlas");
+                    icon.atlas.spriteMaterial = new Material((Shader)null);
+                    reward.SetItemPos = new[] { icon.gameObject, Scene.Child<UILabel>(p, "Camera/Anchor/ItemPopup/result/name").gameObject };
                 });
 
                 lobby.DiceBtn();
@@ -227,6 +253,22 @@ namespace Game.Tests
                 Assert.Null(popup.transform.FindChild("Camera/Board/2/item").GetComponent<UISprite>().spriteName);
                 Assert.StartsWith("01:02:0", Text(popup, "Camera/TimeBox/time"));
                 Assert.False(Shown(popup, "Camera/Limit"));
+                Assert.Empty(FrameLoop.Exceptions);
+
+                // An hour later (the engine at a frame a second) the roll is free; square 10 gives 300 gold.
+                float step = FrameLoop.Step;
+                FrameLoop.Step = 1f;
+                FrameLoop.RunFrames(3726);
+                FrameLoop.Step = step;
+                popup.GetComponent<PopupLuckyDice>().SelectPushBtn();
+                session.Answered(PacketType.LuckyDice_GoGameRequestParameter);
+                Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count > 1);
+
+                Popup result = PopupManager.CurrentPops[1];
+                Assert.Equal(PopupType.LUCKYDICERESULT, result._PType);
+                Assert.Equal("Gold1", result.SetItemPos[0].GetComponent<UISprite>().spriteName);
+                Assert.Equal(3200, result.SetItemPos[0].GetComponent<UISprite>().material.renderQueue);
+                Assert.Equal(popup.transform.FindChild("Camera/Board/10").localPosition, popup.GetComponent<PopupLuckyDice>().LeaderObject.transform.localPosition);
                 Assert.Empty(FrameLoop.Exceptions);
             }
         }
