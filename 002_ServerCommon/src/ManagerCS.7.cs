@@ -242,7 +242,8 @@ public partial class ManagerCS : MonoBehaviour
     }
 
 
-    /// <summary>Counts GoblinStoreCoolTime down to 0 (bGoblinStoreTimer while counting); then the store has new goods.</summary>
+    /// <summary>Counts GoblinStoreCoolTime down to 0 (bGoblinStoreTimer while counting, and for one frame at 0, in
+    /// which the open store sees its time run out and fetches a new list); then the store has new goods.</summary>
     public void StartGoblinStoreTimer()
     {
         if (bGoblinStoreTimer)
@@ -260,8 +261,9 @@ public partial class ManagerCS : MonoBehaviour
             GoblinStoreCoolTime -= Time.deltaTime;
         }
         GoblinStoreCoolTime = 0;
-        bGoblinStoreTimer = false;
         bGoblinStoreNew = true;
+        yield return null;
+        bGoblinStoreTimer = false;
     }
 
 

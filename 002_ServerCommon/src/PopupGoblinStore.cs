@@ -126,7 +126,7 @@ public class PopupGoblinStore : MonoBehaviour
 					_Popup.SetItemPos[3].SetActive(false);
 				}
 				
-				GameObject.Find("MainLobby(Clone)").GetComponent<LobbyUI>().SelectGoblinStoreBtn();
+				_uiController.MainLobbyObj.GetComponent<LobbyUI>().SelectGoblinStoreBtn();
 			}
 		};
 		

@@ -107,6 +107,15 @@ namespace Game.Tests
             return popup;
         }
 
+        // Seconds of the engine's clock, at a frame a second (a countdown of an hour runs out).
+        static void RunSeconds(int seconds)
+        {
+            float step = FrameLoop.Step;
+            FrameLoop.Step = 1f;
+            FrameLoop.RunFrames(seconds);
+            FrameLoop.Step = step;
+        }
+
         static bool Shown(Popup popup, string path)
         {
             return popup.transform.FindChild(path).gameObject.activeSelf;
@@ -117,8 +126,10 @@ namespace Game.Tests
             return popup.transform.FindChild(path).GetComponent<UILabel>().text;
         }
 
+        // The goblin store: the lobby's button opens it on the server's list; when the list's time runs out, the open
+        // store asks the lobby for a new one.
         [Fact]
-        public void TheGoblinStoreButtonOpensTheStoreOnTheProductListTheServerSent()
+        public void TheGoblinStoreButtonOpensTheStoreOnTheProductListTheServerSentAndFetchesANewOneWhenItsTimeRunsOut()
         {
             using (Session session = new Session())
             {
@@ -133,6 +144,10 @@ namespace Game.Tests
                     Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Change/cost");
                     Scene.Child(p, "Camera/Anchor/Panel/board/Change/Label");
                     Scene.Child<UILabel>(p, "Camera/Anchor/Panel/board/Change/Label2/limit");
+                    // the store's panels over the list (item info, buy, detail, result)
+                    p.GetComponent<Popup>().SetItemPos = new GameObject[4];
+                    for (int i = 0; i < 4; i++)
+                        p.GetComponent<Popup>().SetItemPos[i] = Scene.Child(p, "Pop" + i);
                 });
 
                 lobby.SelectGoblinStoreBtn();
@@ -145,6 +160,14 @@ namespace Game.Tests
                 Assert.False(Shown(popup, "Camera/Anchor/Panel/board/Change/Label"));
                 Assert.InRange(ManagerCS.instance.GoblinStoreCoolTime, 3590f, 3600f);
                 Assert.True(ManagerCS.instance.bGoblinStoreTimer);
+                Assert.Empty(FrameLoop.Exceptions);
+
+                // An hour later: the new list's request, and its store open.
+                RunSeconds(3601);
+                Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count > 1);
+                FrameLoop.RunFrames(30);
+                Assert.Equal(2, PopupManager.CurrentPops.FindAll(row => row._PType == PopupType.GOBLINSTORE).Count);
+                Assert.InRange(ManagerCS.instance.GoblinStoreCoolTime, 3590f, 3600f);
                 Assert.Empty(FrameLoop.Exceptions);
             }
         }
@@ -255,11 +278,8 @@ namespace Game.Tests
                 Assert.False(Shown(popup, "Camera/Limit"));
                 Assert.Empty(FrameLoop.Exceptions);
 
-                // An hour later (the engine at a frame a second) the roll is free; square 10 gives 300 gold.
-                float step = FrameLoop.Step;
-                FrameLoop.Step = 1f;
-                FrameLoop.RunFrames(3726);
-                FrameLoop.Step = step;
+                // An hour later the roll is free; square 10 gives 300 gold.
+                RunSeconds(3726);
                 popup.GetComponent<PopupLuckyDice>().SelectPushBtn();
                 session.Answered(PacketType.LuckyDice_GoGameRequestParameter);
                 Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count > 1);
