@@ -229,19 +229,25 @@ namespace Game.Tests
 
                 // A restart (an error popup's restart button) goes back to the first scene, whose title finds
                 // every bundle saved or cached: it downloads none, loads them again from the device, reads
-                // its tables and goes on to the sign-in (the SDK already started: the platform's login).
+                // its tables, signs in through the platform's login (the SDK already started) and, touched,
+                // loads the lobby's scene again.
                 scenes.Clear();
                 ManagerCS.instance.RestartGame(false, false);
                 Loopback.RunFramesUntil(() => scenes.Count > 0);
                 Assert.Equal(new[] { "SceneStarter" }, scenes.ToArray());
                 title = MakeTitle();
-                Loopback.RunFramesUntil(() => FrameLoop.Exceptions.Count > 0 || ApplicationData.saveC2sApi == C2SModule.Api.SNS_LOGIN);
+                Loopback.RunFramesUntil(() => FrameLoop.Exceptions.Count > 0 || (title.EnterTitleBtn.onClick.Count == 1 && title.EnterTitleBtn.onClick[0].methodName == "PressAnyKeyBtn"));
                 Assert.Empty(FrameLoop.Exceptions);
-                Assert.Equal(C2SModule.Api.SNS_LOGIN, ApplicationData.saveC2sApi);
                 Assert.NotNull(ManagerCS.instance.Asset_Datas[88]);
                 Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
                 lock (cdnLog) served = cdnLog.ToString();
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(served, "GET /tables.unity3d"));
+                sent = Requests(log);
+                Assert.Equal(PacketType.C2SHive_LogInRequestParameter, sent[sent.Count - 1].Key);
+                Assert.False((bool)sent[sent.Count - 1].Value["bGuest"]);
+                EventDelegate.Execute(title.EnterTitleBtn.onClick);
+                Loopback.RunFramesUntil(() => scenes.Count > 1);
+                Assert.Equal(new[] { "SceneStarter", "Storage" }, scenes.ToArray());
             }
             finally
             {
