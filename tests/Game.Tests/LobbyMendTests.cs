@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ServerCommon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The lobby's screens opened from the entered lobby (LobbyTests' session), with the prefabs of
+    // Data/lobby/LobbyObjects.txt.
+    public partial class LobbyTests
+    {
+        // The screens' prefabs, and the top bar's back button and title the screens set.
+        static void PutScreens(UIController controller)
+        {
+            SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "lobby", "LobbyObjects.txt"));
+            Scene.BackButton(controller);
+            GameObject topBar = controller.transform.FindChild("TopUI").gameObject;
+            topBar.GetComponent<UIFinaceController>().TitleText = Scene.Child<UILabel>(topBar, "Title");
+        }
+
+        // The screen as ChangeUI2 opens it once its request is answered.
+        static T Open<T>(UIController controller, UIState state) where T : Component
+        {
+            controller.ChangeUI2(state);
+            Loopback.RunFramesUntil(() => controller.State == state);
+            return controller.CurStateObject.GetComponent<T>();
+        }
+
+        static string[] Rows(UIGrid grid)
+        {
+            return grid.GetChildList().ConvertAll(row => row.name).ToArray();
+        }
+
+        // The world map's set-item button fetches the pieces held; the popup lists a row per piece the table
+        // turns into equipment, the pieces held first, a row craftable once enough are held.
+        [Fact]
+        public void TheWorldMapsSetItemPopupListsTheEquipmentPiecesWithTheCountsTheServerSent()
+        {
+            Reply(PacketType.EnterAdventureModeRequestParameter, "{\"maxclearlevel\":80,\"canMaxLv\":100}");
+            Reply(PacketType.PieceExchange_GetRequestParameter, "{\"piecelist\":[{\"idx\":202,\"cnt\":12}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                PutScreens(controller);
+                WorldMapUI map = Open<WorldMapUI>(controller, UIState.WorldMap);
+                FrameLoop.RunFrames(2);
+
+                map.transform.FindChild("SetItemBtn").SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => map.setItemPopup.activeSelf);
+
+                Assert.Contains("PieceExchange_GetRequestParameter {", Scene.Text(log));
+                Assert.Equal(new[] { "202", "201" }, Rows(map.setItemListGrid));
+                Transform held = map.setItemListGrid.transform.FindChild("202");
+                Assert.Equal(0.4f, held.FindChild("gauge").GetComponent<UIProgressBar>().value, 3);
+                Assert.True(held.FindChild("donttouch").gameObject.activeSelf);
+                Assert.False(held.FindChild("sell_all/Mask").gameObject.activeSelf);
+                Assert.True(map.setItemListGrid.transform.FindChild("201/sell_all/Mask").gameObject.activeSelf);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // The awakening equip shop lists the equips and fragments its entry reply sells, each against its shop
+        // table row; an equip's buy opens the pick popup on that row, whose draw spends the shards held.
+        [Fact]
+        public void TheAwakeningEquipShopListsTheReplysEquipsAndAnEquipIsDrawnThroughThePickPopup()
+        {
+            Reply(PacketType.AwakeningEquip_EnterShopRequestParameter, "{\"equips\":[" +
+                "{\"pickidx\":31,\"slot\":1,\"order_id\":2,\"price\":{\"type\":25,\"v1\":5000301,\"v2\":40}}," +
+                "{\"pickidx\":32,\"slot\":2,\"order_id\":1,\"price\":{\"type\":25,\"v1\":5000302,\"v2\":20}}]," +
+                "\"fragements\":[{\"itemidx\":5000302,\"buycnt\":10,\"buymax\":100,\"price\":{\"type\":22,\"v1\":600}}]}");
+            Reply(PacketType.AwakeningEquip_PickRequestParameter, "{\"additem\":{\"manidx\":7001,\"idx\":9001}," +
+                "\"ConsumeItemCabinetList\":[{\"manidx\":21,\"idx\":5000301,\"cnt\":10}]}");
+            try
+            {
+                UIController controller = EnterLobby(",\"itemMaxCapacity\":100,\"ConsumeItemCabinetList\":[{\"m\":21,\"i\":5000301,\"c\":50}]");
+                PutScreens(controller);
+                UIFinaceController topBar = controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>();
+                topBar.Shard1Text = Scene.Child<UILabel>(topBar.gameObject, "Shard1");
+                topBar.Shard2Text = Scene.Child<UILabel>(topBar.gameObject, "Shard2");
+                topBar.Shard3Text = Scene.Child<UILabel>(topBar.gameObject, "Shard3");
+                AwakeningEquipShopUI shop = Open<AwakeningEquipShopUI>(controller, UIState.AwakeningEquipShop);
+
+                Assert.Equal(new[] { "31", "32" }, Rows(shop.EquipGrid));
+                Transform weapon = shop.EquipGrid.transform.FindChild("31");
+                Assert.Equal("A high awakened weapon", weapon.FindChild("explain").GetComponent<UILabel>().text);
+                Assert.Equal("[b]40", weapon.FindChild("btn/value").GetComponent<UILabel>().text);
+                Assert.Equal(new[] { "5000302" }, Rows(shop.FragmentGrid));
+                Assert.Equal("Time Shard", shop.FragmentGrid.transform.FindChild("5000302/name").GetComponent<UILabel>().text);
+
+                weapon.FindChild("btn").SendMessage("OnClick");
+                Popup pick = Assert.Single(PopupManager.CurrentPops);
+                Assert.Equal(PopupType.AwakenFragmentEquipPick, pick._PType);
+                // the high tier's panel, its price in the weapon's shards
+                Assert.True(pick.transform.FindChild("2").gameObject.activeSelf);
+                Assert.Equal("40", pick.transform.FindChild("2/piece_box/text").GetComponent<UILabel>().text);
+
+                pick.GetComponent<PopupAwakenFragmentEquipPick>().SelectDrawBtn();
+                Loopback.RunFramesUntil(() => controller.GetEnterLobby.items.Exists(item => item.manidx == 7001));
+
+                Assert.Contains("AwakeningEquip_PickRequestParameter {\"pickidx\":31,", Scene.Text(log));
+                Assert.Equal("[b]10[-]", topBar.Shard1Text.text);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
+
+        // The world arena's reward store checks a product's cost against the honor points the arena's replies
+        // bring: a product costing more is refused, one within them is bought and the store shows what is left.
+        [Fact]
+        public void TheArenaRewardStoreBuysWithTheHonorPointsTheArenaRepliesBring()
+        {
+            Reply(PacketType.WorldArena_EnterRequestParameter, "{\"remainTimeSec\":86400,\"arena_finance\":{\"worldArenaHonorPoint\":400}}");
+            Reply(PacketType.WorldArena_BuyShopProductRequestParameter, "{\"products\":[{\"type\":3,\"v1\":1000}],\"arena_finance\":{\"worldArenaHonorPoint\":100}}");
+            try
+            {
+                UIController controller = EnterLobby();
+                PutScreens(controller);
+                // the lobby's chat window and the common popup, as the battle tests' prefabs have them
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
+                controller.ChatModule = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Lobby/New_Chat", "prefab")) as GameObject;
+                // the chat window closed, as the lobby has it
+                controller.ChatModule.GetComponent<ChatUI>().MainModule.SetActive(false);
+                ArenaMenuUI menu = Open<ArenaMenuUI>(controller, UIState.ArenaMenu);
+
+                menu.SelectOpenPopupRewardStoreBtn();
+                Assert.Equal("[b]400", menu.RewardHonorPointLabel.text);
+                menu.RewardStoreGrid.transform.FindChild("2/button").SendMessage("OnClick");
+                Assert.Equal(PopupType.OK, Assert.Single(PopupManager.CurrentPops)._PType);
+                PopupManager.instance.RemoveAllPops();
+
+                menu.RewardStoreGrid.transform.FindChild("1/button").SendMessage("OnClick");
+                Popup confirm = Assert.Single(PopupManager.CurrentPops);
+                Assert.Equal(PopupType.OKCLR, confirm._PType);
+                confirm.LeftBtn.SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => menu.RewardHonorPointLabel.text == "[b]100");
+
+                Assert.Contains("WorldArena_BuyShopProductRequestParameter {\"idx\":1,", Scene.Text(log));
+                Assert.Equal("[b]100", menu.RewardHonorPointLabel.text);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
+    }
+}
