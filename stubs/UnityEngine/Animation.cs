@@ -30,6 +30,15 @@ namespace UnityEngine
         }
         public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 
+        // a copy (Instantiate) plays its own states of the same clips, not the original's
+        internal override void ResetForCopy(GameObject go)
+        {
+            base.ResetForCopy(go);
+            List<AnimationState> original = new List<AnimationState>(m_States);
+            m_States.Clear();
+            foreach (AnimationState s in original) AddClip(s.clip, s.name);
+        }
+
         public bool Play() { return clip != null && Play(StateOf(clip).name); }
         public bool Play(string animation)
         {
