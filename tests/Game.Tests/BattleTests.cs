@@ -562,37 +562,30 @@ namespace Game.Tests
             }
         }
 
-        static T Reply<T>(string file)
-        {
-            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(System.IO.File.ReadAllText(BattleData(System.IO.Path.Combine("replies", file))));
-        }
-
-        // A world-arena challenge from the ready screen (the lobby logged in, the arena menu entered and an
-        // opponent picked): the server's start reply gives both teams, the battle is fought on the scene's
-        // arena map until the enemy team falls to the heroes' attacks, before the time runs out, its end goes
-        // to the server and the result's lobby button loads the lobby.
+        // A world-arena challenge from the arena menu (the lobby logged in): the menu's entry reply lists the opponent
+        // and keeps the player's attack team (two heroes), the opponent's challenge button opens the ready screen with
+        // that team, the server's start reply gives both teams (two heroes a side), the battle is fought on the scene's
+        // arena map until the enemy team falls to the heroes' attacks, before the time runs out, its end goes to the
+        // server and the result's lobby button loads the lobby.
         [Fact]
-        public void ArenaChallengeRunsFromTheReadyScreenToItsResult()
+        public void ArenaChallengeRunsFromTheArenaMenuToItsResult()
         {
             using (BattleSession session = new BattleSession())
             {
                 UIController lobby = session.EnterLobby();
-                lobby.WorldArena_EnterResult = Reply<ServerCommon.WorldArena.WorldArena_EnterResultParameter>("WorldArena_EnterRequestParameter.json");
-                for (int i = 0; i < lobby.ArenaAttackSetHeroCompanions.Length; i++)
-                    lobby.ArenaAttackSetHeroCompanions[i] = new ServerCommon.HeroCompanion();
-                for (int i = 0; i < lobby.ArenaAttackSetPetCompanions.Length; i++)
-                    lobby.ArenaAttackSetPetCompanions[i] = new ServerCommon.Pets.PetCompanion();
-                lobby.bArenaChallengeBattle = true;
-                lobby.ArenaReadyBattleEnemyData.CopyFromData(99, 12, "US", 1, "Rival", 1200, null);
-                lobby.ChangeUI2(UIState.ArenaReady);
+                SceneFile.PutAssets(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "lobby", "LobbyObjects.txt"));
+                ArenaMenuUI menu = LobbyTests.Open<ArenaMenuUI>(lobby, UIState.ArenaMenu);
+                menu.MatchListGrid.transform.FindChild("1/challengebutton").SendMessage("OnClick");
                 session.RunUntil(() => Object.FindObjectOfType<ArenaReadyUI>() != null);
                 FrameLoop.RunFrames(2);
                 Assert.Empty(FrameLoop.Exceptions);
 
-                // a team of one hero of five: the player confirms
+                // a team of two heroes of five: the player confirms
                 Object.FindObjectOfType<ArenaReadyUI>().SelectGameStartBtn();
                 Assert.Single(PopupManager.CurrentPops).LeftBtn.SendMessage("OnClick");
                 session.RunUntil(() => GameObject.Find("PVPManager") != null);
+                // the opponent picked in the menu, the attack team the menu's entry reply keeps
+                Assert.Matches("WorldArena_StartChallengeRequestParameter \\{\"target_manidx\":99,.*\"herolist\":\\[\\{\"slotidx\":1,\"hsidx\":11\\},\\{\"slotidx\":2,\"hsidx\":12\\}\\]", session.Requests);
                 Assert.Equal("Arena_Colosseum", Application.loadedLevelName);
 
                 PvpManager arena = GameObject.Find("PVPManager").GetComponent<PvpManager>();

@@ -21,7 +21,7 @@ namespace Game.Tests
         }
 
         // The screen as ChangeUI2 opens it once its request is answered.
-        static T Open<T>(UIController controller, UIState state) where T : Component
+        internal static T Open<T>(UIController controller, UIState state) where T : Component
         {
             controller.ChangeUI2(state);
             Loopback.RunFramesUntil(() => controller.State == state);
