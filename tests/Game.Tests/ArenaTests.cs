@@ -3,11 +3,10 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
-using GameServer;
-using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.RealTimeArena;
 using UnityEngine;
@@ -58,73 +57,70 @@ namespace Game.Tests
             }
         }
 
-        // The check-matching reply (its room from the reply file) names the room stand-in; the
-        // connection enters the room as the arena screen does on a match, and the other player's
-        // message comes back to it.
-        [Fact]
-        public void ACheckedMatchEntersTheRoomTheReplyNamesAndTheOtherPlayersMessageComesBack()
+        // The second player's device: the program, the engine stand-in, the stand-ins and these tests loaded once
+        // more, so that its statics (NetworkCS, ManagerCS, the frame loop and its clock) are its own.
+        sealed class SecondDevice : AssemblyLoadContext
         {
-            FrameLoop.Reset();
-            StandIns servers = new StandIns("RealTimeArena_CheckMatchingRequestParameter.json", "{\"bMatching\": true, \"room\": {\"roomno\": 5120, \"bMaster\": true}}");
-            RealTimeArenaConnection rival = null;
+            public SecondDevice() : base("second device") { }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                bool own = name.Name == "Assembly-CSharp" || name.Name == "Stubs" || name.Name == "GameServer" || name.Name == "Game.Tests";
+                return own ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+            }
+
+            public object Call(string method, params object[] args)
+            {
+                return LoadFromAssemblyName(typeof(ArenaDevice).Assembly.GetName()).GetType(typeof(ArenaDevice).FullName).GetMethod(method).Invoke(null, args);
+            }
+        }
+
+        static readonly SecondDevice second = new SecondDevice();
+
+        // Frames of both devices, one after the other, until done, an exception on either, or the time is up.
+        static void RunBoth(Func<bool> done, bool pressSkips)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 60)
+            {
+                ArenaDevice.Frame(pressSkips);
+                second.Call("Frame", pressSkips);
+                string errors = ArenaDevice.Errors() + second.Call("Errors");
+                Assert.True(errors.Length == 0, errors);
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
+        // Two players match, pick and ban in turns (skipping every pick and ban) and fight the real-time arena's battle
+        // to its result, each on their own device through the arena screen, the hero select and the battle's manager.
+        // The game server stand-ins answer each player (the master's and the other's matching replies), the master's
+        // arena room stand-in composes the notifications with the game data of its reply files (the players, both
+        // teams' units, the result); the master's strong hero beats the other's weak one.
+        [Fact]
+        public void TwoPlayersMatchSelectAndFightToTheResult()
+        {
+            int room = ArenaDevice.Open("rta/master", 101, 0);
             try
             {
-                NetworkCS.UserAccount.ctoken = "token-" + Guid.NewGuid().ToString("N");
-                NetworkCS.UserNickName = "arena-tester";
-                RealTimeArena_CheckMatchingResultParameter match = null;
-                NetworkConnection.instance.NetCommand(PacketType.RealTimeArena_CheckMatchingRequestParameter, null,
-                    delegate (ref string data) { match = JsonConvert.DeserializeObject<RealTimeArena_CheckMatchingResultParameter>(data); }, false);
-                RunFramesUntil(() => match != null);
-                Assert.NotNull(match);
-                Assert.True(match.bMatching);
-                Assert.Equal("127.0.0.1", match.room.ip);
-                Assert.Equal(servers.Server.Addresses.ArenaRoom.Port, match.room.port);
+                second.Call("Open", "rta/follower", 202L, room);
+                RunBoth(() => ArenaDevice.Where() == "RealTimeArena" && (string)second.Call("Where") == "RealTimeArena", false);
+                ArenaDevice.StartMatching();
+                second.Call("StartMatching");
+                RunBoth(() => ArenaDevice.Where() == "RealTimeArenaHeroSelect" && (string)second.Call("Where") == "RealTimeArenaHeroSelect", false);
+                Assert.Equal("RealTimeArenaHeroSelect", ArenaDevice.Where());
 
-                // As the arena screen does on a match: the room kept, connected, then (once in) entered.
-                ManagerCS.instance.SetRealTimeArenaRoomDesc(match.room);
-                bool failed = false;
-                RealTimeArenaConnection.bHideProgress = false;
-                RealTimeArenaConnection connection = RealTimeArenaConnection.instance;
-                connection.StartCoroutine(connection.ConnectRTAServer(match.room, () => NetworkCS.RTAServer.EnterRealTimeArenaRoom(), () => failed = true));
-                RunFramesUntil(() => NetworkCS.RTAStorage.Values.bEnterRoomResponse);
-                Assert.False(failed);
-                Assert.Same(connection, NetworkCS.RTAServer);
-                Assert.Equal(RealTimeArenaConnection.RTAState.Logined, connection.STATE);
-                Assert.Equal(0, RealTimeArenaConnection.RTAConnectionResultValue);
-                Assert.NotNull(NetworkCS.RTAStorage.Values.EnterRoomResponse);
-                Assert.False(NetworkCS.instance.LoadProgress.activeSelf);
-                Assert.Equal(RTArenaPacketType.EnterRoomResponse, connection.GetUseUINotificationBuf().type);
+                // each side's battle scene, the master's and the other's
+                RunBoth(() => ArenaDevice.Where() == "Bigboss_tower_F_01" && (string)second.Call("Where") == "Bigboss_tower_F_01a", true);
+                Assert.Equal("Bigboss_tower_F_01a", second.Call("Where"));
 
-                // The other player enters the same room; once in combat, its move reaches this player.
-                rival = new GameObject("Rival").AddComponent<RealTimeArenaConnection>();
-                rival.Init(new RealTimeArenaReceiver(), 1);
-                Assert.True(rival.LogIn(match.room.roomno, match.room.ip, match.room.port));
-                RunFramesUntil(() => rival.STATE == RealTimeArenaConnection.RTAState.Logined);
-                rival.EnterRealTimeArenaRoom();
-                RunFramesUntil(() => connection.GetNotificationBufCount() > 0);
-                Assert.Equal(RTArenaPacketType.EnterRoomResponse, connection.GetUseUINotificationBuf().type);
-                // the combat's room, as the hero select screen keeps the server's StartCombatNotification
-                NetworkCS.RTAStorage.Values.StartCombatNotification = new StartCombatNotification();
-                NetworkCS.RTAStorage.Values.StartCombatNotification.roomNo = 5120;
-                rival.MoveForward(3, new Vector3(1f, 0f, 2f), new Vector3(4f, 0f, 6f), 1.5f);
-                RunFramesUntil(() => connection.GetNotificationBufCount() > 0);
-
-                RealTimeArenaProtocolData data = connection.GetUseInGameNotificationBuf();
-                Assert.Equal(RTArenaPacketType.MoveForward, data.type);
-                MoveForward move = new MoveForward();
-                move.DeserializeFromBytes(data.GetData(), 0, data.GetLength());
-                Assert.Equal(5120L, move.roomNo);
-                Assert.Equal(3, move.cu_id);
-                Assert.Equal(1.5f, move.speedScalar);
-                Assert.Equal(6f, move.destPos.z);
-                Assert.Empty(FrameLoop.Exceptions);
+                RunBoth(() => ArenaDevice.Result() != null && second.Call("Result") != null, false);
+                Assert.Equal("Win, heroes standing 1:0", ArenaDevice.Result());
+                Assert.Equal("Lose, heroes standing 0:1", second.Call("Result"));
             }
             finally
             {
-                if (rival != null) rival.Close();
-                RealTimeArenaConnection.instance.Close();
-                servers.Dispose();
-                FrameLoop.Reset();
+                second.Call("Close");
+                ArenaDevice.Close();
             }
         }
 
@@ -452,6 +448,79 @@ namespace Game.Tests
 
             room.playerA.userInfo.serverID = 1;
             Assert.Same(room.playerB.userInfo, values.GetMyUserInfo(false));
+        }
+    }
+
+    // One player's device, driven by the test through these static methods (primitive values only: the second
+    // device's copy is called across load contexts).
+    internal static class ArenaDevice
+    {
+        static BattleTests.BattleSession session;
+
+        // The lobby of a player logged in as accidx, its game-server stand-in answering with the reply files of
+        // Data/battle/<replies>; the arena room is the one on port roomPort, or (0) the one the stand-in starts beside
+        // it. The lobby is the one an arena battle goes back to: it enters the real-time arena screen. Returns the
+        // arena room's port.
+        public static int Open(string replies, long accidx, int roomPort)
+        {
+            session = new BattleTests.BattleSession(replies);
+            if (roomPort == 0)
+                session.server.StartBeside();
+            else
+                session.server.Addresses.ArenaRoom = new IPEndPoint(IPAddress.Loopback, roomPort);
+            // the hero's icon, in the icon bundle Title downloads
+            FrameLoop.PutAsset(ManagerCS.instance.Asset_Datas[(int)ASSET_TYPE.ASSET_ICON_128], "hero_rok", new Texture2D(128, 128) { name = "hero_rok" });
+            NetworkCS.UserAccount.pid = accidx;
+            ManagerCS.instance.eLoginState = Login_State.Login;
+            ManagerCS.instance.bDirectNavi_RTA = true;
+            SceneFile.LoadScene(BattleTests.BattleData("BattleObjects.txt"), "Lobby");
+            return session.server.Addresses.ArenaRoom.Port;
+        }
+
+        public static void Frame(bool pressSkips)
+        {
+            RealTimeArenaHeroSelect select = UnityEngine.Object.FindObjectOfType<RealTimeArenaHeroSelect>();
+            if (pressSkips && select != null)
+            {
+                select.SelectHero_Skip();
+                select.BanHero_Skip();
+            }
+            FrameLoop.RunFrame();
+        }
+
+        public static string Errors()
+        {
+            return string.Join("\n", FrameLoop.Exceptions);
+        }
+
+        // The lobby's screen, or (the lobby gone) the battle scene loaded.
+        public static string Where()
+        {
+            UIController lobby = UnityEngine.Object.FindObjectOfType<UIController>();
+            return lobby != null ? lobby.State.ToString() : Application.loadedLevelName;
+        }
+
+        // Once the battle's result panel is up: the player's result in it, and the heroes standing on each side.
+        public static string Result()
+        {
+            RealTimeArenaManager battle = UnityEngine.Object.FindObjectOfType<RealTimeArenaManager>();
+            if (battle == null || !battle.ResultData.gameObject.activeSelf)
+                return null;
+            object mine = typeof(RealTimeArenaResult).GetField("MyResult", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle.ResultData);
+            Func<GameObject[], int> standing = team => Array.FindAll(team, hero => !hero.GetComponent<RealTimeArenaAction>().IsHeroDeath).Length;
+            return ((ServerCommon.RealTimeArena.RealTimeArenaUserResultInfo)mine).combatResult + ", heroes standing " + standing(battle.EnterMy_Team) + ":" + standing(battle.EnterEnemy_Team);
+        }
+
+        public static void StartMatching()
+        {
+            UnityEngine.Object.FindObjectOfType<RealTimeArenaUI>().StartMatching();
+        }
+
+        public static void Close()
+        {
+            if (session != null)
+                session.Dispose();
+            session = null;
         }
     }
 }

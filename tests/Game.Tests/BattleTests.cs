@@ -388,18 +388,19 @@ namespace Game.Tests
         // ---- whole battles: the engine's part is Data/battle/BattleObjects.txt (the scenes, and the prefabs put where
         // the engine holds them), the server's part the game-server stand-in answering with Data/battle/replies ----
 
-        static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
+        internal static string BattleData(string name) { return System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data", "battle", name); }
 
-        sealed class BattleSession : System.IDisposable
+        internal sealed class BattleSession : System.IDisposable
         {
             readonly System.IO.StringWriter log = new System.IO.StringWriter();
-            readonly GameServer.StandInServer server;
+            public readonly GameServer.StandInServer server;
             readonly System.Action<string> onLoaded = name => SceneFile.LoadScene(BattleData("BattleObjects.txt"), name);
             readonly bool firstLobbyEntry = NetworkCS.bEnterLobby;
 
             // The first scene's ManagerCS, the downloaded table bundle and icons (as Title leaves them), the prefabs,
-            // and the stand-in the program is pointed at; a scene the program loads is built from the scene file.
-            public BattleSession()
+            // and the stand-in the program is pointed at (its reply files those of the folder replies); a scene the
+            // program loads is built from the scene file.
+            public BattleSession(string replies = "replies")
             {
                 FrameLoop.Reset();
                 PlayerPrefs.DeleteKey("AutoCombatList");
@@ -415,7 +416,7 @@ namespace Game.Tests
                 SceneFile.PutAssets(BattleData("BattleObjects.txt"));
                 ManagerCS.instance.LoadIconObject();
                 Loopback.UseTestGlobalKey();
-                server = new GameServer.StandInServer(0) { RepliesFolder = BattleData("replies"), Log = log };
+                server = new GameServer.StandInServer(0) { RepliesFolder = BattleData(replies), Log = log };
                 server.Start();
                 NetworkCS.instance.serverip = "127.0.0.1";
                 NetworkCS.instance.severport = server.Port;

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Game.Tests
 {
     // The engine's part of a battle written as text (tests/Game.Tests/Data/battle/BattleObjects.txt), as a scene file and the
-    // prefabs it uses would hold it. A section starts with "@scene <name>" (built when the engine loads that scene),
+    // prefabs it uses would hold it. A section starts with "@scene <name> ..." (built when the engine loads a scene of one of its names),
     // "@resource <path>" (what Resources.Load(path) gives), "@prefab <path>" (the static-resource bundle Resmanager.Load
     // reads) or "@resource+prefab <path>" (both). Each line of a section is "<path from a root>" (the object and its parents), or "<path>: <Component> ..."
     // (its components; "-off" leaves it inactive), or "<path>: <Component>.<field> = <value>" (a serialized field: a
@@ -79,7 +79,7 @@ namespace Game.Tests
         public static void LoadScene(string file, string sceneName)
         {
             foreach (Section s in Read(file))
-                if (s.Kind == "scene" && s.Name == sceneName)
+                if (s.Kind == "scene" && Array.IndexOf(s.Name.Split(' '), sceneName) >= 0)
                     foreach (GameObject root in Build(s))
                         root.SetActive(true);
         }
