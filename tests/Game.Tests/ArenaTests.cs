@@ -457,10 +457,10 @@ namespace Game.Tests
     {
         static BattleTests.BattleSession session;
 
-        // The lobby of a player logged in as accidx, its game-server stand-in answering with the reply files of
-        // Data/battle/<replies>; the arena room is the one on port roomPort, or (0) the one the stand-in starts beside
-        // it. The lobby is the one an arena battle goes back to: it enters the real-time arena screen. Returns the
-        // arena room's port.
+        // The lobby of a player logged in as accidx on server 0, its game-server stand-in answering with the reply files
+        // of Data/battle/<replies>; the arena room is the one on port roomPort, or (0) the one the stand-in starts
+        // beside it. The lobby is the one an arena battle goes back to: it enters the real-time arena screen. Returns
+        // the arena room's port.
         public static int Open(string replies, long accidx, int roomPort)
         {
             session = new BattleTests.BattleSession(replies);
@@ -471,6 +471,7 @@ namespace Game.Tests
             // the hero's icon, in the icon bundle Title downloads
             FrameLoop.PutAsset(ManagerCS.instance.Asset_Datas[(int)ASSET_TYPE.ASSET_ICON_128], "hero_rok", new Texture2D(128, 128) { name = "hero_rok" });
             NetworkCS.UserAccount.pid = accidx;
+            ApplicationData.loginIndex = 0;
             ManagerCS.instance.eLoginState = Login_State.Login;
             ManagerCS.instance.bDirectNavi_RTA = true;
             SceneFile.LoadScene(BattleTests.BattleData("BattleObjects.txt"), "Lobby");
