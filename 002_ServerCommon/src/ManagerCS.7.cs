@@ -242,7 +242,8 @@ public partial class ManagerCS : MonoBehaviour
     }
 
 
-    /// <summary>Counts GoblinStoreCoolTime down to 0 (bGoblinStoreTimer while counting); then the store has new goods.</summary>
+    /// <summary>Counts GoblinStoreCoolTime down to 0 (bGoblinStoreTimer while counting, and for one frame at 0, in
+    /// which the open store sees its time run out and fetches a new list); then the store has new goods.</summary>
     public void StartGoblinStoreTimer()
     {
         if (bGoblinStoreTimer)
@@ -260,8 +261,9 @@ public partial class ManagerCS : MonoBehaviour
             GoblinStoreCoolTime -= Time.deltaTime;
         }
         GoblinStoreCoolTime = 0;
-        bGoblinStoreTimer = false;
         bGoblinStoreNew = true;
+        yield return null;
+        bGoblinStoreTimer = false;
     }
 
 
@@ -572,7 +574,7 @@ public partial class ManagerCS : MonoBehaviour
     }
 
 
-    /// <summary>Unloads every loaded bundle and empties its slot.</summary>
+    /// <summary>Unloads every loaded bundle and drops the slots (Title loads them again).</summary>
     public void ResetAssetBundle()
     {
         if (Asset_Datas == null)
@@ -585,6 +587,7 @@ public partial class ManagerCS : MonoBehaviour
                 Asset_Datas[i] = null;
             }
         }
+        Asset_Datas = null;
     }
 
 

@@ -226,6 +226,28 @@ namespace Game.Tests
                 Assert.Equal(ApplicationData.Sessionkey, (string)enter["sessionKey"]);
                 Assert.False(ManagerCS.instance.firstEnterLobby);
                 Assert.Empty(FrameLoop.Exceptions);
+
+                // A restart (an error popup's restart button) goes back to the first scene, whose title finds
+                // every bundle saved or cached: it downloads none, loads them again from the device, reads
+                // its tables, signs in through the platform's login (the SDK already started) and, touched,
+                // loads the lobby's scene again.
+                scenes.Clear();
+                ManagerCS.instance.RestartGame(false, false);
+                Loopback.RunFramesUntil(() => scenes.Count > 0);
+                Assert.Equal(new[] { "SceneStarter" }, scenes.ToArray());
+                title = MakeTitle();
+                Loopback.RunFramesUntil(() => FrameLoop.Exceptions.Count > 0 || (title.EnterTitleBtn.onClick.Count == 1 && title.EnterTitleBtn.onClick[0].methodName == "PressAnyKeyBtn"));
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.NotNull(ManagerCS.instance.Asset_Datas[88]);
+                Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
+                lock (cdnLog) served = cdnLog.ToString();
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(served, "GET /tables.unity3d"));
+                sent = Requests(log);
+                Assert.Equal(PacketType.C2SHive_LogInRequestParameter, sent[sent.Count - 1].Key);
+                Assert.False((bool)sent[sent.Count - 1].Value["bGuest"]);
+                EventDelegate.Execute(title.EnterTitleBtn.onClick);
+                Loopback.RunFramesUntil(() => scenes.Count > 1);
+                Assert.Equal(new[] { "SceneStarter", "Storage" }, scenes.ToArray());
             }
             finally
             {

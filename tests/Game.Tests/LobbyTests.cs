@@ -15,7 +15,7 @@ namespace Game.Tests
 {
     // The lobby's screens as the Storage scene's UIController enters the lobby and opens them, on
     // the game-server stand-in, whose reply files give the game data.
-    public class LobbyTests
+    public partial class LobbyTests
     {
         static LobbyTests()
         {
@@ -111,6 +111,39 @@ namespace Game.Tests
                 Assert.Contains("TakeAllItemFromMessageBoxRequestParameter {", Scene.Text(log));
                 Assert.Empty(controller.PostBoxMessage.list);
                 Assert.Equal(11000L, NetworkCS.FinaceData.gold);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // A rename coupon's mail: its row opens the nickname popup; the name entered there takes the
+        // coupon (MessageBox_TakeRenameCoupon), whose reply drops the mail and gives the new nickname.
+        [Fact]
+        public void ARenameCouponInThePostBoxTakesTheNicknameEnteredAndTheReplysNewName()
+        {
+            Reply(PacketType.GetMessageBoxContentsRequestParameter, "{\"list\":[{\"manidx\":601,\"sender\":\"GM\",\"rewardtype\":43,\"rewardv1\":1}]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.PutPrefab("UI/Lobby/New_PostBox", Scene.PostBox);
+                Scene.PutPrefab("UI/Popup/New_PopupNickChange", p => p.AddComponent<Popup>().ItemName = Scene.Child<UILabel>(p, "name"));
+                controller.GoPostBox();
+                Loopback.RunFramesUntil(() => controller.State == UIState.PostBox);
+                PostBoxUI postBox = controller.CurStateObject.GetComponent<PostBoxUI>();
+
+                postBox.Grid.GetComponentInChildren<PostBoxListItem>().ReceiveMessage();
+                Popup nick = GameObject.Find("New_PopupNickChange(Clone)").GetComponent<Popup>();
+                nick.ItemName.text = "renamed";
+                nick.PressOKBtn();
+                Loopback.RunFramesUntil(() => postBox.Grid.transform.childCount == 0);
+
+                Assert.Contains("MessageBox_TakeRenameCouponRequestParameter {\"manidx\":601,\"newnickname\":\"renamed\",", Scene.Text(log));
+                Assert.Empty(controller.PostBoxMessage.list);
+                Assert.Equal("renamed", NetworkCS.UserNickName);
+                Assert.Equal("renamed", controller.GetEnterLobby.primeInfo.nickname);
                 Assert.Empty(FrameLoop.Exceptions);
             }
             finally
@@ -534,6 +567,8 @@ namespace Game.Tests
 
                 Assert.Contains("GetHeroCollectionsRequestParameter {\"bSetNoRead\":false,", Scene.Text(log));
                 Assert.Equal(4242L, ManagerCS.instance.UserData.accidx);
+                // the lobby's hero the collections hold at its top level is marked once they are in
+                Assert.Equal(1, controller.GetEnterLobby.heroes[0].c_max);
                 // a hero recruited with gems comes in marked from the collections
                 HeroCompanion recruit = new HeroCompanion();
                 recruit.manidx = 8;
