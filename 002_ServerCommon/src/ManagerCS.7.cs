@@ -484,19 +484,16 @@ public partial class ManagerCS : MonoBehaviour
     // --- guide quests and missions ---
 
     /// <summary>
-    /// When a guide quest changed (bNewGuideQuest), its banner shows the current unfinished quest.
-    /// True when a banner was shown.
+    /// With the guide quests on (bNewGuideQuest), shows or refreshes their banner for the current
+    /// unfinished quest (RenewalGuideQuestUpdated.CreateObject). True when the banner shows, so the
+    /// guide quest takes the turn (ResultUI then leaves out the mission notice).
     /// </summary>
     public bool RenewalGuideQuestUpdate()
     {
         if (!bNewGuideQuest || guideQuestList == null)
             return false;
-        PerformGuideQuestTask task = guideQuestList.Find(row => row != null && row.bDone == 0);
-        if (task == null)
-            return false;
-        bNewGuideQuest = false;
-        RenewalGuideQuestUpdated.instance.ChangeInfo(task);
-        return true;
+        RenewalGuideQuestUpdated.instance.CreateObject();
+        return RenewalGuideQuestUpdated.instance.IsActive();
     }
 
 
