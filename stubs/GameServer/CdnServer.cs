@@ -84,7 +84,14 @@ namespace GameServer
 				{
 					break;
 				}
-				Answer(context);
+				try
+				{
+					Answer(context);
+				}
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					// the listener was stopped, or the client went away, while this answer was written
+				}
 			}
 		}
 
