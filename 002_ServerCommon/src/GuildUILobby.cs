@@ -73,6 +73,14 @@ public class GuildUILobby : MonoBehaviour
 		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildWarLobby);
 	}
 
+	/// <summary>
+	/// The guild treasure hunter: ChangeUI2 fetches the finds and the registrations, then opens it.
+	/// </summary>
+	public void SelectGuildTreasureHunterBtn()
+	{
+		GameObject.Find("UIObject").GetComponent<UIController>().ChangeUI2(UIState.GuildTreasureHunter);
+	}
+
 	public void CloseGuildVisitPopup()
 	{
 		Show(GuildVisitPopup, false);

@@ -18,19 +18,24 @@ namespace Game.Tests
             button.SendMessage("OnClick");
         }
 
+        // The guild lobby, entered from the lobby (GetMyGuildInfo), with the guild screens' prefabs where the engine holds them.
+        internal static GuildUILobby GuildLobby(BattleTests.BattleSession session)
+        {
+            SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "guildwar", "GuildWarObjects.txt"));
+            session.EnterLobby().ChangeUI2(UIState.GuildLobby);
+            session.RunUntil(() => Object.FindObjectOfType<GuildUILobby>() != null);
+            return Object.FindObjectOfType<GuildUILobby>();
+        }
+
         [Fact]
         public void TheWarButtonOpensTheWarLobbyWhereAnAttackIsFoughtToItsResultAndBack()
         {
             using (BattleTests.BattleSession session = new BattleTests.BattleSession())
             {
-                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "guildwar", "GuildWarObjects.txt"));
                 // the device keeps no war lobby state for the account (the login's server, the reply's account 0)
                 string saved = "_GuildWarLobby_" + ApplicationData.loginIndex + "_0";
                 PlayerPrefs.DeleteKey(saved);
-                session.EnterLobby().ChangeUI2(UIState.GuildLobby);
-                session.RunUntil(() => Object.FindObjectOfType<GuildUILobby>() != null);
-
-                Object.FindObjectOfType<GuildUILobby>().SelectGuildWarBtn();
+                GuildLobby(session).SelectGuildWarBtn();
                 session.RunUntil(() => Object.FindObjectOfType<GuildWarLobby>() != null);
                 FrameLoop.RunFrames(3);
                 Assert.Empty(FrameLoop.Exceptions);
