@@ -105,9 +105,9 @@ public class PopupGoblinStore : MonoBehaviour
 		ManagerCS.instance.StartGoblinStoreTimer();
 		
 		// Callback runs from Update once the refresh countdown reaches zero. It closes the open
-		// sub-panels, removes every popup that is not the store, hides the confirm panel in slot 3
-		// and asks the lobby to reopen the store, which loads a fresh list. Update calls it on
-		// every frame while the time stays at or below zero and the timer flag is still set.
+		// sub-panels, removes every popup that is not the store, hides the confirm panel in slot 3,
+		// closes this expired store and asks the lobby to reopen the store, which loads a fresh
+		// list into a new one.
 		Callback = delegate()
 		{
 			{
@@ -126,6 +126,7 @@ public class PopupGoblinStore : MonoBehaviour
 					_Popup.SetItemPos[3].SetActive(false);
 				}
 				
+				_Popup.RemovePop();
 				_uiController.MainLobbyObj.GetComponent<LobbyUI>().SelectGoblinStoreBtn();
 			}
 		};
@@ -1366,9 +1367,9 @@ public class PopupGoblinStore : MonoBehaviour
 					
 					ManagerCS.instance.UpdateActiveLimitInfo( PacketType.PersonalVendor_RefreshProductListRequestParameter, results.limit );
 					
-					// The reply is applied once for every open popup of type GOBLINSTORE. All of
-					// those calls target this instance, so more than one such popup would apply
-					// the same result more than once.
+					// The reply is applied once for every open popup of type GOBLINSTORE; all of
+					// those calls target this instance, and one store is open at a time (an
+					// expired one closes before the lobby opens the next).
 					for ( int i = 0; i < PopupManager.CurrentPops.Count; ++i)
 					{
 						if ( PopupManager.CurrentPops[i]._PType == PopupType.GOBLINSTORE ) 
@@ -1384,8 +1385,8 @@ public class PopupGoblinStore : MonoBehaviour
 				case PacketType.PersonalVendor_BuyProductRequestParameter:
 					PersonalVendor_BuyProductResultParameter results2 = Newtonsoft.Json.JsonConvert.DeserializeObject< PersonalVendor_BuyProductResultParameter >(revParam);
 					
-					// PurchaseGoblinStoreResult runs once for each open GOBLINSTORE popup, and
-					// each run applies the rewards again.
+					// PurchaseGoblinStoreResult runs once for each open GOBLINSTORE popup: once,
+					// as one store is open at a time.
 					for ( int i = 0; i < PopupManager.CurrentPops.Count; ++i)
 					{
 						if ( PopupManager.CurrentPops[i]._PType == PopupType.GOBLINSTORE ) 

@@ -126,10 +126,10 @@ namespace Game.Tests
             return popup.transform.FindChild(path).GetComponent<UILabel>().text;
         }
 
-        // The goblin store: the lobby's button opens it on the server's list; when the list's time runs out, the open
-        // store asks the lobby for a new one.
+        // The goblin store: the lobby's button opens it on the server's list; when the list's time runs out, the
+        // expired store closes and asks the lobby for a new one, and a buy there is applied once.
         [Fact]
-        public void TheGoblinStoreButtonOpensTheStoreOnTheProductListTheServerSentAndFetchesANewOneWhenItsTimeRunsOut()
+        public void TheGoblinStoreButtonOpensTheStoreOnTheProductListTheServerSentAndItsTimeRunningOutReopensItOnce()
         {
             using (Session session = new Session())
             {
@@ -148,6 +148,36 @@ namespace Game.Tests
                     p.GetComponent<Popup>().SetItemPos = new GameObject[4];
                     for (int i = 0; i < 4; i++)
                         p.GetComponent<Popup>().SetItemPos[i] = Scene.Child(p, "Pop" + i);
+                    // the item result panel (SetItemPos[0]) and the item info panel with its buy button
+                    foreach (string label in new[] { "Pop0/result/Label", "PopupItemInfo/Panel/board/ItemName" })
+                        Scene.Child<UILabel>(p, label);
+                    Scene.Child<UITexture>(p, "Pop0/result/texture");
+                    Scene.Child<UISprite>(p, "Pop0/result/iconback");
+                    Scene.Child<UIButton>(p, "Pop0/result/close");
+                    foreach (string shown in new[] { "Pop0/effect/e_14star_item", "Pop0/effect/e_56star_item", "Pop0/result/star" })
+                        Scene.Child(p, shown);
+                    GameObject board = Scene.Child(p, "PopupItemInfo/Panel/board");
+                    Scene.Child<UISprite>(board, "photo/IconBack");
+                    Scene.Child<UITexture>(board, "photo/IconBack/Texture");
+                    foreach (string label in new[] { "info1", "info2", "info3", "info4", "board2/value1", "board2/value2" })
+                        Scene.Child<UILabel>(board, label);
+                    foreach (string button in new[] { "Buy", "Cancel", "close" })
+                        Scene.Child<UIButton>(board, button);
+                    foreach (string shown in new[] { "notice", "photo/IconBack/star", "photo/IconBack/starback", "board2/money/ruby", "board2/money/dia", "board2/money/gold" })
+                        Scene.Child(board, shown);
+                });
+                // a product's row in the store's list
+                Scene.PutPrefab("UI/ListItem/New_GoblinStore", row =>
+                {
+                    row.AddComponent<UIEventTrigger>();
+                    Scene.Child<UISprite>(row, "item");
+                    Scene.Child<UITexture>(row, "item/photo");
+                    Scene.Child<UISprite>(row, "item/star");
+                    Scene.Child<UISprite>(row, "PriceBox/Pos/Sprite");
+                    foreach (string label in new[] { "item/num", "itemname", "PriceBox/price" })
+                        Scene.Child<UILabel>(row, label);
+                    foreach (string shown in new[] { "ribon", "item/bar", "SoldOut" })
+                        Scene.Child(row, shown);
                 });
 
                 lobby.SelectGoblinStoreBtn();
@@ -162,12 +192,20 @@ namespace Game.Tests
                 Assert.True(ManagerCS.instance.bGoblinStoreTimer);
                 Assert.Empty(FrameLoop.Exceptions);
 
-                // An hour later: the new list's request, and its store open.
+                // An hour later: the expired store closed, the new list's request, and its store the one open.
                 RunSeconds(3601);
-                Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count > 1);
+                Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count == 1 && PopupManager.CurrentPops[0] != popup);
                 FrameLoop.RunFrames(30);
-                Assert.Equal(2, PopupManager.CurrentPops.FindAll(row => row._PType == PopupType.GOBLINSTORE).Count);
+                Popup reopened = OpenPopup(PopupType.GOBLINSTORE);
                 Assert.InRange(ManagerCS.instance.GoblinStoreCoolTime, 3590f, 3600f);
+
+                // The list's one-hour hero potion (free: the session's lobby has no money), bought from its row's info.
+                Transform row0 = reopened.transform.FindChild("Camera/Anchor/Panel/Sprite/DraggablePanel/Grid/0");
+                EventDelegate.Execute(row0.GetComponent<UIEventTrigger>().onClick);
+                EventDelegate.Execute(reopened.transform.FindChild("PopupItemInfo/Panel/board/Buy").GetComponent<UIButton>().onClick);
+                session.Answered(PacketType.PersonalVendor_BuyProductRequestParameter);
+                Assert.Equal(3600, session.Controller.HeroPotionTimer.TotalSeconds);
+                Assert.True(Shown(reopened, "Pop0"));
                 Assert.Empty(FrameLoop.Exceptions);
             }
         }
