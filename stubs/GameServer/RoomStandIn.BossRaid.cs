@@ -10,13 +10,19 @@ namespace GameServer
 	{
 		// The raid rooms whose combat is on, and when its time is over.
 		readonly Dictionary<long, DateTime> combatEnds = new Dictionary<long, DateTime>();
+		// Each raid member's entrance as the room tells it: its account (who) and its exinfo (number, master, ready).
+		readonly Dictionary<Member, PlayerEntranceNotification> entrances = new Dictionary<Member, PlayerEntranceNotification>();
 
 		/// <summary>
 		/// The raid room's turn-taking, each notification composed from the message that gave it
-		/// (Compose: its same-named members, then the room's reply file): an entrance is told to
-		/// the room's other members (PlayerEntranceNotification, its exinfo the member's number and
-		/// whether it is the master), and so is a ready (PlayerReadyCombatNotification, slotNo the
-		/// member's number); the master's start, once answered, starts the room's combat
+		/// (Compose: its same-named members, then the room's reply file): an entrance
+		/// (PlayerEntranceNotification: who from the reply file of the member's own number,
+		/// BossRaidRoom.PlayerEntranceNotification.&lt;memberNo&gt;.json, over the type's; exinfo its
+		/// number, whether it is the master, its ready state) is kept, told to the room's other
+		/// members, and the entrant is told of each member already there; a ready request toggles
+		/// the member's ready state (its response says it) and the others are told
+		/// (PlayerReadyCombatNotification: the member's account, number and ready state); the
+		/// master's start, once answered, starts the room's combat
 		/// (StartCombatNotification to every member); once every member has loaded it
 		/// (SuccessfulEntryPlayer) the combat begins (StartInGameCombatNotification, then
 		/// ProgressCombatNotification, to every member) for its remainTimeSecs, and the first
@@ -28,15 +34,33 @@ namespace GameServer
 			{
 				case RCPacketType.EnterRoomRequest:
 					PlayerEntranceNotification entrance = (PlayerEntranceNotification)Compose((int)RCPacketType.PlayerEntranceNotification, number, length, data);
+					LayOver(entrance, NameOf((int)RCPacketType.PlayerEntranceNotification) + "." + member.Number);
 					entrance.who = entrance.who ?? new PlayerDescription();
 					entrance.exinfo = entrance.exinfo ?? new PlayerExtendInfo();
 					entrance.exinfo.memberNo = member.Number;
 					entrance.exinfo.bMaster = member.Number == 1;
+					entrance.exinfo.bReady = false;
 					SendToOthers(connection, member.Room, entrance);
+					foreach (Member other in members.Values)
+					{
+						PlayerEntranceNotification there;
+						if (other.Room == member.Room && entrances.TryGetValue(other, out there))
+						{
+							byte[] frame = Frame(there);
+							connection.Send(frame, frame.Length);
+						}
+					}
+					entrances[member] = entrance;
 					break;
 				case RCPacketType.ReadyCombatRequest:
 					PlayerReadyCombatNotification ready = (PlayerReadyCombatNotification)Compose((int)RCPacketType.PlayerReadyCombatNotification, number, length, data);
 					ready.slotNo = member.Number;
+					PlayerEntranceNotification own;
+					if (entrances.TryGetValue(member, out own))
+					{
+						ready.accidx = own.who.accidx;
+						ready.bReady = own.exinfo.bReady;
+					}
 					SendToOthers(connection, member.Room, ready);
 					break;
 				case RCPacketType.StartCombatRequest:
@@ -60,6 +84,16 @@ namespace GameServer
 					}
 					break;
 			}
+		}
+
+		// Under the members lock: the member's ready state toggled (false for a member that has not entered).
+		bool ToggleReady(Member member)
+		{
+			PlayerEntranceNotification entrance;
+			if (!entrances.TryGetValue(member, out entrance))
+				return false;
+			entrance.exinfo.bReady = !entrance.exinfo.bReady;
+			return entrance.exinfo.bReady;
 		}
 
 		// Under the members lock: the message to the room's members but the sender.

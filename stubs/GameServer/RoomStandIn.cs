@@ -16,8 +16,9 @@ namespace GameServer
 	/// room, who is its master). A ping (KeepAlive, CheckPing) comes back to its sender; a
 	/// request (a pn named ...Request followed by a ...Response) is answered with its response
 	/// type: the response class at its defaults, its members set from the request's same-named
-	/// ones, a normal frame (prtver StartPRTVER, errcode 0), and the raid's EnterRoomResponse
-	/// naming the member's number and whether it is the master; every other message is passed
+	/// ones, a normal frame (prtver StartPRTVER, errcode 0), the raid's EnterRoomResponse
+	/// naming the member's number and whether it is the master and its ReadyCombatResponse the
+	/// member's ready state, toggled by the request; every other message is passed
 	/// on, as it came, to the other members of the sender's room. Then the room's own rules
 	/// (RoomStandIn.BossRaid.cs, RoomStandIn.Arena.cs) send the notifications the message gives.
 	/// A response or notification is composed from the request that caused it (Compose) and
@@ -242,14 +243,21 @@ namespace GameServer
 			}
 			messageType.GetField("pn").SetValue(message, type);
 			messageType.GetField("prtver").SetValue(message, normalVersion);
-			string replyFile = string.IsNullOrEmpty(RepliesFolder) ? null : Path.Combine(RepliesFolder, protocol + "." + NameOf(type) + ".json");
-			if (replyFile != null && File.Exists(replyFile))
-				JsonConvert.PopulateObject(File.ReadAllText(replyFile), message, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+			LayOver(message, NameOf(type));
 			return message;
 		}
 
+		// The room's reply file of the name (<protocol>.<name>.json), if there is one, laid over the message: each member it names replaces the message's.
+		void LayOver(object message, string name)
+		{
+			string replyFile = string.IsNullOrEmpty(RepliesFolder) ? null : Path.Combine(RepliesFolder, protocol + "." + name + ".json");
+			if (replyFile != null && File.Exists(replyFile))
+				JsonConvert.PopulateObject(File.ReadAllText(replyFile), message, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+		}
+
 		// The response to a request, composed from it; the raid's EnterRoomResponse names the
-		// member's number and whether it is the master.
+		// member's number and whether it is the master, its ReadyCombatResponse the member's ready
+		// state, which the request toggles.
 		byte[] Answer(int number, int length, byte[] data, Member member)
 		{
 			object response = Compose(number + 1, number, length, data);
@@ -259,6 +267,9 @@ namespace GameServer
 				entered.memberNo = member.Number;
 				entered.bMaster = member.Number == 1;
 			}
+			ServerCommon.RoomContents.BossRaid.ReadyCombatResponse ready = response as ServerCommon.RoomContents.BossRaid.ReadyCombatResponse;
+			if (ready != null)
+				ready.bReady = ToggleReady(member);
 			return Frame(response);
 		}
 
