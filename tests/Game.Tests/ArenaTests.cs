@@ -58,10 +58,13 @@ namespace Game.Tests
         }
 
         // The second player's device: the program, the engine stand-in, the stand-ins and these tests loaded once
-        // more, so that its statics (NetworkCS, ManagerCS, the frame loop and its clock) are its own.
-        sealed class SecondDevice : AssemblyLoadContext
+        // more, so that its statics (NetworkCS, ManagerCS, the frame loop and its clock) are its own; Call runs a
+        // static method of the device class (ArenaDevice, RaidDevice) there.
+        internal sealed class SecondDevice : AssemblyLoadContext
         {
-            public SecondDevice() : base("second device") { }
+            readonly Type device;
+
+            public SecondDevice(Type device) : base("second device") { this.device = device; }
 
             protected override Assembly Load(AssemblyName name)
             {
@@ -71,11 +74,11 @@ namespace Game.Tests
 
             public object Call(string method, params object[] args)
             {
-                return LoadFromAssemblyName(typeof(ArenaDevice).Assembly.GetName()).GetType(typeof(ArenaDevice).FullName).GetMethod(method).Invoke(null, args);
+                return LoadFromAssemblyName(device.Assembly.GetName()).GetType(device.FullName).GetMethod(method).Invoke(null, args);
             }
         }
 
-        static readonly SecondDevice second = new SecondDevice();
+        static readonly SecondDevice second = new SecondDevice(typeof(ArenaDevice));
 
         // Frames of both devices, one after the other, until done, an exception on either, or the time is up.
         static void RunBoth(Func<bool> done, bool pressSkips)

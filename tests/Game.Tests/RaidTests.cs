@@ -1,62 +1,181 @@
+using System;
+using System.Diagnostics;
+using System.Net;
 using UnityEngine;
 using ServerCommon.Enums;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The boss raid as a player plays it: a party made on the raid screen, its room on the room stand-in, the
+    // The boss raid as players play it: a party made on the raid screen, its room on the room stand-in, the
     // master's start into the raid's battle scene and the raid's end. The engine's part: Data/battle/BattleObjects.txt
-    // and RaidObjects.txt; the servers' part: the stand-ins with the reply files of Data/battle/replies.
+    // and RaidObjects.txt; the servers' part: the stand-ins with the reply files of Data/battle/replies (the master's,
+    // the room's) and Data/battle/raidmember (the member's).
     public class RaidTests
     {
-        // The master of a party of one starts the raid from the party screen (the room answers the start before it
-        // announces it), the countdown ends in the battle scene the season table names for the season's boss, the
-        // member's load starts the combat and the room's end of it shows the raid's result.
-        [Fact]
-        public void ARaidPartyStartsFromThePartyScreenIntoTheRaidAndToItsEnd()
+        static readonly ArenaTests.SecondDevice member = new ArenaTests.SecondDevice(typeof(RaidDevice));
+
+        // Frames of both devices, one after the other, until done, an exception on either, or the time is up.
+        static void RunBoth(Func<bool> done)
         {
-            string raidObjects = BattleTests.BattleData("RaidObjects.txt");
-            System.Action<string> onLoaded = name => SceneFile.LoadScene(raidObjects, name);
-            using (BattleTests.BattleSession session = new BattleTests.BattleSession())
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 60)
             {
-                FrameLoop.SceneLoaded += onLoaded;
-                try
-                {
-                    session.StartBeside();
-                    SceneFile.PutAssets(raidObjects);
-                    MOConnection.InitMoConnectionData();
-                    MOConnection.MoConnectionResultValue = 0;
-                    NetworkCS.UserAccount.pid = 4242;
-                    // the lobby after a raid, asked to show the raid screen again
-                    ManagerCS.instance.eLoginState = Login_State.Login;
-                    ManagerCS.instance.bBossRaidReady = true;
-                    SceneFile.LoadScene(BattleTests.BattleData("BattleObjects.txt"), "Lobby");
-                    session.RunUntil(() => Object.FindObjectOfType<BossRaidReady>() != null);
-
-                    Object.FindObjectOfType<BossRaidReady>().SelectCreateRaidParty(BossRaidRoomType.FreeRoleType, BossRaidDifficult.Normal, false, string.Empty);
-                    session.RunUntil(() => Object.FindObjectOfType<BossRaidParty>() != null);
-                    FrameLoop.RunFrames(2);
-                    Assert.True(ManagerCS.instance.GetBossRaidUserData(4242).bMaster);
-                    Object.FindObjectOfType<BossRaidParty>().SelectGameStartBtn();
-                    session.RunUntil(() => GameObject.Find("BattleManager") != null);
-                    Assert.Equal("BossRaid_01", Application.loadedLevelName);
-                    Assert.True(session.Requests.IndexOf("BossRaidRoom StartCombatResponse") < session.Requests.IndexOf("BossRaidRoom StartCombatNotification"));
-                    // the music of the season's boss (the first raid boss)
-                    Assert.Equal(22, ManagerCS.instance.PlayBgmNumber);
-
-                    ResultUI_MO result = null;
-                    session.RunUntil(() => (result = Object.FindObjectOfType<ResultUI_MO>()) != null && result.PanelWin.activeSelf);
-                    Assert.True(result.PanelWin.activeSelf);
-                    Assert.Contains("BossRaidRoom StartInGameCombatNotification", session.Requests);
-                    Assert.Equal(BossRaidRoomState.GAME_END, ManagerCS.instance.GetBossRaidRoom().BossRaidRoomState);
-                }
-                finally
-                {
-                    FrameLoop.SceneLoaded -= onLoaded;
-                    MOConnection.instance.Close();
-                    NetworkCS.UserAccount.pid = 0;
-                }
+                FrameLoop.RunFrame();
+                member.Call("Frame");
+                string errors = RaidDevice.Errors() + member.Call("Errors");
+                Assert.True(errors.Length == 0, errors);
+                System.Threading.Thread.Sleep(1);
             }
+            Assert.True(done());
+        }
+
+        // The master creates a party and a member of another account quick-joins its room: each party screen shows
+        // both, the master's start is refused until the member is ready, the master's ready mark comes from the room;
+        // the master's start (answered before the room announces it) counts both down into the battle scene the season
+        // table names for the season's boss, each member's load starts the combat and the room's end of it shows the
+        // raid's result on both.
+        [Fact]
+        public void TwoMembersGoFromThePartyScreenThroughTheMastersStartToTheRaidsEnd()
+        {
+            int room = RaidDevice.Open("replies", 4242, 0);
+            try
+            {
+                member.Call("Open", "raidmember", 5353L, room);
+                RunBoth(() => RaidDevice.Where() == "BossRaidReady" && (string)member.Call("Where") == "BossRaidReady");
+                RaidDevice.Create();
+                RunBoth(() => RaidDevice.Where() == "BossRaidParty");
+                member.Call("QuickJoin");
+                RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+
+                // the member not ready, the master's start is refused (a notice, nothing to the room)
+                int notices = PopupManager.CurrentPops.Count;
+                RaidDevice.Press();
+                Assert.Equal(notices + 1, PopupManager.CurrentPops.Count);
+                member.Call("Press");
+                RunBoth(() => RaidDevice.Members() == "4242 master, 5353 ready" && (string)member.Call("Members") == "4242 master, 5353 ready");
+
+                RaidDevice.Press();
+                RunBoth(() => RaidDevice.Where() == "BossRaid_01" && (string)member.Call("Where") == "BossRaid_01");
+                string requests = RaidDevice.Requests();
+                Assert.True(requests.IndexOf("BossRaidRoom ReadyCombatRequest") < requests.IndexOf("BossRaidRoom StartCombatRequest"));
+                Assert.True(requests.IndexOf("BossRaidRoom StartCombatResponse") < requests.IndexOf("BossRaidRoom StartCombatNotification"));
+                // the music of the season's boss (the first raid boss)
+                Assert.Equal(22, ManagerCS.instance.PlayBgmNumber);
+
+                RunBoth(() => RaidDevice.Won() && (bool)member.Call("Won"));
+                requests = RaidDevice.Requests();
+                // the combat began once each member's scene was loaded
+                int combat = requests.IndexOf("BossRaidRoom StartInGameCombatNotification");
+                Assert.InRange(requests.IndexOf("BossRaidRoom SuccessfulEntryPlayer room 8080 member 1"), 0, combat);
+                Assert.InRange(requests.IndexOf("BossRaidRoom SuccessfulEntryPlayer room 8080 member 2"), 0, combat);
+                Assert.Equal(BossRaidRoomState.GAME_END, ManagerCS.instance.GetBossRaidRoom().BossRaidRoomState);
+            }
+            finally
+            {
+                member.Call("Close");
+                RaidDevice.Close();
+            }
+        }
+    }
+
+    // One raid member's device, driven by the test through these static methods (primitive values only: the
+    // member's copy is called across load contexts).
+    internal static class RaidDevice
+    {
+        static BattleTests.BattleSession session;
+        static readonly Action<string> onLoaded = name => SceneFile.LoadScene(BattleTests.BattleData("RaidObjects.txt"), name);
+
+        // The lobby after a raid, asked to show the raid screen again, of a player logged in as accidx, its game-server
+        // stand-in answering with the reply files of Data/battle/<replies>; the raid room is the one on port roomPort,
+        // or (0) the one the stand-in starts beside it. Returns the raid room's port.
+        public static int Open(string replies, long accidx, int roomPort)
+        {
+            session = new BattleTests.BattleSession(replies);
+            if (roomPort == 0)
+                session.StartBeside();
+            else
+                session.server.Addresses.RaidRoom = new IPEndPoint(IPAddress.Loopback, roomPort);
+            FrameLoop.SceneLoaded += onLoaded;
+            SceneFile.PutAssets(BattleTests.BattleData("RaidObjects.txt"));
+            MOConnection.InitMoConnectionData();
+            MOConnection.MoConnectionResultValue = 0;
+            NetworkCS.UserAccount.pid = accidx;
+            ManagerCS.instance.eLoginState = Login_State.Login;
+            ManagerCS.instance.bBossRaidReady = true;
+            SceneFile.LoadScene(BattleTests.BattleData("BattleObjects.txt"), "Lobby");
+            return session.server.Addresses.RaidRoom.Port;
+        }
+
+        public static void Frame()
+        {
+            FrameLoop.RunFrame();
+        }
+
+        public static string Errors()
+        {
+            return string.Join("\n", FrameLoop.Exceptions);
+        }
+
+        public static string Requests()
+        {
+            return session.Requests;
+        }
+
+        // The lobby's screen, or (the lobby gone) the battle scene loaded.
+        public static string Where()
+        {
+            UIController lobby = UnityEngine.Object.FindObjectOfType<UIController>();
+            return lobby != null ? lobby.State.ToString() : Application.loadedLevelName;
+        }
+
+        public static void Create()
+        {
+            UnityEngine.Object.FindObjectOfType<BossRaidReady>().SelectCreateRaidParty(BossRaidRoomType.FreeRoleType, BossRaidDifficult.Normal, false, string.Empty);
+        }
+
+        public static void QuickJoin()
+        {
+            UnityEngine.Object.FindObjectOfType<BossRaidReady>().SelectQuickJoinParty(BossRaidRoomType.FreeRoleType, BossRaidDifficult.Normal);
+        }
+
+        // The party screen's start button: the master's start, a member's ready.
+        public static void Press()
+        {
+            UnityEngine.Object.FindObjectOfType<BossRaidParty>().SelectGameStartBtn();
+        }
+
+        // The party screen's taken slots: each one's account, its leader and ready marks.
+        public static string Members()
+        {
+            BossRaidParty party = UnityEngine.Object.FindObjectOfType<BossRaidParty>();
+            if (party == null)
+                return null;
+            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            foreach (GameObject slot in party.UserObject)
+            {
+                if (slot.transform.FindChild("join").gameObject.activeSelf)
+                    shown.Add(slot.name + (slot.transform.FindChild("join/leader").gameObject.activeSelf ? " master" : "")
+                        + (slot.transform.FindChild("join/ready").gameObject.activeSelf ? " ready" : ""));
+            }
+            return string.Join(", ", shown);
+        }
+
+        // The raid's result is up and won.
+        public static bool Won()
+        {
+            ResultUI_MO result = UnityEngine.Object.FindObjectOfType<ResultUI_MO>();
+            return result != null && result.PanelWin.activeSelf;
+        }
+
+        public static void Close()
+        {
+            FrameLoop.SceneLoaded -= onLoaded;
+            MOConnection.instance.Close();
+            NetworkCS.UserAccount.pid = 0;
+            if (session != null)
+                session.Dispose();
+            session = null;
         }
     }
 }
