@@ -168,7 +168,7 @@ namespace GameServer
 			}
 		}
 
-		// Under the members lock: the member takes the lowest number free in the room.
+		// Under the members lock: the member takes the number after the highest in the room.
 		void Enter(Member member, long roomNo)
 		{
 			int number = 1;
