@@ -11,7 +11,8 @@ using Newtonsoft.Json;
 /// The boss raid's waiting screen (UIState.BossRaidReady). From here the player creates a party
 /// room, joins one the server picks (quick join) or joins a room announced in chat: the game
 /// server is asked for the room, then the room server named in the reply's roomInfo is connected
-/// and the party screen opens. While that runs the screen is searching.
+/// and the party screen opens. While that runs the screen is searching. Its team button opens the
+/// raid's team setting.
 /// </summary>
 public class BossRaidReady : MonoBehaviour
 {
@@ -134,6 +135,14 @@ public class BossRaidReady : MonoBehaviour
             NetworkCS.CheckNetworkError();
             exitSearchingPopup();
         }
+    }
+
+    /// <summary>
+    /// The team button: the raid's team setting, which saves the team in use and comes back here.
+    /// </summary>
+    public void SelectTeamSettingBtn()
+    {
+        Controller.ChangeUI2(UIState.BossRaidTeamSetting);
     }
 
     private void EnterParty()
