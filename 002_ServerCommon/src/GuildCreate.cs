@@ -95,11 +95,16 @@ public class GuildCreate : MonoBehaviour {
     {
         if (bCreateGuildResult)
         {
-            // The result is consumed here but no success handling follows the error check.
             bCreateGuildResult = false;
 
+            // The player is in the guild just founded (RevCreateGuild took the reply's finance): the guild lobby
+            // opens as for a member.
             if (NetworkCS.CheckNetworkError())
             {
+                NetworkCS.bGuildJoin = true;
+                _uiController.GetEnterLobby.bJoinGuild = true;
+                _uiController.GetEnterLobby.guildInfo = CreateGuildResult.guildinfo;
+                _uiController.ChangeUI2(UIState.GuildLobby);
             }
         }
     }

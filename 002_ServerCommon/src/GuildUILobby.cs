@@ -1,12 +1,14 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using ServerCommon;
 using ServerCommon.Guild;
 
 /// <summary>
 /// The guild lobby screen: its popups close one at a time on the back key (UIController), friend visits, and
-/// the worship panel (where the guide quest's Worship navigation leads).
+/// the worship panel (where the guide quest's Worship navigation leads); with no guild, the guilds to join, the
+/// search and the create panel.
 /// </summary>
 public class GuildUILobby : MonoBehaviour
 {
@@ -24,6 +26,16 @@ public class GuildUILobby : MonoBehaviour
 
 	// The reply to the worship journal request, kept until OpenWorship reads it.
 	string worshipJournal = null;
+
+	// The no-guild part (GetMyGuildInfo answered no guild): a row of GuildListItem in GuildGrid per guild (name,
+	// master, level, members, its join or, asked already, its cancel), the search box, the create panel (GuildCreate).
+	public GameObject NoGuildObj;
+	public UIGrid GuildGrid;
+	public GameObject GuildListItem;
+	public UIInput SearchInput;
+	public GameObject GuildCreateObj;
+
+	UIController _uiController;
 
 	static void Show(GameObject _obj, bool _b)
 	{
@@ -100,5 +112,102 @@ public class GuildUILobby : MonoBehaviour
 	{
 		bGuildPopupOpen = false;
 		Show(GuildPopup, false);
+	}
+
+	/// <summary>
+	/// With no guild: the guilds asked already and the recommended ones the guild lobby's entry fetched.
+	/// </summary>
+	void Start()
+	{
+		_uiController = GameObject.Find("UIObject").GetComponent<UIController>();
+		bool bNoGuild = _uiController.GetMyGuildInfoResult.subcode != ErrorCode.Success;
+		Show(NoGuildObj, bNoGuild);
+		if (bNoGuild)
+		{
+			List<GuildShortDesc> guilds = new List<GuildShortDesc>(_uiController.GetRecommenderGuildResult.joinrequestList);
+			guilds.AddRange(_uiController.GetRecommenderGuildResult.recommList);
+			ShowGuilds(guilds);
+		}
+	}
+
+	void ShowGuilds(List<GuildShortDesc> _guilds)
+	{
+		NGUITools.DestroyChildren(GuildGrid.transform);
+		foreach (GuildShortDesc guild in _guilds)
+		{
+			Transform row = NGUITools.AddChild(GuildGrid.gameObject, GuildListItem).transform;
+			row.name = guild.guildidx.ToString();
+			row.FindChild("name").GetComponent<UILabel>().text = guild.guildname;
+			row.FindChild("master").GetComponent<UILabel>().text = guild.guildmastername;
+			row.FindChild("level").GetComponent<UILabel>().text = "Lv" + guild.guildlv;
+			row.FindChild("member").GetComponent<UILabel>().text = guild.curmember + "/" + guild.maxmember;
+			EventDelegate.Add(row.FindChild("join").GetComponent<UIButton>().onClick, () => JoinGuild(guild));
+			EventDelegate.Add(row.FindChild("cancel").GetComponent<UIButton>().onClick, () => CancelJoinGuild(guild.guildidx));
+			ShowAsked(row, _uiController.GetRecommenderGuildResult.joinrequestList.Exists(asked => asked.guildidx == guild.guildidx));
+		}
+		GuildGrid.Reposition();
+	}
+
+	// A guild asked already shows its cancel in place of its join.
+	void ShowAsked(Transform _row, bool _bAsked)
+	{
+		_row.FindChild("join").gameObject.SetActive(!_bAsked);
+		_row.FindChild("cancel").gameObject.SetActive(_bAsked);
+	}
+
+	/// <summary>
+	/// Accepted at once, the player is in the guild and the guild lobby opens as for a member; else the guild is
+	/// asked.
+	/// </summary>
+	void JoinGuild(GuildShortDesc _guild)
+	{
+		StartCoroutine(Request<JoinGuildResultParameter>(PacketType.JoinGuildRequestParameter, _guild.guildidx, delegate (JoinGuildResultParameter res)
+		{
+			if (res.bNowAccepted)
+			{
+				NetworkCS.bGuildJoin = true;
+				_uiController.GetEnterLobby.bJoinGuild = true;
+				_uiController.ChangeUI2(UIState.GuildLobby);
+				return;
+			}
+			_uiController.GetRecommenderGuildResult.joinrequestList.Add(_guild);
+			ShowAsked(GuildGrid.transform.FindChild(_guild.guildidx.ToString()), true);
+		}));
+	}
+
+	void CancelJoinGuild(int _guildidx)
+	{
+		StartCoroutine(Request<CancelJoinGuildRequestResultParameter>(PacketType.CancelJoinGuildRequestRequestParameter, _guildidx, delegate (CancelJoinGuildRequestResultParameter res)
+		{
+			_uiController.GetRecommenderGuildResult.joinrequestList.RemoveAll(asked => asked.guildidx == _guildidx);
+			ShowAsked(GuildGrid.transform.FindChild(_guildidx.ToString()), false);
+		}));
+	}
+
+	/// <summary>
+	/// The guilds of the name in the search box; an empty name asks nothing.
+	/// </summary>
+	public void SelectSearchBtn()
+	{
+		if (string.IsNullOrEmpty(SearchInput.value))
+			return;
+		StartCoroutine(Request<SearchGuildResultParameter>(PacketType.SearchGuildRequestParameter, SearchInput.value, res => ShowGuilds(res.searchList)));
+	}
+
+	public void SelectGuildCreateBtn()
+	{
+		Show(GuildCreateObj, true);
+	}
+
+	// A request of the no-guild part with its one parameter; its reply, when it is no error, is acted on in a frame
+	// after the network's receive.
+	IEnumerator Request<T>(PacketType _type, object _param, System.Action<T> _onReply)
+	{
+		string reply = null;
+		NetworkCS.instance.Connect(_type, new List<object> { _param }, delegate (ref string p) { reply = p; });
+		while (reply == null)
+			yield return null;
+		if (NetworkCS.CheckNetworkError())
+			_onReply(JsonConvert.DeserializeObject<T>(reply));
 	}
 }
