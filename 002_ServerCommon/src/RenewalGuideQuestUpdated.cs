@@ -553,15 +553,16 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
                         // GetCurrentGuideQuest below already sees the quest that follows the
                         // claimed one.
                         ManagerCS.instance.guideQuestList = new List<ServerCommon.PerformGuideQuestTask>(res.guideQuestList);
+                        // The lobby data (kept in ManagerCS across scene loads, so a claim in a
+                        // battle reaches the lobby after it) keeps the server's own list instance,
+                        // not the copy stored in ManagerCS.
+                        ManagerCS.instance.GetEnterLobby.guideQuestList = res.guideQuestList;
 
                         GameObject _uiControllerObj = GameObject.Find("UIObject");
                         if (_uiControllerObj != null)
                         {
                             UIController _uiController = _uiControllerObj.GetComponent<UIController>();
 
-                            // The lobby data keeps the server's own list instance, not the copy
-                            // stored in ManagerCS.
-                            _uiController.GetEnterLobby.guideQuestList = res.guideQuestList;
                             // This flag is raised only when the UIObject exists, because it sits
                             // inside that null check.
                             NetworkCS.bUpdateCheckRenewalGuideQuest = true;

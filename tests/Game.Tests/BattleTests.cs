@@ -601,5 +601,58 @@ namespace Game.Tests
                 Assert.Equal("Lobby", Application.loadedLevelName);
             }
         }
+
+        // A guide quest claimed on a battle's result (its banner's claim button; the lobby's reply has it at full
+        // progress): the claim's reply gives the list with it done and the next quest; the lobby after the battle goes
+        // on from that list, so the lobby's go (the guide quest popup's, LobbyUI.SelectGuideQuestNavigationBtn) leads
+        // to the next quest's screen, the scenario's world map, not to the claimed arena quest's level popup.
+        [Fact]
+        public void AGuideQuestClaimedAtABattlesResultIsDoneInTheLobbyAfterIt()
+        {
+            string replies = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "t-guide-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(replies);
+            foreach (string file in System.IO.Directory.GetFiles(BattleData("replies")))
+                System.IO.File.Copy(file, System.IO.Path.Combine(replies, System.IO.Path.GetFileName(file)));
+            string lobbyReply = System.IO.Path.Combine(replies, "EnterLobbyRequestParameter.json");
+            Newtonsoft.Json.Linq.JObject lobbyJson = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(lobbyReply));
+            lobbyJson["guideQuestList"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"midx\":500,\"prgMax\":1,\"prgCur\":1}]");
+            System.IO.File.WriteAllText(lobbyReply, lobbyJson.ToString());
+            System.IO.File.WriteAllText(System.IO.Path.Combine(replies, "NewGuideQuest_TakeRewardRequestParameter.json"),
+                "{\"guideQuestList\":[{\"midx\":500,\"prgMax\":1,\"prgCur\":1,\"bDone\":1},{\"midx\":501,\"prgMax\":3,\"prgCur\":1}]}");
+            try
+            {
+                using (BattleSession session = new BattleSession(replies))
+                {
+                    Scene.PutPrefab("UI/Lobby/New_WorldMap", p => { });
+                    session.OpenStageScreen().AdventureStart();
+                    session.RunUntil(() => GameObject.Find("BattleManager") != null);
+                    FrameLoop.RunFrames(30);
+                    GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
+                    GameObject result = null;
+                    session.RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
+                        && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
+                    result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
+                    GameObject quest = null;
+                    session.RunUntil(() => (quest = GameObject.Find("GuideQuestUpdated(Clone)/Panel/LT/Grid/GuideQuestUpdatedPopupList(Clone)")) != null);
+                    quest.transform.FindChild("go_btn").SendMessage("OnClick");
+                    // the banner goes on to the next quest
+                    session.RunUntil(() => quest.transform.FindChild("progress").GetComponent<UILabel>().text == "1 / 3");
+                    Assert.Contains("NewGuideQuest_TakeRewardRequestParameter {\"midx\":500", session.Requests);
+                    session.RunUntil(() => result.transform.FindChild("Btns/lobby").gameObject.activeSelf);
+                    result.transform.FindChild("Btns/lobby").SendMessage("OnClick");
+                    UIController lobby = session.LobbySetUp();
+
+                    Assert.Equal(1, ManagerCS.instance.guideQuestList.Find(q => q.midx == 500).bDone);
+                    lobby.MainLobbyObj.GetComponent<LobbyUI>().SelectGuideQuestNavigationBtn(501);
+                    session.RunUntil(() => lobby.State == UIState.WorldMap);
+                    Assert.Equal(UIState.WorldMap, lobby.State);
+                    Assert.Empty(PopupManager.CurrentPops);
+                }
+            }
+            finally
+            {
+                System.IO.Directory.Delete(replies, true);
+            }
+        }
     }
 }
