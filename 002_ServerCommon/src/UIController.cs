@@ -403,7 +403,7 @@ public partial class UIController : MonoBehaviour
     #endregion
 
     #region 장비 EX 관련
-    public EquipMenu EquipExStartingTab = EquipMenu.EX;
+    public EquipMenu EquipExStartingTab = EquipMenu.EQUIP;
     public bool bSaveEquipment = false;
     public EquipEXUI.SaveEquipmentInfo SaveEquipment = new EquipEXUI.SaveEquipmentInfo();
     #endregion

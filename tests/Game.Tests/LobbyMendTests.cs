@@ -154,5 +154,34 @@ namespace Game.Tests
                 Leave();
             }
         }
+
+        // The top bar's equipment button, the screen's first opening in the session: the screen opens on its
+        // equipment tab (of its three), that tab's grid raised over the others.
+        [Fact]
+        public void TheTopBarsEquipmentButtonOpensTheEquipmentScreenOnItsEquipmentTab()
+        {
+            try
+            {
+                UIController controller = EnterLobby(",\"teams\":[{\"teamidx\":1,\"herolist\":[{\"slotidx\":1,\"hsidx\":7},{\"slotidx\":2},{\"slotidx\":3},{\"slotidx\":4},{\"slotidx\":5}]}]");
+                PutScreens(controller);
+                // the lobby's opening done (its two frames holding the top bar's buttons)
+                FrameLoop.RunFrames(2);
+
+                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoEquipEx();
+                Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
+                FrameLoop.RunFrames(2);
+
+                Assert.Empty(FrameLoop.Exceptions);
+                EquipEXUI screen = controller.CurStateObject.GetComponent<EquipEXUI>();
+                Assert.Equal(EquipMenu.EQUIP, screen.SelectedTab);
+                Assert.True(screen.TabToggleBtn[0].value);
+                Assert.Equal(3, screen.EquipGrid[0].transform.parent.GetComponent<UIPanel>().depth);
+                Assert.Equal(-1, screen.EquipGrid[1].transform.parent.GetComponent<UIPanel>().depth);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
     }
 }
