@@ -14,15 +14,18 @@ namespace GameServer
 	/// The server keeps, for each logged-in client, the login it sent and its channel: the world
 	/// (channeltype) and channel (channelidx) of its login / change-channel / change-world
 	/// result, and its guild channel (the guild of its login, EnterGuildChatChannel, none after
-	/// LeaveGuildChatChannel). SendChatMsg goes on as ChatMsgNotificationParameter to every client
-	/// in the sender's world and channel, SendGuildChatMsg as GuildChatMsgNotificationParameter
-	/// to every client in the sender's guild (the sender included both times), each naming the
-	/// sender by its login.
+	/// LeaveGuildChatChannel), and one session an account: the connection the account last sent a
+	/// request on (a second login of the account is its retry, and the earlier login gets no more
+	/// lines unless it sends again). SendChatMsg goes on as ChatMsgNotificationParameter to every
+	/// session in the sender's world and channel, SendGuildChatMsg as
+	/// GuildChatMsgNotificationParameter to every session in the sender's guild (the sender
+	/// included both times), each naming the sender by its login.
 	/// </summary>
 	public class ChatStandIn : FrameServer
 	{
 		readonly Cryption globalCryption;
 		readonly Dictionary<Connection, Member> members = new Dictionary<Connection, Member>();
+		readonly Dictionary<long, Connection> sessions = new Dictionary<long, Connection>();
 
 		/// <summary>
 		/// The reply files laid over the results (StandInServer.RepliesFolder): e.g.
@@ -90,6 +93,9 @@ namespace GameServer
 					member.Guild = JsonConvert.DeserializeObject<EnterGuildChatChannelRequestParameter>(json).guildidx;
 				else if (member != null && type == PacketType.LeaveGuildChatChannelRequestParameter)
 					member.Guild = 0;
+				// The account's session: the connection it last sent on (a login's retry takes it).
+				if (member != null)
+					sessions[member.Login.pid] = connection;
 
 				byte[] answer = CryptedFrame.Write(globalCryption, Encoding.Unicode, replyType, reply);
 				connection.Send(answer, answer.Length);
@@ -113,7 +119,7 @@ namespace GameServer
 					foreach (KeyValuePair<Connection, Member> pair in members)
 					{
 						Member to = pair.Value;
-						if (guild ? to.Guild == member.Guild : to.World == member.World && to.Channel == member.Channel)
+						if (sessions[to.Login.pid] == pair.Key && (guild ? to.Guild == member.Guild : to.World == member.World && to.Channel == member.Channel))
 							pair.Key.Send(frame, frame.Length);
 					}
 				}
