@@ -413,4 +413,68 @@ namespace Game.Tests
             }
         }
     }
+
+    // The lobby's chat window (LobbyTests' session) on the chat stand-in the lobby reply names.
+    public partial class LobbyTests
+    {
+        // The player types a line in the chat window's input and sends it.
+        static void Say(ChatUI chat, string line)
+        {
+            chat.mInput.value = line;
+            chat.mInput.Submit();
+        }
+
+        // The chat window's lines said, as "sender: text".
+        static string[] ChatLines(ChatUI chat)
+        {
+            return Array.ConvertAll(chat.ChatList.GetComponentsInChildren<ChatObject>(), row =>
+                row.transform.FindChild("Name").GetComponent<UILabel>().text + ": " + row.transform.FindChild("Message").GetComponent<UILabel>().text);
+        }
+
+        // The top bar's chat button opens the chat window on the chat server the lobby reply names:
+        // GoChat logs in, and ChatUpdate, a frame later and not yet logged in, logs in again as its
+        // retry; the server keeps one session an account, so each line the player says shows once.
+        [Fact]
+        public void LinesSaidAfterTheTopBarsChatButtonShowOnceEachInTheChatList()
+        {
+            ChatStandIn chatServer = new ChatStandIn(0) { Log = log };
+            chatServer.Start();
+            try
+            {
+                UIController controller = EnterLobby(",\"chatserver_ip\":\"127.0.0.1\",\"chatserver_port\":" + chatServer.Port);
+                // the chat window kept across loads, as the lobby has it: made from its prefab, the input sending on submit
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
+                controller.ChatModule = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Lobby/New_Chat", "prefab")) as GameObject;
+                ChatUI chat = controller.ChatModule.GetComponent<ChatUI>();
+                chat.mInput.onSubmit.Add(new EventDelegate(chat.OnSubmit));
+                // the account the title's login left
+                NetworkCS.UserAccount.ctoken = "4242";
+                NetworkCS.UserNickName = "lobbyist";
+
+                // the top bar's buttons free once the lobby is up
+                Loopback.RunFramesUntil(() => !controller.TopUIBtnHold);
+                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoChat();
+                // both logins answered and handled
+                Loopback.RunFramesUntil(() => Scene.Text(log).Split(new[] { "chat LoginChattingsResultParameter" }, StringSplitOptions.None).Length == 3
+                    && NetworkCS.ChatServer.STATE == ChattingConnection.State.Logined && NetworkCS.ChatServer.cmdlist.Count == 0);
+                Assert.True(chat.isOnChat());
+
+                // two lines said: the second once the first shows, both then read once each, in order
+                Say(chat, "hello");
+                Loopback.RunFramesUntil(() => ChatLines(chat).Length > 0);
+                Say(chat, "bye");
+                Loopback.RunFramesUntil(() => Array.IndexOf(ChatLines(chat), "lobbyist: [FFFFFF]bye[-]") >= 0
+                    && NetworkCS.ChatServer.cmdlist.Count == 0 && NetworkCS.ReceiveChatMessage.Count == 0);
+                FrameLoop.RunFrames(3);
+
+                Assert.Equal(new[] { "lobbyist: [FFFFFF]hello[-]", "lobbyist: [FFFFFF]bye[-]" }, ChatLines(chat));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                chatServer.Stop();
+                Leave();
+            }
+        }
+    }
 }
