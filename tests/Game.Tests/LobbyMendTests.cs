@@ -128,8 +128,6 @@ namespace Game.Tests
                 // the lobby's chat window and the common popup, as the battle tests' prefabs have them
                 SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
                 controller.ChatModule = UnityEngine.Object.Instantiate(Resmanager.Load("UI/Lobby/New_Chat", "prefab")) as GameObject;
-                // the chat window closed, as the lobby has it
-                controller.ChatModule.GetComponent<ChatUI>().MainModule.SetActive(false);
                 ArenaMenuUI menu = Open<ArenaMenuUI>(controller, UIState.ArenaMenu);
 
                 menu.SelectOpenPopupRewardStoreBtn();
