@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using ServerCommon.RoomContents;
@@ -168,15 +169,12 @@ namespace GameServer
 			}
 		}
 
-		// Under the members lock: the member takes the number after the highest in the room.
+		// Under the members lock: the member takes the lowest number free in the room.
 		void Enter(Member member, long roomNo)
 		{
 			int number = 1;
-			foreach (Member other in members.Values)
-			{
-				if (other.Room == roomNo && other.Number >= number)
-					number = other.Number + 1;
-			}
+			while (members.Values.Any(other => other.Room == roomNo && other.Number == number))
+				number++;
 			member.Room = roomNo;
 			member.Number = number;
 		}
