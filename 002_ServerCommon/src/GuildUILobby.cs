@@ -24,9 +24,6 @@ public class GuildUILobby : MonoBehaviour
 	public bool bGuildSmallPopupOpen = false;
 	public bool bGuildPopupOpen = false;
 
-	// The reply to the worship journal request, kept until OpenWorship reads it.
-	string worshipJournal = null;
-
 	// The no-guild part (GetMyGuildInfo answered no guild): a row of GuildListItem in GuildGrid per guild (name,
 	// master, level, members, its join or, asked already, its cancel), the search box, the create panel (GuildCreate).
 	public GameObject NoGuildObj;
@@ -53,20 +50,11 @@ public class GuildUILobby : MonoBehaviour
 	/// </summary>
 	public void SelectWorshipBtn()
 	{
-		worshipJournal = null;
-		NetworkCS.instance.Connect(PacketType.GuildAdmiration_GetJournalListRequestParameter, null, delegate (ref string p) { worshipJournal = p; });
-		StartCoroutine(OpenWorship());
-	}
-
-	IEnumerator OpenWorship()
-	{
-		while (worshipJournal == null)
-			yield return null;
-		if (NetworkCS.CheckNetworkError())
+		StartCoroutine(Request<GuildAdmiration_GetJournalListResultParameter>(PacketType.GuildAdmiration_GetJournalListRequestParameter, null, delegate (GuildAdmiration_GetJournalListResultParameter res)
 		{
 			Show(GuildWorship.gameObject, true);
-			GuildWorship.Init(JsonConvert.DeserializeObject<GuildAdmiration_GetJournalListResultParameter>(worshipJournal));
-		}
+			GuildWorship.Init(res);
+		}));
 	}
 
 	/// <summary>
@@ -169,7 +157,7 @@ public class GuildUILobby : MonoBehaviour
 	/// </summary>
 	void JoinGuild(GuildShortDesc _guild)
 	{
-		StartCoroutine(Request<JoinGuildResultParameter>(PacketType.JoinGuildRequestParameter, _guild.guildidx, delegate (JoinGuildResultParameter res)
+		StartCoroutine(Request<JoinGuildResultParameter>(PacketType.JoinGuildRequestParameter, new List<object> { _guild.guildidx }, delegate (JoinGuildResultParameter res)
 		{
 			if (res.bNowAccepted)
 			{
@@ -185,7 +173,7 @@ public class GuildUILobby : MonoBehaviour
 
 	void CancelJoinGuild(int _guildidx)
 	{
-		StartCoroutine(Request<CancelJoinGuildRequestResultParameter>(PacketType.CancelJoinGuildRequestRequestParameter, _guildidx, delegate (CancelJoinGuildRequestResultParameter res)
+		StartCoroutine(Request<CancelJoinGuildRequestResultParameter>(PacketType.CancelJoinGuildRequestRequestParameter, new List<object> { _guildidx }, delegate (CancelJoinGuildRequestResultParameter res)
 		{
 			_uiController.GetRecommenderGuildResult.joinrequestList.RemoveAll(asked => asked.guildidx == _guildidx);
 			ShowAsked(GuildGrid.transform.FindChild(_guildidx.ToString()), false);
@@ -199,7 +187,7 @@ public class GuildUILobby : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(SearchInput.value))
 			return;
-		StartCoroutine(Request<SearchGuildResultParameter>(PacketType.SearchGuildRequestParameter, SearchInput.value, res => ShowGuilds(res.searchList)));
+		StartCoroutine(Request<SearchGuildResultParameter>(PacketType.SearchGuildRequestParameter, new List<object> { SearchInput.value }, res => ShowGuilds(res.searchList)));
 	}
 
 	public void SelectGuildCreateBtn()
@@ -207,12 +195,12 @@ public class GuildUILobby : MonoBehaviour
 		Show(GuildCreateObj, true);
 	}
 
-	// A request of the no-guild part with its one parameter; its reply, when it is no error, is acted on in a frame
-	// after the network's receive.
-	IEnumerator Request<T>(PacketType _type, object _param, System.Action<T> _onReply)
+	// A request of this screen with its parameters; its reply, when it is no error, is acted on in a frame after the
+	// network's receive.
+	IEnumerator Request<T>(PacketType _type, List<object> _params, System.Action<T> _onReply)
 	{
 		string reply = null;
-		NetworkCS.instance.Connect(_type, new List<object> { _param }, delegate (ref string p) { reply = p; });
+		NetworkCS.instance.Connect(_type, _params, delegate (ref string p) { reply = p; });
 		while (reply == null)
 			yield return null;
 		if (NetworkCS.CheckNetworkError())
