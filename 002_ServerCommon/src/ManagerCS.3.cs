@@ -176,22 +176,30 @@ public partial class ManagerCS : MonoBehaviour
         return rec != null ? rec.gameObject : null;
     }
 
-    /// <summary>Whether the player holds at least _value of the given currency.</summary>
+    /// <summary>Whether the player holds at least _value of the given currency (the top bar's finance, which every
+    /// reply's finance reaches); a shortage of gems, gold or ruby shows the popup the screens show for it.</summary>
     public bool CheckEnoughCost(RewardType _type, long _value)
     {
         UIController uiController = GetUIController();
-        if (uiController == null || uiController.GetEnterLobby == null)
+        if (uiController == null || uiController._FinaceObject == null)
             return false;
-        FinanceParameter finance = uiController.GetEnterLobby.finance;
+        UIFinaceController finaceObject = uiController._FinaceObject;
+        FinanceParameter finance = finaceObject._Finance;
         switch (_type)
         {
-            case RewardType.Gold: return finance.gold >= _value;
-            case RewardType.Gems: return finance.cash >= _value;
-            case RewardType.Ruby: return finance.ruby >= _value;
+            case RewardType.Gold: return finance.gold >= _value || ShortagePopup(113, finaceObject.GoStoreGold);
+            case RewardType.Gems: return finance.cash >= _value || ShortagePopup(112, finaceObject.GoStoreDia);
+            case RewardType.Ruby: return finance.ruby >= _value || ShortagePopup(114, null);
             case RewardType.Clover: return finance.curClovers >= _value;
             case RewardType.DPlayPoint: return finance.dpinfo.freeCurP >= _value;
         }
         Debug.LogWarning("CheckEnoughCost: no balance for " + _type);
+        return false;
+    }
+
+    bool ShortagePopup(int _message, delegatePopupMessage _goStore)
+    {
+        PopupManager.instance.MakePopup(PopupType.OKCLR, SSLocalization.Format("battleReady", _message), _goStore);
         return false;
     }
 

@@ -837,8 +837,11 @@ public partial class UIController : MonoBehaviour
             bBossRaid_EnterBossRaidResult = false;
             if (NetworkCS.CheckNetworkError() == true)
             {
-                // The player's own room entry (BossRaidParty) is looked up by the account index.
+                // The player's own room entry (BossRaidParty) is looked up by the account index and shows
+                // the player's nickname and level.
                 BossRaidUIUserData.accidx = NetworkCS.UserAccount.pid;
+                BossRaidUIUserData.nickname = GetEnterLobby.primeInfo.nickname;
+                BossRaidUIUserData.level = GetEnterLobby.curPlayerLevelInfo.curLv;
                 if(BossRaid_GetBossRaidSeasonInfoResult == null)
                 {
                     bBossRaidReadyUI = true;
