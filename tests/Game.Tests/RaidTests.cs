@@ -47,6 +47,9 @@ namespace Game.Tests
                 RunBoth(() => RaidDevice.Where() == "BossRaidParty");
                 member.Call("QuickJoin");
                 RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+                // each one's own slot shows its own nickname and level, the other's those the room announced
+                Assert.Equal("Lv 1 tester, Lv 7 healer", RaidDevice.Names());
+                Assert.Equal("Lv 1 tester, Lv 7 healer", (string)member.Call("Names"));
 
                 // the member not ready, the master's start is refused (a notice, nothing to the room)
                 int notices = PopupManager.CurrentPops.Count;
@@ -100,6 +103,7 @@ namespace Game.Tests
             SceneFile.PutAssets(BattleTests.BattleData("RaidObjects.txt"));
             MOConnection.InitMoConnectionData();
             MOConnection.MoConnectionResultValue = 0;
+            SSLocalization.SetAssetLocalizeFile(new WWW("file://" + System.IO.Path.Combine(AppContext.BaseDirectory, "Data", "localize")).assetBundle);
             NetworkCS.UserAccount.pid = accidx;
             ManagerCS.instance.eLoginState = Login_State.Login;
             ManagerCS.instance.bBossRaidReady = true;
@@ -161,6 +165,16 @@ namespace Game.Tests
             return string.Join(", ", shown);
         }
 
+        // The party screen's taken slots: the level and nickname each one shows.
+        public static string Names()
+        {
+            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            foreach (GameObject slot in UnityEngine.Object.FindObjectOfType<BossRaidParty>().UserObject)
+                if (slot.transform.FindChild("join").gameObject.activeSelf)
+                    shown.Add(slot.transform.FindChild("join/name").GetComponent<UILabel>().text);
+            return string.Join(", ", shown);
+        }
+
         // The raid's result is up and won.
         public static bool Won()
         {
@@ -173,6 +187,7 @@ namespace Game.Tests
             FrameLoop.SceneLoaded -= onLoaded;
             MOConnection.instance.Close();
             NetworkCS.UserAccount.pid = 0;
+            SSLocalization.SetAssetLocalizeFile(null);
             if (session != null)
                 session.Dispose();
             session = null;
