@@ -153,6 +153,46 @@ namespace Game.Tests
             }
         }
 
+        // A jewel enchant costing more gold than the player holds (one material at 1000, 500 held): the enchant button
+        // shows the gold shortage popup (its OK to the gold store) and sends no enchant request.
+        [Fact]
+        public void AJewelEnchantCostingMoreGoldThanHeldShowsTheGoldShortagePopupAndSendsNoRequest()
+        {
+            try
+            {
+                UIController controller = EnterLobby(",\"finance\":{\"gold\":500},\"jewellist\":[{\"manidx\":801,\"jidx\":11," +
+                    "\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]},{\"manidx\":802,\"jidx\":11}]");
+                PutScreens(controller);
+                // the common popup, as the battle tests' prefabs have it; the title loaded the icon prefabs
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
+                ManagerCS.instance.LoadIconObject();
+                // the equipment screen's enchant button: no jewel chosen, the enchant tab
+                controller.ChangeUI(UIState.JewelEnchant);
+                JewelEnchantUI screen = controller.CurStateObject.GetComponent<JewelEnchantUI>();
+                // the tab's onChange, serialized in the prefab (the stand-in's copy leaves a prefab's delegates out)
+                screen.EnchantTabBtn.onChange.Add(new EventDelegate(screen.SelectEnchantTab));
+                FrameLoop.RunFrames(2);
+
+                // the main jewel, then a material, picked from the list
+                screen.JewelListGrid.transform.FindChild("1000").SendMessage("OnClick");
+                screen.JewelListGrid.transform.FindChild("1001").SendMessage("OnClick");
+                screen.SelectEnchantBtn();
+                FrameLoop.RunFrames(3);
+
+                Popup shortage = Assert.Single(PopupManager.CurrentPops);
+                Assert.Equal(PopupType.OKCLR, shortage._PType);
+                Assert.Equal("113", shortage.PopupText.text);
+                Assert.Equal("GoStoreGold", shortage.Btn1Dlg.Method.Name);
+                Assert.DoesNotContain("Jewel_EnchantRequestParameter", Scene.Text(log));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
+
         // The top bar's equipment button, the screen's first opening in the session: the screen opens on its
         // equipment tab (of its three), that tab's grid raised over the others.
         [Fact]
