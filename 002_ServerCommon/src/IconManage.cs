@@ -501,10 +501,11 @@ public class IconManage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The "chosen" mark of the icon picked in a list.
+	/// The "chosen" mark of the icon picked in a list; IsSelected tells a list's click whether to pick or drop it.
 	/// </summary>
 	public void SetSelectIcon(bool _on)
 	{
+		IsSelected = _on;
 		ShowChild("Sprite (backframe)/CharIcon/Sprite (choose)", _on);
 	}
 

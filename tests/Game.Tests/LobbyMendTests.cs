@@ -154,7 +154,8 @@ namespace Game.Tests
         }
 
         // A jewel enchant costing more gold than the player holds (one material at 1000, 500 held): the enchant button
-        // shows the gold shortage popup (its OK to the gold store) and sends no enchant request.
+        // shows the gold shortage popup (its OK to the gold store) and sends no enchant request; a material clicked again
+        // is dropped.
         [Fact]
         public void AJewelEnchantCostingMoreGoldThanHeldShowsTheGoldShortagePopupAndSendsNoRequest()
         {
@@ -175,6 +176,11 @@ namespace Game.Tests
 
                 // the main jewel, then a material, picked from the list
                 screen.JewelListGrid.transform.FindChild("1000").SendMessage("OnClick");
+                screen.JewelListGrid.transform.FindChild("1001").SendMessage("OnClick");
+                Assert.False(screen.EnchantBtnMask.activeSelf);
+                // a second click drops the material, a third picks it again
+                screen.JewelListGrid.transform.FindChild("1001").SendMessage("OnClick");
+                Assert.True(screen.EnchantBtnMask.activeSelf);
                 screen.JewelListGrid.transform.FindChild("1001").SendMessage("OnClick");
                 screen.SelectEnchantBtn();
                 FrameLoop.RunFrames(3);
