@@ -87,8 +87,8 @@ public class JewelEnchantUI : MonoBehaviour
 	public GameObject HoldCollider;
 
 	/// <summary>
-	/// Caches the jewel and tab handed over by the lobby controller. Init is not called here; the
-	/// first tab toggle that reports on triggers it.
+	/// Caches the jewel and tab handed over by the lobby controller and turns that tab's toggle on.
+	/// Init is not called here; the first tab toggle that reports on triggers it.
 	/// </summary>
 	public void Awake()
 	{
@@ -96,6 +96,9 @@ public class JewelEnchantUI : MonoBehaviour
 		MainJewel = _uiController.SelectedJewel;
 		JewelList = _uiController.GetEnterLobby.jewellist;
 		CurrentTabType = _uiController.JewelEnchantTabType;
+		EnchantTabBtn.value = CurrentTabType == eTabType.Enchant;
+		CompositionTabBtn.value = CurrentTabType == eTabType.Composition;
+		EvolutionTabBtn.value = CurrentTabType == eTabType.Evolution;
 		_uiController.EquipExStartingTab = EquipMenu.JEWEL;
 	}
 

@@ -63,6 +63,7 @@ public class PopupJewelDetail : MonoBehaviour
         // blocks upgrade.
         EventDelegate.Set(this.UpgradeBtn.onClick, new EventDelegate(() => { if (JewelPrimeData.tlock.Equals((short)1)) { PopupManager.instance.MakeBasicOKPopup(SSLocalization.Format("Hero_Equip", 106), null); } else { _upgradeDlg(); }; })); 
         EventDelegate.Set(this.SellBtn.onClick, new EventDelegate(() => { if (JewelPrimeData.tlock.Equals((short)1)) { PopupManager.instance.MakeBasicOKPopup(SSLocalization.Format("Hero_Equip", 106), null); } else { _sellDlg(); }; }));
+        EventDelegate.Set(this.EvolutionBtn.onClick, new EventDelegate(() => { _evolutionDlg(); }));
 
         EventDelegate.Set(this.CloseBtn.onClick, new EventDelegate(() => { _closeDlg(); }));
 

@@ -163,10 +163,7 @@ namespace Game.Tests
             {
                 UIController controller = EnterLobby(",\"finance\":{\"gold\":500},\"jewellist\":[{\"manidx\":801,\"jidx\":11," +
                     "\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]},{\"manidx\":802,\"jidx\":11}]");
-                PutScreens(controller);
-                // the common popup, as the battle tests' prefabs have it; the title loaded the icon prefabs
-                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
-                ManagerCS.instance.LoadIconObject();
+                PutJewelScreens(controller);
                 // the equipment screen's enchant button: no jewel chosen, the enchant tab
                 controller.ChangeUI(UIState.JewelEnchant);
                 JewelEnchantUI screen = controller.CurStateObject.GetComponent<JewelEnchantUI>();
@@ -197,6 +194,72 @@ namespace Game.Tests
                 PopupManager.CurrentPops.Clear();
                 Leave();
             }
+        }
+
+        // The equipment screen's jewel tab: a jewel's detail popup opens the jewel screen with that jewel as main, its
+        // upgrade button on the composition tab; back on the jewel tab, its evolution button on the evolution tab.
+        [Fact]
+        public void TheEquipmentScreensJewelUpgradeAndEvolutionButtonsOpenTheJewelScreenOnTheirTabs()
+        {
+            try
+            {
+                UIController controller = EnterLobby(",\"teams\":[{\"teamidx\":1,\"herolist\":[{\"slotidx\":1,\"hsidx\":7},{\"slotidx\":2},{\"slotidx\":3},{\"slotidx\":4},{\"slotidx\":5}]}]," +
+                    "\"jewellist\":[{\"manidx\":801,\"jidx\":11,\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]}]");
+                PutJewelScreens(controller);
+                FrameLoop.RunFrames(2);
+                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoEquipEx();
+                Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
+                FrameLoop.RunFrames(2);
+                controller.CurStateObject.GetComponent<EquipEXUI>().TabToggleBtn[2].SendMessage("OnClick");
+
+                JewelEnchantUI screen = FromJewelDetail(controller, "UpgradeBtn");
+                Assert.True(screen.CompositionTabBtn.value);
+                Assert.False(screen.EnchantTabBtn.value);
+                Assert.Equal(801L, screen.CompositionMainJewel.uidx);
+                Assert.False(screen.CompositionEmptySlot.activeSelf);
+
+                screen.SelectBackBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
+                FrameLoop.RunFrames(2);
+                Assert.Equal(EquipMenu.JEWEL, controller.CurStateObject.GetComponent<EquipEXUI>().SelectedTab);
+                screen = FromJewelDetail(controller, "EvolutionBtn");
+                Assert.True(screen.EvolutionTabBtn.value);
+                Assert.False(screen.EnchantTabBtn.value);
+                Assert.Equal(801L, screen.EvolutionMainJewel.uidx);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                Leave();
+            }
+        }
+
+        // The screens, the common popup (as the battle tests' prefabs have it) and the icon prefabs the title loaded.
+        static void PutJewelScreens(UIController controller)
+        {
+            PutScreens(controller);
+            SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "battle", "BattleObjects.txt"));
+            ManagerCS.instance.LoadIconObject();
+        }
+
+        // The jewel 801's icon on the equipment screen's jewel tab, then a button of its detail popup: the jewel
+        // screen it opens, past its first frames.
+        static JewelEnchantUI FromJewelDetail(UIController controller, string button)
+        {
+            EquipEXUI equip = controller.CurStateObject.GetComponent<EquipEXUI>();
+            Array.Find(equip.EquipGrid[2].GetComponentsInChildren<IconManage>(), icon => icon.uidx == 801).SendMessage("OnClick");
+            Popup detail = PopupManager.CurrentPops[PopupManager.CurrentPops.Count - 1];
+            Assert.Equal(PopupType.Jewel, detail._PType);
+            detail.transform.FindChild(button).SendMessage("OnClick");
+            Assert.Equal(UIState.JewelEnchant, controller.State);
+            JewelEnchantUI screen = controller.CurStateObject.GetComponent<JewelEnchantUI>();
+            // the tabs' onChange, serialized in the prefab (the stand-in's copy leaves a prefab's delegates out)
+            screen.EnchantTabBtn.onChange.Add(new EventDelegate(screen.SelectEnchantTab));
+            screen.CompositionTabBtn.onChange.Add(new EventDelegate(screen.SelectCompositionTab));
+            screen.EvolutionTabBtn.onChange.Add(new EventDelegate(screen.SelectEvolutionTab));
+            FrameLoop.RunFrames(2);
+            return screen;
         }
 
         // The top bar's equipment button, the screen's first opening in the session: the screen opens on its
