@@ -161,8 +161,7 @@ namespace Game.Tests
         {
             try
             {
-                UIController controller = EnterLobby(",\"finance\":{\"gold\":500},\"jewellist\":[{\"manidx\":801,\"jidx\":11," +
-                    "\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]},{\"manidx\":802,\"jidx\":11}]");
+                UIController controller = EnterLobby(",\"finance\":{\"gold\":500},\"jewellist\":[" + Jewel801 + ",{\"manidx\":802,\"jidx\":11}]");
                 PutJewelScreens(controller);
                 // the equipment screen's enchant button: no jewel chosen, the enchant tab
                 controller.ChangeUI(UIState.JewelEnchant);
@@ -203,14 +202,9 @@ namespace Game.Tests
         {
             try
             {
-                UIController controller = EnterLobby(",\"teams\":[{\"teamidx\":1,\"herolist\":[{\"slotidx\":1,\"hsidx\":7},{\"slotidx\":2},{\"slotidx\":3},{\"slotidx\":4},{\"slotidx\":5}]}]," +
-                    "\"jewellist\":[{\"manidx\":801,\"jidx\":11,\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]}]");
+                UIController controller = EnterLobby(EquipTeam + ",\"jewellist\":[" + Jewel801 + "]");
                 PutJewelScreens(controller);
-                FrameLoop.RunFrames(2);
-                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoEquipEx();
-                Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
-                FrameLoop.RunFrames(2);
-                controller.CurStateObject.GetComponent<EquipEXUI>().TabToggleBtn[2].SendMessage("OnClick");
+                OpenEquipmentScreen(controller).TabToggleBtn[2].SendMessage("OnClick");
 
                 JewelEnchantUI screen = FromJewelDetail(controller, "UpgradeBtn");
                 Assert.True(screen.CompositionTabBtn.value);
@@ -235,6 +229,22 @@ namespace Game.Tests
             }
         }
 
+        // A team of five slots, hero 7 in the first: the hero the equipment screen opens on.
+        const string EquipTeam = ",\"teams\":[{\"teamidx\":1,\"herolist\":[{\"slotidx\":1,\"hsidx\":7},{\"slotidx\":2},{\"slotidx\":3},{\"slotidx\":4},{\"slotidx\":5}]}]";
+        // A jewel with its weapon, armour and accessory options.
+        const string Jewel801 = "{\"manidx\":801,\"jidx\":11,\"optlist\":[{\"type\":1,\"idx\":1},{\"type\":2,\"idx\":2},{\"type\":3,\"idx\":3}]}";
+
+        // The top bar's equipment button once the lobby's opening is done (its two frames holding the top bar's
+        // buttons): the equipment screen, past its first frames.
+        static EquipEXUI OpenEquipmentScreen(UIController controller)
+        {
+            FrameLoop.RunFrames(2);
+            controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoEquipEx();
+            Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
+            FrameLoop.RunFrames(2);
+            return controller.CurStateObject.GetComponent<EquipEXUI>();
+        }
+
         // The screens, the common popup (as the battle tests' prefabs have it) and the icon prefabs the title loaded.
         static void PutJewelScreens(UIController controller)
         {
@@ -249,6 +259,7 @@ namespace Game.Tests
         {
             EquipEXUI equip = controller.CurStateObject.GetComponent<EquipEXUI>();
             Array.Find(equip.EquipGrid[2].GetComponentsInChildren<IconManage>(), icon => icon.uidx == 801).SendMessage("OnClick");
+            // the newest popup: the jewel screen leaves an earlier detail popup open
             Popup detail = PopupManager.CurrentPops[PopupManager.CurrentPops.Count - 1];
             Assert.Equal(PopupType.Jewel, detail._PType);
             detail.transform.FindChild(button).SendMessage("OnClick");
@@ -269,17 +280,11 @@ namespace Game.Tests
         {
             try
             {
-                UIController controller = EnterLobby(",\"teams\":[{\"teamidx\":1,\"herolist\":[{\"slotidx\":1,\"hsidx\":7},{\"slotidx\":2},{\"slotidx\":3},{\"slotidx\":4},{\"slotidx\":5}]}]");
+                UIController controller = EnterLobby(EquipTeam);
                 PutScreens(controller);
-                // the lobby's opening done (its two frames holding the top bar's buttons)
-                FrameLoop.RunFrames(2);
-
-                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().GoEquipEx();
-                Loopback.RunFramesUntil(() => controller.State == UIState.EquipEX);
-                FrameLoop.RunFrames(2);
+                EquipEXUI screen = OpenEquipmentScreen(controller);
 
                 Assert.Empty(FrameLoop.Exceptions);
-                EquipEXUI screen = controller.CurStateObject.GetComponent<EquipEXUI>();
                 Assert.Equal(EquipMenu.EQUIP, screen.SelectedTab);
                 Assert.True(screen.TabToggleBtn[0].value);
                 Assert.Equal(3, screen.EquipGrid[0].transform.parent.GetComponent<UIPanel>().depth);
