@@ -35,7 +35,7 @@ public static class Debug
 
             // Prefix counts toward the 200-character chunks: a 450-character output logs as 200,
             // 200 and 50.
-            string output = (filter + " : " + message.ToString());
+            string output = (filter + " : " + (message != null ? message.ToString() : "null"));
 
             do
             {
@@ -91,7 +91,7 @@ public static class Debug
         if (!bShowDebug || !string.IsNullOrEmpty(FilterString))
             return;
 
-        UnityEngine.Debug.LogWarning(message.ToString());
+        UnityEngine.Debug.LogWarning(message);
     }
 
     public static void LogWarning(object message, UnityEngine.Object context)
@@ -99,7 +99,7 @@ public static class Debug
         if (!bShowDebug || !string.IsNullOrEmpty(FilterString))
             return;
 
-        UnityEngine.Debug.LogWarning(message.ToString(), context);
+        UnityEngine.Debug.LogWarning(message, context);
     }
 
     public static void DrawLine(Vector3 start, Vector3 end, Color color = new Color(), float duration = 0.0f, bool depthTest = true)
