@@ -2172,8 +2172,7 @@ public class AI_Leader : MonoBehaviour {
 				if( EnemyObject.GetComponent<MonsterAction>().GetShadowMode() == true ) {
 					EnemyObject = null;
 				}
-
-				if( EnemyObject.GetComponent<MonsterAction>().GetReservationReady() == true ) {
+				else if( EnemyObject.GetComponent<MonsterAction>().GetReservationReady() == true ) {
 					EnemyObject = null;
 				}
 			}
@@ -2395,8 +2394,7 @@ public class AI_Leader : MonoBehaviour {
 				if( EnemyObject.GetComponent<MonsterAction>().GetShadowMode() == true ) {
 					EnemyObject = null;
 				}
-
-				if( EnemyObject.GetComponent<MonsterAction>().GetReservationReady() == true ) {
+				else if( EnemyObject.GetComponent<MonsterAction>().GetReservationReady() == true ) {
 					EnemyObject = null;
 				}
 			}
