@@ -614,6 +614,7 @@ public class AdventureUI : MonoBehaviour
 			return;
 		}
 		
+		this.BtnLocker = true;
 		sendSpecialDungeonAdventure(_type, false);
 	}
 	
@@ -689,7 +690,7 @@ public class AdventureUI : MonoBehaviour
                 ManagerCS.instance.UpdateActiveLimitInfo(PacketType.AwakeningDungeon_StartRequestParameter, this.AwakeningDungeon_StartResult.limit);
 
                 // A false result means the server's discount info differs from the client's. The
-                // level does not load, and BtnLocker stays set in that branch.
+                // level does not load, and BtnLocker is cleared in that branch.
                 if (ManagerCS.instance.IsDiscountEventSync(DiscountCategory.DUNGEON, PacketType.AwakeningDungeon_StartRequestParameter, this.AwakeningDungeon_StartResult.bSync, this.AwakeningDungeon_StartResult.dfInfo) == true)
                 {
                     ManagerCS.instance.dticket = this.AwakeningDungeon_StartResult.dticket; 
@@ -745,6 +746,7 @@ public class AdventureUI : MonoBehaviour
                 else
                 {
                     Debug.LogError("할인 동기화~");
+                    this.BtnLocker = false;
                 }
             }
             else
@@ -806,6 +808,7 @@ public class AdventureUI : MonoBehaviour
                 else
                 {
                     Debug.LogError("할인 동기화~");
+                    this.BtnLocker = false;
                 }
             }
             else
@@ -2250,7 +2253,7 @@ public class AdventureUI : MonoBehaviour
 
                 SkillOptionDesc subOption = null;
 
-                TableManagerCS.instance.SkillPrimaryHeroTable.Find(heroBase.skillprimary2, ref basicActive, ref subOption);
+                TableManagerCS.instance.SkillPrimaryHeroTable2.Find(heroBase.skillprimary2, ref basicActive, ref subOption);
 
                 string descString = basicActive.explain;
                 string NameString = basicActive.skillname;
@@ -2610,8 +2613,9 @@ public class AdventureUI : MonoBehaviour
         else
         {
             // On failure the popups are closed, so error handling starts from a clear screen.
-            // BtnLocker is not cleared on this path.
+            // BtnLocker is cleared on this path so the buttons respond again.
             PopupManager.instance.RemoveAllPops();
+            this.BtnLocker = false;
             NetworkCS.CheckNetworkError();
         }
         this.gRevParam = null;
