@@ -430,6 +430,7 @@ public partial class BattleManager : MonoBehaviour
             if (GainGold < 0)
             {
                 ManagerCS.instance.GainGold += (Inzaghi)SeedGainGold + GainGold;
+                GainGold = 0;
             }
             else
             {
