@@ -485,7 +485,7 @@ public partial class BattleManager : MonoBehaviour
                         if (EnemyList[k] == null) continue;
 
                         MonsterAction MA = EnemyList[k].GetComponent<MonsterAction>();
-                        if (LeaderActScript.GravityAreaTarget.Contains(MA.getMonsterID()) == true)
+                        if (MA != null && LeaderActScript.GravityAreaTarget.Contains(MA.getMonsterID()) == true)
                         {
                             int IDX;
                             if (LeaderActScript.IsCorrectPassive(AWAKENING_SKILL_TYPE.GRAVITY_AREA_TYPE, out IDX) == true)
