@@ -240,10 +240,10 @@ public partial class BattleManager : MonoBehaviour
                             List<MoSaveData> _TempList = MoSaveDataList.FindAll(unit => ((unit.unitType == ServerCommon.RoomContents.BossRaid.UnitCategory.PC_Leader && unit.accidx == res.playerlist[i].accidx)
                                                                                          || unit.LeaderAccidx == res.playerlist[i].accidx));
 
-                            // An account with no units ends the whole scan of the party list, not
-                            // just this entry.
+                            // An account with no units is skipped, and the scan moves on to the
+                            // next entry.
                             if (_TempList.Count <= 0)
-                                break;
+                                continue;
 
                             if (_TempList == null)
                             {
@@ -402,6 +402,12 @@ public partial class BattleManager : MonoBehaviour
                         // The move style is passed on only to enemies.
                         var MoveStyle = (ServerCommon.Enums.BossMoveStyle)mov.movestyle;
 
+                        if (_Temp == null)
+                        {
+                            Debug.LogError("RCPacketType.MoveForward 에러:" + mov.cu_id + ":" + MoSaveDataList.Count);
+                            return;
+                        }
+
                         if (_Temp.MoPlayObject == null)
                         {
                             Debug.LogError("_Temp.MoPlayObject NULL");
@@ -496,6 +502,12 @@ public partial class BattleManager : MonoBehaviour
                         MoSaveData _Temp = MoSaveDataList.Find(unit => unit.cu_id == pos.cu_id);
                         Vector3 targetCurrentPos = new Vector3(pos.curPos.x, pos.curPos.y, pos.curPos.z);
                         Vector3 targetDestinationPos = new Vector3(pos.destPos.x, pos.destPos.y, pos.destPos.z);
+
+                        if (_Temp == null)
+                        {
+                            Debug.LogError("RCPacketType.UpdatePosition 에러:" + pos.cu_id + ":" + MoSaveDataList.Count);
+                            return;
+                        }
 
                         if (_Temp.MoPlayObject == null)
                         {
