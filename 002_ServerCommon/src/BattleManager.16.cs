@@ -338,9 +338,10 @@ public partial class BattleManager : MonoBehaviour
             {
                 long _Accidx = ManagerCS.instance.GetBossRaidRoom().UserDataList[i].accidx;
                 MoUserData _Data = MoUserDataList.Find(row => row.accidx == _Accidx);
-                if (_Data != null)
+                int _UserIdx = MoUserDataList.IndexOf(_Data);
+                if (_Data != null && _UserIdx < RaidUserInfo.Count)
                 {
-                    RaidUserInfo[i].transform.FindChild("connect").gameObject.SetActive(false);
+                    RaidUserInfo[_UserIdx].transform.FindChild("connect").gameObject.SetActive(false);
                 }
             }
         }
@@ -726,7 +727,7 @@ public partial class BattleManager : MonoBehaviour
             return;
         }
         // Create Object
-        GameObject DyingEff = Instantiate(_EffectObj, Vector3.one, Quaternion.identity) as GameObject;
+        GameObject DyingEff = Instantiate(_EffectObj, _SaveData.MoPlayObject.transform.position, Quaternion.identity) as GameObject;
     }
     #endregion
 
