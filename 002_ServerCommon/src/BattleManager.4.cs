@@ -228,6 +228,8 @@ public partial class BattleManager : MonoBehaviour {
 		{
 			if (HeroInfo_UI.transform.FindChild("reservation").gameObject.activeInHierarchy)
 			{
+				HeroInfo_UI.transform.FindChild("hp").gameObject.SetActive(true);
+				HeroInfo_UI.transform.FindChild("hp_num").gameObject.SetActive(true);
 				HeroInfo_UI.transform.FindChild("reservation").gameObject.SetActive(false);
 			}
 			
