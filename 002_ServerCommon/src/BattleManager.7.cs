@@ -82,9 +82,9 @@ public partial class BattleManager : MonoBehaviour
                 if (IsAutoMode() == false)
                 {
                     // This reads the devil-gate state from Leaderaction, which is only set when
-                    // LeaderObject is not null. With no leader and a ready supporter in manual
-                    // mode, this line dereferences null.
-                    if (Leaderaction.GetAiModule().GetOpenDavilGate() == false && bInstantiateDevilGateDoor == false)
+                    // LeaderObject is not null. With no leader, only the door spawn state is
+                    // checked.
+                    if ((Leaderaction == null || Leaderaction.GetAiModule().GetOpenDavilGate() == false) && bInstantiateDevilGateDoor == false)
                     {
                         AwakenSkillSwapBtnObj.SetActive(true);
                     }
@@ -489,8 +489,8 @@ public partial class BattleManager : MonoBehaviour
 
     /// <summary>
     /// Flips goblin targeting. The leader, every supporter and every pet are given the new flag,
-    /// and their current enemy is cleared so each one picks a new target under the new rule. Unlike
-    /// the cooldown loops, this does not skip null SupportList entries.
+    /// and their current enemy is cleared so each one picks a new target under the new rule. Like
+    /// the cooldown loops, this skips null SupportList entries.
     /// </summary>
     public void SetGoblinButton()
     {
@@ -503,6 +503,10 @@ public partial class BattleManager : MonoBehaviour
 
         for (int i = 0; i < SupportList.Count; i++)
         {
+            if (SupportList[i] == null)
+            {
+                continue;
+            }
             SupportList[i].GetComponent<SupporterAction>().SetGoblinTarget(Ogobline);
             SupportList[i].GetComponent<SupporterAction>().EnemyObject = null;
         }
@@ -816,6 +820,10 @@ public partial class BattleManager : MonoBehaviour
 
         for (int i = 0; i < SupportList.Count; i++)
         {
+            if (SupportList[i] == null)
+            {
+                continue;
+            }
             SupportList[i].GetComponent<SupporterAction>().SetGoblinTarget(Ogobline);
             SupportList[i].GetComponent<SupporterAction>().EnemyObject = null;
         }
