@@ -40,8 +40,16 @@ public partial class BattleManager : MonoBehaviour
                 // <= 6 bound is applied only on this wrap.
                 if (stage <= 1 && area <= 6)
                 {
-                    --area;
-                    stage = 13;
+                    // The first area has no previous area, so stage 1 is reloaded instead.
+                    if (area > 1)
+                    {
+                        --area;
+                        stage = 13;
+                    }
+                    else
+                    {
+                        stage = 2;
+                    }
                 }
 
                 --stage;
