@@ -583,9 +583,9 @@ public partial class BattleManager : MonoBehaviour
         SupporterAction _SA2 = null;
         for (int i = 0; i < PetList.Count; i++)
         {
-            // This condition is true for every game type, so the IsGuildTowerRushBoss branch below
-            // is never reached.
-            if (ManagerCS.instance.GameType != GAME_TYPE.GUILDTOWER_GAME_TYPE ||
+            // Outside guild tower and twist dungeon games pets always get the ready state. In those
+            // two modes the IsGuildTowerRushBoss branch below decides.
+            if (ManagerCS.instance.GameType != GAME_TYPE.GUILDTOWER_GAME_TYPE &&
                 ManagerCS.instance.GameType != GAME_TYPE.TWISTDUNGEON_GAME_TYPE)
             {
 				if (PetList[i] == null)
