@@ -190,10 +190,13 @@ public class BossRaidChatUI : MonoBehaviour
 		if( ChatTable.transform.childCount > ListMaxCount )
 		{
 			float fDeleteFix = 0f;
-			for( int i = 0; i < ChatTable.transform.childCount-ListMaxCount; i++ )
+			int nDeleteCount = ChatTable.transform.childCount-ListMaxCount;
+			for( int i = 0; i < nDeleteCount; i++ )
 			{
-				fDeleteFix += ChatTable.transform.GetChild(i).FindChild( "size" ).GetComponent<UIWidget>().localSize.y + ChatTable.padding.y;
-				Destroy( ChatTable.transform.GetChild(i).gameObject );
+				Transform child = ChatTable.transform.GetChild(0);
+				fDeleteFix += child.FindChild( "size" ).GetComponent<UIWidget>().localSize.y + ChatTable.padding.y;
+				child.parent = null;
+				Destroy( child.gameObject );
 			}
 
 			ChatTable.transform.localPosition = new Vector3( ChatTable.transform.localPosition.x,
@@ -204,10 +207,13 @@ public class BossRaidChatUI : MonoBehaviour
 		if( Big_ChatTable.transform.childCount > Big_ListMaxCount )
 		{
 			float fDeleteFix = 0f;
-			for( int i = 0; i < Big_ChatTable.transform.childCount-Big_ListMaxCount; i++ )
+			int nDeleteCount = Big_ChatTable.transform.childCount-Big_ListMaxCount;
+			for( int i = 0; i < nDeleteCount; i++ )
 			{
-				fDeleteFix += Big_ChatTable.transform.GetChild(i).FindChild( "size" ).GetComponent<UIWidget>().localSize.y + Big_ChatTable.padding.y;
-				Destroy( Big_ChatTable.transform.GetChild(i).gameObject );
+				Transform child = Big_ChatTable.transform.GetChild(0);
+				fDeleteFix += child.FindChild( "size" ).GetComponent<UIWidget>().localSize.y + Big_ChatTable.padding.y;
+				child.parent = null;
+				Destroy( child.gameObject );
 			}
 
 			Big_ChatTable.transform.localPosition = new Vector3( Big_ChatTable.transform.localPosition.x,
