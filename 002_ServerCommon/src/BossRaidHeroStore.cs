@@ -238,9 +238,9 @@ public class BossRaidHeroStore : MonoBehaviour
             obj.transform.FindChild("hero").GetComponent<UITexture>().mainTexture = Resmanager.AssetLoad( ASSET_TYPE.UI_IMAGE, "UI_Image/Persona/" + data.g_index, "png" ) as Texture2D;
 
             // Item lookup is by the product's spend_v1; if the shop result has no matching soul
-            // entry, Find returns null and item.cnt throws.
+            // entry, Find returns null and a count of zero is shown.
             item = _uiController.BossRaid_EnterBossRaidShopResult.herosoullist.Find(row => row.idx == data.spend_v1);
-            obj.transform.FindChild("piece" ).GetComponent<UILabel>().text    = SSLocalization.Format( "BossRaidUI", 68, item.cnt );
+            obj.transform.FindChild("piece" ).GetComponent<UILabel>().text    = SSLocalization.Format( "BossRaidUI", 68, item != null ? item.cnt : 0 );
 
             // Clearing first keeps repeated Init calls from stacking extra click handlers on the
             // same item.
@@ -284,6 +284,9 @@ public class BossRaidHeroStore : MonoBehaviour
         this.gameObject.SetActive(false);
 
         ItemArticle item = _uiController.BossRaid_EnterBossRaidShopResult.herosoullist.Find(row => row.idx == data.spend_v1);
+        // With no soul entry in the shop result the detail shows a count of zero.
+        if (item == null)
+            item = new ItemArticle() { idx = data.spend_v1, cnt = 0 };
 
         BossRaidCharacterDetailScript.HeroIdx = data.exchange_v1;
         BossRaidCharacterDetailScript.CostumeIdx = 0;
