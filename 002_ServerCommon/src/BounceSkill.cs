@@ -228,7 +228,14 @@ public class BounceSkill : MonoBehaviour {
 					continue;
 				}
 		
-				TargetMob = pMob;
+				if(TargetMob == null)
+				{
+					TargetMob = pMob;
+				}
+				else if(Vector3.Distance(TargetMob.transform.position, transform.position) > Vector3.Distance(pMob.transform.position, transform.position))
+				{
+					TargetMob = pMob;
+				}
 			}
 			
 			if(TargetMob != null)
