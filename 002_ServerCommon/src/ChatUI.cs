@@ -94,6 +94,7 @@ public class ChatUI : MonoBehaviour {
         // Extra height of 500 beyond the root's active height so the panel still covers the screen
         // after Update shifts it up above the keyboard.
         ChatPanel.height = this.GetComponent<UIRoot>().activeHeight + 500;
+        ChatPanelBasePos = ChatPanel.transform.localPosition;
         // The block list must be loaded before any message is pushed, because PushMessage filters
         // every incoming message against it.
         LoadBanList();
@@ -140,10 +141,6 @@ public class ChatUI : MonoBehaviour {
                 }
 
 			    ResetGrid();
-
-                // Clear after the drain so the queue never carries a stale remainder into the next
-                // open of the window.
-                NetworkCS.ReceiveChatMessage.Clear();
 			}
 	    }
         else if(MsgQueueCount > ServerCommon.GameConstraints.CharNormalMaxListCount)
@@ -179,6 +176,10 @@ public class ChatUI : MonoBehaviour {
 		{
 			Debug.Log("TouchScreenKeyboard.area.height : " + TouchScreenKeyboard.area.height);
 			ChatPanel.transform.localPosition = new Vector3(0, TouchScreenKeyboard.area.height, 0);
+		}
+		else
+		{
+			ChatPanel.transform.localPosition = ChatPanelBasePos;
 		}
 	}
 
@@ -1930,6 +1931,7 @@ public class ChatUI : MonoBehaviour {
 	}
     private bool bFirstPanelRegion = false;
     public UISprite ChatPanel;
+    Vector3 ChatPanelBasePos;
     Vector4 InitNormalPanelBaseClipRegion = new Vector4();
     Vector4 InitGuildPanelBaseClipRegion = new Vector4();
     int ObjectInterval = 40;
