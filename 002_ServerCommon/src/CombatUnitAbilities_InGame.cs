@@ -201,8 +201,9 @@ public class CombatUnitAbilities_InGame
 		nAutoSkill = _Datas.nAutoSkill;
 		nHPFullResurrect = _Datas.nHPFullResurrect;
 		nKillEmAll = _Datas.nKillEmAll;
-		// skillprimary2, decSkillCool2 and criCB are not copied, so the target keeps its own
-		// values for those fields.
+		skillprimary2 = _Datas.skillprimary2;
+		decSkillCool2 = _Datas.decSkillCool2;
+		criCB = _Datas.criCB;
 		PassiveSkillID = _Datas.PassiveSkillID;
 		PassiveSkillID2 = _Datas.PassiveSkillID2;
 		resAll = _Datas.resAll;
