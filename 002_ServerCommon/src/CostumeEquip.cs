@@ -43,6 +43,7 @@ public class CostumeEquip : MonoBehaviour
 
     HeroCompanion selectHero;
     HeroCompanion sync_hero;
+    Dictionary<GameObject, Coroutine> costumeTimers = new Dictionary<GameObject, Coroutine>();
     GameObject selectHeroObj;
     SkinList selectCostume;
     GameObject selectCostumeObj;
@@ -687,6 +688,13 @@ public class CostumeEquip : MonoBehaviour
     {
         Transform trans = obj.transform;
 
+        Coroutine oldTimer;
+        if (costumeTimers.TryGetValue(obj, out oldTimer) && oldTimer != null)
+        {
+            StopCoroutine(oldTimer);
+        }
+        costumeTimers.Remove(obj);
+
         CostumeArticle costumeArticle = costumeList.Find(row => row.cosidx == costume.cosidx);
         // Common products are checked first, then time-limited ones. saleInfo switches to the
         // time-limited schedule only when a time-limited product is found.
@@ -767,7 +775,7 @@ public class CostumeEquip : MonoBehaviour
                 // When the discount countdown ends, the entry is removed and the cell redrawn. The
                 // selected cell is then clicked, with selectCostume cleared, so its preview and
                 // state refresh.
-                StartCoroutine(LimitTimer(time, dcProduct.remainTimes, delegate()
+                costumeTimers[obj] = StartCoroutine(LimitTimer(time, dcProduct.remainTimes, delegate()
                 {
                     Costume_EnterShopResult.dcProducts.Remove(dcProduct);
                     selectCostume = new SkinList();
@@ -790,7 +798,7 @@ public class CostumeEquip : MonoBehaviour
                     ribonTxt.text = SSLocalization.Format("costume", 24);
 
                     time.gameObject.SetActive(true);
-                    StartCoroutine(LimitTimer(time, saleInfo.remainTimeSecs, delegate()
+                    costumeTimers[obj] = StartCoroutine(LimitTimer(time, saleInfo.remainTimeSecs, delegate()
                     {
                         Costume_EnterShopResultParameter.CommonTimeLimitProduct TLProduct = Costume_EnterShopResult.TLPrdList.Find(row => row.product.cosidx == costume.cosidx);
                         Costume_EnterShopResult.TLPrdList.Remove(TLProduct);
@@ -1888,7 +1896,7 @@ public class CostumeEquip : MonoBehaviour
                         _uiController.Costume_EnterShopResult.saleBuff = param.saleBuff;
 
                         Costume_EnterShopResult.saleBuff = param.saleBuff;
-                        _uiController.GetEnterLobby.costume_discount_rate = Costume_EnterShopResult.saleBuff.dcRate;
+                        _uiController.GetEnterLobby.costume_discount_rate = Costume_EnterShopResult.saleBuff != null ? Costume_EnterShopResult.saleBuff.dcRate : 0;
 
                         // The reply's buff replaces the local one and restarts the timer. Its
                         // remaining uses may have changed with this purchase.
