@@ -888,7 +888,7 @@ public class DefenseUI : MonoBehaviour
 			}
 			
 			//오프라인 보상 타이머 완료 안됨. 다이아 소모 확인창 띄우기
-			PopupManager.instance.MakePopup(PopupType.OKCLR, TableManagerCS.instance.DefenseModeTable.FinddSpendInfo(StartType.StartFirst).popstr,
+			PopupManager.instance.MakePopup(PopupType.OKCLR, popStr,
 			                                new delegatePopupMessage(OfflineCheckDlg), null, new Vector3(), 3.0f);
 			btnHold = false;
 			return ;
