@@ -2221,6 +2221,7 @@ public class DictionaryUI : MonoBehaviour {
 			PetPopup.transform.FindChild ("pet/e_transcendence").gameObject.SetActive (true);
 			PetPopup.transform.FindChild ("pet/e_evolution").gameObject.SetActive (false);
 		}
+		else PetPopup.transform.FindChild ("pet/e_transcendence").gameObject.SetActive (false);
 
 		if (TableManagerCS.instance.PetTable.CheckAwakenGrade(_petBases.grade)) {
 			PetPopup.transform.FindChild ("pet/e_evolution").gameObject.SetActive (true);
