@@ -32,6 +32,10 @@ public class EffectSplashCollision : MonoBehaviour
 	/// </summary>
 	private List<int>[] HitObjectID;
 	/// <summary>
+	/// Parallel to AttackSetting. Index ii maps a crystal ID to the time it was last hit in window ii.
+	/// </summary>
+	private Dictionary<int, float>[] CrystalHitTime;
+	/// <summary>
 	/// Copies taken at setup, so each hit restores the original second-skill and awakened-pet data,
 	/// even after an earlier hit blanked or replaced the live CombatData fields.
 	/// </summary>
@@ -73,6 +77,9 @@ public class EffectSplashCollision : MonoBehaviour
 			HitObjectID = new List<int>[AttackSetting.Length];
 			
 			for(int i=0;i<HitObjectID.Length;i++) HitObjectID[i] = new List<int>();
+
+			CrystalHitTime = new Dictionary<int, float>[AttackSetting.Length];
+			for(int i=0;i<CrystalHitTime.Length;i++) CrystalHitTime[i] = new Dictionary<int, float>();
 		}
 		
 		// Keeps the caller's CombatData object, not a copy, so the per-hit edits below change that
@@ -423,7 +430,7 @@ public class EffectSplashCollision : MonoBehaviour
 				{	
 					if(TargetAttackData.Attack_HitTicTime == (float)0) continue;
 				
-					float f_HitTime = HitObjectID[ii][TargetID];	
+					float f_HitTime = CrystalHitTime[ii][TargetID];	
 				
 					if(Time.time - f_HitTime < TargetAttackData.Attack_HitTicTime) continue;  // 시간보다 낮으면 칼이 있어도 패스
 					
@@ -431,6 +438,7 @@ public class EffectSplashCollision : MonoBehaviour
 				}
 				
 				HitObjectID[ii].Add(TargetID);
+				CrystalHitTime[ii][TargetID] = Time.time;
 					
 				// The first crystal hit keeps the setup buff data and sets the flag. Every later
 				// hit gets blanked buff data.
