@@ -888,6 +888,7 @@ public partial class EquipEXUI : MonoBehaviour
             else
             {
                 SelectedRuneSlot = 1;
+                tmpRuneSlot = HeroData.runeslots[0];
                 ChangeRuneDlg();
             }
         }
