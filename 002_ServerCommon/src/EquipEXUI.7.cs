@@ -177,6 +177,7 @@ public partial class EquipEXUI : MonoBehaviour
         if (EquipmentIcon != null)
         {
             _IconManage = EquipmentIcon.GetComponent<IconManage>();
+            _EquipItemContext = null;
             // Find returns null if SelectedHero is not in the hero list, and the member access on
             // the next line would then throw.
             HeroCompanion _HeroCompanion = _uiController.GetEnterLobby.heroes.Find(row => row.manidx == SelectedHero);
