@@ -538,7 +538,7 @@ public partial class EquipEXUI : MonoBehaviour {
     if (BatchMode)
     {
       ServerCommon.Jewels.JewelPrime Jewel = _uiController.GetEnterLobby.jewellist.Find(row => row.manidx == icon.uidx);
-      if (Jewel.tlock.Equals((short)1))
+      if (Jewel == null || Jewel.tlock.Equals((short)1))
       { return; }
       if (Icon.GetComponent<IconManage>().GetIsSelect())
       {
