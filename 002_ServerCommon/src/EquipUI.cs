@@ -1804,7 +1804,7 @@ public class EquipUI : MonoBehaviour
 
     public void Acc2Btn()
     {
-        if (this.EquipItem[3] == 0 || this.BatchMode)
+        if (this.HeroData.sprt1 == 0 || this.BatchMode)
         {
             return;
         }
@@ -1816,17 +1816,17 @@ public class EquipUI : MonoBehaviour
             PopupManager.instance.RemoveAllPops();
             string text = SSLocalization.Format("heroEquip", 13, new object[]
             {
-                TableManagerCS.instance.EquipItemTable.FindAbility(this.EquipItem[3]).names,
-                TableManagerCS.instance.EquipItemTable.FindAbility(this.EquipItem[3]).sellprice
+                TableManagerCS.instance.EquipItemTable.FindAbility(this.HeroData.sprt1).names,
+                TableManagerCS.instance.EquipItemTable.FindAbility(this.HeroData.sprt1).sellprice
             });
             PopupManager.instance.MakePopup(PopupType.OKCLR, text, new delegatePopupMessage(this.SellMaterialBtnDlg), new delegatePopupMessage(this.CloseLeftPop), default(UnityEngine.Vector3), 3f);
-        }, new delegatePopupMessage(this.CloseLeftPop), this.EquipItem[3], PopupItemSubType.EQUIPED);
+        }, new delegatePopupMessage(this.CloseLeftPop), this.HeroData.sprt1, PopupItemSubType.EQUIPED);
         this.OpenLeftPop();
     }
 
     public void Acc3Btn()
     {
-        if (this.EquipItem[4] == 0 || this.BatchMode)
+        if (this.HeroData.sprt2 == 0 || this.BatchMode)
         {
             return;
         }
@@ -1838,11 +1838,11 @@ public class EquipUI : MonoBehaviour
             PopupManager.instance.RemoveAllPops();
             string text = SSLocalization.Format("heroEquip", 13, new object[]
             {
-                TableManagerCS.instance.EquipItemTable.FindAbility(this.EquipItem[4]).names,
-                TableManagerCS.instance.EquipItemTable.FindAbility(this.EquipItem[4]).sellprice
+                TableManagerCS.instance.EquipItemTable.FindAbility(this.HeroData.sprt2).names,
+                TableManagerCS.instance.EquipItemTable.FindAbility(this.HeroData.sprt2).sellprice
             });
             PopupManager.instance.MakePopup(PopupType.OKCLR, text, new delegatePopupMessage(this.SellMaterialBtnDlg), new delegatePopupMessage(this.CloseLeftPop), default(UnityEngine.Vector3), 3f);
-        }, new delegatePopupMessage(this.CloseLeftPop), this.EquipItem[4], PopupItemSubType.EQUIPED);
+        }, new delegatePopupMessage(this.CloseLeftPop), this.HeroData.sprt2, PopupItemSubType.EQUIPED);
         this.OpenLeftPop();
     }
 
@@ -2873,7 +2873,7 @@ public class EquipUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs without a network error check before sending the follow-up equip, which targets the
+    /// Checks for a network error before sending the follow-up equip, which targets the
     /// slot saved in tmpRuneSlot.
     /// </summary>
     private void ChangeRuneReceive()
@@ -2881,6 +2881,10 @@ public class EquipUI : MonoBehaviour
         if (this.bChangeRune)
         {
             this.bChangeRune = false;
+            if (!NetworkCS.CheckNetworkError(null))
+            {
+                return;
+            }
             this.UnEquipRuneReceiveActive();
             this.SelectedRuneSlot = this.tmpRuneSlot.slotno;
             List<object> list = new List<object>();
