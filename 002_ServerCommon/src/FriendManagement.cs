@@ -896,6 +896,7 @@ public class FriendManagement : MonoBehaviour
 				if( NetworkCS.ResultValue == (int)ServerCommon.ErrorCode.Success )
 					_uiController.GetGameFriendDominionResult = JsonConvert.DeserializeObject<ServerCommon.GetGameFriendDominionResultParameter>(this.RevParam);
 				
+				SetWaitList();
 				SetRecommendList();
 				
 				break;
