@@ -21,7 +21,19 @@ public class FusilladeSkill : MonoBehaviour {
 	void Awake(){
 		IsStart = false;
 		PlayCombatData = new CombatData ();
-		RootTransform = this.gameObject.GetComponentInParent<MonsterAction> ().transform;
+		Component rootAction = this.gameObject.GetComponentInParent<MonsterAction> ();
+		if (rootAction == null) {
+			rootAction = this.gameObject.GetComponentInParent<LeaderAction> ();
+		}
+		if (rootAction == null) {
+			rootAction = this.gameObject.GetComponentInParent<SupporterAction> ();
+		}
+		if (rootAction == null) {
+			rootAction = this.gameObject.GetComponentInParent<PvpAction> ();
+		}
+		if (rootAction != null) {
+			RootTransform = rootAction.transform;
+		}
 	}
 	void Update(){
 		if (IsStart == false) {
