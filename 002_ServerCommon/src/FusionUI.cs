@@ -105,6 +105,7 @@ public class FusionUI : MonoBehaviour
 
 				NetworkCS.ChatServer.BroadCastFusionHero((int)CompositionHeroResult.updateheroes[0].idx);
 				_uiController.DetailmanIdx = CompositionHeroResult.updateheroes[0].manidx;
+				_uiController.bReCompositionFusion = false;
 				_uiController.PopUI();
             }, ReCompositionHeroBtn);
 			
@@ -579,6 +580,7 @@ public class FusionUI : MonoBehaviour
 
             NetworkCS.ChatServer.BroadCastFusionHero((int)CompositionHeroResult.updateheroes[0].idx);
 			_uiController.DetailmanIdx = CompositionHeroResult.updateheroes[0].manidx;
+			_uiController.bReCompositionFusion = false;
 			_uiController.PopUI();
         },ReCompositionHeroBtn);
 	}
