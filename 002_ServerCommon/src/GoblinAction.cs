@@ -1247,6 +1247,11 @@ public class GoblinAction : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2.0f);
 
+		if (CurrentActionState == ActionState.DIE)
+		{
+			yield break;
+		}
+
 		// 점프 모션 설정
 		SetAnimation(JUMP_DATA, ActionState.JUMP);
 	}
