@@ -35,9 +35,8 @@ public class GuideMissileSkill : MonoBehaviour {
 				
 				EffectSetting.setPositionEffect(AniEffectData[i].Effect_Data.Effect_Position, EffectRot);
 				IsPreEffectEnd[i] = 2;
-				// The skill stops only when the last entry fires. Any earlier entry still waiting
-				// at that moment never launches.
-				if(i == AniEffectData.Length - 1){
+				// The skill stops only once every entry has fired.
+				if(System.Array.TrueForAll(IsPreEffectEnd, s => s == 2)){
 					isSetSkill = false;
 				}
 			}
