@@ -699,17 +699,17 @@ public class GuildRaidUIMain : MonoBehaviour
 
     /// <summary>
     /// Custom sort comparer for the floor bar grid. Floor icons are named "0_&lt;floor&gt;", so
-    /// stripping "0_" gives the floor number, and they sort ascending by it. Whenever either side
-    /// is "1_EndFloor" the result is 1, without checking which side it is. Any child name other
+    /// stripping "0_" gives the floor number, and they sort ascending by it. "1_EndFloor" always
+    /// sorts after every floor icon. Any child name other
     /// than "1_EndFloor" must parse as an int after stripping "0_", or int.Parse throws.
     /// </summary>
     int SortFloorByNumber(Transform a, Transform b)       // 순서대로 정렬
     {
         if (a.name.Equals("1_EndFloor"))
-            return 1;
+            return b.name.Equals("1_EndFloor") ? 0 : 1;
 
         if (b.name.Equals("1_EndFloor"))
-            return 1;
+            return -1;
 
         string _a = a.name.Replace("0_", string.Empty);
         string _b = b.name.Replace("0_", string.Empty);
