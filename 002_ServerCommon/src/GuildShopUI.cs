@@ -541,6 +541,9 @@ public class GuildShopUI : MonoBehaviour
                 //상품 갱신.
                 if(this.GuildCoinShopBuyProductResult.brefresh)
                 {
+                    this._uiController.GetGuildCoinShopResult.remainCoin = this.GuildCoinShopBuyProductResult.remainCoin;
+                    this.setGuildCoin(this._uiController.GetGuildCoinShopResult.remainCoin);
+
                     PopupManager.instance.MakePopup(PopupType.OK, SSLocalization.Format("GuildUI", 289, itemName), () =>
                     {
                         this._uiController.GetGuildCoinShopResult.shoplist = this.GuildCoinShopBuyProductResult.shoplist;
