@@ -229,12 +229,14 @@ public class GuildTowerInformation
 						UILabel timeLabel = _GuildTowerUI.TowerGuildEmblemImgs[i].transform.parent.FindChild("time/Label").GetComponent<UILabel>();
 						timeLabel.transform.parent.gameObject.SetActive(true);
 						timeLabel.text = SSLocalization.Get("GuildRaidUI",179);
+						_GuildTowerUI.TowerGuildNameLabels[i].text = string.Empty;
 					}
 					else
 					{
 						_GuildTowerUI.TowerGuildEmblemImgs[i].spriteName = "guild_emblem"+temp.guild_emblemNo;
 						_GuildTowerUI.TowerGuildEmblemImgs[i].gameObject.SetActive(true);
 						_GuildTowerUI.TowerGuildNameLabels[i].text = temp.guild_name;
+						_GuildTowerUI.TowerGuildEmblemImgs[i].transform.parent.FindChild("time").gameObject.SetActive(false);
 					}
 				}
 			}

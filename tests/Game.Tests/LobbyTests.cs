@@ -428,15 +428,17 @@ namespace Game.Tests
             }
         }
 
-        // The tower screen's prefab: the five towers (each its emblem, time and mark), the rankings and the difficulty
-        // lists, with the list rows they load (no guild holds a tower: no names).
+        // The tower screen's prefab: the five towers (each its emblem, guild name, time and mark), the rankings and the
+        // difficulty lists, with the list rows they load.
         static void GuildTower(GameObject p)
         {
             GuildTowerUI ui = p.AddComponent<GuildTowerUI>();
             ui.TowerGuildEmblemImgs = new UISprite[5];
+            ui.TowerGuildNameLabels = new UILabel[5];
             for (int i = 0; i < 5; i++)
             {
                 ui.TowerGuildEmblemImgs[i] = Scene.Child<UISprite>(p, "Towers/" + i + "/emblem");
+                ui.TowerGuildNameLabels[i] = Scene.Child<UILabel>(p, "Towers/" + i + "/name");
                 Scene.Child<UILabel>(p, "Towers/" + i + "/time/Label");
                 Scene.Child(p, "Towers/" + i + "/select");
             }
