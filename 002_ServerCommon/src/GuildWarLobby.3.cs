@@ -36,13 +36,12 @@ public partial class GuildWarLobby : MonoBehaviour {
         guildMemberList.Sort((a, b) =>
        {
            // 길드 마스터 우선
-           if (a.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master)
+           if (a.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master && b.memberGrade != ServerCommon.Guild.GuildMemberGrade.Master)
            {
-               // If both sides are Master this still returns -1, so the comparer only gives a
-               // consistent order when there is at most one Master.
+               // When both sides are Master the remaining rules decide the order.
                return -1;
            }
-           if (b.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master)
+           if (b.memberGrade == ServerCommon.Guild.GuildMemberGrade.Master && a.memberGrade != ServerCommon.Guild.GuildMemberGrade.Master)
            {
                return 1;
            }
