@@ -591,11 +591,11 @@ public partial class GuildWarLobby : MonoBehaviour {
 		Transform grid = popup.FindChild ("Scroll View/Grid");
 
 		// The guild master comes first, then elders, then members. Within a grade, higher level
-		// comes first, and at equal level a member with a defence set comes first. The comparer
-		// never checks whether a and b are both the master.
+		// comes first, and at equal level a member with a defence set comes first. Two masters
+		// compare as equal.
 		res.members.Sort ((a, b) => 
 		                  {
-			if( a.mg == GuildMemberGrade.Master ) return -1;
+			if( a.mg == GuildMemberGrade.Master ) return b.mg == GuildMemberGrade.Master ? 0 : -1;
 			if( b.mg == GuildMemberGrade.Master ) return 1;
 			if( a.mg == GuildMemberGrade.Elder && b.mg == GuildMemberGrade.Member ) return -1;
 			if( a.mg == GuildMemberGrade.Member && b.mg == GuildMemberGrade.Elder ) return 1;
