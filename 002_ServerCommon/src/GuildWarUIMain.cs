@@ -369,8 +369,8 @@ public class GuildWarUIMain : MonoBehaviour
             }
         }
 
-        // A floor with no entry in the floor info list shows the boss buff panel instead of the
-        // floor score panel.
+        // As in GuildRaidUIMain, a floor at or above the list count (the floor not yet broken)
+        // shows the boss buff panel instead of the floor score panel.
         if (GetReadyGuildRaidCombatResult.guildRaidFloorInfoList.Count <= _floorIndex)
         {
             initBossBuffInfo();
@@ -551,8 +551,8 @@ public class GuildWarUIMain : MonoBehaviour
 
     private int SortFloorByNumber(Transform a, Transform b)
     {
-        if (a.name.Equals("1_EndFloor")) return 1;
-        if (b.name.Equals("1_EndFloor")) return 1;
+        if (a.name.Equals("1_EndFloor")) return b.name.Equals("1_EndFloor") ? 0 : 1;
+        if (b.name.Equals("1_EndFloor")) return -1;
 
         string sa = a.name.Replace("0_", string.Empty);
         string sb = b.name.Replace("0_", string.Empty);
