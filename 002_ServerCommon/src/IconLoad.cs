@@ -23,7 +23,7 @@ public class IconLoad : MonoBehaviour {
     {
         filename = name;
         Texture2D mTex;
-        System.IO.FileInfo file = new System.IO.FileInfo(Application.dataPath + filename);
+        System.IO.FileInfo file = new System.IO.FileInfo(filename);
         if(!file.Exists)
         {
             string _tempwww = string.Empty;
