@@ -196,7 +196,7 @@ public class JewelEnchantResult : MonoBehaviour
 				"to", t_exp_max, 
 				"time", time, 
 				"onupdate", "UpdateTweenValue",
-				"oncomplete", "SetHeroResultState",
+				"oncomplete", "SetJewelEnchantResultState",
 				"oncompleteparams", JewelEnchantResultState.RESULTEND));
 		}
 		else
@@ -231,7 +231,7 @@ public class JewelEnchantResult : MonoBehaviour
 				"to", t_exp_max, 
 				"time", time,
 				"onupdate", "UpdateTweenValue",
-				"oncomplete", "SetHeroResultState",
+				"oncomplete", "SetJewelEnchantResultState",
 				"oncompleteparams", JewelEnchantResultState.RESULTEND));
 		}
 		else
