@@ -72,9 +72,9 @@ public partial class LeaderAction : ObjectActionManager {
 				}
 			}
 		}
-		// SKILL_DATA must be non-empty, since the receive handlers later index SKILL_DATA[1] for
+		// SKILL_DATA must hold at least two entries, since the receive handlers later index SKILL_DATA[1] for
 		// this skill.
-		if(SKILL_DATA.Length==0) {
+		if(SKILL_DATA.Length<2) {
 			return false;
 		}
 
@@ -518,10 +518,11 @@ public partial class LeaderAction : ObjectActionManager {
 
 		int _skillMaxTime = 0;
 		// An instant heal reports a duration of 0; other heals send the skill's maximum time.
-		if(pLeaderData.PrimarySkillData.SkillType == SKILL_TYPE.INSTANTLY_HEAL_TYPE) {
+		bool _IsSecondSkill = _ActType == ActType.ActiveSkill2;
+		if((_IsSecondSkill ? pLeaderData.PrimarySkillData2.SkillType : pLeaderData.PrimarySkillData.SkillType) == SKILL_TYPE.INSTANTLY_HEAL_TYPE) {
 			_skillMaxTime = 0;
 		} else {
-			_skillMaxTime = pLeaderData.PrimarySkillData.SkillMaxTime;
+			_skillMaxTime = _IsSecondSkill ? pLeaderData.PrimarySkillData2.SkillMaxTime : pLeaderData.PrimarySkillData.SkillMaxTime;
 		}
 
 		OrderTryHealing(pBattleManager.RaidUserInfoIdx[_targetIdx], pLeaderData, _PlusAtk, pLeaderData.Index, _skillMaxTime, _ActType);
