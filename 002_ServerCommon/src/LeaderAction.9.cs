@@ -420,9 +420,9 @@ public partial class LeaderAction : ObjectActionManager
 				this.GetBuffList.Remove(this.GetBuffList[i]);
 			}
 		}
-		// The cached object itself is assigned, not a copy, so later stat changes write into the
-		// baseline.
-		base.pLeaderData.Datas = this.CachedLeaderData;
+		// A copy of the cached object is assigned, so later stat changes leave the baseline intact.
+		base.pLeaderData.Datas = new CombatUnitAbilities_InGame();
+		base.pLeaderData.Datas.CopyTo(this.CachedLeaderData);
 		this.setObjectColor(base.ObjectColor);
 	}
 
@@ -447,7 +447,8 @@ public partial class LeaderAction : ObjectActionManager
 				this.GetBuffList.Remove(this.GetBuffList[i]);
 			}
 		}
-		base.pLeaderData.Datas = this.CachedLeaderData;
+		base.pLeaderData.Datas = new CombatUnitAbilities_InGame();
+		base.pLeaderData.Datas.CopyTo(this.CachedLeaderData);
 		this.setObjectColor(base.ObjectColor);
 	}
 
