@@ -44,6 +44,7 @@ public class LightningNovaSkill : MonoBehaviour {
 			// spreading out from the caster, not a chain between enemies.
 			TargetPosition = TargetMonster[SkillNumber].transform.position;
 			TargetDestance = Vector3.Distance (StartPosition, TargetPosition);
+			TargetDegree = Mathf.Atan2 (TargetPosition.x - StartPosition.x, TargetPosition.z - StartPosition.z) * Mathf.Rad2Deg;
 			setEffect();
 			SkillDelayStartTime = Time.time;
 		}
@@ -53,7 +54,7 @@ public class LightningNovaSkill : MonoBehaviour {
 		TargetMonster = getTargetMonster ();	
 		StartPosition = pLeaderAction.transform.position + new Vector3(0.0f, 0.5f, 0.0f);
 		// With no targets, one 10-unit bolt still fires along the leader's facing and the skill
-		// stays idle. TargetDegree is set only on this path.
+		// stays idle.
 		if (TargetMonster.Count == 0) {
 			IsSetSkill = false;
 			TargetPosition = Vector3.zero;
@@ -63,6 +64,7 @@ public class LightningNovaSkill : MonoBehaviour {
 			IsSetSkill = true;
 			TargetPosition = TargetMonster[0].transform.position;
 			TargetDestance = Vector3.Distance (StartPosition, TargetPosition);
+			TargetDegree = Mathf.Atan2 (TargetPosition.x - StartPosition.x, TargetPosition.z - StartPosition.z) * Mathf.Rad2Deg;
 		}
 		setEffect ();
 		SkillNumber = 0;
