@@ -53,6 +53,7 @@ public class LightningStrokeSkill : MonoBehaviour {
 			StartPosition = TargetPosition;
 			TargetPosition = TargetMonster[SkillNumber].transform.position;
 			TargetDestance = Vector3.Distance (StartPosition, TargetPosition);
+			TargetDegree = Mathf.Atan2 (TargetPosition.x - StartPosition.x, TargetPosition.z - StartPosition.z) * Mathf.Rad2Deg;
 			setEffect();
 			SkillDelayStartTime = Time.time;
 		}
@@ -71,6 +72,7 @@ public class LightningStrokeSkill : MonoBehaviour {
 			IsSetSkill = true;
 			TargetPosition = TargetMonster[0].transform.position;
 			TargetDestance = Vector3.Distance (StartPosition, TargetPosition);
+			TargetDegree = Mathf.Atan2 (TargetPosition.x - StartPosition.x, TargetPosition.z - StartPosition.z) * Mathf.Rad2Deg;
 		}
 		setEffect ();
 		SkillNumber = 0;
