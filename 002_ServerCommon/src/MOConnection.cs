@@ -144,8 +144,12 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 				procCnt = 10;
 			for(int index = 0; index < procCnt; index++)
 			{
-				if (cmdlist.Count <= 0) break;
-				MOEvent var = cmdlist.Dequeue();
+				MOEvent var;
+				lock (cmdlist)
+				{
+					if (cmdlist.Count <= 0) break;
+					var = cmdlist.Dequeue();
+				}
 				var.Process();
 			}
 
@@ -1777,6 +1781,7 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 			bool bFailed = false;
 			bConnecting = false;
 			bTimeOut =false;
+			fTimer = 0.0f;
 
 			// The loop stops on Logined, on a timeout, or on a failure with a stored error code.
 			while (NetworkCS.MOServer.STATE != MOConnection.State.Logined && bTimeOut == false) {
@@ -2005,7 +2010,10 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 		var.ex = ex;
 		var.requestID = requestID;
 		var.sockdesc = sockdesc;
-		cmdlist.Enqueue (var);
+		lock (cmdlist)
+		{
+			cmdlist.Enqueue (var);
+		}
 	}
 
 	/// <summary>
@@ -2021,7 +2029,10 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 		Array.Copy(data, var.data, length);
 		var.sockdesc = sockdesc;
 		var.length = length;
-		cmdlist.Enqueue (var);
+		lock (cmdlist)
+		{
+			cmdlist.Enqueue (var);
+		}
 	}
 
 	public void notifyRegisterSocket(ASSOCKDESC sockdesc, string addressinfo)
@@ -2037,7 +2048,10 @@ public class MOConnection : MonoBehaviour, INetworkReceiver {
 		MODisconnectEvent var = new MODisconnectEvent();
 		var.processor = this;
 		var.sockdesc = sockdesc;
-		cmdlist.Enqueue (var);
+		lock (cmdlist)
+		{
+			cmdlist.Enqueue (var);
+		}
 	}
 
 	public void writeString(string msg)
