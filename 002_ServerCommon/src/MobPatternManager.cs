@@ -660,11 +660,11 @@ public class MobPatternManager : MonoBehaviour
                     pBattleManager.AniDefenseScore();
 
                     //다음 페이즈나 라운드의 속성을 체크하기 위해 값 대입.
-                    if (TableManagerCS.instance.DefenseModeTable.phaseBasicList.Count <= CurrentPhase + 1)
+                    if (TableManagerCS.instance.DefenseModeTable.phaseBasicList.Count <= CurrentPhase)
                     {
                         // Combined with the increment below, this leaves the phase unchanged when
-                        // no later phase exists in the table. With 5 entries and CurrentPhase 4,
-                        // the phase stays at 4.
+                        // no later phase exists in the table. With 5 entries and CurrentPhase 5,
+                        // the phase stays at 5.
                         ManagerCS.instance.DefenseRecord.phase--;
                     }
 
@@ -674,9 +674,9 @@ public class MobPatternManager : MonoBehaviour
                     ManagerCS.instance.DefenseRecord.round = 1;
                     ManagerCS.instance.CurrentSceneNumber++;
 
-                    // CurrentPhase is the 1-based value read before the update, so used as an
-                    // index it selects the next phase's entry.
-                    string scene_name = TableManagerCS.instance.DefenseModeTable.phaseBasicList[CurrentPhase].map_name;
+                    // The updated 1-based phase, less one, selects the entry of the phase being
+                    // loaded.
+                    string scene_name = TableManagerCS.instance.DefenseModeTable.phaseBasicList[ManagerCS.instance.DefenseRecord.phase - 1].map_name;
                     StartCoroutine(ManagerCS.instance.CorutineLoadLevel(scene_name));
                 }
             }
