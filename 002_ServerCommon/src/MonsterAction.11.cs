@@ -31,7 +31,7 @@ public partial class MonsterAction : MonoBehaviour
 					{
 						Destroy( TargetPassiveEffectObjectList[i] );
 						TargetPassiveEffectObjectList[i] = null;
-						TargetPassiveEffectObjectList.Remove( TargetPassiveEffectObjectList[i] );
+						TargetPassiveEffectObjectList.RemoveAt( i-- );
 					}
 				}
 				break;
