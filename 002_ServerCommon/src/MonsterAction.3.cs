@@ -177,15 +177,15 @@ public partial class MonsterAction : MonoBehaviour {
 
 		int monsterMaxAttackCount = 0;
 
-		// This sets how many chained attacks each type gets. Unique monsters get at least 2, and
-		// normal monsters always get 1 no matter how long ATTACK_DATA is.
+		// This sets how many chained attacks each type gets. Unique monsters get one per entry in
+		// ATTACK_DATA, and normal monsters always get 1 no matter how long ATTACK_DATA is.
 		if (MonsterType == MONSTER_TYPE.DEVIL_MONSTER_TYPE ||
 			MonsterType == MONSTER_TYPE.BOSS_MONSTER_TYPE) {
 			monsterMaxAttackCount = ATTACK_DATA.Length;
 		} else if (MonsterType == MONSTER_TYPE.UNIQUE_MONSTER_TYPE) {
 			monsterMaxAttackCount = 2;
 
-			if (ATTACK_DATA.Length > monsterMaxAttackCount) {
+			if (ATTACK_DATA.Length != monsterMaxAttackCount) {
 				monsterMaxAttackCount = ATTACK_DATA.Length;
 			}
 		} else {
