@@ -154,7 +154,15 @@ public partial class MonsterAction : MonoBehaviour
                 {
                     color.a = 1.0f;
                     ShadowColor = color;
-                    ShadowColorMat.shader = ManagerCS.instance.BasicState;
+                    Renderer[] _RendererList = AnimationObject.GetComponentsInChildren<Renderer>();
+                    for (int r = 0; r < _RendererList.Length; r++)
+                    {
+                        Material[] _MaterialList = _RendererList[r].materials;
+                        for (int m = 0; m < _MaterialList.Length; m++)
+                        {
+                            _MaterialList[m].shader = ManagerCS.instance.BasicState;
+                        }
+                    }
                 }
 
                 ShadowColorMat.SetColor("_Color", color);
