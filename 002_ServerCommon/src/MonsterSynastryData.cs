@@ -75,7 +75,7 @@ public class MonsterSynastryData : SynastryData
 
 	bool getCheckDamage(CREATURE_TYPE _type, SYNASTRY_KIND _enemySynastry)
 	{
-		if(_type != CREATURE_TYPE.MONSTER_TYPE && _type != CREATURE_TYPE.SUPPORTER_TYPE){
+		if(_type != CREATURE_TYPE.LEADER_TYPE && _type != CREATURE_TYPE.SUPPORTER_TYPE){
 			return false;
 		}
 		

@@ -216,6 +216,10 @@ namespace Game.Tests
             ManagerCS.instance.GameType = GAME_TYPE.STAGE_GAME_TYPE;
             ManagerCS.instance.EnemyList.Clear();
             ManagerCS.instance.DieMonster_List.Clear();
+            // The downloaded table bundle (a hit reads the matchup table).
+            ManagerCS.instance.Asset_Datas = new AssetBundle[200];
+            ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + BattleData("tables")).assetBundle;
+            TableManagerCS.instance.DestroyInstance();
             // The program's own switch for damage without the random spread (SceneStarter).
             SceneStarter.bInGameNotRandomDamage = true;
         }
