@@ -318,10 +318,12 @@ public partial class MonsterAction : MonoBehaviour {
 			_complementary = 0f;		}
 		else // death
 		{
-			// At zero or negative HP only the first bar is emptied and the method returns early,
-			// so the other layers keep whatever active state and value they had.
+			// At zero or negative HP the first bar is emptied, the upper layers are hidden and the
+			// method returns early.
 			_HPLayer.text = "X0";
 			_HPBarArray[0].value = 0f;
+			for(int i=1; i<_HPBarArray.Length; i++)
+				_HPBarArray[i].gameObject.SetActive(false);
 			
 			_HPLabel.text = "0" + " / " + this.Datas.maxHp;
 			return;
