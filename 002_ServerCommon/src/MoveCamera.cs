@@ -41,24 +41,24 @@ public class MoveCamera : MonoBehaviour {
 		TargetCamera.transform.position = tmp;
 
 
-		// Euler angles come back in 0 to 360, so a target of -10 is approached the long way from
-		// 350.
+		// Euler angles come back in 0 to 360, so the gap is taken as the shortest signed angle
+		// (a target of -10 is approached from 350 the short way).
 		tmp = TargetCamera.transform.eulerAngles;
 
-		if(Mathf.Abs(tmp.x - TargetAngle.x) < 0.1f){
+		if(Mathf.Abs(Mathf.DeltaAngle(tmp.x, TargetAngle.x)) < 0.1f){
 			tmp.x = TargetAngle.x;
 		}else {
-			tmp.x -= (tmp.x - TargetAngle.x) / Speed;
+			tmp.x += Mathf.DeltaAngle(tmp.x, TargetAngle.x) / Speed;
 		}
-		if(Mathf.Abs(tmp.y - TargetAngle.y) < 0.1f){
+		if(Mathf.Abs(Mathf.DeltaAngle(tmp.y, TargetAngle.y)) < 0.1f){
 			tmp.y = TargetAngle.y;
 		}else {
-			tmp.y -= (tmp.y - TargetAngle.y) / Speed;
+			tmp.y += Mathf.DeltaAngle(tmp.y, TargetAngle.y) / Speed;
 		}
-		if(Mathf.Abs(tmp.z - TargetAngle.z) < 0.1f){
+		if(Mathf.Abs(Mathf.DeltaAngle(tmp.z, TargetAngle.z)) < 0.1f){
 			tmp.z = TargetAngle.z;
 		}else {
-			tmp.z -= (tmp.z - TargetAngle.z) / Speed;
+			tmp.z += Mathf.DeltaAngle(tmp.z, TargetAngle.z) / Speed;
 		}
 
 		TargetCamera.transform.eulerAngles = tmp;

@@ -36,5 +36,11 @@ namespace UnityEngine
             if (Math.Abs(target - current) <= maxDelta) return target;
             return current + Sign(target - current) * maxDelta;
         }
+        /// <summary>The shortest signed angle, in degrees, that turns current to target.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (float)((target - current) - Math.Floor((target - current) / 360.0) * 360.0);
+            return delta > 180f ? delta - 360f : delta;
+        }
     }
 }
