@@ -123,6 +123,8 @@ namespace MyServerLibCP4
 				// refused meanwhile; ResultConnect removes it on failure.
 				theSockets.Add(socket.theDESC.managedID, socket);
 
+				try
+				{
 				ConnectFrame frame = new ConnectFrame();
 				frame.reqID = reqID;
 				frame.socket = socket;
@@ -179,6 +181,12 @@ namespace MyServerLibCP4
 						socket.tcpclient = new TcpClient();
 					}
 					socket.tcpclient.BeginConnect(ipaddr, port, ResultConnect, frame);
+				}
+				}
+				catch
+				{
+					theSockets.Remove(socket.theDESC.managedID);
+					throw;
 				}
 			}
 			
