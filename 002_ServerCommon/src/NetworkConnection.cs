@@ -129,8 +129,9 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
     // connect to game server
     public bool Connect()
     {
-        // Only None or Disconnected may start a connect. Calling this while waiting or connected
-        // forces the state to Disconnected and fails.
+        // Only None or Disconnected may start a connect. Calling this while waiting fails and
+        // leaves the state as it is; calling it while connected forces the state to Disconnected
+        // and fails.
         switch (state)
         {
             case NetState.None:
@@ -156,6 +157,9 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
                     }
                 }
                 break;
+            case NetState.WaitConnect:
+                Debug.Log(string.Format("[Networks] connect fail as stateerror {0}", state));
+                return false;
             default:
                 CurrentState = NetState.Disconnected;
                 Debug.Log(string.Format("[Networks] connect fail as stateerror {0}", state));
@@ -171,13 +175,13 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
 
     public void NetCommand(ServerCommon.PacketType _type, List<object> _param, delegateReceiveMessage _del, bool bUseStorage = false)
     {
-         // When a stored reply exists, it is replayed through the same receive path with result 0
-         // and nothing is sent. Storage is filled by NetworkReciveCalc on every reply, including
-         // failed ones.
+         // When a stored reply exists, it is replayed through the same receive path with its stored
+         // result and nothing is sent. Storage is filled by NetworkReciveCalc on every reply,
+         // including failed ones.
          if (bUseStorage && NetworkStorageCS.IsContainsKey(_type))
          {
              NetworkStorageCS.PacketInfo _info = NetworkStorageCS.GetPacket(_type);
-             NetworkCS.ResultValue = 0;
+             NetworkCS.ResultValue = _info.result;
              NetworkReciveCalc(_type, _info._data, _info.result, _del);
              return;
          }
@@ -531,9 +535,8 @@ public class NetworkConnection : MonoBehaviour, INetworkReceiver
                 CurrentState = NetState.Disconnected;
                 Debug.Log(string.Format("[Networks] Disconnect"));
             }
-            // Removes the newest pending entry of this type, searching from the end, which may not
-            // be the one matched above when two requests of the same type are outstanding.
-            DeleteSendPacket(packetList[matchIndex].packetType);
+            // Removes the pending entry matched above.
+            packetList.RemoveAt(matchIndex);
             HeartBeatCheckTimer = 0;
             bHeartBeatStop = false;
         }
