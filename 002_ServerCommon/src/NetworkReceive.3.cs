@@ -24,7 +24,6 @@ public partial class NetworkReceive
 		{
 			//임시 ID 를 만드시구요.
 			lp.uid = "tempid" + NetworkCS.ActiveTime.ToString() + "_" + NetworkCS.TempUid.ToString();
-			lp.uid = System.Environment.MachineName;
 			lp.pwd = "n";
 		}
 		else
