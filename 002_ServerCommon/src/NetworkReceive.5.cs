@@ -944,7 +944,7 @@ private string ReqEnterDefenseWorld()
 
         param.evtidx = ( int )_params[ 8 ];
 
-        param.sessionKey = string.Empty;
+        param.sessionKey = ApplicationData.Sessionkey;
         param.countryCode = ApplicationData.ClientLanguage;
 
         return JsonConvert.SerializeObject( param );
