@@ -737,7 +737,7 @@ public partial class NetworkReceive
 
 		rp.bvisible = (int)_params[0];
 		rp.cost_manidx = (Int64)_params[1];
-		rp.costidx = (int)_params[0];
+		rp.costidx = (int)_params[2];
 
 		return Newtonsoft.Json.JsonConvert.SerializeObject(rp);
 	}
