@@ -221,7 +221,10 @@ public class NewIconManage : UIReuseScrollViewCell
 		else
 		{
 			if (Power != null)
+			{
+				Power.gameObject.SetActive(true);
 				Power.text = data.entStep == 0 ? string.Empty : string.Format("+{0}", data.entStep);
+			}
 			if (SpecialEntLevel != null)
 				SpecialEntLevel.gameObject.SetActive(false);
 		}
@@ -234,6 +237,7 @@ public class NewIconManage : UIReuseScrollViewCell
 			}
 			else
 			{
+				Level.gameObject.SetActive(true);
 				Level.text = SSLocalization.Format("mainlobby", 2, data.lv);
 			}
 		}
@@ -371,7 +375,13 @@ public class NewIconManage : UIReuseScrollViewCell
 		{
 			_prt = string.Format("+{0}", petCompanionData.entStep);
 		}
+		this.Power.gameObject.SetActive(true);
 		this.Power.text = _prt;
+		if (SpecialEntLevel != null)
+			SpecialEntLevel.gameObject.SetActive(false);
+		if (monthLine != null)
+			monthLine.SetActive(false);
+		this.Level.gameObject.SetActive(true);
 		this.Level.text = SSLocalization.Format("mainlobby", 2, petCompanionData.lv);
 
 		if (petCompanionData.c_max == 1)
@@ -630,7 +640,10 @@ public class NewIconManage : UIReuseScrollViewCell
 		else
 		{
 			if (Power != null)
+			{
+				Power.gameObject.SetActive(true);
 				Power.text = data.entStep == 0 ? string.Empty : string.Format("+{0}", data.entStep);
+			}
 			if (SpecialEntLevel != null)
 				SpecialEntLevel.gameObject.SetActive(false);
 		}
@@ -641,6 +654,7 @@ public class NewIconManage : UIReuseScrollViewCell
 		}
 		else
 		{
+			Level.gameObject.SetActive(true);
 			_sprt = SSLocalization.Format("mainlobby", 2, data.lv);
 			Level.text = _sprt;
 		}
