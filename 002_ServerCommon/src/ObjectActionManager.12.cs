@@ -122,16 +122,15 @@ public partial class ObjectActionManager : MonoBehaviour {
                                 if(target.IsStoneMode == true)
                                 {
                                     // While petrified the adjustment goes to the extra petrify
-                                    // damage, otherwise to `count`. The whole-number cast of
-                                    // dmg_down * 0.01 gives 0 for any value under 100, so these
-                                    // stone-mode adjustments only apply from 100 up.
+                                    // damage, otherwise to `count`. In stone mode the base stone
+                                    // damage is scaled by dmg_down as a percentage.
                                     if (heroSynastryData.inferiority.Equals((int)SynastryKind))
-                                        nAttackDamage = (nAttackDamage - ((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage - (int)((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
                                     else if (heroSynastryData.superiority.Equals((int)SynastryKind))
                                     {
                                         // The superior stone-mode branch also scales by dmg_down,
                                         // not dmg_up.
-                                        nAttackDamage = (nAttackDamage + ((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage + (int)((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
 
                                         // 추가 데미지(お૯결합 보강)
                                         float nAddDamege = nAttackDamage;
@@ -169,10 +168,10 @@ public partial class ObjectActionManager : MonoBehaviour {
                                 if (target.IsStoneMode == true)
                                 {
                                     if (heroSynastryData.inferiority.Equals((int)SynastryKind))
-                                        nAttackDamage = (nAttackDamage - ((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage - (int)((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
                                     else if (heroSynastryData.superiority.Equals((int)SynastryKind))
                                     {
-                                        nAttackDamage = (nAttackDamage + ((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage + (int)((int)(GetStoneDamege() * attacker.atkPW * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
 
                                         // 추가 데미지(お૯결합 보강)
                                         float nAddDamege = nAttackDamage;
@@ -619,10 +618,10 @@ public partial class ObjectActionManager : MonoBehaviour {
                                 if (IsStoneMode == true)
                                 {
                                     if (heroSynastryData.inferiority.Equals((int)SynastryKind))
-                                        nAttackDamage = (nAttackDamage - ((int)(GetStoneDamege() * AtkPw * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage - (int)((int)(GetStoneDamege() * AtkPw * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
                                     else if (heroSynastryData.superiority.Equals((int)SynastryKind))
                                     {
-                                        nAttackDamage = (nAttackDamage + ((int)(GetStoneDamege() * AtkPw * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage + (int)((int)(GetStoneDamege() * AtkPw * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
 
                                         // 추가 데미지(お૯결합 보강)
                                         float nAddDamege = nAttackDamage;
@@ -654,10 +653,10 @@ public partial class ObjectActionManager : MonoBehaviour {
                                 if (IsStoneMode == true)
                                 {
                                     if (heroSynastryData.inferiority.Equals((int)SynastryKind))
-                                        nAttackDamage = (nAttackDamage - ((int)(GetStoneDamege() * AtkPw * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage - (int)((int)(GetStoneDamege() * AtkPw * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
                                     else if (heroSynastryData.superiority.Equals((int)SynastryKind))
                                     {
-                                        nAttackDamage = (nAttackDamage + ((int)(GetStoneDamege() * AtkPw * 0.01f) * (int)(heroSynastryData.dmg_down * 0.01f)));
+                                        nAttackDamage = (nAttackDamage + (int)((int)(GetStoneDamege() * AtkPw * 0.01f) * (heroSynastryData.dmg_down * 0.01f)));
 
                                         // 추가 데미지(お૯결합 보강)
                                         float nAddDamege = nAttackDamage;
