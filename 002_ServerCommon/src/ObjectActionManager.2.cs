@@ -397,7 +397,7 @@ public partial class ObjectActionManager : MonoBehaviour
         int CalHealValue = (int)(_MaxHp * FinalSkillPowerPersent / 100f);
 
         HealObjectData Heal_Object_Data = new HealObjectData();
-        Heal_Object_Data.HealObject = new GameObject();
+        Heal_Object_Data.HealObject = null;
         Heal_Object_Data.HealObject = LoadHealObject(CorrectSkillData.SkillMaxTime, true);
         Heal_Object_Data.HealDataNumber = CalHealValue;
         Heal_Object_Data.MaxTime = CorrectSkillData.SkillMaxTime;
@@ -498,9 +498,9 @@ public partial class ObjectActionManager : MonoBehaviour
             {
                 if (skillThirdList[l].GetSkillType() == AWAKENING_SKILL_TYPE.A13_TYPE)
                 {
-                    // While the A13 parent is acting, this runs every update and rebuilds
-                    // HealData13, which restarts its StartTime and TicStartTime each frame.
-                    if (skillThirdList[l].GetParent13().IsAct())
+                    // While the A13 parent is acting, HealData13 is built only when none is
+                    // running, so its StartTime and TicStartTime are kept until it expires.
+                    if (skillThirdList[l].GetParent13().IsAct() && pLeaderData.HealData13 == null)
                         SetHealData13(pLeaderData, (int)pLeaderData.Datas.maxHp, skillThirdList[l].GetParent13().GetHealValue());
                 }
             }
