@@ -170,8 +170,11 @@ public partial class ObjectActionManager : MonoBehaviour
 	}
 	
 	// 도주 반투명 설정
+	private int ShadowFadeVersion = 0;
+
 	protected void SetShadowShaderChange(bool _IsSet, bool _reload = false)
 	{
+		ShadowFadeVersion++;
 		// 트레일의 활용을 대기
 		Transform[] Trans = AnimationObject.transform.GetComponentsInChildren<Transform>(true);
 
@@ -208,9 +211,8 @@ public partial class ObjectActionManager : MonoBehaviour
 						if (mat[Idx].HasProperty("_Color"))
 						{
 							// ShadowColorMat ends up as the last material with _Color. Each
-							// material also starts its own fade coroutine, and all of those
-							// coroutines write to whichever material ShadowColorMat points to when
-							// they run.
+							// material also starts its own fade coroutine, which works on the
+							// material ShadowColorMat points to when it starts.
 							ShadowColorMat = mat[Idx];
 						}
 						CurrentTransform.FindChild("Shadow").gameObject.SetActive(false);
@@ -254,6 +256,8 @@ public partial class ObjectActionManager : MonoBehaviour
 
 	private IEnumerator UpdateShadowColor(bool _IsSet)
 	{
+		Material _TargetMat = ShadowColorMat;
+		int _Version = ShadowFadeVersion;
 		Color color = new Color();
 
 		Color _CurrentColor = GetTroubleDataColor(pLeaderData.TroubleDataList);
@@ -272,10 +276,10 @@ public partial class ObjectActionManager : MonoBehaviour
 			}
 			else if (CurrentTransform.tag.Equals("PVP_ENEMYTEAM"))
 			{
-				ShadowColorMat.shader = ManagerCS.instance.EnemyShadowState;
-				if (ShadowColorMat.HasProperty("_OutlineColor"))
+				_TargetMat.shader = ManagerCS.instance.EnemyShadowState;
+				if (_TargetMat.HasProperty("_OutlineColor"))
 				{
-					ShadowColorMat.SetColor("_OutlineColor", new Color(0, 0, 0, 0.05f));
+					_TargetMat.SetColor("_OutlineColor", new Color(0, 0, 0, 0.05f));
 				}
 				// Enemy units fade almost fully out (alpha 0.02) and get a nearly invisible
 				// outline. Allies and untagged units stop at 0.3.
@@ -289,6 +293,8 @@ public partial class ObjectActionManager : MonoBehaviour
 			while (color.a > alpha)
 			{
 				yield return new WaitForSeconds(0.1f);
+				if (_Version != ShadowFadeVersion)
+					yield break;
 				// Alpha steps by 0.1 every 0.1 s. Going from 1 down to 0.3 takes about 7 steps, or
 				// 0.7 s. ShadowColor is stored only when the floor is reached.
 				color.a -= 0.1f;
@@ -297,14 +303,24 @@ public partial class ObjectActionManager : MonoBehaviour
 					color.a = alpha;
 					ShadowColor = color;
 				}
-				ShadowColorMat.SetColor("_Color", color);
+				_TargetMat.SetColor("_Color", color);
 			}
 		}
 		else
 		{
+			// Start from the alpha the material currently has.
+			if (_TargetMat.HasProperty("_Color"))
+				color.a = Mathf.Min(color.a, _TargetMat.GetColor("_Color").a);
+			if (color.a >= 1f)
+			{
+				_TargetMat.shader = ManagerCS.instance.BasicState;
+				_TargetMat.SetColor("_Color", color);
+			}
 			while (color.a < 1)
 			{
 				yield return new WaitForSeconds(0.1f);
+				if (_Version != ShadowFadeVersion)
+					yield break;
 				color.a += 0.1f;
 				if( color.a >= 1f)
 				{
@@ -312,9 +328,9 @@ public partial class ObjectActionManager : MonoBehaviour
 					ShadowColor = color;
 					// The basic shader is restored only when alpha reaches 1, so a fade that stops
 					// partway leaves the shadow shader on.
-					ShadowColorMat.shader = ManagerCS.instance.BasicState;
+					_TargetMat.shader = ManagerCS.instance.BasicState;
 				}
-				ShadowColorMat.SetColor("_Color", color);
+				_TargetMat.SetColor("_Color", color);
 			}
 		}
 	}
