@@ -428,16 +428,19 @@ public partial class ObjectActionManager : MonoBehaviour
                     {
                         DodgeChanceData = 0f;
                         SetShadowShaderChange(false, false);
-                        Send_RealTimeArenaDamageEffect(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m].name, EFFECT_ROOT_TYPE.NONE_TYPE, false);
+                        if (pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m] != null)
+                            Send_RealTimeArenaDamageEffect(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m].name, EFFECT_ROOT_TYPE.NONE_TYPE, false);
                     }
                     else
                     {
                         // A buff effect that is not a shadow is reported with the extra value 26.
                         // Shadow effects are sent with the short form.
-                        Send_RealTimeArenaDamageEffect(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m].name, EFFECT_ROOT_TYPE.NONE_TYPE, false, AWAKENING_SKILL_TYPE.NONE_TYPE, 0, 26);
+                        if (pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m] != null)
+                            Send_RealTimeArenaDamageEffect(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m].name, EFFECT_ROOT_TYPE.NONE_TYPE, false, AWAKENING_SKILL_TYPE.NONE_TYPE, 0, 26);
                     }
 
-                    Destroy(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m]);
+                    if (pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m] != null)
+                        Destroy(pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList[m]);
                 }
                 pLeaderData.BuffDataList[i].BuffObjectList.BuffEffectList.Clear();
 
@@ -447,7 +450,7 @@ public partial class ObjectActionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes all buffs. Unlike the typed overload, it checks each effect object for null before
+    /// Removes all buffs. Like the typed overload, it checks each effect object for null before
     /// sending or destroying it.
     /// </summary>
     protected void ResetBuffData()
