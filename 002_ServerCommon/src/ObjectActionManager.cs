@@ -430,6 +430,10 @@ public partial class ObjectActionManager  : MonoBehaviour
 	protected bool SetLeaderAnimationObject(HeroAnimationResourceType _type)
 	{	
 		Vector3 ChiickenAniScale = Vector3.one;
+		if(_type == HeroAnimationResourceType.Main)
+			ChiickenAniScale = AnimationResource.transform.localScale;
+		else if(_type == HeroAnimationResourceType.Chicken)
+			ChiickenAniScale = ManagerCS.instance.PetAwakenHexChickenAnimationResource.transform.localScale;
 		
 		// The list index is the enum value minus one, so Main and Chicken must map to 1 and 2 to
 		// fit the two slots made by InitLeaderAnimationObject. Call that first, or indexing
@@ -441,8 +445,8 @@ public partial class ObjectActionManager  : MonoBehaviour
 			{
 				case HeroAnimationResourceType.Main:
 					NewObject = Instantiate(AnimationResource) as GameObject;
-					// The scale is read only when creating. On a later switch to an existing
-					// instance it stays Vector3.one and overwrites the stored scale.
+					// The scale is also read before creation, so a later switch to an existing
+					// instance keeps the resource's scale.
 					ChiickenAniScale = AnimationResource.transform.localScale;
 					break;
 				case HeroAnimationResourceType.Chicken:
