@@ -294,6 +294,7 @@ public class PetDetail : MonoBehaviour
         }
         else
         {
+            SkillChangeBtn = null;
 
         }
         
@@ -589,7 +590,7 @@ public class PetDetail : MonoBehaviour
     // 초월버튼
     void checkAwakenBtn( )
     {
-        if (TableManagerCS.instance.PetTable.CheckAwakenGrade(PetBasesData.grade))
+        if (TableManagerCS.instance.PetTable.CheckAwakenGrade(PetBasesData.grade) && SkillChangeBtn != null)
         {
             EventDelegate.Set(SkillChangeBtn.GetComponent<UIButton>().onClick, delegate()
             {
