@@ -618,11 +618,7 @@ public class PetLimitUpUI : MonoBehaviour
                 }
                 else
                 {
-                    int needVal = nLimitValue;
-                    int discountVal = ManagerCS.instance.GetDiscountPrice(needVal);
-                    ManagerCS.instance.SetDiscountEventLabel(ValueLabel, discountVal, needVal);
-
-                    ValueLabel.text = discountVal.ToString();
+                    calcLimitLevel();
 
                     _uiController.BackBtnHold = false;
                     _uiController.TopUIBtnHold = false;
