@@ -45,7 +45,7 @@ public class PlayerResult : MonoBehaviour
 		{
 			level.text = string.Empty;
 			gauge.value = 0;
-			SetPlayerResultState( PlayerResultState.RESULTEND );
+			State = PlayerResultState.RESULTEND;
 
 		}
 		else
