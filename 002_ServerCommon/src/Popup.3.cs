@@ -84,6 +84,8 @@ public partial class Popup : MonoBehaviour {
 		PopupManager.instance.SortCamera();
 	}
 
+	private bool awOptToggleTrimmed;
+
 	public void UpdateItemData(int idx)
 	{
 
@@ -166,13 +168,15 @@ public partial class Popup : MonoBehaviour {
                         else
                         {
                             // With no discount event, the change button is hidden and the last
-                            // entry of the toggle's activate list is dropped. This runs on every
-                            // call that reaches here and expects a non-empty list.
+                            // entry of the toggle's activate list is dropped once per popup.
                             SetItemPos[3].transform.FindChild("unique_option_change_button").gameObject.SetActive(false);
                             var activate = SetItemPos[3].GetComponent<UIToggledObjects>().activate;
 
-                            if (activate != null)
+                            if (activate != null && activate.Count > 0 && !awOptToggleTrimmed)
+                            {
                                 activate.Remove(activate[activate.Count - 1]);
+                                awOptToggleTrimmed = true;
+                            }
                         }
                     }
                 }
