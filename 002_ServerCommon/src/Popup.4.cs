@@ -237,7 +237,7 @@ public partial class Popup : MonoBehaviour
                         ItemTopTipsArrow[i + 3].MakePixelPerfect();
                         ItemTopTipsArrow[i + 3].gameObject.SetActive(true);
                         SetItemToolTips[i].text = buff + SetItemToolTips[i].text + "[-]";
-                        SetArrowAnchorPosition(ItemTopTipsArrow[i + 3], 4);
+                        SetArrowAnchorPosition(ItemTopTipsArrow[i + 3], i + 3);
                     }
                 }
             }
@@ -503,9 +503,9 @@ public partial class Popup : MonoBehaviour
             }
             else
             {
-                for (int i = 0; i < SetItemToolTips.Length; i++)
+                for (int i = 0; i < SetItemToolTips.Length - 4; i++)
                 {
-                    if (!string.IsNullOrEmpty(SetItemToolTips[i].text))
+                    if (!string.IsNullOrEmpty(SetItemToolTips[i + 4].text))
                     {
                         SetItemToolTips[i + 4].text = buff + SetItemToolTips[i + 4].text + "[-]";
                     }
