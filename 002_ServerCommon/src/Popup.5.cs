@@ -274,7 +274,7 @@ public partial class Popup : MonoBehaviour {
 
 			for(int i = 0; i < iGridIndex.Count; i++) {
 
-				for(int a = 6; a >= 6; a--) {
+				for(int a = 6; a > 0; a--) {
 
 					var temp = res.GetHeroes(a);
 
@@ -578,7 +578,7 @@ public partial class Popup : MonoBehaviour {
 
 			TableManagerCS.instance.SkillPrimaryHeroTable.Find(temp.skillprimary, ref skillT, ref skillOptT);
 
-			Texture2D skilliconPri = Resmanager.LoadTextureToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillOptT.g_index);
+			Texture2D skilliconPri = skillOptT != null ? Resmanager.LoadTextureToAsset(ASSET_TYPE.ASSET_ICON_SKILL, skillOptT.g_index) : null;
 
 			UITexture TexturePri = SmallPop.transform.FindChild("Panel/Skill/Grid/1").GetComponent<UITexture>();
 
