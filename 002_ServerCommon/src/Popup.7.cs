@@ -322,7 +322,7 @@ public partial class Popup : MonoBehaviour
 
 
         PopupText.text = str; // "장착 하고 있던 장비를 제거합니다.\n제거 시 장비 제거 비용이 소모되며\n캐릭터에서 제거된 장비는\n장비창에 남아있습니다.";
-        SellObj.transform.FindChild("value").GetComponent<UILabel>().text = SSLocalization.Format("heroEquip", 129, v1); // 떼어내기
+        SellObj.transform.FindChild("value").GetComponent<UILabel>().text = SSLocalization.Format("heroEquip", 129, price); // 떼어내기
 
         PopupManager.instance.RemoveSmallPops();
         PopupManager.CurrentPops.Add(this);
