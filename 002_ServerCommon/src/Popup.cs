@@ -106,7 +106,7 @@ public partial class Popup : MonoBehaviour
 
             Btn3Dlg = _closeDlg;
 
-            if (RightBtn != null && _equipDlg != null) {
+            if (RightBtn != null && _equipDlg != null && !(TableManagerCS.instance.EquipItemTable.FindAbility(_equip.idx).grade >= 7 && TableManagerCS.instance.HeroTable.GetGrade(heroCompanion.idx) < 7)) {
                 EventDelegate.Set(RightBtn.GetComponent<UIButton>().onClick, delegate {
                 _equipDlg();
                 });
