@@ -59,8 +59,8 @@ public class PopupDictionaryGrowInfo : MonoBehaviour
 			HeroPopup = null;
 		}
 
-		// Opened from several popups: show them all and hide this popup's parent. The new empty
-		// list is not null, so later closes still enter this branch and hide the parent.
+		// Opened from several popups: show them all and hide this popup's parent, then clear the
+		// reference so a later close does not enter this branch again.
 		if (HeroPopups != null)
 		{
 			for (int i = 0; i < HeroPopups.Count; i++)
@@ -69,7 +69,7 @@ public class PopupDictionaryGrowInfo : MonoBehaviour
 			}
 
 			transform.parent.gameObject.SetActive(false);
-			HeroPopups = new List<GameObject>();
+			HeroPopups = null;
 		}
 	}
 
