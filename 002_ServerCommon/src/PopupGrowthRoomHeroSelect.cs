@@ -197,6 +197,9 @@ public class PopupGrowthRoomHeroSelect : MonoBehaviour
 	{
 		// Needs a selected hero; choosing the hero that was passed in just closes the popup
 		// without reporting a change.
+		if (null == SelectedHeroInfo)
+			return;
+
 		if (SelectedHeroInfo.manidx == SelectedHeroIdx)
 		{
 			GetComponent<Popup>().PressCloseBtn();
