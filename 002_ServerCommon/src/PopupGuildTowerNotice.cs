@@ -241,6 +241,7 @@ public class PopupGuildTowerNotice : MonoBehaviour
         selectNoticeInfo.prefab.FindChild("changebtn").GetComponent<UIInput>().value = string.Empty;
         // Marks the next submit as an edit; SelectNoticeEditBtn reads and clears this flag.
         bNoticeChange = true;
+        bNoticeMake = false;
     }
 
     private void selectNoticeImportantBtn()
@@ -299,6 +300,7 @@ public class PopupGuildTowerNotice : MonoBehaviour
         MasterMakeInput.characterLimit = GameConstraints.RaidNoticeWriteLimit;
         // Marks the next submit as a new post; SelectNoticeEditBtn reads and clears this flag.
         bNoticeMake = true;
+        bNoticeChange = false;
     }
 
     public void SelectNoticeEditBtn()
@@ -319,8 +321,8 @@ public class PopupGuildTowerNotice : MonoBehaviour
         {
             List<object> args = new List<object>();
             
-            // Both flags are checked, so if both were set one submit sends a post and then an
-            // edit, with args shared between them.
+            // The write and change buttons each clear the other flag, so one submit sends either
+            // a post or an edit.
             if(bNoticeMake)
             {
                 bNoticeMake = false;
