@@ -222,11 +222,15 @@ public class PopupGuildTowerReward : MonoBehaviour
 		nDifficult = _difficult;
 
 		List<GetGuildRaidRewardInfoResultParameter.Node> tNode = new List<GetGuildRaidRewardInfoResultParameter.Node>();
-		// When the difficulty has no nodes, RewardNodeList keeps the list from the previous call.
+		// When the difficulty has no nodes, RewardNodeList becomes an empty list.
 		if (GetGuildRaidRewardInfoResult.grRewardDiffList.TryGetValue(nDifficult, out tNode))
 		{
 			RewardNodeList = tNode;
         }
+		else
+		{
+			RewardNodeList = new List<GetGuildRaidRewardInfoResultParameter.Node>();
+		}
 
 		// tableIdx advances only over rows shown with server state, pairing the i-th visible tier
 		// with the i-th node; fewer nodes than shown tiers throws ArgumentOutOfRangeException.
@@ -256,6 +260,8 @@ public class PopupGuildTowerReward : MonoBehaviour
 				tTransform.gameObject.SetActive(false);
 				continue;
 			}
+
+			tTransform.gameObject.SetActive(true);
 
 			// Two-digit padding makes alphabetic sort match numeric order up to 99, e.g. 7 becomes
 			// "07" ahead of "10".
