@@ -35,8 +35,8 @@ public class PopupPickingEquipItem : MonoBehaviour {
     {
         popup = _popup;
         msgIdx = _midx;
-        // The list is kept by reference; only entries of type Equip get an icon, but clicks look
-        // up the whole list.
+        // The list is kept by reference; only entries of type Equip get an icon, and each icon
+        // keeps its own entry for clicks.
         equipPickList = _conList;
         setUI();
     }
@@ -97,15 +97,16 @@ public class PopupPickingEquipItem : MonoBehaviour {
             if (_reward != RewardType.Equip) continue;
 
             tChild = NGUITools.AddChild(EquipItemGrid.gameObject, tIconPickSetEquip).transform;
-            // The child is named after v1 so a click can find its entry again. Two equips with the
-            // same v1 would both resolve to the first match.
+            // The child is named after v1, which the grid uses for sorting. The click handler keeps
+            // its own entry.
             tChild.name = equipPickList[i].v1.ToString();
             ManagerCS.instance.SetRewardIcon(tChild.FindChild("item"), ref iconAtlasKey, ref iconSpriteKey, equipPickList[i].type, equipPickList[i].v1, equipPickList[i].v2, equipPickList[i].v3);
             tChild.FindChild("name_back/name").GetComponent<UILabel>().text = ManagerCS.instance.GetRewardTitle(equipPickList[i].type, equipPickList[i].v1, equipPickList[i].v2, equipPickList[i].v3);
             tChild.FindChild("select").gameObject.SetActive(false);
             tChild.GetComponent<UIEventTrigger>().onClick.Clear();
+            OptionalCouponRewardDesc tDesc = equipPickList[i];
             EventDelegate.Set(tChild.GetComponent<UIEventTrigger>().onClick, delegate{
-                selectEquipItemBtn();
+                setClickEquipItem(UIEventTrigger.current.transform, tDesc);
             });
 
             equipCount++;
