@@ -45,7 +45,7 @@ public class PopupShopResultJewel : MonoBehaviour
         equipInfo = TableManagerCS.instance.ShopExTable.equip.Find(row => row.pIdx == info.pIdx);
 
         // With no shop row for the product the popup stays blank, and equipInfo is left null, so
-        // the rebuy button would then fail.
+        // the rebuy button then does nothing.
         if (equipInfo == null)
         {
             return;
@@ -70,6 +70,11 @@ public class PopupShopResultJewel : MonoBehaviour
     public void SelectRePurchaseBtn()
     {
         int needMoney = 0;
+
+        if (equipInfo == null)
+        {
+            return;
+        }
 
         // The ruby check uses the larger of the list price and the sale price. For example, list
         // 300 and sale 200 need 300 rubies.
