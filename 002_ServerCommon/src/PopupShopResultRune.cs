@@ -70,6 +70,11 @@ public class PopupShopResultRune : MonoBehaviour
     {
         int needMoney = 0;
 
+        if (equipInfo == null)
+        {
+            return;
+        }
+
         // Needs the larger of the list price and the sale price, for example 300 when the sale
         // price is 200.
         if (equipInfo.spend_v1 >= equipInfo.salesSpendValue)
