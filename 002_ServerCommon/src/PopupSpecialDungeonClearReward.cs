@@ -178,9 +178,9 @@ public class PopupSpecialDungeonClearReward : MonoBehaviour
 
                 if (EnterSpecialDungeonModeResult != null)
                 {
-                    // The event marker follows the awakening flag bADEvent, while the text below
-                    // checks bSADEvent and reads the bonus from ADNumberInfos.
-                    EventObj.SetActive(EnterSpecialDungeonModeResult.bADEvent);
+                    // The event marker follows the super-awakening flag bSADEvent, as does the text
+                    // below, which reads the bonus from ADNumberInfos.
+                    EventObj.SetActive(EnterSpecialDungeonModeResult.bSADEvent);
                     
                     if (EnterSpecialDungeonModeResult.bSADEvent)
                     {
