@@ -453,8 +453,8 @@ public partial class PvpManager : MonoBehaviour
 
         }while (RevParam == null);
 
-        // A ResultValue of 0 is the only success case. Any other value means RevParam is not
-        // cleared, and the next wait will end immediately.
+        // A ResultValue of 0 is the only success case. Any other value also clears RevParam,
+        // so a resent request waits for its own response.
         if(NetworkCS.ResultValue == 0) // Success
         {
             switch(pType)
@@ -541,6 +541,7 @@ public partial class PvpManager : MonoBehaviour
         else
         {
             Debug.Log("error == " + NetworkCS.ResultValue);
+            RevParam = null;
 
 			if(pType == PacketType.WGW_EndCombatInGuildWarRequestParameter)
 			{
