@@ -524,10 +524,14 @@ public partial class PvpManager : MonoBehaviour {
 		{
 			if( CurCasterAction[i].IsHeroDeath )
 			{
-                // Returns from the whole method, not just this caster, when a dead caster holds no
-                // targets. Casters after it are not processed on this call.
+                // A dead caster that holds no targets has nothing to release, so only its flag is
+                // cleared and it is dropped from this call, so it picks no new targets below.
                 if( CurCasterAction[i].GravityAreaTarget.Count == 0)
-                    return;
+                {
+                    CurCasterAction[i].SetBGravityAreaActive(false);
+                    CurCasterAction.RemoveAt(i--);
+                    continue;
+                }
 
 				for (int j = 0; j < Target.Length; j++)
 				{
@@ -762,6 +766,10 @@ public partial class PvpManager : MonoBehaviour {
                             
 							continue;
 						}
+						if (TargetAction.GetReservationActive())
+						{
+							continue;
+						}
 						if (TargetAction.GetIsInvensible())
 						{
 							continue;
@@ -924,9 +932,10 @@ public partial class PvpManager : MonoBehaviour {
 					EndEyeCatching(TargetAction);
 
 					// The reset is done only at the last slot, so earlier slots still see the
-					// list. If the last slot is null or dead, the continue above skips this and
-					// the list is kept until a later call.
-					if (i == MyTeam.Length - 1)
+					// list, and only when there are no pets; otherwise the pet loop below does it.
+					// If the last slot is null or dead, the continue above skips this and the list
+					// is kept until a later call.
+					if (i == MyTeam.Length - 1 && (MyPet == null || MyPet.Length == 0))
 					{
 						for (int j = 0; j < EnemyEyeCatchingSkillType_List.Count; j++)
 						{
@@ -940,7 +949,7 @@ public partial class PvpManager : MonoBehaviour {
 				{
 					EndEyeCatching(TargetAction);
 
-					if (i == MyTeam.Length - 1)
+					if (i == MyTeam.Length - 1 && (MyPet == null || MyPet.Length == 0))
 					{
 						for (int j = 0; j < EnemyEyeCatchingSkillType_List.Count; j++)
 						{
@@ -1035,7 +1044,7 @@ public partial class PvpManager : MonoBehaviour {
 				{
 					EndEyeCatching(TargetAction);
 
-					if (i == EnemyTeam.Length - 1)
+					if (i == EnemyTeam.Length - 1 && (EnemyPet == null || EnemyPet.Length == 0))
 					{
 						for (int j = 0; j < MyEyeCatchingSkillType_List.Count; j++)
 						{
@@ -1049,7 +1058,7 @@ public partial class PvpManager : MonoBehaviour {
 				{
 					EndEyeCatching(TargetAction);
 
-					if (i == EnemyTeam.Length - 1)
+					if (i == EnemyTeam.Length - 1 && (EnemyPet == null || EnemyPet.Length == 0))
 					{
 						for (int j = 0; j < MyEyeCatchingSkillType_List.Count; j++)
 						{
