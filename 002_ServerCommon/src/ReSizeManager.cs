@@ -63,8 +63,8 @@ public class ReSizeManager : MonoBehaviour
             ResizeGridList[i].transform.position = _Pos;
 
             Vector2 _panelPos = ResizeDragPanel[i].clipOffset;
-            _Pos.x = _Pos.x * _scaleVec3.x;
-            ResizeDragPanel[i].clipOffset = _Pos;
+            _panelPos.x = _panelPos.x * _scaleVec3.x;
+            ResizeDragPanel[i].clipOffset = _panelPos;
 
             // Re-seats the scroll content inside the narrowed clip area.
             if(ResizeDragPanel[i].GetComponent<UIScrollView>() != null)
