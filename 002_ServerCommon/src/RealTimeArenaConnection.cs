@@ -183,9 +183,13 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
             {
                 // The queue can shrink during Process, for example when DisconnectState destroys
                 // this object, so the count is checked again before each dequeue.
-                if (cmdlist.Count <= 0) { break; }
+                RealTimeArenaEvent evt;
+                lock (cmdlist)
+                {
+                    if (cmdlist.Count <= 0) { break; }
 
-                RealTimeArenaEvent evt = cmdlist.Dequeue();
+                    evt = cmdlist.Dequeue();
+                }
                 evt.Process();
             }
 
@@ -228,6 +232,7 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
         }
         catch (System.Exception ex)
         {
+            Debug.LogError(ex);
         }
     }
 
@@ -822,15 +827,18 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
         NetworkCS.RTAServer.RTAInstance();
         NetworkCS.RTAServer.ClearAllRTAStorage();
         ActiveProgress();
-        NetworkCS.RTAServer.LogIn(_roomDesc.roomno, _roomDesc.ip, _roomDesc.port);
+        bool bLogIn = NetworkCS.RTAServer.LogIn(_roomDesc.roomno, _roomDesc.ip, _roomDesc.port);
 
         bool bFailed = false;
         bConnecting = false;
-        // Polls one frame at a time until Logined. It stops early only on FailedConnect with a
-        // nonzero error code; there is no timeout in this method.
+        // Polls one frame at a time until Logined. It stops early when the connect request was not
+        // posted, on Disconnected, or on FailedConnect with a nonzero error code; there is no
+        // timeout in this method.
         while (NetworkCS.RTAServer.STATE != RealTimeArenaConnection.RTAState.Logined)
         {
-            if (NetworkCS.RTAServer.STATE == RealTimeArenaConnection.RTAState.FailedConnect && RTAConnectionResultValue != 0)
+            if ((NetworkCS.RTAServer.STATE == RealTimeArenaConnection.RTAState.FailedConnect && RTAConnectionResultValue != 0)
+                || bLogIn == false
+                || NetworkCS.RTAServer.STATE == RealTimeArenaConnection.RTAState.Disconnected)
             {
                 CheckRTAConnectionNetworkError();
                 if (errordlg != null)
@@ -885,6 +893,7 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
             bool bFailed = false;
             bConnecting = false;
             bTimeOut = false;
+            fTimer = 0.0f;
 
             while (NetworkCS.RTAServer.STATE != RealTimeArenaConnection.RTAState.Logined)
             {
@@ -899,19 +908,19 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
                     break;
                 }
 
-                // fTimer is a field and is never reset here, so time from earlier reconnect
-                // attempts counts toward this timeout.
+                // fTimer is reset before the loop, so only this attempt counts toward the timeout.
                 fTimer += Time.deltaTime;
                 if (fTimer >= ManagerCS.NetworkWaitTime)
                 {
                     bTimeOut = true;
+                    bFailed = true;
+                    break;
                 }
 
                 yield return null;
             }
 
-            // The loop exits only once Logined is reached or a failure occurs, so the timeout is
-            // checked only after the loop ends.
+            // The loop exits once Logined is reached, a failure occurs or the wait times out.
             if (bTimeOut)
             {
                 ManagerCS.instance.bRTADisconnectToNetwork = true;
@@ -1387,7 +1396,10 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
         RealTimeArenaDisconnectEvent evt = new RealTimeArenaDisconnectEvent();
         evt.processor = this;
         evt.sockdesc = sockdesc;
-        this.cmdlist.Enqueue(evt);
+        lock (cmdlist)
+        {
+            this.cmdlist.Enqueue(evt);
+        }
     }
 
     /// <summary>
@@ -1403,7 +1415,10 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
         evt.ex = ex;
         evt.requestID = requestID;
         evt.sockdesc = sockdesc;
-        this.cmdlist.Enqueue(evt);
+        lock (cmdlist)
+        {
+            this.cmdlist.Enqueue(evt);
+        }
     }
 
     /// <summary>
@@ -1419,7 +1434,10 @@ public class RealTimeArenaConnection : MonoBehaviour, INetworkReceiver
         Array.Copy(data, evt.data, length);
         evt.sockdesc = sockdesc;
         evt.length = length;
-        this.cmdlist.Enqueue(evt);
+        lock (cmdlist)
+        {
+            this.cmdlist.Enqueue(evt);
+        }
     }
 
     public void writeString(string msg)
