@@ -2092,9 +2092,8 @@ public class RealTimeArenaManager : MonoBehaviour
                 if (EnemyEyeCatchingSkillType_List[0].IsHeroDeath)
                 {
                     EndEyeCatching(My_Action);
-                    // Clearing happens only when the loop reaches the last slot. If the last slot
-                    // is skipped because it is null or dead, the list stays and the end is handled
-                    // again next frame.
+                    // Clearing happens when the loop reaches the last slot. If the last slot is
+                    // skipped because it is null or dead, the check after the loop clears the list.
                     if (i == EnterMy_Team.Length - 1)
                     {
                         for (int j = 0; j < EnemyEyeCatchingSkillType_List.Count; j++)
@@ -2117,6 +2116,14 @@ public class RealTimeArenaManager : MonoBehaviour
                     }
                 }
             }
+        }
+        if (EnemyEyeCatchingSkillType_List.Count > 0 && EnemyEyeCatchingSkillType_List[0].GetBEyeCatchingActiveEnd() == true)
+        {
+            for (int j = 0; j < EnemyEyeCatchingSkillType_List.Count; j++)
+            {
+                EnemyEyeCatchingSkillType_List[j].SetBEyeCatchingActiveEnd(false);
+            }
+            EnemyEyeCatchingSkillType_List.Clear();
         }
         if (EnterEnemy_Team != null)
         {
@@ -2166,6 +2173,14 @@ public class RealTimeArenaManager : MonoBehaviour
                     }
                 }
             }
+        }
+        if (MyEyeCatchingSkillType_List.Count > 0 && MyEyeCatchingSkillType_List[0].GetBEyeCatchingActiveEnd() == true)
+        {
+            for (int j = 0; j < MyEyeCatchingSkillType_List.Count; j++)
+            {
+                MyEyeCatchingSkillType_List[j].SetBEyeCatchingActiveEnd(false);
+            }
+            MyEyeCatchingSkillType_List.Clear();
         }
     }
 
@@ -2225,12 +2240,16 @@ public class RealTimeArenaManager : MonoBehaviour
 
         for (int i = 0; i < TempActionList.Count; i++)
         {
-            // A dead caster frees all its targets and switches its area off. The return exits the
-            // whole method when a dead caster has no targets.
+            // A dead caster frees all its targets and switches its area off. A dead caster with
+            // no targets only switches its area off and is dropped from this call.
             if(TempActionList[i].IsHeroDeath == true)
             {
                 if (TempActionList[i].GravityAreaTarget.Count == 0)
-                    return;
+                {
+                    TempActionList[i].SetBGravityAreaActive(false);
+                    TempActionList.RemoveAt(i--);
+                    continue;
+                }
 
                 for (int j = 0; j < OtherTeam.Length; j++)
                 {
@@ -2965,7 +2984,8 @@ public class RealTimeArenaManager : MonoBehaviour
                             if (UsingSkillInfo.skillNo == (int)AWAKENING_SKILL_TYPE.TARGET_HERO_SKILL_TYPE4)
                             {
                                 RealTimeArenaAction _TargetAction = Find_CuId_EnterHero(UsingSkillInfo.target_cuid);
-                                _TargetAction.ReceiveRTA_Awaken_Skill((AWAKENING_SKILL_TYPE)UsingSkillInfo.skillNo,UsingSkillTargetAction);
+                                if (_TargetAction != null)
+                                    _TargetAction.ReceiveRTA_Awaken_Skill((AWAKENING_SKILL_TYPE)UsingSkillInfo.skillNo,UsingSkillTargetAction);
                             }
                             else
                             {
@@ -4228,7 +4248,7 @@ public class RealTimeArenaManager : MonoBehaviour
 
     /// <summary>
     /// Master snapshot of every hero. My heroes are sent with bMasterHero = true, since on the
-    /// receiver they are the enemy team. bActive is not set here.
+    /// receiver they are the enemy team. bActive carries each hero's active state.
     /// </summary>
     private List<ServerCommon.RealTimeArena.RealTimeArenaCombatSyncInfo> GetSyncArenaInfo()
     {
@@ -4240,6 +4260,7 @@ public class RealTimeArenaManager : MonoBehaviour
             if (TempAction != null)
             {
                 ServerCommon.RealTimeArena.RealTimeArenaCombatSyncInfo TempAction_SyncInfo = new RealTimeArenaCombatSyncInfo();
+                TempAction_SyncInfo.bActive = TempAction.gameObject.activeSelf;
                 TempAction_SyncInfo.bMasterHero = true;
                 TempAction_SyncInfo.cu_id = TempAction.cu_id;
                 TempAction_SyncInfo.curHp = (int)TempAction.pLeaderData.CurrentHP;
@@ -4255,6 +4276,7 @@ public class RealTimeArenaManager : MonoBehaviour
             if (TempAction != null)
             {
                 ServerCommon.RealTimeArena.RealTimeArenaCombatSyncInfo TempAction_SyncInfo = new RealTimeArenaCombatSyncInfo();
+                TempAction_SyncInfo.bActive = TempAction.gameObject.activeSelf;
                 TempAction_SyncInfo.bMasterHero = true;
                 TempAction_SyncInfo.cu_id = TempAction.cu_id;
                 TempAction_SyncInfo.curHp = (int)TempAction.pLeaderData.CurrentHP;
@@ -4271,6 +4293,7 @@ public class RealTimeArenaManager : MonoBehaviour
             if (TempAction != null)
             {
                 ServerCommon.RealTimeArena.RealTimeArenaCombatSyncInfo TempAction_SyncInfo = new RealTimeArenaCombatSyncInfo();
+                TempAction_SyncInfo.bActive = TempAction.gameObject.activeSelf;
                 TempAction_SyncInfo.bMasterHero = false;
                 TempAction_SyncInfo.cu_id = TempAction.cu_id;
                 TempAction_SyncInfo.curHp = (int)TempAction.pLeaderData.CurrentHP;
@@ -4286,6 +4309,7 @@ public class RealTimeArenaManager : MonoBehaviour
             if (TempAction != null)
             {
                 ServerCommon.RealTimeArena.RealTimeArenaCombatSyncInfo TempAction_SyncInfo = new RealTimeArenaCombatSyncInfo();
+                TempAction_SyncInfo.bActive = TempAction.gameObject.activeSelf;
                 TempAction_SyncInfo.bMasterHero = false;
                 TempAction_SyncInfo.cu_id = TempAction.cu_id;
                 TempAction_SyncInfo.curHp = (int)TempAction.pLeaderData.CurrentHP;
