@@ -21,6 +21,8 @@ public class RealTimeArenaStore : MonoBehaviour
 
     private List<object> ProtocolParameter = new List<object>();
     private string ProtocolReceiveString = string.Empty;
+    private string BuyReceiveString = string.Empty;
+    private string RefreshReceiveString = string.Empty;
 
     private CountRef RefreshTimer;
 
@@ -188,12 +190,12 @@ public class RealTimeArenaStore : MonoBehaviour
     }
 
     /// <summary>
-    /// ProtocolReceiveString is shared by all three replies, so a reply that arrives before the
-    /// previous one is read overwrites it.
+    /// Each reply type keeps its own string, so replies arriving in the same frame do not
+    /// overwrite one another.
     /// </summary>
     private void BuyProductDlg(ref string data)
     {
-        ProtocolReceiveString = data;
+        BuyReceiveString = data;
         bRealTimeArena_BuyShopProductRequest = true;
     }
 
@@ -205,7 +207,7 @@ public class RealTimeArenaStore : MonoBehaviour
 
             if (NetworkCS.CheckNetworkError())
             {
-                RealTimeArena_BuyShopProductResultParameter result = JsonConvert.DeserializeObject<RealTimeArena_BuyShopProductResultParameter>(ProtocolReceiveString);
+                RealTimeArena_BuyShopProductResultParameter result = JsonConvert.DeserializeObject<RealTimeArena_BuyShopProductResultParameter>(BuyReceiveString);
 
                 // The bought row is found by pidx; if a refresh has already replaced the list in
                 // between, nothing is updated.
@@ -276,7 +278,7 @@ public class RealTimeArenaStore : MonoBehaviour
 
     private void RefreshShopDlg(ref string data)
     {
-        ProtocolReceiveString = data;
+        RefreshReceiveString = data;
         bRealTimeArena_RefreshShopProductRequest = true;
     }
 
@@ -288,7 +290,7 @@ public class RealTimeArenaStore : MonoBehaviour
 
             if (NetworkCS.CheckNetworkError())
             {
-                RealTimeArena_RefreshShopProductResultParameter result = JsonConvert.DeserializeObject<RealTimeArena_RefreshShopProductResultParameter>(ProtocolReceiveString);
+                RealTimeArena_RefreshShopProductResultParameter result = JsonConvert.DeserializeObject<RealTimeArena_RefreshShopProductResultParameter>(RefreshReceiveString);
                 // The refresh reply is merged into the stored enter-shop result so Initailize
                 // reads the same fields on both paths.
                 _uiController.RealTimeArena_EnterShopResult.remainRefreshTimesecs = result.remainRefreshCoolTimesecs;
