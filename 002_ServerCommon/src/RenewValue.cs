@@ -89,9 +89,9 @@ public class RenewValue
 			if (remainTime <= 0)
 			{
 				// remainTime is zero or negative here, so n is zero or negative and 1 - n units
-				// are added: e.g. chargeTime 60, remainTime -130 gives n = -2, three units.
+				// are added up to maxValue: e.g. chargeTime 60, remainTime -130 gives n = -2, three units.
 				int n = Mathf.CeilToInt (remainTime / chargeTime);
-				curValue += (1 - n);
+				curValue = Mathf.Min (curValue + (1 - n), maxValue);
 				// C# % keeps the sign of the dividend, so overTime is in (-chargeTime, 0]; -130 %
 				// 60 = -10, so the next unit is 50 seconds away.
 				float overTime = remainTime % chargeTime;
