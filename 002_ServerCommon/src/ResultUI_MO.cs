@@ -349,7 +349,7 @@ public class ResultUI_MO : MonoBehaviour {
 				MoHeroResult_deal.Value_Max = EndData.board.tot_atk;
 
 				//rObject _Name
-				UserOjb.name = EndData.board.boaders[i].accidx.ToString();
+				UserOjb.name = EndData.players[i].accidx.ToString();
 			}
 		}
 
@@ -413,7 +413,7 @@ public class ResultUI_MO : MonoBehaviour {
 				MoHeroResult_deal.Value_Max = EndData.board.tot_atk;
 
 				//rObject _Name
-				UserOjb.name = EndData.board.boaders[i].accidx.ToString();
+				UserOjb.name = EndData.ailist[_AIIdx].accidx.ToString();
 			} else {
 				//photo_Icon
 				UserOjb.transform.FindChild("photo/IconE/Sprite (backframe)/CharIcon").GetComponent<UITexture>().mainTexture = null;
