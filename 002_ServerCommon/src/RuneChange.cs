@@ -763,8 +763,8 @@ public class RuneChange : MonoBehaviour {
                                     }
 
                                     gPacket.Add(runes);
-                                    // The second packet field is always false here.
-                                    gPacket.Add(false);
+                                    // The second packet field is the keep-grade toggle state.
+                                    gPacket.Add(this.transform.FindChild("Panel/Fusion/KeepGrade").GetComponent<UIToggle>().value);
 
                                     NetworkCS.instance.Connect(PacketType.ComposeRuneRequestParameter, gPacket, RevDelegate);
                                     StartCoroutine(NetworkRev(PacketType.ComposeRuneRequestParameter));
