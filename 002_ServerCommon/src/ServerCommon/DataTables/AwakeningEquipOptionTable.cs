@@ -329,9 +329,12 @@ namespace ServerCommon.DataTables {
 				float chance = o.chance * 0.01f;
 				float duration = o.duration * 0.01f;
 				float value = o.value * 0.01f;
-				// The explain row is looked up by the same index but not checked for null before
-				// its text is used as the format string.
+				// The explain row is looked up by the same index; when none matches, an empty
+				// string is returned.
 				ExplainList e = explain.Find(row => row.awOptidx == awOptidx);
+				if (e == null) {
+					return System.String.Empty;
+				}
 				string explainStr = System.String.Format(e.explain, chance, duration, value);	//변환
 				return explainStr;
 			}
