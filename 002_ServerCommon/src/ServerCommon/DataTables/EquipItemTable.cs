@@ -424,10 +424,10 @@ namespace ServerCommon.DataTables
 			ReplaceAwRateOpt( cua, ref ret_c );
 			ReplaceAwRateOpt( cua, ref ret_d );
 
-			ret_c = ret_c.Minus(ret_d);
-			// ret_c has already been replaced by the difference, so this subtracts (a - b) from b,
-			// not a from b.
+			EquipItemAbility diff_c = ret_c.Minus(ret_d);
+			// ret_c still holds a here, so this subtracts a from b.
 			ret_d = ret_d.Minus(ret_c);
+			ret_c = diff_c;
 		}
 
 		/// <summary>
