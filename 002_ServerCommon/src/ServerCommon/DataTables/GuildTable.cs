@@ -301,8 +301,8 @@ namespace ServerCommon.DataTables
 
 		/// <summary>
 		/// Throws a NullReferenceException when no row has the buff index, since src is used
-		/// unchecked. Only the first row with that index is copied, and the ID, VN, IR and MY texts
-		/// and the processor are not copied, so copydesc keeps its old values for those.
+		/// unchecked. Only the first row with that index is copied, and the processor is not
+		/// copied, so copydesc keeps its old value for it.
 		/// </summary>
 		public GuildBuffDesc CopyGuildBuffDesc(int buffIdx, GuildBuffDesc copydesc)
 		{
@@ -320,6 +320,10 @@ namespace ServerCommon.DataTables
 			copydesc.explainsUS = src.explainsUS;
 			copydesc.explainsES = src.explainsES;
 			copydesc.explainsPT = src.explainsPT;
+			copydesc.explainsID = src.explainsID;
+			copydesc.explainsVN = src.explainsVN;
+			copydesc.explainsIR = src.explainsIR;
+			copydesc.explainsMY = src.explainsMY;
 			copydesc.guildlv = src.guildlv;
 			copydesc.initiateDiamond = src.initiateDiamond;
 			copydesc.spendPoint = src.spendPoint;
@@ -334,6 +338,10 @@ namespace ServerCommon.DataTables
 			copydesc.titleUS = src.titleUS;
 			copydesc.titleES = src.titleES;
 			copydesc.titlePT = src.titlePT;
+			copydesc.titleID = src.titleID;
+			copydesc.titleVN = src.titleVN;
+			copydesc.titleIR = src.titleIR;
+			copydesc.titleMY = src.titleMY;
 			return copydesc;
 		}
 
