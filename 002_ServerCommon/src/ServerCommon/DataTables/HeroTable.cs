@@ -333,9 +333,9 @@ namespace ServerCommon.DataTables
                 return true;
             }
 
-            // This lookup ignores enchant_index, so a SUPER row from any hero's enchant set makes
-            // the step count as not maxed.
-            var enchantdata = enchantstats.Find(row => row.rank == step + 1 && row.type == (int)ENChantType.SUPER);
+            // The step counts as not maxed while this hero's enchant set has a SUPER row at the
+            // next rank.
+            var enchantdata = enchantstats.Find(row => row.enchant_index == basedata.enchantindex && row.rank == step + 1 && row.type == (int)ENChantType.SUPER);
 
             if (enchantdata == null)
             {
