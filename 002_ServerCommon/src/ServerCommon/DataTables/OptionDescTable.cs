@@ -464,15 +464,14 @@ namespace ServerCommon.DataTables
             itemstat.dodgeC             += dodgechance;
             itemstat.skillpower         += skillpower;
 
-            // resAll is added first, so each elemental resistance then gains the running resAll
-            // total, including totals from earlier pieces. Example: pieces with resAll 5 then 3
-            // add 5, then 8, to resFD.
+            // Each elemental resistance also gains this piece's own resAll. Example: pieces with
+            // resAll 5 then 3 add 5, then 3, to resFD.
             itemstat.resAll             += resAll;
-            itemstat.resFD              += this.resFD               + itemstat.resAll;
-            itemstat.resID              += this.resID               + itemstat.resAll;
-            itemstat.resPD              += this.resPD               + itemstat.resAll;
-            itemstat.resED              += this.resED               + itemstat.resAll;
-            itemstat.resWD              += this.resWD               + itemstat.resAll;
+            itemstat.resFD              += this.resFD               + this.resAll;
+            itemstat.resID              += this.resID               + this.resAll;
+            itemstat.resPD              += this.resPD               + this.resAll;
+            itemstat.resED              += this.resED               + this.resAll;
+            itemstat.resWD              += this.resWD               + this.resAll;
             itemstat.resMelee           += resMelee;
             itemstat.resRanged          += resRanged;
 
