@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class ShakeCamera : MonoBehaviour{
-	public float shakeTime;
+	public float shakeTime = 3.0f;
 	public float shakePower = 1.0f;
 	public float stopPower = 0.05f;
 	public int oneShakeFrame = 3;
@@ -67,12 +67,6 @@ public class ShakeCamera : MonoBehaviour{
 		curCount = 0;
 		
 		action.ShakeDistance = 0;
-
-		//default
-		shakeTime = 3.0f;
-		shakePower = 1.0f;
-		stopPower = 0.05f;
-		oneShakeFrame = 3;
 	}
 
 	void EndShakeCamera () {
