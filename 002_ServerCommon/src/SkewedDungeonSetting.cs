@@ -857,8 +857,12 @@ public class SkewedDungeonSetting : MonoBehaviour
         if (_uiController._FinaceObject.RefTimer.CurrentPlay < needKey)
         {
             // The price row is chosen by how many times keys have been bought. At the limit there
-            // may be no row with that count, and keyInfo is then null.
+            // may be no row with that count, and the last row is then used.
             ServerCommon.DataTables.DirectBuyTable.BuyKeyInfo keyInfo = TableManagerCS.instance.DirectBuyTable.buykey.Find(row => row.initcnt == _uiController.GetEnterLobby.nextbuykeyinfo.buycnt);
+            if (keyInfo == null)
+            {
+                keyInfo = TableManagerCS.instance.DirectBuyTable.buykey[TableManagerCS.instance.DirectBuyTable.buykey.Count - 1];
+            }
             int getkeys = keyInfo.keys;
             int defalutCost = keyInfo.defalutdia;
             int buyKeyCost = keyInfo.spenddia;
