@@ -101,7 +101,7 @@ public class SkillThird13 : BaseSkillThird
     protected override PlayersData GetInitTestTargetData()
     {
         if (GetTargetData().PassiveSkillList == null)
-            GetTargetData().PassiveSkillList = new List<PassiveData>();
+            GetTargetData().PassiveSkillList = new List<PassiveData> { new PassiveData() };
 
         targetData.PassiveSkillList[0].PassiveType = AWAKENING_SKILL_TYPE.A13_TYPE;
 
