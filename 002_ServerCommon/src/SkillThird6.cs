@@ -137,12 +137,12 @@ public class SkillThird6 : BaseSkillThird
             {
                 if (GetTargetData().PassiveSkillList[i].PassiveType == AWAKENING_SKILL_TYPE.A6_TYPE)
                 {
-                    // Exact equality: RateMax is only reached if it is a whole multiple of
-                    // SkillPower, e.g. 2 per step to 10 takes five steps.
-                    if (fIncreaseValue == GetTargetData().PassiveSkillList[i].RateMax)
+                    // Stops once RateMax is reached; the last step is capped at RateMax,
+                    // e.g. 2 per step to 10 takes five steps.
+                    if (fIncreaseValue >= GetTargetData().PassiveSkillList[i].RateMax)
                         return false;
 
-                    fIncreaseValue += GetTargetData().PassiveSkillList[i].SkillPower;
+                    fIncreaseValue = Mathf.Min(fIncreaseValue + GetTargetData().PassiveSkillList[i].SkillPower, GetTargetData().PassiveSkillList[i].RateMax);
                     fSkillThird6ActTime = Time.time;
                 }
             }
