@@ -20,14 +20,16 @@ public class SoundAnnounce : UnityEngine.MonoBehaviour
             if(s_Instance == null)
             {
                 s_Instance = FindObjectOfType(typeof(SoundAnnounce)) as SoundAnnounce;
+                if (s_Instance != null && s_Instance.SoundSource == null)
+                    s_Instance.initSound();
             }
 
             if(s_Instance == null)
             {
                 GameObject goSigleton = new GameObject("SoundBGM");
                 s_Instance = goSigleton.AddComponent(typeof(SoundAnnounce)) as SoundAnnounce;
-                // Only a created instance runs initSound; one found in the scene does not get an
-                // AudioSource here.
+                // A created instance runs initSound here; one found in the scene gets its
+                // AudioSource above.
                 s_Instance.initSound();
             }
             
