@@ -115,6 +115,7 @@ public class SoundBGM : MonoBehaviour {
 		SoundTransform.position = _PlayPosition;
 		
 		NowSoundNumber = _SoundNumber;
+		NowSoundName = null;
 		Is3DSound = true;
 		PlayPosition = _PlayPosition;
 	}
@@ -148,6 +149,7 @@ public class SoundBGM : MonoBehaviour {
 		}
 		
 		NowSoundNumber = _SoundNumber;
+		NowSoundName = null;
 		Is3DSound = false;
 		PlayPosition = Vector3.zero;
 	}
@@ -265,7 +267,7 @@ public class SoundBGM : MonoBehaviour {
 	}
 	
 	public void SetVolume( float _VolumeNumber ) {
-		if( PlayerPrefs.GetString("GameBgmMute", "True").Equals("False") ) {
+		if( PlayerPrefs.GetString("GameBgmMute", "False").Equals("False") ) {
 			SoundSource.volume = _VolumeNumber;
 		}
 	}
