@@ -378,6 +378,11 @@ public class SpecialDungeonUI : MonoBehaviour {
 			{
 				second--;
 				remaining--;
+				HeroDungeonGroupInfo openDungeon;
+				if (SpecialDungeonRes.herodungeonlist.TryGetValue(OpenDungeonIdx, out openDungeon))
+				{
+					openDungeon.remaintimesec = remaining;
+				}
 			}
 
 			yield return null;
