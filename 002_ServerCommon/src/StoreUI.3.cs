@@ -47,7 +47,8 @@ public partial class StoreUI : MonoBehaviour {
 				spendVal.text = "[b]" + info.spendvalue;		
 
 				if (!info.DcValue.Equals(0)) {
-					UILabel sPriceLbl = t.FindChild("discount").GetComponent<UILabel>();	
+					Transform discountTm = t.FindChild("discount");
+					UILabel sPriceLbl = discountTm != null ? discountTm.GetComponent<UILabel>() : null;
 					if (sPriceLbl != null) {
 						sPriceLbl.gameObject.SetActive(true);
 						sPriceLbl.text = SSLocalization.Format("Shop", 206, info.DcValue );
@@ -543,9 +544,9 @@ public partial class StoreUI : MonoBehaviour {
 		do {
 			// 구매 제한 남은 시간
 			if (desc.buytimegapsec <= 0) {
-                // spendObj may be null when the tile has no btn/Sprite child; these branches
-                // assume it exists.
-                spendObj.gameObject.SetActive(true);
+                // spendObj may be null when the tile has no btn/Sprite child, so it is checked
+                // before use.
+                if (spendObj != null) spendObj.gameObject.SetActive(true);
                 spendvalue.gameObject.SetActive(true);
                 time.gameObject.SetActive(false);
 
@@ -560,7 +561,7 @@ public partial class StoreUI : MonoBehaviour {
 			}
 			else {
 				TimeSpan span = new TimeSpan(0, 0, desc.buytimegapsec);
-				spendObj.gameObject.SetActive(false);
+				if (spendObj != null) spendObj.gameObject.SetActive(false);
 				spendvalue.gameObject.SetActive(false);
 				time.gameObject.SetActive(true);
 
@@ -593,7 +594,7 @@ public partial class StoreUI : MonoBehaviour {
 			}
 
 			if (desc.buytimegapsec <= 0) {
-				spendObj.gameObject.SetActive(true);
+				if (spendObj != null) spendObj.gameObject.SetActive(true);
 				spendvalue.gameObject.SetActive(true);
 				time.gameObject.SetActive(false);
 
