@@ -618,7 +618,7 @@ public partial class StoreUI : UnityEngine.MonoBehaviour
         int first = herolist.Find(row => TableManagerCS.instance.HeroTable.GetGrade(row) == 4);
         for (int i = 0; i < herolist.Count; i++)
         {
-            if (isDone == false)
+            if (isDone == false && first != 0)
             {
                 sortlist.Add(first);
                 isDone = true;
