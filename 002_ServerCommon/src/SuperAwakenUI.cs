@@ -42,6 +42,7 @@ public class SuperAwakenUI : MonoBehaviour
 
     ServerCommon.HeroSuperAwakening_DoAwakeResultParameter	HeroSuperAwakening_DoAwakeResult = null;
     bool													bHeroSuperAwakening_DoAwakeResult = false;
+    bool													bAwaitingAwakeResult = false;
 
     public GameObject[] UiObjects;
 
@@ -619,6 +620,7 @@ public class SuperAwakenUI : MonoBehaviour
                 _uiController.TopUIBtnHold				= true;
                 HoldCollider.SetActive( true );
                 ManagerCS.instance.IsLock				= true;
+                bAwaitingAwakeResult					= true;
 
                 List<object> box = new List<object>();
                 box.Add(TargetmanIdx);
@@ -635,10 +637,9 @@ public class SuperAwakenUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Called every frame from Update. When no result is pending, the else branch clears the button
-    /// holds, HoldCollider and IsLock every frame, so those locks set in the confirm delegate stay
-    /// up for the wait on the response and are released as soon as a frame runs with no pending
-    /// result.
+    /// Called every frame from Update. When no result is pending and no request awaits a response,
+    /// the else branch clears the button holds, HoldCollider and IsLock every frame, so those locks
+    /// set in the confirm delegate stay up for the wait on the response.
     /// </summary>
     void UpdateSuperAwakenPram()
     {
@@ -647,6 +648,7 @@ public class SuperAwakenUI : MonoBehaviour
             // The flag is cleared before anything else, so each server result is applied exactly
             // once even if a later step throws.
             bHeroSuperAwakening_DoAwakeResult = false;
+            bAwaitingAwakeResult = false;
 
             // Discount sync and the material sync below only run when the network layer reports no
             // error; on error the flag is already cleared and the else branch of the outer check
@@ -699,7 +701,7 @@ public class SuperAwakenUI : MonoBehaviour
                 }
             }
         }
-        else
+        else if (!bAwaitingAwakeResult)
         {
             _uiController.BackBtnHold						= false;
             _uiController.TopUIBtnHold						= false;
