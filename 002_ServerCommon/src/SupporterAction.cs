@@ -4915,6 +4915,9 @@ public class SupporterAction : MonoBehaviour
         tryHealing.actType = (int)_ActType;
 
         SkillData healSkillData = _GiveObject.PrimarySkillData;
+        if (_ActType == ServerCommon.RoomContents.ActType.ActiveSkill2) {
+            healSkillData = _GiveObject.PrimarySkillData2.GetSkillData();
+        }
         if (healSkillData.SkillType == SKILL_TYPE.INSTANTLY_HEAL_TYPE) {
             tryHealing.tickcnt = 0;
         }
