@@ -160,6 +160,7 @@ public class TeamBuffPopup : MonoBehaviour {
 
 		if(!allCovered){
 			listitem.transform.FindChild ("autoBtnHide").gameObject.SetActive(false);
+			listitem.transform.FindChild ("Autoequip").GetComponent<UIButton>().isEnabled = true;
 			EventDelegate.Add(listitem.transform.FindChild ("Autoequip").GetComponent<UIButton>().onClick, SelectAutoTeamBuffHeroSetting);
 		}
 		else{
