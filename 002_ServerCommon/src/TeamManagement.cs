@@ -537,8 +537,8 @@ public IconManage[] GetTeamSquadIconManager()
             if (_listBuffHeroType[i] > 0) ++size;
         }
 
-        // cnt_in counts matches of each id against each team member. With an empty requirement
-        // (size 0) the result is true, so an all-empty row matches any team.
+        // cnt_in counts each id found in the team once, however many members share it. With an
+        // empty requirement (size 0) the result is true, so an all-empty row matches any team.
         for (int i = 0; i < size; ++i)
         {
             for (int j = 0; j < list_CurTeamHeroBases.Count; ++j)
@@ -546,6 +546,7 @@ public IconManage[] GetTeamSquadIconManager()
                 if (_listBuffHeroType[i] == list_CurTeamHeroBases[j].uidx)
                 {
                     ++cnt_in;
+                    break;
                 }
             }
         }
@@ -1101,7 +1102,7 @@ public IconManage[] GetTeamSquadIconManager()
 			// hidden.
 			if (_PickState == PickState.SelectDefault)
 			{
-				SetTeam(0);
+				ResetPickState();
 			}
 
 		}
@@ -2853,7 +2854,9 @@ public IconManage[] GetTeamSquadIconManager()
         _uiController.GetEnterLobby.items = CommitEquipCraftingResult.updateEquipList;
         _uiController.GetEnterLobby.CraftMaterialList = CommitEquipCraftingResult.updateMaterialList;
         SetMakeIcons();
+        openMakeIcon = true;
         SetMaterialIcons();
+        openMaterialIcon = true;
         SetHeroMaterialIcons();
 
         OpenRightPop();
