@@ -390,7 +390,7 @@ public class TowerFortressUI : MonoBehaviour {
 		EnterTicketCountLabel.text = SSLocalization.Format("towerReady", 135, SelectedFloorInfo.ticket);
 
 		// 잠금UI 확인
-		if ( SelectedBossInfo.type.Equals(1) && SelectedLevelInfo.level.Equals(1) )
+		if ( SelectedBossInfo.type.Equals(1) == false && SelectedLevelInfo.level.Equals(1) )
 		{
 			bool bUnlock = true;
 			List<CateInfo> lostCateInfo = TableManagerCS.instance.TowerRushTable.towercatelist.FindAll(
