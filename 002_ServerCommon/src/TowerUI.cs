@@ -810,8 +810,8 @@ ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.inst
 		PieceList.Reposition();
 		PieceObject.SetActive( false );
 
-		// Marks the floor the scroll moves to. This lookup expects idx2 not to exceed maxfloor.
-		FloorList.transform.FindChild(idx2.ToString() ).FindChild("Select" ).gameObject.SetActive(true );
+		// Marks the floor the scroll moves to. idx2 is clamped to maxfloor for this lookup.
+		FloorList.transform.FindChild(Math.Min( idx2, TableManagerCS.instance.TowerWorldTable.towercatelist.Find(row => row.cateid.Equals( ( int )CurrentCategory )).maxfloor ).ToString() ).FindChild("Select" ).gameObject.SetActive(true );
 
 		SetBackGroundEffect();
 		if( ( int )CurrentCategory > 4 )
@@ -1026,7 +1026,7 @@ ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.inst
 
 		BackgroundImg.mainTexture = Backgroundtexture[(int)CurrentCategory-1];
 
-		List< ServerCommon.DataTables.TowerHeroPieceDesc > plist = TableManagerCS.instance.TowerWorldTable.GetTowerHeroPiceList( ( int )CurrentCategory );
+		List< ServerCommon.DataTables.TowerHeroPieceDesc > plist = TableManagerCS.instance.TowerWorldTable.GetTowerHeroPiceList( ( int )CurrentCategory > 4 ? ( int )CurrentCategory - 4 : ( int )CurrentCategory );
 		int totalCount = 0;
 
 		GameObject IconPrefab = ( GameObject )Resmanager.Load( "UI/Icon/New_IconTower" ,"prefab");
@@ -1083,7 +1083,7 @@ ServerCommon.DataTables.TowerFloorDesc selecTowerFloorDesc = TableManagerCS.inst
 		PieceList.Reposition();
 		PieceObject.SetActive( false );
 
-		FloorList.transform.FindChild(idx2.ToString() ).FindChild("Select" ).gameObject.SetActive(true );
+		FloorList.transform.FindChild(Math.Min( idx2, TableManagerCS.instance.TowerWorldTable.towercatelist.Find(row => row.cateid.Equals( ( int )CurrentCategory )).maxfloor ).ToString() ).FindChild("Select" ).gameObject.SetActive(true );
 
 
 
