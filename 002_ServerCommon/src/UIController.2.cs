@@ -479,7 +479,7 @@ public partial class UIController : MonoBehaviour {
 			bGetItemList = false;
 			if(NetworkCS.CheckNetworkError())
 			{
-				NetworkCS.instance.Connect(PacketType.GetMaterialListRequestParameter, null, GetMaterialListDlg);			
+				NetworkCS.instance.Connect(PacketType.GetRuneListRequestParameter, null, GetRuneListDlg);			
 			}
 		}
 	}
