@@ -87,7 +87,7 @@ public partial class UIController : MonoBehaviour
 
         // A guide-quest navigation jump is not recorded as a back step. The flag is consumed here,
         // so it applies to one switch only.
-        if (GetEnterLobby.bNewGuideQuest && RenewalGuideQuestUpdated.instance.bNaviMove)
+        if (GetEnterLobby != null && GetEnterLobby.bNewGuideQuest && RenewalGuideQuestUpdated.instance.bNaviMove)
         {
             bPassStack = true;
             RenewalGuideQuestUpdated.instance.bNaviMove = false;
@@ -874,8 +874,9 @@ public partial class UIController : MonoBehaviour
         // anything else can call it.
         if (changedlg != null)
         {
-            changedlg();
+            var pendingDlg = changedlg;
             changedlg = null;
+            pendingDlg();
         }
 	}
 	#endregion
