@@ -691,9 +691,9 @@ public partial class UIController : MonoBehaviour
                 else
                     data.c_lock = 0;
 
-                // This assumes the collections cache is loaded, although the check above tolerates
-                // it being null. c_max is 1 only when the collected entry has maxlv equal to 1.
-                ServerCommon.CollectedHeroDesc _collectedHero = NetworkStorageCS.GetGetHeroCollections().collectedHerolist.Find(row => row.idx == data.idx);
+                // If the collections cache is not loaded, no collected entry is found.
+                // c_max is 1 only when the collected entry has maxlv equal to 1.
+                ServerCommon.CollectedHeroDesc _collectedHero = null != NetworkStorageCS.GetGetHeroCollections() ? NetworkStorageCS.GetGetHeroCollections().collectedHerolist.Find(row => row.idx == data.idx) : null;
                 if (_collectedHero != null)
                 {
                     if (_collectedHero.maxlv == 1)
@@ -747,8 +747,8 @@ public partial class UIController : MonoBehaviour
         else
             data.c_month = 0;
 
-        // Here too the cache must be loaded, otherwise this call throws.
-        ServerCommon.CollectedHeroDesc _collectedHero = NetworkStorageCS.GetGetHeroCollections().collectedHerolist.Find(row => row.idx == data.idx);
+        // Here too an unloaded cache yields no collected entry.
+        ServerCommon.CollectedHeroDesc _collectedHero = null != NetworkStorageCS.GetGetHeroCollections() ? NetworkStorageCS.GetGetHeroCollections().collectedHerolist.Find(row => row.idx == data.idx) : null;
         if (_collectedHero != null)
         {
             if (_collectedHero.maxlv == 1)
