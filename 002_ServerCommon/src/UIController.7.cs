@@ -68,9 +68,9 @@ public partial class UIController : MonoBehaviour
                     _data.c_lock = 0;
                 }
 
-                // This line runs even when the collection is null, unlike the guarded block above,
-                // so a null collection throws here.
-                CollectedHeroDesc tempcol = NetworkStorageCS.GetGetHeroCollections().collectedPetlist.Find(row => row.idx == _data.idx);
+                // Like the guarded block above, a null collection is skipped here, and the lookup
+                // gives null.
+                CollectedHeroDesc tempcol = NetworkStorageCS.GetGetHeroCollections() != null ? NetworkStorageCS.GetGetHeroCollections().collectedPetlist.Find(row => row.idx == _data.idx) : null;
                 if (tempcol != null)
                 {
                     if (tempcol.maxlv == 1)
@@ -124,7 +124,7 @@ public partial class UIController : MonoBehaviour
             _data.c_lock = 0;
         }
 
-        CollectedHeroDesc tempcol = NetworkStorageCS.GetGetHeroCollections().collectedPetlist.Find(row => row.idx == _data.idx);
+        CollectedHeroDesc tempcol = NetworkStorageCS.GetGetHeroCollections() != null ? NetworkStorageCS.GetGetHeroCollections().collectedPetlist.Find(row => row.idx == _data.idx) : null;
         if (tempcol != null)
         {
             if (tempcol.maxlv == 1)
