@@ -80,9 +80,9 @@ public partial class UIController : MonoBehaviour
 		long num2 = 0L;
 		if (SelectSortHeroGrade == 0)
 		{
-			// The state clause is true for every State value, since State cannot equal all four at
-			// once, so any c_state other than 0 or 26 adds the in-use weight on every screen.
-			if (CompareA.c_state != 0 && CompareA.c_state != 26 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+			// Any c_state other than 0 or 26 adds the in-use weight, except on the power-up,
+			// fusion, limit and pet limit-up screens.
+			if (CompareA.c_state != 0 && CompareA.c_state != 26 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 			{
 				num += 1000000000;
 			}
@@ -95,7 +95,7 @@ public partial class UIController : MonoBehaviour
 			// provided idx stays below HeroTableMaxIdx.
 			num += CompareA.entStep * (HeroTableMaxIdx * 100);
 			num += CompareA.idx * 100;
-			if (CompareB.c_state != 0 && CompareB.c_state != 26 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+			if (CompareB.c_state != 0 && CompareB.c_state != 26 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 			{
 				num2 += 1000000000;
 			}
@@ -142,11 +142,11 @@ public partial class UIController : MonoBehaviour
 			{
 				num2 += CompareB.c_grade * 100000000;
 			}
-			if (CompareA.c_state != 0 && CompareA.c_state != 26 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+			if (CompareA.c_state != 0 && CompareA.c_state != 26 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 			{
 				num += 10000000;
 			}
-			if (CompareB.c_state != 0 && CompareB.c_state != 26 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+			if (CompareB.c_state != 0 && CompareB.c_state != 26 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 			{
 				num2 += 10000000;
 			}
@@ -207,7 +207,7 @@ public partial class UIController : MonoBehaviour
 		int num = 0;
 		int num2 = 0;
 		// Pets have no 26 exemption; any nonzero c_state counts as in use.
-		if (CompareA.c_state != 0 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+		if (CompareA.c_state != 0 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 		{
 			num += 1000000000;
 		}
@@ -217,7 +217,7 @@ public partial class UIController : MonoBehaviour
 		// entStep is added without scaling, so it only breaks ties between pets that share grade,
 		// level and idx.
 		num += (int)CompareA.entStep;
-		if (CompareB.c_state != 0 && (State != UIState.PowerUP || State != UIState.Fusion || State != UIState.LimitMenu || State != UIState.PetLimitUp))
+		if (CompareB.c_state != 0 && (State != UIState.PowerUP && State != UIState.Fusion && State != UIState.LimitMenu && State != UIState.PetLimitUp))
 		{
 			num2 += 1000000000;
 		}
