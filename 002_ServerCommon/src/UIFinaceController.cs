@@ -211,7 +211,7 @@ public class UIFinaceController : MonoBehaviour {
         {
             // 다시 어플리케이션 접속 시 _Finance 정보를 보냄
             if (_Finance != null)
-                SetFinace(_Finance);
+                SetFinace(_Finance, true);
 
             if (NetworkCS.SpecialFinaceData != null)
                 SetSpecialFinace(NetworkCS.SpecialFinaceData);
