@@ -39,23 +39,23 @@ public class UpdateFusionEventTimer2 : MonoBehaviour
 
             string strFormat = string.Empty;
 
-            // Days are dropped here, so 90061 seconds shows 1 hour 1 minute; TimeSpan.Hours wraps
-            // at 24.
-            if (time.Hours > 0)
+            // Hours include whole days, so 90061 seconds shows 25 hours 1 minute; TotalHours does
+            // not wrap at 24.
+            if ((int)time.TotalHours > 0)
             {
                 // The text key depends on mState; any state other than the two named falls to the
                 // last branch.
                 if (mState == FusionEventState.InEvent)
                 {
-                    strFormat = SSLocalization.Format("mainlobby", 182, time.Hours, time.Minutes);
+                    strFormat = SSLocalization.Format("mainlobby", 182, (int)time.TotalHours, time.Minutes);
                 }
                 else if (mState == FusionEventState.BeforeStart)
                 {
-                    strFormat = SSLocalization.Format("mainlobby", 181, time.Hours, time.Minutes);
+                    strFormat = SSLocalization.Format("mainlobby", 181, (int)time.TotalHours, time.Minutes);
                 }
                 else
                 {
-                    strFormat = SSLocalization.Format("mainlobby", 188, time.Hours, time.Minutes);
+                    strFormat = SSLocalization.Format("mainlobby", 188, (int)time.TotalHours, time.Minutes);
                 }
             }
             else
