@@ -35,7 +35,7 @@ public class VampireSkill : MonoBehaviour {
 		EffectAction BasicAction = null;
 		
         //몬스터 스킬 발동용 변수
-        float PerNum = 360 / ChildNumber;
+        float PerNum = 360f / ChildNumber;
 
         for (int i = 0; i < ChildNumber; i++)
         {
