@@ -71,6 +71,8 @@ public class VortexDungeonLobbyUI : MonoBehaviour
 		LoadSelectedDungeun();
 
 		List<VortexDungeonTable.GroupInfo> groupList = TableManagerCS.instance.VortexDungeonTable.groupList;
+		if (!groupList.Exists(row => row.gIdx.Equals(SelectedDungeonIdx)))
+			SelectedDungeonIdx = 0;
 
 		GameObject selectedobj = null;
 
@@ -83,8 +85,7 @@ public class VortexDungeonLobbyUI : MonoBehaviour
 			obj.transform.FindChild("bg").GetComponent<UISprite>().spriteName = groupList[i].bg_index;
 
 			// A stored index of 0 means nothing was saved yet, so the first group is preselected.
-			// If a saved gIdx matches no group, selectedobj stays null and the scroll below
-			// throws.
+			// A saved gIdx that matches no group was reset to 0 above.
 			if (SelectedDungeonIdx.Equals(0))
 			{
 				if (i.Equals(0))
@@ -161,7 +162,7 @@ public class VortexDungeonLobbyUI : MonoBehaviour
 		LoadDungeunLevel();
 
 		LevelList = TableManagerCS.instance.VortexDungeonTable.GetLevelList(idx);
-		if (SelectedDungeonLIdx.Equals(0))
+		if (SelectedDungeonLIdx.Equals(0) || !LevelList.Exists(row => row.lIdx.Equals(SelectedDungeonLIdx)))
 		{
 			SelectedDungeonLIdx = LevelList[0].lIdx;
 		}
@@ -179,8 +180,7 @@ public class VortexDungeonLobbyUI : MonoBehaviour
 
 		LevelListGrid.Reposition();
 
-		// If the saved lIdx is not among this dungeon's levels, Find returns null and
-		// SelectLevelListBtn throws on it.
+		// A saved lIdx not among this dungeon's levels was replaced by the first level above.
 		SelectLevelListBtn(LevelList.Find(row => row.lIdx.Equals(SelectedDungeonLIdx)));
 
 		List<VortexDungeonTable.HeroReqInfo> availableHeroList = TableManagerCS.instance.VortexDungeonTable.GetAvailableHeroList(idx);
