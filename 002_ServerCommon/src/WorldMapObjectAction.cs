@@ -54,11 +54,11 @@ public class WorldMapObjectAction : MonoBehaviour
         switch (_anitype)
         {
             case LOBBY_ANIMATION_TYPE.LOBBY_BATTLEIDLE_TYPE:
-                StartCoroutine(CorutineLobbyIdleAnimation());
+                StartCoroutine("CorutineLobbyIdleAnimation");
                 break;
 
             case LOBBY_ANIMATION_TYPE.LOBBY_RUN_TYPE:
-                StopCoroutine(CorutineLobbyIdleAnimation());
+                StopCoroutine("CorutineLobbyIdleAnimation");
                   SetAnimation("Run", WrapMode.Loop);
                 break;
 
@@ -91,11 +91,11 @@ public class WorldMapObjectAction : MonoBehaviour
         switch (_anitype)
         {
             case LOBBY_ANIMATION_TYPE.LOBBY_BATTLEIDLE_TYPE:
-                StartCoroutine(CorutineLobbyIdleAnimation());
+                StartCoroutine("CorutineLobbyIdleAnimation");
                 break;
 
             case LOBBY_ANIMATION_TYPE.LOBBY_RUN_TYPE:
-                StopCoroutine(CorutineLobbyIdleAnimation());
+                StopCoroutine("CorutineLobbyIdleAnimation");
                 SetAnimation("Run", WrapMode.Loop);
                 break;
 
