@@ -175,16 +175,15 @@ public partial class WorldMapUI : MonoBehaviour
 			SealLevelbtn.SetActive( false ); ;
 			ContinentLevelbtn.SetActive( false ); ;
 			ForgottenIslandLevelbtn.SetActive( true );
-			// The difficulty button and its hard/hell entries start hidden; only the HELL case
-			// below shows them again. Any other CurrentLevel leaves them hidden.
+			// The difficulty button and its hard/hell entries start hidden; the HARD and HELL cases
+			// below show them again (Hell stays locked in SelectForgottenIslandLevel until 440
+			// clears). Any other CurrentLevel leaves them hidden.
 			ForgottenIslandLevelbtn.SetActive( false );
 			ForgottenIslandLevelbtn.transform.FindChild( "list/hard" ).gameObject.SetActive( false );
 			ForgottenIslandLevelbtn.transform.FindChild( "list/hell" ).gameObject.SetActive( false );
 			switch( (eSealLevel)CurrentLevel )
 			{
 			case eSealLevel.HARD:
-				break;
-
 			case eSealLevel.HELL:
 				ForgottenIslandLevelbtn.SetActive( true );
 				ForgottenIslandLevelbtn.transform.FindChild( "list/hard" ).gameObject.SetActive( true );
