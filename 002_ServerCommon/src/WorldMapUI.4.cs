@@ -779,9 +779,8 @@ public partial class WorldMapUI : MonoBehaviour {
 			break;
 		}
 		
-		// Forgotten Island Hell is checked against 488, the end of the hell range. 440 is the end
-		// of the hard range.
-		if((int)NetworkStorageCS.GetEnterAdventureModeResult().maxclearlevel < 488 && level == eForgottenIslandLevel.HELL)
+		// Forgotten Island Hell opens after 440 clears, which is 392 plus the 48 hard stages.
+		if((int)NetworkStorageCS.GetEnterAdventureModeResult().maxclearlevel < 440 && level == eForgottenIslandLevel.HELL)
 		{
 			bOpenPopup = true;
 			smallpopup.transform.FindChild("Label1").GetComponent<UILabel>().text = SSLocalization.Format("Map", 31);
