@@ -1728,6 +1728,7 @@ public class AdventureUI : MonoBehaviour
                 if (_heroList[i] == this.list_CurTeamHeroBases[j].uidx)
                 {
                     ++matchCount;
+                    break;
                 }
             }
         }
