@@ -821,6 +821,7 @@ public class DefenseUI : MonoBehaviour
 				if(list[i] == list_CurTeamHeroBases[j].uidx)
 				{
 					cnt++;
+					break;
 				}
 			}
 		}
