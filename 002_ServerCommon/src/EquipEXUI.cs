@@ -543,12 +543,13 @@ public partial class EquipEXUI : MonoBehaviour
 				if (_heroList[j] == list_CurTeamHeroBases[k].uidx)
 				{
 					num++;
+					break;
 				}
 			}
 		}
-		// A team member with the same base is counted each time it matches, so duplicates can
-		// raise num past num2 and then the check fails. Example: ids {3, 5, 0} give num2 = 2, and
-		// a team holding bases 3 and 5 gives num = 2, which returns true.
+		// Each required id is counted at most once, however many team members share its base.
+		// Example: ids {3, 5, 0} give num2 = 2, and a team holding bases 3 and 5 gives num = 2,
+		// which returns true.
 		if (num == num2)
 		{
 			return true;
