@@ -1445,6 +1445,7 @@ public class SkewedDungeonSetting : MonoBehaviour
                 if (_heroList[i] == list_CurTeamHeroBases[j].uidx)
                 {
                     cnt++;
+                    break;
                 }
             }
         }
