@@ -675,6 +675,7 @@ public IconManage[] GetTeamSquadIconManager()
             listitem.transform.FindChild("autoBtnHide").gameObject.SetActive(false);
             // The callback reads the target buff from the parent object's name ("1_<uidx>"), so
             // rows must keep that naming.
+            listitem.transform.FindChild("Autoequip").GetComponent<UIButton>().isEnabled = true;
             EventDelegate.Add(listitem.transform.FindChild("Autoequip").GetComponent<UIButton>().onClick, new EventDelegate.Callback(SelectAutoTeamBuffHeroSetting));
         }
         else
