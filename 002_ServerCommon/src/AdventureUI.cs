@@ -937,11 +937,13 @@ public class AdventureUI : MonoBehaviour
         if (this._uiController._FinaceObject.RefTimer.CurrentPlay < this.UseKey * _cnt)
         {
             // The price row is matched by how many key purchases have been made today; a count not
-            // in the table gives null here.
+            // in the table uses the last row.
             DirectBuyTable.BuyKeyInfo tKeyInfo = TableManagerCS.instance.DirectBuyTable.buykey.Find(delegate (DirectBuyTable.BuyKeyInfo row)
             {
                 return row.initcnt == this._uiController.GetEnterLobby.nextbuykeyinfo.buycnt;
             });
+            if (tKeyInfo == null)
+                tKeyInfo = TableManagerCS.instance.DirectBuyTable.buykey[TableManagerCS.instance.DirectBuyTable.buykey.Count - 1];
 
             int keycount = tKeyInfo.keys;
             int price = tKeyInfo.defalutdia;
