@@ -932,13 +932,14 @@ public class DimensionDungeonReadyUI : MonoBehaviour
 		if (_uiController._FinaceObject.RefTimer.CurrentPlay < remainCost)
 		{
 			ServerCommon.DataTables.DirectBuyTable.BuyKeyInfo buyInfo = TableManagerCS.instance.DirectBuyTable.buykey.Find(row => row.initcnt == _uiController.GetEnterLobby.nextbuykeyinfo.buycnt);
+			if (buyInfo == null)
+				buyInfo = TableManagerCS.instance.DirectBuyTable.buykey[TableManagerCS.instance.DirectBuyTable.buykey.Count - 1];
 			int nKeys = buyInfo.keys;
 			int nDefDia = buyInfo.defalutdia;
 			int nSpendDia = buyInfo.spenddia;
 			
 			// Once the buy count reaches the table row count the last price tier is quoted, with
-			// no default-price figure. The row lookup above must still find a match for the
-			// current count, or buyInfo is null.
+			// no default-price figure. When no row matches the current count, the last row is used.
 			if (_uiController.GetEnterLobby.nextbuykeyinfo.buycnt >=
 				TableManagerCS.instance.DirectBuyTable.buykey.Count)
 			{
