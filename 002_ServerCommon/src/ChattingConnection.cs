@@ -1042,7 +1042,9 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 	{
 		ChatConnectResultEvent e = new ChatConnectResultEvent();
 		e.processor = this; e.bSuccess = bSuccess; e.ex = ex; e.requestID = requestID; e.sockdesc = sockdesc;
-		cmdlist.Enqueue(e);
+		lock (cmdlist) {
+			cmdlist.Enqueue(e);
+		}
 	}
 
 	public void notifyMessage( ASSOCKDESC sockdesc, int length, byte[] data )
@@ -1055,13 +1057,14 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 		e.sockdesc = sockdesc; e.length = length;
 		// The queue keeps at most about 51 pending events. Under a burst the oldest event is
 		// dropped, and that may be a login or channel result, not only a chat notice. This
-		// callback can run off the main thread while Update dequeues on it, and Queue is not
-		// synchronized.
-		if(cmdlist.Count > 50)
-		{
-			cmdlist.Dequeue();
+		// callback can run off the main thread while Update dequeues, so the queue is locked.
+		lock (cmdlist) {
+			if(cmdlist.Count > 50)
+			{
+				cmdlist.Dequeue();
+			}
+			cmdlist.Enqueue(e);
 		}
-		cmdlist.Enqueue(e);
 	}
 	
 	public void notifyRegisterSocket( ASSOCKDESC sockdesc, string addressinfo ) {
@@ -1072,7 +1075,9 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 	{
 		ChatDisconnectEvent e = new ChatDisconnectEvent();
 		e.processor = this;	e.sockdesc = sockdesc;
-		cmdlist.Enqueue(e);
+		lock (cmdlist) {
+			cmdlist.Enqueue(e);
+		}
 	}
 	
 	public void writeString(string msg) {
@@ -1096,14 +1101,19 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 		try {
 			// Only one event is processed per frame. A backlog therefore drains at the frame rate,
 			// and that is why the size cap in notifyMessage matters.
-			if (0 < cmdlist.Count) {
-				ChattingEvent eventview;
-				eventview = cmdlist.Dequeue();
-				// Any exception from an event is swallowed here, so a bad packet loses only that
-				// event and the loop keeps running on the next frame.
+			ChattingEvent eventview = null;
+			lock (cmdlist) {
+				if (0 < cmdlist.Count) {
+					eventview = cmdlist.Dequeue();
+				}
+			}
+			// Any exception from an event is logged and dropped here, so a bad packet loses only
+			// that event and the loop keeps running on the next frame.
+			if (eventview != null) {
 				eventview.Process();
 			}
-		} catch ( Exception ) {
+		} catch ( Exception ex ) {
+			Debug.LogError(ex);
 		}
 	}
 
