@@ -462,11 +462,11 @@ public partial class GuildWarLobby : MonoBehaviour
 		// descending.
 		guildMemberList.Sort((a, b) =>
 		                     {
-			if (a.memberGrade == GuildMemberGrade.None)
+			if (a.memberGrade == GuildMemberGrade.None && b.memberGrade != GuildMemberGrade.None)
 			{
 				return -1;
 			}
-			if (b.memberGrade == GuildMemberGrade.None)
+			if (b.memberGrade == GuildMemberGrade.None && a.memberGrade != GuildMemberGrade.None)
 			{
 				return 1;
 			}
