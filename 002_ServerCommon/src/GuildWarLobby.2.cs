@@ -46,7 +46,7 @@ public partial class GuildWarLobby : MonoBehaviour
 		guildWarLobby.warInfo.enermyList.Sort((CastleInfo a, CastleInfo b) => {
 			if (a.mg == GuildMemberGrade.None)
 			{
-				return -1;
+				return b.mg == GuildMemberGrade.None ? 0 : -1;
 			}
 			if (b.mg == GuildMemberGrade.None)
 			{
