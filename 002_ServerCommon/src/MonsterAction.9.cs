@@ -7,8 +7,11 @@ public partial class MonsterAction : MonoBehaviour
 {
     #region Private Variables
 
+    private int ShadowFadeVersion = 0;
+
     private void SetShadowShaderChange(bool _IsSet)
     {
+        ShadowFadeVersion++;
         Transform[] FindTransformList = AnimationObject.transform.GetComponentsInChildren<Transform>();
 
 
@@ -108,6 +111,8 @@ public partial class MonsterAction : MonoBehaviour
 
     private IEnumerator UpdateShadowColor(bool _IsSet)
     {
+        Material _TargetMat = ShadowColorMat;
+        int _Version = ShadowFadeVersion;
         Color color = new Color(); 
 
 			Color _CurrentColor = GetTroubleDataColor(TroubleDataList);
@@ -130,6 +135,8 @@ public partial class MonsterAction : MonoBehaviour
             while (color.a > _ColorAlpha)
             {
                 yield return new WaitForSeconds(0.1f);
+                if (_Version != ShadowFadeVersion)
+                    yield break;
                 color.a -= 0.1f;
 
                 if (color.a <= _ColorAlpha)
@@ -139,15 +146,22 @@ public partial class MonsterAction : MonoBehaviour
                 }
 
 
-                ShadowColorMat.SetColor("_Color", color);
+                _TargetMat.SetColor("_Color", color);
             }
 
         }
         else
         {
+            // Start from the alpha the material currently has, and take at least one step so the
+            // basic shader is always restored.
+            if (_TargetMat.HasProperty("_Color"))
+                color.a = Mathf.Min(color.a, _TargetMat.GetColor("_Color").a);
+            color.a = Mathf.Min(color.a, 0.99f);
             while (color.a < 1.0f)
             {
                 yield return new WaitForSeconds(0.1f);
+                if (_Version != ShadowFadeVersion)
+                    yield break;
                 color.a += 0.1f;
 
                 if (color.a >= 1.0f)
@@ -165,7 +179,7 @@ public partial class MonsterAction : MonoBehaviour
                     }
                 }
 
-                ShadowColorMat.SetColor("_Color", color);
+                _TargetMat.SetColor("_Color", color);
             }
 
         }
