@@ -60,7 +60,7 @@ public partial class UIController : MonoBehaviour {
 				// that rate is zero or negative.
 				GetEnterLobby.costume_discount_rate = Costume_EnterShopResult.costume_discount_rate;
 				
-				if (GetEnterLobby.costume_discount_rate <= 0)
+				if (GetEnterLobby.costume_discount_rate <= 0 && Costume_EnterShopResult.saleBuff != null)
 				{
 					GetEnterLobby.costume_discount_rate = Costume_EnterShopResult.saleBuff.dcRate;
 				}
