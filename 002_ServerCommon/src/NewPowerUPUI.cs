@@ -1155,9 +1155,9 @@ public class NewPowerUPUI : MonoBehaviour
 		{
 			if (CompareA.c_state != 0)
 			{
-				// This condition is true for every state, since the state cannot equal all four
-				// values at once, so every hero with a nonzero c_state gets the bonus.
-				if (_uiController.State != UIState.PowerUP || _uiController.State != UIState.Fusion || _uiController.State != UIState.LimitMenu || _uiController.State != UIState.PetLimitUp)
+				// The bonus applies except on the power-up, fusion, limit and pet limit-up
+				// screens.
+				if (_uiController.State != UIState.PowerUP && _uiController.State != UIState.Fusion && _uiController.State != UIState.LimitMenu && _uiController.State != UIState.PetLimitUp)
 					CompareAValue += 1000000000;
 			}
 			// Weights: state 1e9, c_grade 1e8, lv 1e6, idx 100, entStep 1; e.g. grade 5, lv 30,
@@ -1171,7 +1171,7 @@ public class NewPowerUPUI : MonoBehaviour
 
 			if (CompareB.c_state != 0)
 			{
-				if (_uiController.State != UIState.PowerUP || _uiController.State != UIState.Fusion || _uiController.State != UIState.LimitMenu || _uiController.State != UIState.PetLimitUp)
+				if (_uiController.State != UIState.PowerUP && _uiController.State != UIState.Fusion && _uiController.State != UIState.LimitMenu && _uiController.State != UIState.PetLimitUp)
 					CompareBValue += 1000000000;
 			}
 			CompareBValue += CompareB.c_grade * 100000000;
@@ -1209,12 +1209,12 @@ public class NewPowerUPUI : MonoBehaviour
 
 			if (CompareA.c_state != 0)
 			{
-				if (_uiController.State != UIState.PowerUP || _uiController.State != UIState.Fusion || _uiController.State != UIState.LimitMenu || _uiController.State != UIState.PetLimitUp)
+				if (_uiController.State != UIState.PowerUP && _uiController.State != UIState.Fusion && _uiController.State != UIState.LimitMenu && _uiController.State != UIState.PetLimitUp)
 					CompareAValue += 10000000;
 			}
 			if (CompareB.c_state != 0)
 			{
-				if (_uiController.State != UIState.PowerUP || _uiController.State != UIState.Fusion || _uiController.State != UIState.LimitMenu || _uiController.State != UIState.PetLimitUp)
+				if (_uiController.State != UIState.PowerUP && _uiController.State != UIState.Fusion && _uiController.State != UIState.LimitMenu && _uiController.State != UIState.PetLimitUp)
 					CompareBValue += 10000000;
 			}
 
