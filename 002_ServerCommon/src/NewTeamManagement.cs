@@ -1577,8 +1577,8 @@ public class NewTeamManagement : MonoBehaviour
                 }
                 else
                 {
-                    // A leader cannot be moved into an empty slot, so empty slots are highlighted
-                    // only when the selected hero is not the leader.
+                    // A leader cannot be moved into an empty slot, so empty slots are marked
+                    // when the selected hero is the leader; the flip below then hides them.
                     if (lead)
                         TeamIcon[i].transform.parent.FindChild("select").gameObject.SetActive(true);
                 }
