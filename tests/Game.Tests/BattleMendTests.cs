@@ -35,5 +35,34 @@ namespace Game.Tests
                 Assert.Equal(-1, ManagerCS.instance.RenewalGuideQuestMidx);
             }
         }
+
+        // In the super-awaken dungeon a hero's hit on a monster of the dungeon's matchup is adjusted by it: a creation
+        // hero (the table: superior to destruction) deals 800 + the dungeon's 50% up to a destruction monster, 1200.
+        [Fact]
+        public void SuperAwakenDungeonMatchupRaisesAHerosHitOnItsMonster()
+        {
+            StartBattle();
+            ManagerCS.instance.GameType = GAME_TYPE.SPECIALDUNGEON_SUPER_AWAKEN_GAME_TYPE;
+            // the dungeon chosen in its lobby: its matchup, destruction with 50% up, for normal monsters
+            ManagerCS.instance.SelectSuperAwakenSpecialDungeonSynastryData = new ServerCommon.DataTables.HeroSynastryTable.HeroSynastryData
+                { synastry_type = (int)SYNASTRY_KIND.NORMAL_DESTRUCTION_TYPE, dmg_up = 50, dmg_down = 30 };
+            ManagerCS.instance.SelectSuperAwakenSpecialDungeonSynastryMonsterTypes = new bool[] { true, false, false };
+            try
+            {
+                MonsterAction monster = SpawnMonster(MakeBattle(), 3, 7, MonsterStat(50000, 200, 0));
+                CombatData hit = HeroHit(1000, 0, 0, 0);
+                hit.SynastryType = SYNASTRY_KIND.NORMAL_CREATION_TYPE;
+
+                Assert.Equal(1200, Hit(monster, hit));
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                ManagerCS.instance.GameType = GAME_TYPE.STAGE_GAME_TYPE;
+                ManagerCS.instance.SelectSuperAwakenSpecialDungeonSynastryData = new ServerCommon.DataTables.HeroSynastryTable.HeroSynastryData();
+                ManagerCS.instance.SelectSuperAwakenSpecialDungeonSynastryMonsterTypes = new bool[3];
+                EndBattle();
+            }
+        }
     }
 }
