@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Net;
 using UnityEngine;
 using ServerCommon.Enums;
+using ServerCommon.RoomContents.BossRaid;
 using Xunit;
 
 namespace Game.Tests
@@ -73,6 +74,56 @@ namespace Game.Tests
                 Assert.InRange(requests.IndexOf("BossRaidRoom SuccessfulEntryPlayer room 8080 member 1"), 0, combat);
                 Assert.InRange(requests.IndexOf("BossRaidRoom SuccessfulEntryPlayer room 8080 member 2"), 0, combat);
                 Assert.Equal(BossRaidRoomState.GAME_END, ManagerCS.instance.GetBossRaidRoom().BossRaidRoomState);
+            }
+            finally
+            {
+                member.Call("Close");
+                RaidDevice.Close();
+            }
+        }
+
+        // A party refresh from the room goes past an account that has no units in this battle: the players listed
+        // after it are still present, and their units stay on the field.
+        [Fact]
+        public void APartyRefreshKeepsTheUnitsOfPlayersListedAfterAnAccountWithNoUnits()
+        {
+            int room = RaidDevice.Open("replies", 4242, 0);
+            try
+            {
+                member.Call("Open", "raidmember", 5353L, room);
+                RunBoth(() => RaidDevice.Where() == "BossRaidReady" && (string)member.Call("Where") == "BossRaidReady");
+                RaidDevice.Create();
+                RunBoth(() => RaidDevice.Where() == "BossRaidParty");
+                member.Call("QuickJoin");
+                RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+                member.Call("Press");
+                RunBoth(() => RaidDevice.Members() == "4242 master, 5353 ready" && (string)member.Call("Members") == "4242 master, 5353 ready");
+                RaidDevice.Press();
+                BattleManager battle = null;
+                RunBoth(() => (battle = UnityEngine.Object.FindObjectOfType<BattleManager>()) != null && battle.Mostate == MO_STATE.GAME_STATE
+                    && (string)member.Call("Where") == "BossRaid_01");
+
+                // the room server's refresh (sent into the room, which passes it on to its members): this player, an
+                // account with no units here, then the member; after it a state change of this player's, seen once both
+                // are handled
+                RefreshPartyStateNotification refresh = new RefreshPartyStateNotification();
+                foreach (long accidx in new long[] { 4242, 9999, 5353 })
+                    refresh.playerlist.Add(new ServerCommon.RoomContents.BossRaid.DataClass.PartyPlayerDesc { accidx = accidx });
+                ChangePlayerStateNotification state = new ChangePlayerStateNotification();
+                state.accidx = 4242;
+                state.statecode = (int)PlayerState.WaitForTryAgain;
+                byte[] frames = new byte[1024];
+                refresh.roomNo = state.roomNo = ManagerCS.instance.GetBossRaidRoom().RoomDesc.roomidx;
+                int size = refresh.SerializeToBytes(frames, 0, frames.Length);
+                size += state.SerializeToBytes(frames, size, frames.Length - size);
+                using (System.Net.Sockets.TcpClient server = new System.Net.Sockets.TcpClient("127.0.0.1", room))
+                {
+                    server.GetStream().Write(frames, 0, size);
+                    RunBoth(() => ManagerCS.instance.GetBossRaidUserData(4242).playerState == PlayerState.WaitForTryAgain);
+                }
+
+                Assert.NotNull(battle.GetMoSaveDataList().Find(unit => unit.accidx == 5353 && unit.MoPlayObject != null));
+                Assert.False(battle.RaidUserInfo[1].transform.FindChild("wifi").gameObject.activeSelf);
             }
             finally
             {
