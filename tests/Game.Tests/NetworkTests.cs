@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using GameServer;
 using MyServerLibCP4;
 using Newtonsoft.Json;
 using ServerCommon;
@@ -113,6 +115,67 @@ namespace Game.Tests
             NetworkCS.instance.serverip = "127.0.0.1";
             NetworkCS.instance.severport = ((IPEndPoint)listener.LocalEndpoint).Port;
             return listener;
+        }
+
+        // The game-server stand-in on a free port, the program pointed at it.
+        static StandInServer StartStandIn()
+        {
+            FrameLoop.Reset();
+            NetworkConnection.packetList.Clear();
+            StandInServer server = new StandInServer(0);
+            server.Start();
+            NetworkCS.instance.serverip = "127.0.0.1";
+            NetworkCS.instance.severport = server.Port;
+            return server;
+        }
+
+        // Two outstanding requests of one type: the first reply goes to the first request's delegate
+        // and takes that request off the list, so the second reply goes to the second's.
+        [Fact]
+        public void TwoPendingRequestsOfOneTypeEachGetOneReply()
+        {
+            StandInServer server = StartStandIn();
+            try
+            {
+                List<string> calls = new List<string>();
+                ManualResetEventSlim bothSent = new ManualResetEventSlim();
+                // A heartbeat connects; its delegate holds the replies that follow until both
+                // requests are out, so both are pending when their replies come.
+                NetworkCS.instance.Connect(PacketType.KeepAlive_Request, null, delegate (ref string obj) { lock (calls) calls.Add("beat"); bothSent.Wait(Wait); });
+                Loopback.RunFramesUntil(() => { lock (calls) return calls.Count == 1; });
+                NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { lock (calls) calls.Add("A"); });
+                NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { lock (calls) calls.Add("B"); });
+                bothSent.Set();
+                Loopback.RunFramesUntil(() => NetworkConnection.packetList.Count == 0);
+
+                lock (calls) Assert.Equal(new[] { "beat", "A", "B" }, calls);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        // A second request while the first one's connect is still pending waits for that connect
+        // (it neither spoils it nor is dropped): both are sent and answered.
+        [Fact]
+        public void TwoRequestsBeforeTheConnectionIsUpAreBothAnswered()
+        {
+            StandInServer server = StartStandIn();
+            try
+            {
+                string finance = null, beat = null;
+                NetworkCS.instance.Connect(PacketType.GetPlayerFinanceRequestParameter, null, delegate (ref string obj) { finance = obj; });
+                NetworkCS.instance.Connect(PacketType.KeepAlive_Request, null, delegate (ref string obj) { beat = obj; });
+                Loopback.RunFramesUntil(() => finance != null && beat != null);
+
+                Assert.NotNull(finance);
+                Assert.Equal("{}", beat);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]
