@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using MyServerLibCP4;
 using ServerCommon;
 using UnityEngine;
 using Xunit;
@@ -293,6 +295,84 @@ namespace Game.Tests
             finally
             {
                 Leave();
+            }
+        }
+
+        // A sweep the server refuses (an error result) leaves the stage screen's buttons working: the start pressed
+        // after it sends the stage's start request.
+        [Fact]
+        public void AfterASweepTheServerRefusesTheStageScreensStartSendsTheStartRequest()
+        {
+            Directory.CreateDirectory(replies);
+            foreach (string file in Directory.GetFiles(BattleTests.BattleData("replies")))
+                File.Copy(file, Path.Combine(replies, Path.GetFileName(file)));
+            // the battle session's replies; stage 1 cleared with three stars, one sweep ticket held
+            Reply(PacketType.EnterAdventureModeRequestParameter, "{\"maxclearlevel\":1,\"canMaxLv\":10," +
+                "\"advrecords\":[{\"uidx\":1,\"stargrade\":3}],\"syncsupplies\":{\"sweepTicket\":1}}");
+            RefusingServer refusing = null;
+            try
+            {
+                using (BattleTests.BattleSession session = new BattleTests.BattleSession(replies))
+                {
+                    // the session's stand-in, but refusing the sweep (the stand-in answers every request with result 0)
+                    session.server.Stop();
+                    refusing = new RefusingServer(PacketType.SweepAdventureRequestParameter) { RepliesFolder = replies, Log = log };
+                    refusing.Start();
+                    NetworkCS.instance.severport = refusing.Port;
+                    // the macro button's ticket count, which a cleared stage shows
+                    Scene.Child<UILabel>(Resmanager.Load("UI/Lobby/New_Adventure", "prefab") as GameObject, "Macro/active/ticket");
+                    AdventureUI screen = session.OpenStageScreen();
+                    Assert.True(screen.SweepBtn_1.transform.FindChild("active").gameObject.activeSelf);
+
+                    screen.SelectSweepBtn_1();
+                    Loopback.RunFramesUntil(() => PopupManager.CurrentPops.Count == 1);
+                    Assert.Equal("Unknown Error 50", Assert.Single(PopupManager.CurrentPops).PopupText.text);
+                    screen.AdventureStart();
+                    session.RunUntil(() => Scene.Text(log).Contains("StartDungeonRequestParameter {"));
+
+                    Assert.Contains("SweepAdventureRequestParameter {\"didx\":1,", Scene.Text(log));
+                    Assert.Contains("StartDungeonRequestParameter {\"didx\":1,", Scene.Text(log));
+                }
+            }
+            finally
+            {
+                if (refusing != null)
+                    refusing.Stop();
+                PopupManager.CurrentPops.Clear();
+                try { Directory.Delete(replies, true); } catch (IOException) { }
+            }
+        }
+
+        // The game-server stand-in, but a request of one type is answered with an error result (ErrorCode.NotEnoughPlayPoint)
+        // and no body, as the game server refuses one.
+        sealed class RefusingServer : GameServer.StandInServer
+        {
+            readonly PacketType refused;
+
+            public RefusingServer(PacketType refused) : base(0) { this.refused = refused; }
+
+            protected override void OnFrame(Connection connection, int length, byte[] data)
+            {
+                PacketType type;
+                string json;
+                if (!GameServer.CryptedFrame.Read(NetworkCS.GlobalCryption, Encoding.Default, length, data, out type, out json) || type != refused)
+                {
+                    base.OnFrame(connection, length, data);
+                    return;
+                }
+                WriteLog(type + " " + json);
+                Cryption cryption = new Cryption();
+                Packet reply = new Packet();
+                reply.WriteInt(0);
+                reply.WriteInt((int)type + 1);
+                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(cryption.KeyBase64String)));
+                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(cryption.IVBase64String)));
+                reply.WriteInt((int)ErrorCode.NotEnoughPlayPoint);
+                reply.SetInt(reply.PacketLen + 4, 0);
+                uint sum = 0;
+                reply.SumBytes(ref sum);
+                reply.WriteUint(sum);
+                connection.Send(reply.Buffer, reply.PacketLen);
             }
         }
     }
