@@ -7,8 +7,9 @@ using ServerCommon.DataTables;
 using ServerCommon.DataTables.Pets;
 
 /// <summary>
-/// ManagerCS helpers (members A-G) that read the H-Z state (ManagerCS.5.cs and up): intro
-/// movie names, costume visibility, scenario and dimension stage numbers, per-account keys.
+/// ManagerCS helpers (members A-G) that read the H-Z state (ManagerCS.State.cs, ManagerCS.BattleSetup.cs,
+/// ManagerCS.LobbyHelpers.cs): intro movie names, costume visibility, scenario and dimension stage
+/// numbers, per-account keys.
 /// </summary>
 public partial class ManagerCS : MonoBehaviour
 {

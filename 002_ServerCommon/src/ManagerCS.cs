@@ -19,7 +19,8 @@ using ServerCommon.WorldArena;
 
 /// <summary>
 /// The program's global manager: state the screens and battles share, and the helpers they call.
-/// Members A-G live here and in ManagerCS.2.cs/ManagerCS.3.cs; H-Z (and _) in ManagerCS.5.cs and up.
+/// Members A-G live here and in ManagerCS.StateLookups.cs/ManagerCS.TableLookups.cs; H-Z (and _) in
+/// ManagerCS.State.cs, ManagerCS.BattleSetup.cs and ManagerCS.LobbyHelpers.cs.
 /// </summary>
 public partial class ManagerCS : MonoBehaviour
 {

@@ -215,7 +215,7 @@ public partial class NetworkReceive
         return JsonConvert.SerializeObject(MakeRequest<LimitGuestUser_GetRequestParameter>());
     }
 
-    // Popup.17: the equipment, then the daily-limit flag.
+    // Popup.EquipOptionChange.cs: the equipment, then the daily-limit flag.
     private string ReqAwakeningEquip_ChangeEffect(List<object> _params)
     {
         AwakeningEquip_ChangeEffectRequestParameter rp = MakeRequest<AwakeningEquip_ChangeEffectRequestParameter>();
@@ -232,7 +232,7 @@ public partial class NetworkReceive
         SetReceiveFinaceDataToUI(result.finance);
     }
 
-    // Popup.17: the equipment, the effect kept.
+    // Popup.EquipOptionChange.cs: the equipment, the effect kept.
     private string ReqAwakeningEquip_ChangeEffectConfirm(List<object> _params)
     {
         AwakeningEquip_ChangeEffectConfirmRequestParameter rp = MakeRequest<AwakeningEquip_ChangeEffectConfirmRequestParameter>();

@@ -6,7 +6,7 @@ using ServerCommon;
 /// <summary>
 /// Last reply of each request type (NetworkConnection.NetworkReciveCalc stores every one, and
 /// NetCommand replays it when asked to use storage), the parsed replies that several screens share
-/// and preloaded resources (the lobby model objects are in NetworkStorageCS.2.cs).
+/// and preloaded resources (the lobby model objects are in NetworkStorageCS.HeroModel.cs).
 /// </summary>
 public static partial class NetworkStorageCS
 {

@@ -18,7 +18,7 @@ public static class SSLocalization
     /// </summary>
     public enum TranslateKey
     {
-        // "InScenario" 16 is the pause popup's "leave the battle" question (BattleManager.7.cs).
+        // "InScenario" 16 is the pause popup's "leave the battle" question (BattleManager.PauseAndMenus.cs).
         Away_Dimension = 16,
         // "GuildRaidUI" 104 is what every other caller shows for server result 1001.
         OTHER_PLAYER_PLAYING = 104,

@@ -3,6 +3,6 @@
 /// </summary>
 public enum eSFX_DataVariable
 {
-    // The pick effect on the shop's pick popup; RenewalStoreUI.5.cs plays the same number there.
+    // The pick effect on the shop's pick popup; RenewalStoreUI.BuyUpdates.cs plays the same number there.
     ShopPickEffect = 2029,
 }
