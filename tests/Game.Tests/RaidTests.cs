@@ -31,6 +31,17 @@ namespace Game.Tests
             Assert.True(done());
         }
 
+        // The member's device opens on the room's stand-in, the master creates a party and the member quick-joins it.
+        static void JoinParty(int room)
+        {
+            member.Call("Open", "raidmember", 5353L, room);
+            RunBoth(() => RaidDevice.Where() == "BossRaidReady" && (string)member.Call("Where") == "BossRaidReady");
+            RaidDevice.Create();
+            RunBoth(() => RaidDevice.Where() == "BossRaidParty");
+            member.Call("QuickJoin");
+            RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+        }
+
         // The master creates a party and a member of another account quick-joins its room: each party screen shows
         // both, the master's start is refused until the member is ready, the master's ready mark comes from the room;
         // the master's start (answered before the room announces it) counts both down into the battle scene the season
@@ -42,12 +53,7 @@ namespace Game.Tests
             int room = RaidDevice.Open("replies", 4242, 0);
             try
             {
-                member.Call("Open", "raidmember", 5353L, room);
-                RunBoth(() => RaidDevice.Where() == "BossRaidReady" && (string)member.Call("Where") == "BossRaidReady");
-                RaidDevice.Create();
-                RunBoth(() => RaidDevice.Where() == "BossRaidParty");
-                member.Call("QuickJoin");
-                RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+                JoinParty(room);
                 // each one's own slot shows its own nickname and level, the other's those the room announced
                 Assert.Equal("Lv 1 tester, Lv 7 healer", RaidDevice.Names());
                 Assert.Equal("Lv 1 tester, Lv 7 healer", (string)member.Call("Names"));
@@ -90,12 +96,7 @@ namespace Game.Tests
             int room = RaidDevice.Open("replies", 4242, 0);
             try
             {
-                member.Call("Open", "raidmember", 5353L, room);
-                RunBoth(() => RaidDevice.Where() == "BossRaidReady" && (string)member.Call("Where") == "BossRaidReady");
-                RaidDevice.Create();
-                RunBoth(() => RaidDevice.Where() == "BossRaidParty");
-                member.Call("QuickJoin");
-                RunBoth(() => RaidDevice.Members() == "4242 master, 5353" && (string)member.Call("Members") == "4242 master, 5353");
+                JoinParty(room);
                 member.Call("Press");
                 RunBoth(() => RaidDevice.Members() == "4242 master, 5353 ready" && (string)member.Call("Members") == "4242 master, 5353 ready");
                 RaidDevice.Press();
