@@ -43,15 +43,25 @@ namespace GameServer
 		/// </summary>
 		public static byte[] Write(Cryption global, Encoding text, PacketType type, string json)
 		{
+			return Write(global, text, type, 0, json);
+		}
+
+		/// <summary>
+		/// An answer frame of this type with this result (an ErrorCode), and the JSON body under a
+		/// fresh key where json is not null (a refusal carries none).
+		/// </summary>
+		public static byte[] Write(Cryption global, Encoding text, PacketType type, int result, string json)
+		{
 			Cryption cryption = new Cryption();
-			byte[] body = text.GetBytes(cryption.Encrypt(json));
+			byte[] body = json == null ? new byte[0] : text.GetBytes(cryption.Encrypt(json));
 			Packet reply = new Packet(body.Length + 4096);
 			reply.WriteInt(0);
 			reply.WriteInt((int)type);
 			reply.WriteBytes(text.GetBytes(global.Encrypt(cryption.KeyBase64String)));
 			reply.WriteBytes(text.GetBytes(global.Encrypt(cryption.IVBase64String)));
-			reply.WriteInt(0);
-			reply.WriteBytes(body);
+			reply.WriteInt(result);
+			if (json != null)
+				reply.WriteBytes(body);
 			// The length counts the checksum that follows, as MakeSendPacket's does.
 			reply.SetInt(reply.PacketLen + 4, 0);
 			uint sum = 0;

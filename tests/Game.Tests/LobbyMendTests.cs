@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using MyServerLibCP4;
 using ServerCommon;
 using UnityEngine;
 using Xunit;
@@ -361,18 +360,9 @@ namespace Game.Tests
                     return;
                 }
                 WriteLog(type + " " + json);
-                Cryption cryption = new Cryption();
-                Packet reply = new Packet();
-                reply.WriteInt(0);
-                reply.WriteInt((int)type + 1);
-                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(cryption.KeyBase64String)));
-                reply.WriteBytes(Encoding.Default.GetBytes(NetworkCS.GlobalCryption.Encrypt(cryption.IVBase64String)));
-                reply.WriteInt((int)ErrorCode.NotEnoughPlayPoint);
-                reply.SetInt(reply.PacketLen + 4, 0);
-                uint sum = 0;
-                reply.SumBytes(ref sum);
-                reply.WriteUint(sum);
-                connection.Send(reply.Buffer, reply.PacketLen);
+                byte[] reply = GameServer.CryptedFrame.Write(NetworkCS.GlobalCryption, Encoding.Default, GameServer.ResultBuilder.ReplyType(type),
+                    (int)ErrorCode.NotEnoughPlayPoint, null);
+                connection.Send(reply, reply.Length);
             }
         }
     }
