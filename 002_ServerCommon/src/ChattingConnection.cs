@@ -1010,10 +1010,9 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 	
 	protected void MakeSendPacket( int id, object paramobj )
 	{
-		// Each outgoing packet takes the next of the ten pooled key/IV pairs in turn, so with ten
-		// pairs the eleventh send reuses the first. The pair itself travels in the packet, wrapped
-		// by the global cryption, so the receiver needs no agreed rotation.
-		Cryption cryption = prtCryptpools[ sentCnt % prtCryptpools.Count ];
+		// Each outgoing packet gets a fresh key/IV pair. The pair itself travels in the packet,
+		// wrapped by the global cryption, so the receiver needs no agreed rotation.
+		Cryption cryption = new Cryption();
 		theSendPacket.Reset(); 
 		// Packet layout written here, in order: an int (always 8), the protocol id, the wrapped
 		// key, the wrapped IV, the encrypted JSON body, a zero int, then a uint checksum over
