@@ -627,14 +627,14 @@ public class ArenaChampionship : MonoBehaviour
                         {
                             bJoinPlayer = true;
                             MyListOfMatchNum = (ListOfMatch)DataPosGroup;
-                            GroupIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].groupid;
-                            LeaderIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].matchplayers[k].leaderhidx;
-                            LeaderCosIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].matchplayers[k].leadercostidx;
-                            // The team buttons are enabled only when the selected round is the
-                            // current one. Nothing in this method disables them again on other
-                            // rounds.
+                            // The team buttons are enabled, and the match they use is taken, only
+                            // when the selected round is the current one. Nothing in this method
+                            // disables them again on other rounds.
                             if (EnterArenaTournament.arenaState.round_category == SelectTournamentRound)
                             {
+                                GroupIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].groupid;
+                                LeaderIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].matchplayers[k].leaderhidx;
+                                LeaderCosIdx = EnterArenaTournament.tournamentlist[i].matchlist[j].matchplayers[k].leadercostidx;
                                 // 질수 있으므로 기존 방어팀을 항상 셋팅할수 있도록!!
                                 DefTeamSettingBtn.transform.FindChild("un").gameObject.SetActive(false);
                                 AtkTeamSettingBtn.transform.FindChild("un").gameObject.SetActive(false);
@@ -645,8 +645,8 @@ public class ArenaChampionship : MonoBehaviour
                     if (bJoinPlayer)
                         break;
                 }
-                // Both breaks stop the search at the first match holding the local user, so
-                // GroupIdx, LeaderIdx and LeaderCosIdx describe that match.
+                // Both breaks stop the search at the first match holding the local user, so in the
+                // current round GroupIdx, LeaderIdx and LeaderCosIdx describe that match.
                 if (bJoinPlayer)
                     break;
             }
@@ -738,8 +738,8 @@ public class ArenaChampionship : MonoBehaviour
         ManagerCS.instance.StartCoroutine(ManagerCS.instance.DoesNotSupportMultiTouch(UIButton.current));
         SoundPlay.instance.Play(SoundList.CLICK_BUTTON, SOUND_TYPE.EFFECT_TYPE);
 
-        // The attack team is sent the current round and the group of the user's match found on the
-        // last round toggle.
+        // The attack team is sent the current round and the group of the user's match in it, found
+        // when the current round was toggled.
         if (EnterArenaTournament.arenaState.round_state == ArenaTournamentRoundState.Play)
         {
             Packet.Clear();
