@@ -388,13 +388,13 @@ public class AwakenUI : MonoBehaviour
                     ManagerCS.instance.IsLock = false;
                 }
             }
-        }
-        else
-        {
-            _uiController.BackBtnHold = false;
-            _uiController.TopUIBtnHold = false;
-            HoldCollider.SetActive (false);
-            ManagerCS.instance.IsLock = false;
+            else
+            {
+                _uiController.BackBtnHold = false;
+                _uiController.TopUIBtnHold = false;
+                HoldCollider.SetActive (false);
+                ManagerCS.instance.IsLock = false;
+            }
         }
     }
 
