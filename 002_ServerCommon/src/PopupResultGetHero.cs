@@ -294,13 +294,12 @@ public class PopupResultGetHero : MonoBehaviour
 
 		yield return new WaitForSeconds(_time*0.5f);
 
-		// The free check runs before setPrice. Because setPrice hides FreeValueLabel, the free
-		// label shown here is cleared again.
+		setPrice();
+		// The free check runs after setPrice, because setPrice hides FreeValueLabel.
 		if (heroShopInfo != null && heroShopInfo.freeCoolTimeMins > 0)
 		{
 			UpdateCheckFreeTime();
 		}
-		setPrice();
 		CloseBtn.SetActive(true);
 		TitleObj.SetActive(true);        
 

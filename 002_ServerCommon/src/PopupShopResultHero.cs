@@ -208,12 +208,12 @@ public class PopupShopResultHero : MonoBehaviour {
 
 		yield return new WaitForSeconds(time * 0.5f);
 
+		setPrice();
+		
 		// The free-price check runs only for products with a free cooldown, and after setPrice,
 		// which would otherwise hide the free label it sets.
 		if(heroShopInfo != null && heroShopInfo.freeCoolTimeMins > 0)
 			UpdateCheckFreeTime();
-		
-		setPrice();
 		
 		CloseBtn.SetActive(true);
 		TitleObj.SetActive(true);

@@ -213,14 +213,14 @@ public class PopupShopResultPet : MonoBehaviour
 
         yield return new WaitForSeconds(time * 0.5f);
 
-        // The free label is only checked for products that have a free cooldown. It is set before
-        // setPrice runs, and setPrice hides it again.
+        setPrice();
+
+        // The free label is only checked for products that have a free cooldown. It is set after
+        // setPrice runs, which would otherwise hide it again.
         if (heroShopInfo != null && heroShopInfo.freeCoolTimeMins > 0)
         {
             UpdateCheckFreeTime();
         }
-
-        setPrice();
 
         CloseBtn.SetActive(true);
         TitleObj.SetActive(true);
