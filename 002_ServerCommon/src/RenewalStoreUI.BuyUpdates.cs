@@ -113,10 +113,8 @@ public partial class RenewalStoreUI : MonoBehaviour
 
 				if (updateUI)
 				{
-					// Equipment draws by gem redraw the tile from the hero table, while draws by
-					// gold use the equip table.
-					ServerCommon.DataTables.ShopExTable.HeroInfo info = TableManagerCS.instance.ShopExTable.hero.Find(row => row.pIdx == gProductInfo.pIdx);
-					setStoreHeroItemObj(gProductObj, info, bFree);
+					ServerCommon.DataTables.ShopExTable.EquipInfo info = TableManagerCS.instance.ShopExTable.equip.Find(row => row.pIdx == gProductInfo.pIdx);
+					setStoreEquipItemObj(gProductObj, info, bFree);
 				}
 
 				if (Popup_WaitTime > 0f)
