@@ -32,7 +32,8 @@ namespace ServerCommon.RoomContents.BossRaid.HitSkillEffects
             this.actType = ReadInt(buffer, ref pos, len);
             this.skillNo = ReadInt(buffer, ref pos, len);
 
-            // After skillNo the body carries ocCount, v1 and v2.
+            // After skillNo the body carries dotType, ocCount, v1 and v2.
+            this.dotType = ReadInt(buffer, ref pos, len);
             this.ocCount = ReadInt(buffer, ref pos, len);
 
             this.v1 = ReadInt(buffer, ref pos, len);
@@ -49,6 +50,7 @@ namespace ServerCommon.RoomContents.BossRaid.HitSkillEffects
             WriteInt(buffer, ref pos, this.actType);
             WriteInt(buffer, ref pos, this.skillNo);
             // The write order must stay identical to the reads in DeserializeFromBytes.
+            WriteInt(buffer, ref pos, this.dotType);
             WriteInt(buffer, ref pos, this.ocCount);
 
             WriteInt(buffer, ref pos, this.v1);
