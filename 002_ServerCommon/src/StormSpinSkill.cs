@@ -77,6 +77,13 @@ public class StormSpinSkill : MonoBehaviour {
 			
 			pPvpAction.SetTarget_Move(SkillMoveSpeed);
 		}
+        else if (ObjectType == CREATURE_TYPE.RTA_MYTEAM || ObjectType == CREATURE_TYPE.RTA_ENEMYTEAM)
+        {
+            if (pRTAAction.GetNavMesh().enabled == false)
+                return;
+
+            pRTAAction.SetTarget_Move(SkillMoveSpeed);
+        }
 	}
 	
 	/// <summary>
