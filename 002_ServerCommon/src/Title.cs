@@ -561,10 +561,6 @@ public class Title : MonoBehaviour
 				File.Delete(_path + "/" + "AList");
 			}
 
-			//Json형태의 스트링을 인코딩해준다.
-			saveListText = NetworkCS.GlobalCryption.Encrypt(saveListText);
-			File.WriteAllText(_path + "/" + "AList", saveListText);
-
 			int _Count = updateNumberList.Count;
 
 			//리소스와 리소스로비 파일 이전까지만 찾는다.
@@ -681,6 +677,12 @@ public class Title : MonoBehaviour
 					Debug.LogWarning("file down save : " + updateNumberList[i] + "::" + _AssetName);
 				}
 			}
+
+			// The new list is saved only once every listed file is downloaded, so a download that
+			// fails leaves no list and the next start fetches the files again.
+			//Json형태의 스트링을 인코딩해준다.
+			saveListText = NetworkCS.GlobalCryption.Encrypt(saveListText);
+			File.WriteAllText(_path + "/" + "AList", saveListText);
 
 			bool bDownload = false;
 
