@@ -302,10 +302,7 @@ public partial class WorldMapUI : MonoBehaviour
 						newstage.FindChild ("star").gameObject.SetActive (false);
 				}
 
-		}
-
-		// This check runs after the loop. It uses only the final iteration's stagenumber, newstage
-		// and flag, so at most the last button of the area gets a first-clear marker.
+		// Each stage checks its own first-clear reward inside the loop.
 		if ( bfcinfo == true )
         {
             // A reward type of Item_None means the stage has no first-clear reward, so no marker
@@ -314,6 +311,7 @@ public partial class WorldMapUI : MonoBehaviour
             if (type != RewardType.Item_None)
                 newstage.FindChild("fcinfo").gameObject.SetActive(true);
         }
+		}
 	}
 	void SetDimensionStageBtn()
 	{
