@@ -366,10 +366,9 @@ public partial class BattleManager : MonoBehaviour
 		_MoSaveData.MoPlayObject = PetChar;
 		MoSaveDataList.Add(_MoSaveData);
 
-		SetPetEtcSkill_MO(PetData);
-		
 		if (_CCData.accidx == Accidx)
 		{
+			SetPetEtcSkill_MO(PetData);
 			PetList.Add( PetChar );
 		}
 	}
