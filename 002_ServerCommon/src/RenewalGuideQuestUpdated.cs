@@ -538,8 +538,7 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
             yield break;
         }
 
-        // ResultValue 0 is the only case handled. RevParam is reset only inside this branch, so a
-        // non-zero result leaves the last reply in place.
+        // ResultValue 0 is the only case handled. RevParam is reset after it whatever the result.
         if (NetworkCS.ResultValue == 0)
         {
             Debug.Log("pType ------ " + pType);
@@ -605,11 +604,11 @@ public class RenewalGuideQuestUpdated : MonoBehaviour
                     }
                     break;    
             }
-
-            // Clearing the reply here lets the next request's wait loop block until a new reply
-            // arrives.
-            RevParam = null;
         }
+
+        // Clearing the reply here lets the next request's wait loop block until a new reply
+        // arrives.
+        RevParam = null;
     }
 
     /// <summary>
