@@ -84,7 +84,7 @@ public class Resmanager
             if (ApplicationData.loginIndex == 4)
             {
                 string panho_iconName = string.Format("{0}_panho", _patharray[_patharray.Length - 1]);
-                LoadObj = ManagerCS.instance.Asset_Datas[131].Load(panho_iconName, typeof(GameObject));
+                LoadObj = ManagerCS.instance.Asset_Datas[131].Load(panho_iconName, typeof(Texture2D));
             }
 
             //Panho 한정판이 아니거나 데이터 없으면 원래 것 사용
