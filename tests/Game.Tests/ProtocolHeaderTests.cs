@@ -49,5 +49,17 @@ namespace Game.Tests
             Assert.Equal(new[] { 16, 4, 2 }, new[] { readResponse.size, readResponse.pn, readResponse.errcode });
             Assert.Equal(end, pos);
         }
+
+        [Fact]
+        public void ADamageOverTimeRequestKeepsItsKindAndValuesThroughTheBytes()
+        {
+            var sent = new ServerCommon.RoomContents.BossRaid.HitSkillEffects.TryInflictDoT { giver_cu_id = 1, target_cu_id = 2, actType = 3, skillNo = 4, dotType = 5, ocCount = 6, v1 = 7, v2 = 8 };
+            byte[] buffer = new byte[128];
+            int size = sent.SerializeToBytes(buffer, 0, buffer.Length);
+
+            var read = new ServerCommon.RoomContents.BossRaid.HitSkillEffects.TryInflictDoT();
+            read.DeserializeFromBytes(buffer, 0, size);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, new[] { read.giver_cu_id, read.target_cu_id, read.actType, read.skillNo, read.dotType, read.ocCount, read.v1, read.v2 });
+        }
     }
 }
