@@ -1032,8 +1032,7 @@ public class ChattingConnection : MonoBehaviour, INetworkReceiver {
 		theSendPacket.SumBytes(ref shsum);
 		theSendPacket.WriteUint(shsum);
 		// The counter is bumped only after the packet is built, so a serialization exception
-		// leaves the rotation where it was. It is an int, so after int.MaxValue sends it wraps
-		// negative, and the modulo then yields a negative index.
+		// leaves it where it was.
 		++sentCnt;
 	}
 	
