@@ -285,6 +285,43 @@ namespace Game.Tests
             }
         }
 
+        // The same line said eleven times goes out as eleven frames, each with a key/IV pair of its
+        // own, so no two of them carry the same wrapped key, wrapped IV or encrypted body.
+        [Fact]
+        public void ElevenChatLinesEachCarryTheirOwnKeyAndIV()
+        {
+            TcpListener listener = Listen();
+            TcpClient server = null;
+            try
+            {
+                ChattingConnection chat = StartChat(listener, out server);
+                SendChatAnswer(server, PacketType.LoginChattingsResultParameter, 0, new LoginChattingsResultParameter());
+                RunFramesUntil(() => chat.STATE == ChattingConnection.State.Logined);
+
+                HashSet<string> keys = new HashSet<string>(), ivs = new HashSet<string>(), bodies = new HashSet<string>();
+                for (int i = 0; i < 11; ++i)
+                {
+                    Assert.True(chat.SendChatMsg("hello"));
+                    byte[] frame = ReadFrame(server);
+                    ReadOnlyPacket p = new ReadOnlyPacket(frame, 0, frame.Length);
+                    p.ReadInt();
+                    Assert.Equal((int)PacketType.SendChatMsgRequestParameter, p.ReadInt());
+                    string key = p.ReadString(), iv = p.ReadString(), body = p.ReadString();
+                    string json = new Cryption(NetworkCS.GlobalCryption.Decrypt(key), NetworkCS.GlobalCryption.Decrypt(iv)).Decrypt(body);
+                    Assert.Equal("hello", JsonConvert.DeserializeObject<SendChatMsgRequestParameter>(json).chatmsg);
+                    Assert.True(keys.Add(key), "frame " + (i + 1) + " reuses an earlier frame's key");
+                    Assert.True(ivs.Add(iv), "frame " + (i + 1) + " reuses an earlier frame's IV");
+                    Assert.True(bodies.Add(body), "frame " + (i + 1) + " repeats an earlier frame's encrypted body");
+                }
+            }
+            finally
+            {
+                if (server != null) server.Close();
+                listener.Stop();
+                FrameLoop.Reset();
+            }
+        }
+
         // ---- boss raid room: MOConnection's binary room messages ----
 
         static void SendRoomAnswer(TcpClient client, ServerCommon.RoomContents.ResponseHeader answer)
