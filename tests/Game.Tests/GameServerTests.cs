@@ -266,6 +266,69 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADownloadThatFailsLeavesNoNewAssetListSoTheNextStartFetchesTheFilesAgain()
+        {
+            string folder = FrameLoop.DataFolder;
+            string runFolder = Path.Combine(Path.GetTempPath(), "t-title-cdn-" + Guid.NewGuid().ToString("N"));
+            string cdnFolder = Path.Combine(runFolder, "cdn");
+            Directory.CreateDirectory(cdnFolder);
+            string oldPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+            bool binary = ApplicationData.bBinaryTableLoad;
+            FrameLoop.Reset();
+            FrameLoop.DataFolder = Path.Combine(runFolder, "device");
+            NetworkConnection.packetList.Clear();
+            CdnServer cdn = new CdnServer(cdnFolder, 0);
+            StringWriter cdnLog = new StringWriter();
+            cdn.Log = cdnLog;
+            cdn.Start();
+            StandInServer server = new StandInServer(0);
+            server.Addresses.Cdn = cdn.Address;
+            server.Start();
+            try
+            {
+                // The list's slot 84 (the last saved slot) names a bundle the CDN does not have: 404.
+                AssetListTable assets = WriteCdn(cdnFolder, cdn.Address);
+                assets.list[84].assetname = "http://" + cdn.Address + "/missing.unity3d";
+                File.WriteAllText(Path.Combine(cdnFolder, "AssetList.xlsx.json"), JsonConvert.SerializeObject(assets));
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+                string[] names = { "kr.example", "global.example", "asia.example", "cn.example", "world.example", "armes.example" };
+                ApplicationData.SetLoginServerList(names, new int[] { 13001, 13002, 13003, 13004, 13005, 13006 });
+                ApplicationData.bC2SModuleInitialize = false;
+                ApplicationData.bBinaryTableLoad = false;
+                NetworkCS.instance.serverip = string.Empty;
+                NetworkCS.instance.severport = 0;
+                PutServerChoice();
+
+                // The player confirms the server; Title downloads the listed bundles until the missing one,
+                // whose failure opens the download error popup (its button restarts the game).
+                Title title = MakeTitle();
+                Loopback.RunFramesUntil(() => title.EnterTitleBtn.onClick.Count == 1);
+                EventDelegate.Execute(title.EnterTitleBtn.onClick);
+                GameObject.Find("New_SelectServer(Clone)").GetComponent<SelectServerUI>().ServerSelectComplete();
+                Loopback.RunFramesUntil(() => title.ErrorPopup.activeSelf);
+                Assert.True(title.ErrorPopup.activeSelf);
+                Assert.Matches(@"\(0[12]0\)$", title.ErrorPopup.transform.FindChild("Label").GetComponent<UILabel>().text);
+                string served;
+                lock (cdnLog) served = cdnLog.ToString();
+                Assert.Contains("404 GET /missing.unity3d", served);
+
+                // No new asset list is saved: the next start finds none and downloads every listed file again.
+                Assert.True(File.Exists(ManagerCS.instance.GetAssetDataPathLocation(assets.list[0].assetname, assets.list[0].keystring)));
+                Assert.False(File.Exists(ManagerCS.instance.GetPath() + "/" + "AList"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", oldPort);
+                server.Stop();
+                cdn.Stop();
+                ApplicationData.bBinaryTableLoad = binary;
+                FrameLoop.Reset();
+                FrameLoop.DataFolder = folder;
+                try { Directory.Delete(runFolder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
         public void AHeartbeatOnTheGameConnectionIsMatchedAndAnswered()
         {
             FrameLoop.Reset();
