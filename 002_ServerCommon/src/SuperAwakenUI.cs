@@ -471,6 +471,7 @@ public class SuperAwakenUI : MonoBehaviour
 
         HoldCollider.SetActive( false );
         ManagerCS.instance.IsLock				= false;
+        bAwaitingAwakeResult = false;
 
         _SevenObject.SetActive( false );
 
@@ -637,9 +638,9 @@ public class SuperAwakenUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Called every frame from Update. When no result is pending and no request awaits a response,
-    /// the else branch clears the button holds, HoldCollider and IsLock every frame, so those locks
-    /// set in the confirm delegate stay up for the wait on the response.
+    /// Called every frame from Update. When no result is pending and no request awaits a response
+    /// or plays its effect, the else branch clears the button holds, HoldCollider and IsLock every
+    /// frame, so those locks set in the confirm delegate stay up for the wait on the response.
     /// </summary>
     void UpdateSuperAwakenPram()
     {
@@ -689,6 +690,8 @@ public class SuperAwakenUI : MonoBehaviour
                     // The hero data is already updated at this point, and the coroutine reads
                     // TargetIdx and TargetmanIdx, which still hold the pre-tier hero, to show the
                     // old model first and then the next-tier model.
+                    // The locks stay up while the effect plays; ChangeSevenToEight releases them.
+                    bAwaitingAwakeResult = true;
                     StartCoroutine(ChangeSevenToEight());
                     _uiController.LastSelectedIconUidx	= TargetmanIdx;
                 }
