@@ -267,6 +267,41 @@ namespace Game.Tests
             }
         }
 
+        // The world map opens Armes at the area of the last clear (hard, area 1: stages 73 to 77 cleared, no marker);
+        // its right arrow moves to area 2 (85 to 89, none cleared), where every stage with a first-clear reward in the
+        // dungeon table shows its marker, and 88, without one, none.
+        [Fact]
+        public void TheWorldMapsArmesStagesEachShowTheirOwnFirstClearMarkerWhileNotCleared()
+        {
+            Reply(PacketType.EnterAdventureModeRequestParameter, "{\"maxclearlevel\":80,\"canMaxLv\":100,\"advrecords\":[" +
+                string.Join(",", System.Linq.Enumerable.Repeat("{\"stargrade\":3}", 80)) + "]}");
+            try
+            {
+                UIController controller = EnterLobby();
+                PutScreens(controller);
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "lobby", "ArmesStageObjects.txt"));
+                WorldMapUI map = Open<WorldMapUI>(controller, UIState.WorldMap);
+                FrameLoop.RunFrames(2);
+                Transform armes = map.transform.FindChild("New_ArmesUI(Clone)");
+                Transform stages = armes.FindChild("stages");
+                Func<string[]> marked = () => Array.FindAll(new[] { "1", "2", "3", "4", "5" },
+                    name => stages.FindChild(name + "/fcinfo").gameObject.activeSelf);
+                Assert.Equal("1 - 1", stages.FindChild("1/stage").GetComponent<UILabel>().text);
+                Assert.Empty(marked());
+
+                armes.FindChild("right").SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => stages.gameObject.activeSelf);
+
+                Assert.Equal("2 - 5", stages.FindChild("5/stage").GetComponent<UILabel>().text);
+                Assert.Equal(new[] { "1", "2", "3", "5" }, marked());
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
         [Fact]
         public void TheLobbysFriendButtonFetchesTheFriendListsBeforeItOpensTheFriendScreen()
         {
