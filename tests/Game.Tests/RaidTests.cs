@@ -132,6 +132,35 @@ namespace Game.Tests
                 RaidDevice.Close();
             }
         }
+
+        // A pet another member brings into the room (a unit of the room's start, from the reply files of
+        // Data/battle/raidpet) gives its buff skills to its owner's leader alone: on this device the local leader holds
+        // no pet buff, on the member's its leader holds its pet's.
+        [Fact]
+        public void AnotherMembersPetInTheRoomBuffsOnlyItsOwnersLeader()
+        {
+            GameServer.RoomStandIn petRoom = GameServer.RoomStandIn.ForBossRaid(0);
+            petRoom.RepliesFolder = BattleTests.BattleData("raidpet");
+            petRoom.Start();
+            RaidDevice.Open("replies", 4242, petRoom.Port);
+            try
+            {
+                JoinParty(petRoom.Port);
+                member.Call("Press");
+                RunBoth(() => RaidDevice.Members() == "4242 master, 5353 ready" && (string)member.Call("Members") == "4242 master, 5353 ready");
+                RaidDevice.Press();
+                RunBoth(() => RaidDevice.Fighting() && (bool)member.Call("Fighting"));
+
+                Assert.Equal("", RaidDevice.LeaderPetBuffs());
+                Assert.Equal("ATK_POWER_UP_TYPE", member.Call("LeaderPetBuffs"));
+            }
+            finally
+            {
+                member.Call("Close");
+                RaidDevice.Close();
+                petRoom.Stop();
+            }
+        }
     }
 
     // One raid member's device, driven by the test through these static methods (primitive values only: the
@@ -232,6 +261,19 @@ namespace Game.Tests
         {
             ResultUI_MO result = UnityEngine.Object.FindObjectOfType<ResultUI_MO>();
             return result != null && result.PanelWin.activeSelf;
+        }
+
+        // The raid's battle scene is loaded and its combat on.
+        public static bool Fighting()
+        {
+            BattleManager battle = UnityEngine.Object.FindObjectOfType<BattleManager>();
+            return battle != null && battle.Mostate == MO_STATE.GAME_STATE;
+        }
+
+        // The pet buff skills the local leader holds, by their buff.
+        public static string LeaderPetBuffs()
+        {
+            return string.Join(", ", ManagerCS.instance.LeaderObject.GetComponent<LeaderAction>().pLeaderData.PetBuffSkillData.ConvertAll(buff => buff.BuffIndex.ToString()));
         }
 
         public static void Close()
