@@ -298,18 +298,22 @@ public partial class Popup : MonoBehaviour {
 						tSprite = tHeroMaterial.g_index;
 						tPointString = SSLocalization.Format("popupCS", 51, TableManagerCS.instance.ItemTable.Find(tRewardDesc.v1).itmnames, tRewardDesc.v2);
 						break;
-					// These reward types leave tSprite and tPointString as they were from the
-					// previous reward, so their row shows the last reward's text.
+					// The types below need no tSprite: their icon comes from setAccureRewardIconSetup.
+					// Rune materials and costume enchant points have no name table, so they show the
+					// reward title with the reward's count.
 					case RewardType.Rune:
+						tPointString = TableManagerCS.instance.RuneTable.FindRuneNameByRewardValue(tRewardDesc);
 						break;
 					case RewardType.RuneMaterial:
+					case RewardType.CostumeEncPoint:
+						tPointString = SSLocalization.Format("popupCS", 51, ManagerCS.instance.GetRewardTitle(tRewardDesc.type, tRewardDesc.v1, tRewardDesc.v2, tRewardDesc.v3), ManagerCS.instance.GetRewardCount(tRewardDesc.type, tRewardDesc.v1, tRewardDesc.v2, tRewardDesc.v3));
 						break;
 					case RewardType.OptionalCoupon:
+						tPointString = SSLocalization.Format("popupCS", 51, TableManagerCS.instance.OptionalCouponTable.FindCouponGroupDescUseUidx(tRewardDesc.v1).name, tRewardDesc.v2);
 						break;
 					case RewardType.Costume:
+						tPointString = TableManagerCS.instance.CostumeListTable.FindSkinList(tRewardDesc.v1).name;
 						break;
-					case RewardType.CostumeEncPoint:
-						break;	
 				
 				}
 				
