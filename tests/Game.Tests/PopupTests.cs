@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -211,6 +212,40 @@ namespace Game.Tests
             }
             finally
             {
+                ManagerCS.instance.Asset_Datas = null;
+            }
+        }
+
+        // The store's reply to its accumulation button, as the store reads it, opens the tier popup through
+        // PopupManager: a costume listed after a gold reward labels its row with the costume's own name, not with
+        // the gold row's text (no text sheet here, so the gold row shows its key).
+        [Fact]
+        public void AccumulationPopupLabelsACostumeAfterAGoldRewardWithTheCostumesName()
+        {
+            PutCommonPopupPrefab();
+            string data = Path.Combine(System.AppContext.BaseDirectory, "Data", "accure");
+            try
+            {
+                SceneFile.PutAssets(Path.Combine(data, "AccureObjects.txt"));
+                ManagerCS.instance.Asset_Datas[88] = new WWW("file://" + data).assetBundle;
+                ApplicationData.bBinaryTableLoad = false;
+                TableManagerCS.instance.DestroyInstance();
+                ServerCommon.PurchaseAccumulationEventResultParameter reply = JsonConvert.DeserializeObject<ServerCommon.PurchaseAccumulationEventResultParameter>(
+                    File.ReadAllText(Path.Combine(data, "PurchaseAccumulationEventResult.json")));
+
+                Popup popup = PopupManager.instance.MakeAccureSystemPopup(reply);
+
+                Assert.Equal(new[] { popup }, PopupManager.CurrentPops);
+                Transform rewards = popup.transform.FindChild("Camera/Anchor/Panel/Scroll View/Table/2/grid");
+                Assert.Equal(2, rewards.childCount);
+                Assert.Equal("21", rewards.FindChild("1/name").GetComponent<UILabel>().text);
+                Assert.Equal("Summer Rok", rewards.FindChild("2/name").GetComponent<UILabel>().text);
+                FrameLoop.RunFrame();
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                TableManagerCS.instance.DestroyInstance();
                 ManagerCS.instance.Asset_Datas = null;
             }
         }
