@@ -115,6 +115,49 @@ namespace Game.Tests
             }
         }
 
+        // The renewed store's equipment tab (Data/lobby/StoreObjects.txt): a gem-paid equipment draw bought from its tile
+        // through the pick popup counts against the day's limit and redraws the tile from the equip table, as an
+        // equipment product.
+        [Fact]
+        public void AGemPaidEquipmentDrawInTheStoreRedrawsItsTileAsTheEquipmentProduct()
+        {
+            Reply(PacketType.GetShopCashProductRequest, "{\"srpilist\":[{\"pidx\":7101,\"buyinfo\":{\"cur\":0,\"max\":5}}],\"bShopDailyBuyLimit\":true}");
+            Reply(PacketType.BuyRandomEquipByGemRequestParameter, "{\"pickeditemidx\":9001,\"totalMileagePoint\":150," +
+                "\"additem\":{\"manidx\":7002,\"idx\":9001},\"finance\":{\"cash\":700}}");
+            try
+            {
+                UIController controller = EnterLobby(",\"itemMaxCapacity\":100,\"finance\":{\"cash\":1000}");
+                PutScreens(controller);
+                SceneFile.PutAssets(Path.Combine(AppContext.BaseDirectory, "Data", "lobby", "StoreObjects.txt"));
+                RenewalStoreUI store = Open<RenewalStoreUI>(controller, UIState.Shop);
+                store.SelectTabEquipBtn();
+                Transform tile = Assert.Single(store.StoreListGrids[(int)RenewalStoreUI.eStoreTabType.Equip - 1].GetChildList());
+                Assert.Equal("2_1_01_7101_True", tile.name);
+
+                tile.FindChild("btn").SendMessage("OnClick");
+                Popup pick = Assert.Single(PopupManager.CurrentPops);
+                pick.PressOKBtn();
+                // until the drawn item is added (after the tile's redraw), or a frame fails
+                Loopback.RunFramesUntil(() => controller.GetEnterLobby.items.Exists(item => item.manidx == 7002) || FrameLoop.Exceptions.Count > 0);
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Contains("BuyRandomEquipByGemRequestParameter {\"trycnt\":1,\"bFree\":false,\"pidx\":7101,\"bShopDailyBuyLimit\":true,", Scene.Text(log));
+                Assert.Equal(1, ManagerCS.instance.GetShopCashProduct.srpilist[0].buyinfo.cur);
+                Assert.Equal(150, controller.GetEnterLobby.shop_mileagePoint);
+                // still the equipment product's tile: its title, icon and gem price
+                Assert.Equal("41", tile.FindChild("title").GetComponent<UILabel>().text);
+                Assert.Equal("equip_box", tile.FindChild("icon").GetComponent<UISprite>().spriteName);
+                Assert.Equal("[b]300", tile.FindChild("btn/value").GetComponent<UILabel>().text);
+            }
+            finally
+            {
+                PopupManager.CurrentPops.Clear();
+                ManagerCS.instance.GetShopCashProduct = null;
+                ManagerCS.instance.bInitShopCashProductResult = false;
+                Leave();
+            }
+        }
+
         // The world arena's reward store checks a product's cost against the honor points the arena's replies
         // bring: a product costing more is refused, one within them is bought and the store shows what is left.
         [Fact]
