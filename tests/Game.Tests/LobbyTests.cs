@@ -418,6 +418,81 @@ namespace Game.Tests
             }
         }
 
+        // The championship's round of 16 playing, the player in its match (group 21) after their match of the round of
+        // 32 (group 12): the screen opens on the current round, the earlier round toggled after it, and the attack
+        // team button asks for the defender of the current round's match.
+        [Fact]
+        public void TheChampionshipsAttackTeamButtonAsksForTheCurrentRoundsMatchAfterAnEarlierRoundIsToggled()
+        {
+            try
+            {
+                UIController controller = EnterLobby();
+                Scene.BackButton(controller);
+                ChampionshipRounds();
+                controller.MainLobbyObj.GetComponent<LobbyUI>().SelectArenaTournamentBtn();
+                Loopback.RunFramesUntil(() => controller.State == UIState.ArenaTournament);
+                ArenaChampionship screen = controller.CurStateObject.GetComponent<ArenaChampionship>();
+                // the toggles' and the button's handlers, serialized in the prefab (the stand-in's copy leaves a prefab's delegates out)
+                foreach (UIToggle toggle in screen.RoundToggle)
+                    toggle.onChange.Add(new EventDelegate(screen.SelectTournamentRoundToggle));
+                screen.AtkTeamSettingBtn.onClick.Add(new EventDelegate(screen.SelectTournmentAttackBtn));
+                FrameLoop.RunFrames(2);
+                Assert.False(screen.AtkTeamSettingBtn.transform.FindChild("un").gameObject.activeSelf);
+
+                screen.RoundToggle[(int)ArenaTournamentRound.Round32].SendMessage("OnClick");
+                screen.AtkTeamSettingBtn.SendMessage("OnClick");
+                Loopback.RunFramesUntil(() => controller.State == UIState.ArenaTournamentAtkSetting);
+
+                Assert.Contains("ArenaTournamentGetMatchDefenderInfoRequestParameter {\"roundcate\":4,\"groupid\":21,", Scene.Text(log));
+                Assert.Equal(UIState.ArenaTournamentAtkSetting, controller.State);
+                Assert.Empty(FrameLoop.Exceptions);
+            }
+            finally
+            {
+                Leave();
+            }
+        }
+
+        // The championship screen's prefab with its labels, team buttons and bracket blocks, and the reply: the round
+        // of 16 (4) playing, one match of the player (the lobby's account on the server logged in to) in each round.
+        void ChampionshipRounds()
+        {
+            ModeScreen(UIState.ArenaTournament);
+            string me = "{\"serverid\":" + ApplicationData.loginIndex + ",\"accidx\":4242}";
+            Reply(PacketType.ArenaTournamentEnterRequestParameter, "{\"arenaState\":{\"seasonno\":3,\"round_category\":4,\"round_state\":2,\"remaintimesec\":600}," +
+                "\"tournamentlist\":[{\"round_category\":5,\"matchlist\":[{\"groupid\":12,\"matchplayers\":[" + me + ",{\"accidx\":77}]}]}," +
+                "{\"round_category\":4,\"matchlist\":[{\"groupid\":21,\"matchplayers\":[" + me + ",{\"accidx\":88}]}]}]}");
+            GameObject p = Resmanager.Load("UI/Lobby/New_ArenaTournament", "prefab") as GameObject;
+            ArenaChampionship ui = p.GetComponent<ArenaChampionship>();
+            ui.NotCompositionLabel = Scene.Child<UILabel>(p, "Camera/Anchor/NotComposition");
+            ui.TournamentMatchLabel = Scene.Child<UILabel>(p, "Camera/Anchor/Match");
+            Scene.Child(p, "Camera/Anchor/Match/arrow1");
+            Scene.Child(p, "Camera/Anchor/Match/arrow2");
+            ui.TournamentExplainLabel = Scene.Child<UILabel>(p, "Camera/Anchor/Explain");
+            ui.DefTeamSettingBtn = Scene.Child<UIButton>(p, "Camera/Anchor/DefTeam");
+            Scene.Child(p, "Camera/Anchor/DefTeam/un");
+            ui.AtkTeamSettingBtn = Scene.Child<UIButton>(p, "Camera/Anchor/AtkTeam");
+            Scene.Child(p, "Camera/Anchor/AtkTeam/un");
+            Scene.PutPrefab("UI/Lobby/New_ArenaTournament_Match08", m =>
+            {
+                Scene.Child<UIButton>(m, "1/result_btn");
+                Scene.Child(m, "1/result_btn/un");
+                foreach (string user in new[] { "1/user0", "1/user1" })
+                {
+                    GameObject u = Scene.Child<ArenaChampionshipUserInfo>(m, user).gameObject;
+                    foreach (string label in new[] { "nickname", "level", "invalidity", "win/Label" })
+                        Scene.Child<UILabel>(u, label);
+                    foreach (string sprite in new[] { "icon", "win", "battle_icon", "un" })
+                        Scene.Child<UISprite>(u, sprite);
+                    foreach (string texture in new[] { "icon/Texture", "flag", "flag/flag" })
+                        Scene.Child<UITexture>(u, texture);
+                    Scene.Child(u, "frame");
+                    Scene.Child(u, "select");
+                }
+            });
+            Scene.PutPrefab("UI/Lobby/New_ArenaTournamentSetAtkTeam", s => s.AddComponent<ArenaTournamentDefSettingUI>());
+        }
+
         // The guild lobby's tower button: the guild's tower season opens the tower, the tower's battle button the floor
         // the guild is on, and that screen's start asks the server to start the floor and loads the map it names.
         [Fact]
