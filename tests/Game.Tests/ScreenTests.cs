@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The lobby's screen router (UIController.ChangeUI) and the screens it opens (the hero power-up's
-    // cost, the hero mix, the pet fusion), run through the program's own code: screens come from the
+    // cost, the hero mix, the pet fusion, the awakening), run through the program's own code: screens come from the
     // static-resource bundle Resmanager.Load reads, models from Resources, tables are read from JSON
     // as TableManagerCS reads them, replies from the game-server stand-in.
     public class ScreenTests
@@ -463,6 +463,118 @@ namespace Game.Tests
             {
                 server.Stop();
                 NetworkStorageCS.SetGetHeroCollections(null);
+            }
+        }
+
+        // A material's icon with its count (UI/Icon/IconGauge): the picture, the background, the gauge and its label.
+        static void BuildGaugeIcon(GameObject icon)
+        {
+            icon.AddComponent<IconLoad>().ut = icon.AddComponent<UITexture>();
+            icon.AddComponent<UIEventTrigger>();
+            Scene.Child<UISprite>(icon, "IconBack");
+            Scene.Child<UIProgressBar>(icon, "IconBack/gauge");
+            Scene.Child<UILabel>(icon, "IconBack/gauge/value");
+        }
+
+        // The common popup (UI/Popup/PopupCommon1): the message, the small bubble, OK on the left, cancel on the right.
+        static void BuildCommonPopup(GameObject p)
+        {
+            Popup popup = p.AddComponent<Popup>();
+            popup.PopupText = Child<UILabel>(p, "Label");
+            popup.SmallPop = Child<Transform>(p, "SmallPop").gameObject;
+            popup.CenterBtn = Child<UIButton>(p, "CenterBtn").gameObject;
+            popup.LeftBtn = Child<UIButton>(p, "LeftBtn").gameObject;
+            popup.RightBtn = Child<UIButton>(p, "RightBtn").gameObject;
+            Child<Camera>(p, "Camera");
+        }
+
+        // The awaken screen's prefab: the hero's and the next hero's model views and the effect's own (the screen's),
+        // the material slot, the cost, the parts the effect hides and shows, the buttons, the input hold.
+        static void BuildAwaken(GameObject screen)
+        {
+            Func<string, GameObject> part = name => Child<Transform>(screen, name).gameObject;
+            AwakenUI ui = screen.AddComponent<AwakenUI>();
+            screen.AddComponent<CharModelViewUI>().CharPosition = part("CharPosition");
+            ui.LeftChar = ModelView(screen);
+            ui.RightChar = ModelView(screen);
+            ui.MaterialIconPos = new[] { part("Material") };
+            ui.RewardIcon = Child<UISprite>(screen, "RewardIcon");
+            ui.RewardValue = Child<UILabel>(screen, "RewardValue");
+            ui.UiObjects = new[] { part("Ui") };
+            ui.EffectObject = part("Effect");
+            ui.EffectObject.SetActive(false);
+            ui.SixObjects = new[] { part("Six") };
+            ui.SevenObjects = new[] { part("Seven") };
+            ui.SevenObjects[0].SetActive(false);
+            ui.AnimationLabel = Child<UILabel>(screen, "Name");
+            ui.HoldCollider = part("HoldCollider");
+            ui.MaterialShopBtnObj = part("MaterialShopBtn");
+            ui.AwakenBtnObj = part("AwakenBtn");
+            ui.AwakenDiscountObj = part("AwakenDiscount");
+            ui.AwakenBtnOriginPos = part("AwakenBtnOrigin").transform;
+            ui.AwakenBtnMaterialPos = part("AwakenBtnMaterial").transform;
+        }
+
+        // The hero detail's awaken (ChangeUI(Awaken) with the hero, its five stones held): the awaken button's popup,
+        // confirmed, sends the awakening and holds the screen's input; the hold stays on each frame while the server's
+        // answer is awaited and while its effect plays, and comes off once the effect shows the awakened hero.
+        [Fact]
+        public void AwakenHoldsTheScreensInputWhileTheReplyIsAwaitedAndItsEffectPlays()
+        {
+            EnterLobbyContext lobby = new EnterLobbyContext(new EnterLobbyResultParameter());
+            lobby.heroes.Add(Hero(1, 1001, 1, 0));
+            ItemArticle stones = new ItemArticle();
+            stones.manidx = 301;
+            stones.idx = 9001;
+            stones.cnt = 5;
+            lobby.heroMaterialList.Add(stones);
+            lobby.finance.gold = 5000;
+            UIController controller = Scene.MakeLobby(lobby);
+            controller.enabled = false;
+            StringWriter log = new StringWriter();
+            GameServer.StandInServer server = Scene.StartServer("replies", log);
+            ChattingConnection chatBefore = NetworkCS.ChatServer;
+            try
+            {
+                // The lobby has entered already: its hero list, the gold on its top bar, its chat connection (not logged in).
+                controller.GetHeroList.heroes = lobby.heroes;
+                controller.transform.FindChild("TopUI").GetComponent<UIFinaceController>().SetFinace(lobby.finance);
+                NetworkCS.ChatServer = ChattingConnection.instance;
+                Scene.BackButton(controller);
+                ScreenTables();
+                PutModel("Character/Resource/Target");
+                PutModel("Character/Resource/Awakened");
+                Scene.PutPrefab("UI/Icon/IconGauge", BuildGaugeIcon);
+                Scene.PutPrefab("UI/Popup/PopupCommon1", BuildCommonPopup);
+                Scene.PutPrefab("UI/Lobby/New_Awaken", BuildAwaken);
+                controller.ChangeUI(UIState.Awaken, new List<object> { 1001, 1L });
+                FrameLoop.RunFrames(2);
+                AwakenUI screen = controller.CurStateObject.GetComponent<AwakenUI>();
+
+                screen.AwakenBtn();
+                Assert.Single(PopupManager.CurrentPops).LeftBtn.SendMessage("OnClick");
+                // each frame, the request awaited, then its effect, until the effect shows the awakened hero
+                bool held = true;
+                Loopback.RunFramesUntil(() =>
+                {
+                    if (screen.SevenObjects[0].activeSelf)
+                        return true;
+                    held &= screen.HoldCollider.activeSelf && ManagerCS.instance.IsLock && controller.BackBtnHold;
+                    return false;
+                });
+
+                Assert.Empty(FrameLoop.Exceptions);
+                Assert.Contains("HeroAwakening_DoAwakeRequestParameter {\"heromanidx\":1,", Scene.Text(log));
+                Assert.True(screen.EffectObject.activeSelf);
+                Assert.True(held);
+                Assert.False(screen.HoldCollider.activeSelf || ManagerCS.instance.IsLock || controller.BackBtnHold || controller.TopUIBtnHold);
+                Assert.Equal(1101, controller.GetHeroList.heroes[0].idx);
+            }
+            finally
+            {
+                server.Stop();
+                NetworkCS.ChatServer = chatBefore;
+                PopupManager.CurrentPops.Clear();
             }
         }
     }
