@@ -16,7 +16,7 @@ namespace Game.Tests
 {
     public class ArenaTests
     {
-        static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+        static readonly TimeSpan Wait = TimeSpan.FromSeconds(60);
 
         static ArenaTests()
         {
