@@ -41,38 +41,20 @@ namespace Game.Tests
         [Fact]
         public void AGuideQuestClaimRefusedOnceIsDoneWhenThePlayerClaimsAgain()
         {
-            string replies = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "t-guide-" + System.Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(replies);
-            foreach (string file in System.IO.Directory.GetFiles(BattleData("replies")))
-                System.IO.File.Copy(file, System.IO.Path.Combine(replies, System.IO.Path.GetFileName(file)));
-            string lobbyReply = System.IO.Path.Combine(replies, "EnterLobbyRequestParameter.json");
-            Newtonsoft.Json.Linq.JObject lobbyJson = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(lobbyReply));
-            lobbyJson["guideQuestList"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"midx\":500,\"prgMax\":1,\"prgCur\":1}]");
-            System.IO.File.WriteAllText(lobbyReply, lobbyJson.ToString());
-            System.IO.File.WriteAllText(System.IO.Path.Combine(replies, "NewGuideQuest_TakeRewardRequestParameter.json"),
-                "{\"guideQuestList\":[{\"midx\":500,\"prgMax\":1,\"prgCur\":1,\"bDone\":1},{\"midx\":501,\"prgMax\":3,\"prgCur\":1}]}");
+            string replies = GuideQuestReplies();
             System.IO.StringWriter log = new System.IO.StringWriter();
-            ClaimRefusingOnceServer refusing = null;
+            LobbyTests.RefusingServer refusing = null;
             try
             {
                 using (BattleSession session = new BattleSession(replies))
                 {
                     // the session's stand-in, but refusing the first claim
                     session.server.Stop();
-                    refusing = new ClaimRefusingOnceServer { RepliesFolder = replies, Log = log };
+                    refusing = new LobbyTests.RefusingServer(ServerCommon.PacketType.NewGuideQuest_TakeRewardRequestParameter, 1) { RepliesFolder = replies, Log = log };
                     refusing.Start();
                     NetworkCS.instance.severport = refusing.Port;
-                    Scene.PutPrefab("UI/Lobby/New_WorldMap", p => { });
-                    session.OpenStageScreen().AdventureStart();
-                    session.RunUntil(() => GameObject.Find("BattleManager") != null);
-                    FrameLoop.RunFrames(30);
-                    GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
-                    GameObject result = null;
-                    session.RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
-                        && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
-                    result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
-                    GameObject quest = null;
-                    session.RunUntil(() => (quest = GameObject.Find("GuideQuestUpdated(Clone)/Panel/LT/Grid/GuideQuestUpdatedPopupList(Clone)")) != null);
+                    GameObject result;
+                    GameObject quest = GuideQuestOnTheResult(session, out result);
                     UIButton claim = quest.transform.FindChild("go_btn").GetComponent<UIButton>();
                     claim.SendMessage("OnClick");
                     // the refusal comes back, and the claim button is pressable again
@@ -90,31 +72,6 @@ namespace Game.Tests
                 if (refusing != null)
                     refusing.Stop();
                 System.IO.Directory.Delete(replies, true);
-            }
-        }
-
-        // The game-server stand-in, but the first guide quest claim is answered with an error result and no body,
-        // as the game server refuses one.
-        sealed class ClaimRefusingOnceServer : GameServer.StandInServer
-        {
-            int refused;
-
-            public ClaimRefusingOnceServer() : base(0) { }
-
-            protected override void OnFrame(Connection connection, int length, byte[] data)
-            {
-                ServerCommon.PacketType type;
-                string json;
-                if (!GameServer.CryptedFrame.Read(NetworkCS.GlobalCryption, System.Text.Encoding.Default, length, data, out type, out json)
-                    || type != ServerCommon.PacketType.NewGuideQuest_TakeRewardRequestParameter || System.Threading.Interlocked.Increment(ref refused) > 1)
-                {
-                    base.OnFrame(connection, length, data);
-                    return;
-                }
-                WriteLog(type + " " + json);
-                byte[] reply = GameServer.CryptedFrame.Write(NetworkCS.GlobalCryption, System.Text.Encoding.Default,
-                    GameServer.ResultBuilder.ReplyType(type), (int)ServerCommon.ErrorCode.NotEnoughPlayPoint, null);
-                connection.Send(reply, reply.Length);
             }
         }
 

@@ -613,31 +613,13 @@ namespace Game.Tests
         [Fact]
         public void AGuideQuestClaimedAtABattlesResultIsDoneInTheLobbyAfterIt()
         {
-            string replies = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "t-guide-" + System.Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(replies);
-            foreach (string file in System.IO.Directory.GetFiles(BattleData("replies")))
-                System.IO.File.Copy(file, System.IO.Path.Combine(replies, System.IO.Path.GetFileName(file)));
-            string lobbyReply = System.IO.Path.Combine(replies, "EnterLobbyRequestParameter.json");
-            Newtonsoft.Json.Linq.JObject lobbyJson = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(lobbyReply));
-            lobbyJson["guideQuestList"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"midx\":500,\"prgMax\":1,\"prgCur\":1}]");
-            System.IO.File.WriteAllText(lobbyReply, lobbyJson.ToString());
-            System.IO.File.WriteAllText(System.IO.Path.Combine(replies, "NewGuideQuest_TakeRewardRequestParameter.json"),
-                "{\"guideQuestList\":[{\"midx\":500,\"prgMax\":1,\"prgCur\":1,\"bDone\":1},{\"midx\":501,\"prgMax\":3,\"prgCur\":1}]}");
+            string replies = GuideQuestReplies();
             try
             {
                 using (BattleSession session = new BattleSession(replies))
                 {
-                    Scene.PutPrefab("UI/Lobby/New_WorldMap", p => { });
-                    session.OpenStageScreen().AdventureStart();
-                    session.RunUntil(() => GameObject.Find("BattleManager") != null);
-                    FrameLoop.RunFrames(30);
-                    GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
-                    GameObject result = null;
-                    session.RunUntil(() => (result = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
-                        && result.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
-                    result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
-                    GameObject quest = null;
-                    session.RunUntil(() => (quest = GameObject.Find("GuideQuestUpdated(Clone)/Panel/LT/Grid/GuideQuestUpdatedPopupList(Clone)")) != null);
+                    GameObject result;
+                    GameObject quest = GuideQuestOnTheResult(session, out result);
                     quest.transform.FindChild("go_btn").SendMessage("OnClick");
                     // the banner goes on to the next quest
                     session.RunUntil(() => quest.transform.FindChild("progress").GetComponent<UILabel>().text == "1 / 3");
@@ -657,6 +639,42 @@ namespace Game.Tests
             {
                 System.IO.Directory.Delete(replies, true);
             }
+        }
+
+        // A copy of the battle's reply files whose lobby reply has guide quest 500 at full progress and whose claim
+        // reply gives it done and the next quest, 501, at 1 / 3.
+        static string GuideQuestReplies()
+        {
+            string replies = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "t-guide-" + System.Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(replies);
+            foreach (string file in System.IO.Directory.GetFiles(BattleData("replies")))
+                System.IO.File.Copy(file, System.IO.Path.Combine(replies, System.IO.Path.GetFileName(file)));
+            string lobbyReply = System.IO.Path.Combine(replies, "EnterLobbyRequestParameter.json");
+            Newtonsoft.Json.Linq.JObject lobbyJson = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(lobbyReply));
+            lobbyJson["guideQuestList"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"midx\":500,\"prgMax\":1,\"prgCur\":1}]");
+            System.IO.File.WriteAllText(lobbyReply, lobbyJson.ToString());
+            System.IO.File.WriteAllText(System.IO.Path.Combine(replies, "NewGuideQuest_TakeRewardRequestParameter.json"),
+                "{\"guideQuestList\":[{\"midx\":500,\"prgMax\":1,\"prgCur\":1,\"bDone\":1},{\"midx\":501,\"prgMax\":3,\"prgCur\":1}]}");
+            return replies;
+        }
+
+        // A stage won in auto combat; its reward popup closed, the result shows the guide quest's banner, whose row
+        // this gives.
+        static GameObject GuideQuestOnTheResult(BattleSession session, out GameObject result)
+        {
+            Scene.PutPrefab("UI/Lobby/New_WorldMap", p => { });
+            session.OpenStageScreen().AdventureStart();
+            session.RunUntil(() => GameObject.Find("BattleManager") != null);
+            FrameLoop.RunFrames(30);
+            GameObject.Find("BattleManager").GetComponent<BattleManager>().SetAIButton();
+            GameObject shown = null;
+            session.RunUntil(() => (shown = GameObject.Find("UI Root (2D)/New_ResultUI(Clone)")) != null
+                && shown.transform.FindChild("RewardPopup/Popup/touch").gameObject.activeInHierarchy);
+            result = shown;
+            result.transform.FindChild("RewardPopup/Back").SendMessage("OnClick");
+            GameObject quest = null;
+            session.RunUntil(() => (quest = GameObject.Find("GuideQuestUpdated(Clone)/Panel/LT/Grid/GuideQuestUpdatedPopupList(Clone)")) != null);
+            return quest;
         }
     }
 }

@@ -385,19 +385,21 @@ namespace Game.Tests
             }
         }
 
-        // The game-server stand-in, but a request of one type is answered with an error result (ErrorCode.NotEnoughPlayPoint)
-        // and no body, as the game server refuses one.
-        sealed class RefusingServer : GameServer.StandInServer
+        // The game-server stand-in, but requests of one type (all, or the first times of them) are answered with an error
+        // result (ErrorCode.NotEnoughPlayPoint) and no body, as the game server refuses one.
+        internal sealed class RefusingServer : GameServer.StandInServer
         {
             readonly PacketType refused;
+            int refusalsLeft;
 
-            public RefusingServer(PacketType refused) : base(0) { this.refused = refused; }
+            public RefusingServer(PacketType refused, int times = int.MaxValue) : base(0) { this.refused = refused; refusalsLeft = times; }
 
             protected override void OnFrame(Connection connection, int length, byte[] data)
             {
                 PacketType type;
                 string json;
-                if (!GameServer.CryptedFrame.Read(NetworkCS.GlobalCryption, Encoding.Default, length, data, out type, out json) || type != refused)
+                if (!GameServer.CryptedFrame.Read(NetworkCS.GlobalCryption, Encoding.Default, length, data, out type, out json) || type != refused
+                    || System.Threading.Interlocked.Decrement(ref refusalsLeft) < 0)
                 {
                     base.OnFrame(connection, length, data);
                     return;
