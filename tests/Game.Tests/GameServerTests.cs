@@ -124,36 +124,39 @@ namespace Game.Tests
             return requests;
         }
 
-        [Fact]
-        public void TitleDownloadsItsDataFromTheCdnLogsInAndLoadsTheLobbyScene()
+        // A run of the title against the CDN and game-server stand-ins, on a device folder of its own: the server
+        // setting turns the code's server list and check server into the stand-in, and the title's server choice
+        // is in place. Disposing stops the servers and puts back what the run changed.
+        sealed class TitleRun : IDisposable
         {
-            string folder = FrameLoop.DataFolder;
-            string runFolder = Path.Combine(Path.GetTempPath(), "t-title-cdn-" + Guid.NewGuid().ToString("N"));
-            string cdnFolder = Path.Combine(runFolder, "cdn");
-            Directory.CreateDirectory(cdnFolder);
-            string oldPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-            int maxLv = GameConstraints.LimitHeroMaxLv, gpgs = GameConstraints.bUseGPGS;
-            bool binary = ApplicationData.bBinaryTableLoad;
-            FrameLoop.Reset();
-            FrameLoop.DataFolder = Path.Combine(runFolder, "device");
-            NetworkConnection.packetList.Clear();
-            CdnServer cdn = new CdnServer(cdnFolder, 0);
-            StringWriter cdnLog = new StringWriter();
-            cdn.Log = cdnLog;
-            cdn.Start();
-            StandInServer server = new StandInServer(0);
-            StringWriter log = new StringWriter();
-            server.Log = log;
-            server.Addresses.Cdn = cdn.Address;
-            server.Start();
-            List<string> scenes = new List<string>();
-            Action<string> onLoaded = scenes.Add;
-            FrameLoop.SceneLoaded += onLoaded;
-            try
+            readonly string folder = FrameLoop.DataFolder;
+            readonly string runFolder = Path.Combine(Path.GetTempPath(), "t-title-cdn-" + Guid.NewGuid().ToString("N"));
+            readonly string oldPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+            readonly int maxLv = GameConstraints.LimitHeroMaxLv, gpgs = GameConstraints.bUseGPGS;
+            readonly bool binary = ApplicationData.bBinaryTableLoad;
+            readonly Action<string> onLoaded;
+            public readonly string CdnFolder;
+            public readonly CdnServer Cdn;
+            public readonly StringWriter CdnLog = new StringWriter();
+            public readonly StandInServer Server = new StandInServer(0);
+            public readonly StringWriter Log = new StringWriter();
+            public readonly List<string> Scenes = new List<string>();
+
+            public TitleRun()
             {
-                AssetListTable assets = WriteCdn(cdnFolder, cdn.Address);
-                // The server setting turns the code's server list and check server into the stand-in.
-                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
+                CdnFolder = Path.Combine(runFolder, "cdn");
+                Directory.CreateDirectory(CdnFolder);
+                FrameLoop.Reset();
+                FrameLoop.DataFolder = Path.Combine(runFolder, "device");
+                NetworkConnection.packetList.Clear();
+                Cdn = new CdnServer(CdnFolder, 0) { Log = CdnLog };
+                Cdn.Start();
+                Server.Log = Log;
+                Server.Addresses.Cdn = Cdn.Address;
+                Server.Start();
+                onLoaded = Scenes.Add;
+                FrameLoop.SceneLoaded += onLoaded;
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Server.Port.ToString());
                 string[] names = { "kr.example", "global.example", "asia.example", "cn.example", "world.example", "armes.example" };
                 ApplicationData.SetLoginServerList(names, new int[] { 13001, 13002, 13003, 13004, 13005, 13006 });
                 ApplicationData.bC2SModuleInitialize = false;
@@ -161,6 +164,35 @@ namespace Game.Tests
                 NetworkCS.instance.serverip = string.Empty;
                 NetworkCS.instance.severport = 0;
                 PutServerChoice();
+            }
+
+            public string Served { get { lock (CdnLog) return CdnLog.ToString(); } }
+
+            public void Dispose()
+            {
+                FrameLoop.SceneLoaded -= onLoaded;
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", oldPort);
+                Server.Stop();
+                Cdn.Stop();
+                GameConstraints.LimitHeroMaxLv = maxLv;
+                GameConstraints.bUseGPGS = gpgs;
+                ApplicationData.bBinaryTableLoad = binary;
+                SSLocalization.SetAssetLocalizeFile(null);
+                FrameLoop.Reset();
+                FrameLoop.DataFolder = folder;
+                try { Directory.Delete(runFolder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void TitleDownloadsItsDataFromTheCdnLogsInAndLoadsTheLobbyScene()
+        {
+            using (TitleRun run = new TitleRun())
+            {
+                StandInServer server = run.Server;
+                StringWriter log = run.Log;
+                List<string> scenes = run.Scenes;
+                AssetListTable assets = WriteCdn(run.CdnFolder, run.Cdn.Address);
 
                 // Title.Start: after the logo, the SDK starts; its answer sends CheckServiceStatus to the
                 // check server, whose reply (no maintenance) sends CheckChinaIP to the global login
@@ -182,8 +214,7 @@ namespace Game.Tests
                 Assert.Equal("Touch to start", title.StateLabel.text);
                 Assert.Equal(70, GameConstraints.LimitHeroMaxLv);
                 Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
-                string served;
-                lock (cdnLog) served = cdnLog.ToString();
+                string served = run.Served;
                 Assert.Contains("200 GET /AssetList.xlsx.json?nocache=", served);
                 Assert.Contains("200 GET /tables.unity3d", served);
                 Assert.Contains("200 GET /localize.unity3d", served);
@@ -240,7 +271,7 @@ namespace Game.Tests
                 Assert.Empty(FrameLoop.Exceptions);
                 Assert.NotNull(ManagerCS.instance.Asset_Datas[88]);
                 Assert.Equal("Aria", TableManagerCS.instance.HeroTable.GetHeroName(1001));
-                lock (cdnLog) served = cdnLog.ToString();
+                served = run.Served;
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(served, "GET /tables.unity3d"));
                 sent = Requests(log);
                 Assert.Equal(PacketType.C2SHive_LogInRequestParameter, sent[sent.Count - 1].Key);
@@ -249,55 +280,17 @@ namespace Game.Tests
                 Loopback.RunFramesUntil(() => scenes.Count > 1);
                 Assert.Equal(new[] { "SceneStarter", "Storage" }, scenes.ToArray());
             }
-            finally
-            {
-                FrameLoop.SceneLoaded -= onLoaded;
-                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", oldPort);
-                server.Stop();
-                cdn.Stop();
-                GameConstraints.LimitHeroMaxLv = maxLv;
-                GameConstraints.bUseGPGS = gpgs;
-                ApplicationData.bBinaryTableLoad = binary;
-                SSLocalization.SetAssetLocalizeFile(null);
-                FrameLoop.Reset();
-                FrameLoop.DataFolder = folder;
-                try { Directory.Delete(runFolder, true); } catch (IOException) { }
-            }
         }
 
         [Fact]
         public void ADownloadThatFailsLeavesNoNewAssetListSoTheNextStartFetchesTheFilesAgain()
         {
-            string folder = FrameLoop.DataFolder;
-            string runFolder = Path.Combine(Path.GetTempPath(), "t-title-cdn-" + Guid.NewGuid().ToString("N"));
-            string cdnFolder = Path.Combine(runFolder, "cdn");
-            Directory.CreateDirectory(cdnFolder);
-            string oldPort = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
-            bool binary = ApplicationData.bBinaryTableLoad;
-            FrameLoop.Reset();
-            FrameLoop.DataFolder = Path.Combine(runFolder, "device");
-            NetworkConnection.packetList.Clear();
-            CdnServer cdn = new CdnServer(cdnFolder, 0);
-            StringWriter cdnLog = new StringWriter();
-            cdn.Log = cdnLog;
-            cdn.Start();
-            StandInServer server = new StandInServer(0);
-            server.Addresses.Cdn = cdn.Address;
-            server.Start();
-            try
+            using (TitleRun run = new TitleRun())
             {
                 // The list's slot 84 (the last saved slot) names a bundle the CDN does not have: 404.
-                AssetListTable assets = WriteCdn(cdnFolder, cdn.Address);
-                assets.list[84].assetname = "http://" + cdn.Address + "/missing.unity3d";
-                File.WriteAllText(Path.Combine(cdnFolder, "AssetList.xlsx.json"), JsonConvert.SerializeObject(assets));
-                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Port.ToString());
-                string[] names = { "kr.example", "global.example", "asia.example", "cn.example", "world.example", "armes.example" };
-                ApplicationData.SetLoginServerList(names, new int[] { 13001, 13002, 13003, 13004, 13005, 13006 });
-                ApplicationData.bC2SModuleInitialize = false;
-                ApplicationData.bBinaryTableLoad = false;
-                NetworkCS.instance.serverip = string.Empty;
-                NetworkCS.instance.severport = 0;
-                PutServerChoice();
+                AssetListTable assets = WriteCdn(run.CdnFolder, run.Cdn.Address);
+                assets.list[84].assetname = "http://" + run.Cdn.Address + "/missing.unity3d";
+                File.WriteAllText(Path.Combine(run.CdnFolder, "AssetList.xlsx.json"), JsonConvert.SerializeObject(assets));
 
                 // The player confirms the server; Title downloads the listed bundles until the missing one,
                 // whose failure opens the download error popup (its button restarts the game).
@@ -308,23 +301,11 @@ namespace Game.Tests
                 Loopback.RunFramesUntil(() => title.ErrorPopup.activeSelf);
                 Assert.True(title.ErrorPopup.activeSelf);
                 Assert.Matches(@"\(0[12]0\)$", title.ErrorPopup.transform.FindChild("Label").GetComponent<UILabel>().text);
-                string served;
-                lock (cdnLog) served = cdnLog.ToString();
-                Assert.Contains("404 GET /missing.unity3d", served);
+                Assert.Contains("404 GET /missing.unity3d", run.Served);
 
                 // No new asset list is saved: the next start finds none and downloads every listed file again.
                 Assert.True(File.Exists(ManagerCS.instance.GetAssetDataPathLocation(assets.list[0].assetname, assets.list[0].keystring)));
                 Assert.False(File.Exists(ManagerCS.instance.GetPath() + "/" + "AList"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", oldPort);
-                server.Stop();
-                cdn.Stop();
-                ApplicationData.bBinaryTableLoad = binary;
-                FrameLoop.Reset();
-                FrameLoop.DataFolder = folder;
-                try { Directory.Delete(runFolder, true); } catch (IOException) { }
             }
         }
 
